@@ -405,14 +405,14 @@ public partial class gameSystem
 						app.kakin_makechisiki_flg = true;
 						app.sys_save [81] = 0;
 						if (gameSystem.japan) {
-								app.kakin_mamechisiki_idx = (sbyte)(this.srnd (app) % (this.result_kmame_chishiki.Length / 2));
+								app.kakin_mamechisiki_idx = (sbyte)(this.srnd (app) % (result_kmame_chishiki.Length / 2));
 						} else {
-								app.kakin_mamechisiki_idx = (sbyte)(this.srnd (app) % (this.e_result_kmame_chishiki.Length / 2));
+								app.kakin_mamechisiki_idx = (sbyte)(this.srnd (app) % (e_result_kmame_chishiki.Length / 2));
 						}
 				} else {
 						app.mamechisiki_idx = (sbyte)app.sys_save [89];
 						app.sys_save [89]++;
-						if ((gameSystem.japan && app.sys_save [89] >= this.result_mame_chishiki.Length / 2) || (!gameSystem.japan && app.sys_save [89] >= this.e_result_mame_chishiki.Length / 2)) {
+						if ((gameSystem.japan && app.sys_save [89] >= result_mame_chishiki.Length / 2) || (!gameSystem.japan && app.sys_save [89] >= e_result_mame_chishiki.Length / 2)) {
 								app.sys_save [89] = 0;
 						}
 				}

@@ -70,7 +70,7 @@ public partial class gameSystem
 					// for a redraw.
 					app.map_rewrite_flg = 1;
 					app.mnuFlg = 0;
-					gameSystem.shared_data.key_spr_not_draw = 0;
+					this.shared_data.key_spr_not_draw = 0;
 					app.cptDrw &= -33;
 					app.scr_hensu[7] = 0;
 					// Drop bit 8 of this frame's trigger so the same press is not read again by
@@ -101,8 +101,8 @@ public partial class gameSystem
 						// ply_stat_draw_flg is set to 1 and then to 2. Only the final value 2
 						// stays set after this frame.
 						app.ply_stat_draw_flg = 2;
-						gameSystem.shared_data.key_spr_not_draw = 1;
-						gameSystem.shared_data.sys_window_flg |= 24;
+						this.shared_data.key_spr_not_draw = 1;
+						this.shared_data.sys_window_flg |= 24;
 						this.menu_bup_sub_img_del(app);
 					}
 				}
@@ -189,7 +189,7 @@ public partial class gameSystem
 						}
 						app.genFlg = 0;
 						// If the last copy of the item is gone, leave the target-selection mode.
-						if (base.get_have_item_num(app, (int)app.use_item_num, 0) == 0)
+						if (this.get_have_item_num(app, (int)app.use_item_num, 0) == 0)
 						{
 							app.use_item_num = -1;
 							app.use_item_chr = -1;
@@ -368,7 +368,7 @@ public partial class gameSystem
 										if (usedCount == 0)
 										{
 											app.dialogFlg = 2;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, "すでに最大値なので使用できません！");
 											}
@@ -421,7 +421,7 @@ public partial class gameSystem
 											if (usedCount == 0)
 											{
 												app.dialogFlg = 2;
-												if (gameSystem.japan)
+												if (this.japan)
 												{
 													base.dialog(app, "すでに最大値なので使用できません！");
 												}
@@ -435,7 +435,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, "使用できません！");
 											}
@@ -531,7 +531,7 @@ public partial class gameSystem
 										if (usedCount == 0)
 										{
 											app.dialogFlg = 2;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, "すでに最大値なので使用できません！");
 											}
@@ -557,7 +557,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, "使用できません！");
 											}
@@ -580,7 +580,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, "使用できません！");
 											}
@@ -602,11 +602,11 @@ public partial class gameSystem
 											this.snd_req_sub(app, 17u, 1u);
 											effectSound = 1;
 											app.dialogFlg = 2;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												// At 1 copy or fewer, this use empties the stock, so
 												// the used-up line goes into the sub message.
-												if (base.get_have_item_num(app, (int)app.use_item_num, 0) <= 1)
+												if (this.get_have_item_num(app, (int)app.use_item_num, 0) <= 1)
 												{
 													app.diaSubStr = string.Format("{0}を使い切りました｡", this.item_nam_tbl[(int)app.use_item_num]);
 												}
@@ -614,7 +614,7 @@ public partial class gameSystem
 											}
 											else
 											{
-												if (base.get_have_item_num(app, (int)app.use_item_num, 0) <= 1)
+												if (this.get_have_item_num(app, (int)app.use_item_num, 0) <= 1)
 												{
 													app.diaSubStr = string.Format("{0}: used up.", this.e_item_nam_tbl[(int)app.use_item_num]);
 												}
@@ -625,7 +625,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, "使用できません！");
 											}
@@ -646,9 +646,9 @@ public partial class gameSystem
 											this.snd_req_sub(app, 17u, 1u);
 											effectSound = 1;
 											app.dialogFlg = 2;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
-												if (base.get_have_item_num(app, (int)app.use_item_num, 0) <= 1)
+												if (this.get_have_item_num(app, (int)app.use_item_num, 0) <= 1)
 												{
 													app.diaSubStr = string.Format("{0}を使い切りました｡", this.item_nam_tbl[(int)app.use_item_num]);
 												}
@@ -656,7 +656,7 @@ public partial class gameSystem
 											}
 											else
 											{
-												if (base.get_have_item_num(app, (int)app.use_item_num, 0) <= 1)
+												if (this.get_have_item_num(app, (int)app.use_item_num, 0) <= 1)
 												{
 													app.diaSubStr = string.Format("{0}: used up.", this.e_item_nam_tbl[(int)app.use_item_num]);
 												}
@@ -667,7 +667,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, "使用できません！");
 											}
@@ -690,7 +690,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, "使用できません！");
 											}
@@ -714,7 +714,7 @@ public partial class gameSystem
 												app.cptDrw |= 2;
 												this.snd_req_sub(app, 17u, 1u);
 											}
-											else if (this.fly_down_chk(app, base.btl_narabi_idx_get(app, chr)) != 0)
+											else if (this.fly_down_chk(app, this.btl_narabi_idx_get(app, chr)) != 0)
 											{
 												app.scr_hensu[1040 + chr] &= -16385;
 												app.scr_hensu[1029 + chr] = 0;
@@ -725,7 +725,7 @@ public partial class gameSystem
 											{
 												consumed = 0;
 												app.dialogFlg = 2;
-												if (gameSystem.japan)
+												if (this.japan)
 												{
 													base.dialog(app, "効果がありませんでした!");
 												}
@@ -739,7 +739,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, "使用できません!");
 											}
@@ -772,7 +772,7 @@ public partial class gameSystem
 										app.encount_off_mode = 0;
 										this.kill_menu_ret_all(app);
 										this.menu_bup_img_delete(app);
-										gameSystem.shared_data.key_spr_not_draw = 0;
+										this.shared_data.key_spr_not_draw = 0;
 										this.analytics_send_idx(app, 28u, 1L);
 									}
 									else if (effect == 76)
@@ -796,7 +796,7 @@ public partial class gameSystem
 											base.sint_bit_set(app, app.scr_hensu, 602 + chr * 1, 1, skillIdx + 1, 1);
 											app.cptDrw |= 2;
 											this.snd_req_sub(app, 17u, 1u);
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, this.skill_name_tbl[skillIdx] + "を習得した！");
 											}
@@ -815,7 +815,7 @@ public partial class gameSystem
 											}
 											app.cptDrw |= 2;
 											this.snd_req_sub(app, 17u, 1u);
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, "スキルレベルがアップしました");
 											}
@@ -828,7 +828,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, "これ以上スキルレベルを上げられません");
 											}
@@ -1007,7 +1007,7 @@ public partial class gameSystem
 												if (usedCount == 0)
 												{
 													consumed = 0;
-													if (gameSystem.japan)
+													if (this.japan)
 													{
 														// maxedCount under the stat count means some stat
 														// was blocked only by its mode-0 value, so the
@@ -1081,7 +1081,7 @@ public partial class gameSystem
 																// goes on whichever line is last.
 																if (shown < 2)
 																{
-																	if (gameSystem.japan)
+																	if (this.japan)
 																	{
 																		if (mainText != string.Empty)
 																		{
@@ -1098,7 +1098,7 @@ public partial class gameSystem
 																		mainText = mainText + enStatNames[s] + " " + gains[2 + s];
 																	}
 																}
-																else if (gameSystem.japan)
+																else if (this.japan)
 																{
 																	if (subText != string.Empty)
 																	{
@@ -1117,7 +1117,7 @@ public partial class gameSystem
 																shown++;
 															}
 														}
-														if (gameSystem.japan)
+														if (this.japan)
 														{
 															if (shown < 3)
 															{
@@ -1153,7 +1153,7 @@ public partial class gameSystem
 														{
 															if (gains[s] != 0)
 															{
-																if (gameSystem.japan)
+																if (this.japan)
 																{
 																	if (mainText != string.Empty)
 																	{
@@ -1171,7 +1171,7 @@ public partial class gameSystem
 																}
 															}
 														}
-														if (gameSystem.japan)
+														if (this.japan)
 														{
 															mainText += "増加しました。";
 														}
@@ -1183,9 +1183,9 @@ public partial class gameSystem
 													app.diaSubStr = subText;
 													// Stock left after this use = held count −
 													// usedCount. Zero or less means the item runs out.
-													if (base.get_have_item_num(app, (int)app.use_item_num, 0) - usedCount <= 0)
+													if (this.get_have_item_num(app, (int)app.use_item_num, 0) - usedCount <= 0)
 													{
-														if (gameSystem.japan)
+														if (this.japan)
 														{
 															if (subText != string.Empty)
 															{
@@ -1310,7 +1310,7 @@ public partial class gameSystem
 												if (usedCount == 0)
 												{
 													consumed = 0;
-													if (gameSystem.japan)
+													if (this.japan)
 													{
 														if ((effect == 23 && maxedCount < 4) || (effect == 71 && maxedCount < 2))
 														{
@@ -1352,7 +1352,7 @@ public partial class gameSystem
 													effectSound = 1;
 													app.cptDrw |= 2;
 													string mainText;
-													if (gameSystem.japan)
+													if (this.japan)
 													{
 														if (effect == 23)
 														{
@@ -1362,7 +1362,7 @@ public partial class gameSystem
 														{
 															mainText = string.Format("最大ＨＰ、ＭＰが{0}増加しました。", base.get_str_large_num(app, totalGain, 1));
 														}
-														if (base.get_have_item_num(app, (int)app.use_item_num, 0) - usedCount <= 0)
+														if (this.get_have_item_num(app, (int)app.use_item_num, 0) - usedCount <= 0)
 														{
 															app.diaSubStr = string.Format("{0}を使い切りました｡", this.item_nam_tbl[(int)app.use_item_num]);
 														}
@@ -1377,7 +1377,7 @@ public partial class gameSystem
 														{
 															mainText = string.Format("Max HP & MP increased by {0}.", base.get_str_large_num(app, totalGain, 1));
 														}
-														if (base.get_have_item_num(app, (int)app.use_item_num, 0) - usedCount <= 0)
+														if (this.get_have_item_num(app, (int)app.use_item_num, 0) - usedCount <= 0)
 														{
 															app.diaSubStr = string.Format("{0}: used up.", this.e_item_nam_tbl[(int)app.use_item_num]);
 														}
@@ -1475,7 +1475,7 @@ public partial class gameSystem
 												app.dialogFlg = 2;
 												if (usedCount == 0)
 												{
-													if (gameSystem.japan)
+													if (this.japan)
 													{
 														if (maxedCount == 0)
 														{
@@ -1500,10 +1500,10 @@ public partial class gameSystem
 												else
 												{
 													string mainText;
-													if (gameSystem.japan)
+													if (this.japan)
 													{
 														mainText = string.Format("{0}が{1}増加しました。", jpParamNames[effect - 17], base.get_str_large_num(app, totalGain, 1));
-														if (base.get_have_item_num(app, (int)app.use_item_num, 0) - usedCount <= 0)
+														if (this.get_have_item_num(app, (int)app.use_item_num, 0) - usedCount <= 0)
 														{
 															app.diaSubStr = string.Format("{0}を使い切りました｡", this.item_nam_tbl[(int)app.use_item_num]);
 														}
@@ -1511,7 +1511,7 @@ public partial class gameSystem
 													else
 													{
 														mainText = string.Format("{0} increased by {1}.", enParamNames[effect - 17], base.get_str_large_num(app, totalGain, 1));
-														if (base.get_have_item_num(app, (int)app.use_item_num, 0) - usedCount <= 0)
+														if (this.get_have_item_num(app, (int)app.use_item_num, 0) - usedCount <= 0)
 														{
 															app.diaSubStr = string.Format("{0}: used up.", this.e_item_nam_tbl[(int)app.use_item_num]);
 														}
@@ -1524,7 +1524,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, "使用できません！");
 											}
@@ -1567,7 +1567,7 @@ public partial class gameSystem
 										}
 										this.kill_menu_ret_all(app);
 										this.menu_bup_img_delete(app);
-										gameSystem.shared_data.key_spr_not_draw = 0;
+										this.shared_data.key_spr_not_draw = 0;
 									}
 									else if (effect == 65)
 									{
@@ -1583,7 +1583,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, "これ以上下げられません！");
 											}
@@ -1637,7 +1637,7 @@ public partial class gameSystem
 											if (usedCount == 0)
 											{
 												app.dialogFlg = 2;
-												if (gameSystem.japan)
+												if (this.japan)
 												{
 													base.dialog(app, "すでに最大値なので使用できません！");
 												}
@@ -1651,7 +1651,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, "使用できません！");
 											}
@@ -1700,7 +1700,7 @@ public partial class gameSystem
 										if (app.scr_hensu[1093] == 26)
 										{
 											consumed = 0;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, "ここでは使用できません！");
 											}
@@ -1719,7 +1719,7 @@ public partial class gameSystem
 											{
 												chestMsg = 4;
 											}
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												if (chestMsg == 0)
 												{
@@ -1761,7 +1761,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, "主人公には使用できません！");
 											}
@@ -1807,7 +1807,7 @@ public partial class gameSystem
 										app.not_flip_cnt = 2;
 										this.kill_menu_ret_all(app);
 										this.menu_bup_img_delete(app);
-										gameSystem.shared_data.key_spr_not_draw = 0;
+										this.shared_data.key_spr_not_draw = 0;
 										this.analytics_send_idx(app, 24u, 1L);
 									}
 								}
@@ -1815,7 +1815,7 @@ public partial class gameSystem
 								{
 									consumed = 0;
 									app.dialogFlg = 2;
-									if (gameSystem.japan)
+									if (this.japan)
 									{
 										base.dialog(app, "使用できません！");
 									}
@@ -1845,8 +1845,8 @@ public partial class gameSystem
 										app.item_chk_cnt = usedCount;
 									}
 									this.item_chk(app, (int)app.have_item_list[app.itemIdx], 0);
-									gameSystem.item_reset(app, 4, 2, 1);
-									if (base.get_have_item_num(app, (int)app.use_item_num, 0) == 0)
+									this.item_reset(app, 4, 2, 1);
+									if (this.get_have_item_num(app, (int)app.use_item_num, 0) == 0)
 									{
 										// Auto-return after the last copy only starts when no
 										// dialog is open and the menu is still up. Effects that
@@ -1861,7 +1861,7 @@ public partial class gameSystem
 								else
 								{
 									app.dialogFlg = 2;
-									if (gameSystem.japan)
+									if (this.japan)
 									{
 										base.dialog(app, "捨てられません！");
 									}
@@ -2012,8 +2012,8 @@ public partial class gameSystem
 								int effect2 = (int)this.skill_data_tbl[skillId][9];
 								// SP cost and heal amount are worked out once from the caster
 								// (use_item_chr) before any target is touched.
-								spCost = ace_shouhi_sp_get(app, base.btl_narabi_idx_get(app, (int)app.use_item_chr), (int)this.skill_data_tbl[skillId][0], skillId);
-								int healValue = heel_hp_damage_get(app, app.scr_hensu[498 + (int)app.use_item_chr] + app.scr_hensu[586 + (int)app.use_item_chr] + app.scr_hensu[960 + (int)app.use_item_chr], skillId, base.btl_narabi_idx_get(app, (int)app.use_item_chr));
+								spCost = ace_shouhi_sp_get(app, this.btl_narabi_idx_get(app, (int)app.use_item_chr), (int)this.skill_data_tbl[skillId][0], skillId);
+								int healValue = heel_hp_damage_get(app, app.scr_hensu[498 + (int)app.use_item_chr] + app.scr_hensu[586 + (int)app.use_item_chr] + app.scr_hensu[960 + (int)app.use_item_chr], skillId, this.btl_narabi_idx_get(app, (int)app.use_item_chr));
 								int first;
 								int last;
 								// Heal and cure skills use the target range; column 3 being 0
@@ -2077,7 +2077,7 @@ public partial class gameSystem
 											app.scr_hensu[1029 + chr] = 0;
 											hitCount++;
 											app.dialogFlg = 2;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, "浮遊状態が切り替わりました！");
 											}
@@ -2086,13 +2086,13 @@ public partial class gameSystem
 												base.dialog(app, "Drifting state changed!");
 											}
 										}
-										else if (this.fly_down_chk(app, base.btl_narabi_idx_get(app, chr)) != 0)
+										else if (this.fly_down_chk(app, this.btl_narabi_idx_get(app, chr)) != 0)
 										{
 											app.scr_hensu[1040 + chr] &= -16385;
 											app.scr_hensu[1029 + chr] = 0;
 											hitCount++;
 											app.dialogFlg = 2;
-											if (gameSystem.japan)
+											if (this.japan)
 											{
 												base.dialog(app, "浮遊状態が切り替わりました！");
 											}
@@ -2121,11 +2121,11 @@ public partial class gameSystem
 										// (show_chr), not from use_item_chr, before the frame
 										// returns early.
 										app.scr_hensu[410 + app.scr_hensu[269 + app.show_chr]] -= (short)spCost;
-										base.bskill_exp_add(app, base.btl_narabi_idx_get(app, (int)app.use_item_chr), skillId);
+										this.bskill_exp_add(app, this.btl_narabi_idx_get(app, (int)app.use_item_chr), skillId);
 										this.Update_Counter(app, 1101, 1);
 										this.kill_menu_ret_all(app);
 										this.menu_bup_img_delete(app);
-										gameSystem.shared_data.key_spr_not_draw = 0;
+										this.shared_data.key_spr_not_draw = 0;
 										return;
 									}
 									if (skillType == 10 && healValue > 0 && effect1 != 5 && effect2 != 5 && base.sint_get2(app, app.scr_hensu, 394 + chr, 1115 + chr) > 0)
@@ -2158,7 +2158,7 @@ public partial class gameSystem
 									app.dialogFlg = 2;
 									if ((effect1 == 133 || effect1 == 5 || effect1 == 6) && healValue == 0)
 									{
-										if (gameSystem.japan)
+										if (this.japan)
 										{
 											base.dialog(app, "使用できません！");
 										}
@@ -2167,7 +2167,7 @@ public partial class gameSystem
 											base.dialog(app, "Can't be used!");
 										}
 									}
-									else if (gameSystem.japan)
+									else if (this.japan)
 									{
 										base.dialog(app, "すでに最大値なので使用できません！");
 									}
@@ -2183,7 +2183,7 @@ public partial class gameSystem
 									this.Update_Counter(app, 1101, 1);
 									app.use_item_wait_cnt = 0;
 									app.scr_hensu[410 + app.scr_hensu[269 + app.show_chr]] -= (short)spCost;
-									base.bskill_exp_add(app, base.btl_narabi_idx_get(app, (int)app.use_item_chr), skillId);
+									this.bskill_exp_add(app, this.btl_narabi_idx_get(app, (int)app.use_item_chr), skillId);
 									// When remaining SP can no longer pay for another cast, return
 									// to the skill list after the wait.
 									if ((int)app.scr_hensu[410 + app.scr_hensu[269 + app.show_chr]] < spCost && keepOpen == 0 && app.mnuFlg != 0 && app.dialogFlg == 0)
@@ -2454,7 +2454,7 @@ public partial class gameSystem
 						{
 							// Entry 11 is locked by crack_flg, any entry by main_menu_lock_chk,
 							// and entry 4 by flag 100.
-							if ((app.selMnu == 11 && gameSystem.shared_data.crack_flg != 0) || (this.main_menu_lock_chk(app, (int)app.selMnu) == 0 || (app.selMnu == 4 && app.scr_flg[100] != 0)))
+							if ((app.selMnu == 11 && this.shared_data.crack_flg != 0) || (this.main_menu_lock_chk(app, (int)app.selMnu) == 0 || (app.selMnu == 4 && app.scr_flg[100] != 0)))
 							{
 								locked = true;
 							}

@@ -166,7 +166,7 @@ public partial class gameSystem
 			this.stat_gage_draw(app, app.btl_chr_sp[j], app.btl_chr_sp_max[j], baseX + 206 + 122 + KEY_DIR_ANA_ALL, baseY + 79, 1);
 			// iconNum is the number of status icons to draw. It is used to shift the start left so
 			// the row stays right-aligned; iconCnt moves each icon to the right.
-			iconNum = gameSystem.st_icon_draw_num_get(app, app.btl_chr_stat[j] & 26112, 1);
+			iconNum = this.st_icon_draw_num_get(app, app.btl_chr_stat[j] & 26112, 1);
 			iconMax = gameSystem.stat_darw_list.Length;
 			iconCnt = 0;
 			int k = 0;
@@ -505,7 +505,7 @@ public partial class gameSystem
 						msg = string.Format("{0} acquired!", gameSystem.e_skill_name_tbl[app.btl_get_skill[j][(int)app.get_skill_tbl_idx[j]] - 1]);
 					}
 					this.window_draw(app, baseX - KEY_DIR_ANA_ALL + 442, baseY + 62, 478, KEY_DIR_ANA_ALL, 1, 4, 100);
-					this.draw_ptn_sub2(app, gameSystem.get_skill_icon(app.btl_get_skill[j][(int)app.get_skill_tbl_idx[j]] - 1), baseX - KEY_DIR_ANA_ALL + 442 + KEY_DIR_26 + KEY_DIR_27 - KEY_DIR_ASTER, baseY + 62 + 14 - 8, KEY_DIR_ALL, KEY_DIR_ALL, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+					this.draw_ptn_sub2(app, this.get_skill_icon(app.btl_get_skill[j][(int)app.get_skill_tbl_idx[j]] - 1), baseX - KEY_DIR_ANA_ALL + 442 + KEY_DIR_26 + KEY_DIR_27 - KEY_DIR_ASTER, baseY + 62 + 14 - 8, KEY_DIR_ALL, KEY_DIR_ALL, 0, 100, 100, 0, 0, 0, 0, 0, 0);
 					__setColor(app, 16776960);
 					this.drawString_sub(app, msg, baseX - KEY_DIR_ANA_ALL + 442 + KEY_DIR_26 + KEY_DIR_27, baseY + 62 + 14, 0);
 				}
@@ -521,7 +521,7 @@ public partial class gameSystem
 					}
 					this.window_draw(app, baseX - KEY_DIR_ANA_ALL + 442, baseY + 62, 478, KEY_DIR_ANA_ALL, 1, 4, 100);
 					__setColor(app, 16776960);
-					this.draw_ptn_sub2(app, gameSystem.get_skill_icon(app.btl_get_skill[j][app.get_skill_tbl_idx[j] - 1] - 1), baseX - KEY_DIR_ANA_ALL + 442 + KEY_DIR_26 + KEY_DIR_27 - KEY_DIR_ASTER, baseY + 62 + 14 - 8, KEY_DIR_ALL, KEY_DIR_ALL, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+					this.draw_ptn_sub2(app, this.get_skill_icon(app.btl_get_skill[j][app.get_skill_tbl_idx[j] - 1] - 1), baseX - KEY_DIR_ANA_ALL + 442 + KEY_DIR_26 + KEY_DIR_27 - KEY_DIR_ASTER, baseY + 62 + 14 - 8, KEY_DIR_ALL, KEY_DIR_ALL, 0, 100, 100, 0, 0, 0, 0, 0, 0);
 					this.drawString_sub(app, msg, baseX - KEY_DIR_ANA_ALL + 442 + KEY_DIR_26 + KEY_DIR_27, baseY + 62 + 14, 0);
 				}
 			}
@@ -725,7 +725,7 @@ public partial class gameSystem
 							msg = string.Format("{0} acquired!", gameSystem.e_skill_name_tbl[app.btl_get_skill[j][(int)app.get_skill_tbl_idx[j]] - 1]);
 						}
 						this.window_draw(app, baseX + 442 - 100, baseY + 62 - KEY_DIR_SHARP + app.lvup_ani[0][j] * 6, 478, KEY_DIR_ANA_ALL, 1, 4, 100);
-						this.draw_ptn_sub2(app, gameSystem.get_skill_icon(app.btl_get_skill[j][(int)app.get_skill_tbl_idx[j]] - 1), baseX + 442 + KEY_DIR_26 + KEY_DIR_27 - KEY_DIR_ASTER - 100, baseY + 62 + 14 - KEY_DIR_SHARP + app.lvup_ani[0][j] * 6 - 8, KEY_DIR_ALL, KEY_DIR_ALL, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+						this.draw_ptn_sub2(app, this.get_skill_icon(app.btl_get_skill[j][(int)app.get_skill_tbl_idx[j]] - 1), baseX + 442 + KEY_DIR_26 + KEY_DIR_27 - KEY_DIR_ASTER - 100, baseY + 62 + 14 - KEY_DIR_SHARP + app.lvup_ani[0][j] * 6 - 8, KEY_DIR_ALL, KEY_DIR_ALL, 0, 100, 100, 0, 0, 0, 0, 0, 0);
 						__setColor(app, 16776960);
 						this.drawString_sub(app, msg, baseX + 442 + KEY_DIR_26 + KEY_DIR_27 - 100, baseY + 62 + 14 - KEY_DIR_SHARP + app.lvup_ani[0][j] * 6, 0);
 					}
@@ -752,7 +752,7 @@ public partial class gameSystem
 			int ofsY = KEY_DIR_26;
 			// The item list is drawn only when no battle effect is active: either there is no
 			// effect index or its slot holds -1.
-			if (app.battle_efe_idx == -1 || gameSystem.shared_data.efe_buff_data_efe_no[(int)app.battle_efe_idx] == -1)
+			if (app.battle_efe_idx == -1 || this.shared_data.efe_buff_data_efe_no[(int)app.battle_efe_idx] == -1)
 			{
 				// Long lists move the window up (-40 for more than 5 items, -120 for more than 7)
 				// so more rows fit on screen.
@@ -837,6 +837,6 @@ public partial class gameSystem
 		}
 		this.setClipPop();
 		// The draw counter is reset every frame this screen is drawn.
-		gameSystem.shared_data.draw_counter = 0;
+		this.shared_data.draw_counter = 0;
 	}
 }
