@@ -27,7 +27,7 @@ public partial class gameSystem
 				num = 2;
 			}
 			this.__setColor(app, array5[num]);
-			if (this.japan)
+			if (japan)
 			{
 				this.drawString_sub(app, array[i], KEY_DIR_28, 106 + i * KEY_DIR_MAX, 8);
 			}
@@ -64,7 +64,7 @@ public partial class gameSystem
 						num4 = KEY_DIR_10;
 					}
 					this.__setColor(app, 65535);
-					if (this.japan)
+					if (japan)
 					{
 						this.drawString_sub(app, "＋", 234, 106 + i * KEY_DIR_MAX, 8);
 						this.draw_kazu_str_sub(app, num3, 1, 330 + num4, 106 + i * KEY_DIR_MAX, 1, 8, -1);
@@ -84,7 +84,7 @@ public partial class gameSystem
 			this.__setColor(app, 16777215);
 			for (int j = 0; j < 2; j++)
 			{
-				if (this.japan)
+				if (japan)
 				{
 					this.drawString_sub(app, this.get_quest_setumei_chg(app, this.item_setumei_tbl[(app.have_item_list[app.itemIdx] << 1) + j]), 480, KEY_DIR_2 + j * KEY_DIR_16, 9);
 				}
@@ -101,7 +101,7 @@ public partial class gameSystem
 			// A value of -2 tells item_list_draw to hide the cursor highlight and the fade edges.
 			num5 = -2;
 		}
-		if (this.japan)
+		if (japan)
 		{
 			this.item_list_draw(app, 452, 84, 416, 116, 0, 122, app.have_item_list, this.item_nam_tbl, ref app.itemIdxSta, 4, app.have_item_list_max, 1, app.itemIdx, num5, 10, -1);
 		}
@@ -147,7 +147,7 @@ public partial class gameSystem
 			// When selUse is 1, the Select All button reads "Clear All".
 			if (k == 1 && app.selUse == 1)
 			{
-				if (this.japan)
+				if (japan)
 				{
 					this.drawString_sub(app, "全解除", 102 + k % 2 * 206, 523 - k / 2 * USER_KEY_BUTTON_MAX, 9);
 				}
@@ -156,7 +156,7 @@ public partial class gameSystem
 					this.drawString_sub(app, "Clear All", 102 + k % 2 * 206, 523 - k / 2 * USER_KEY_BUTTON_MAX, 9);
 				}
 			}
-			else if (this.japan)
+			else if (japan)
 			{
 				this.drawString_sub(app, array2[k], 102 + k % 2 * 206, 523 - k / 2 * USER_KEY_BUTTON_MAX, 9);
 			}
@@ -171,7 +171,7 @@ public partial class gameSystem
 			}
 		}
 		this.__setColor(app, 16777215);
-		if (this.japan)
+		if (japan)
 		{
 			this.drawString_sub(app, this.nurture_setumei_tbl[app.selGrp], 480, 586, 9);
 		}
@@ -182,7 +182,7 @@ public partial class gameSystem
 		if (app.genFlg == 1)
 		{
 			this.fillRectRGB(0, 0, 960, 640, 2130706432, 0, 1);
-			if (this.japan)
+			if (japan)
 			{
 				this.sel_window_draw(app, 8, 205, this.menu_sel_str_tbl[KEY_DIR_ANA_ALL2], this.menu_sel_ans_str_tbl[KEY_DIR_ANA_ALL2], 2, app.selAsk, 14, 0);
 			}
@@ -191,7 +191,7 @@ public partial class gameSystem
 				this.sel_window_draw(app, 8, 205, this.e_menu_sel_str_tbl[KEY_DIR_ANA_ALL2], this.e_menu_sel_ans_str_tbl[KEY_DIR_ANA_ALL2], 2, app.selAsk, 14, 0);
 			}
 			this.__setColor(app, 16711680);
-			if (this.japan)
+			if (japan)
 			{
 				this.drawString_sub(app, "(与えた後にやり直しはできません)", 480, 259, 9);
 			}
@@ -205,7 +205,7 @@ public partial class gameSystem
 			this.fillRectRGB(0, 0, 960, 640, 2130706432, 0, 1);
 			this.window_draw(app, 8, 205, 944, 230, 1, 5, 100);
 			this.__setColor(app, 16777215);
-			if (this.japan)
+			if (japan)
 			{
 				this.drawString_sub(app, "ジェムを与えました。", 480, 304, 9);
 			}
@@ -552,7 +552,7 @@ public partial class gameSystem
 					}
 					else if (list[num13] == -1)
 					{
-						if (this.japan)
+						if (japan)
 						{
 							this.drawString_sub(app, "？？？？？？？？？", x + KEY_DIR_17, num9 + KEY_DIR_3 + 4, 8);
 						}
@@ -587,7 +587,7 @@ public partial class gameSystem
 					this.drawString_sub(app, draw_str_tbl[(int)list[num13]], num8 + USER_KEY_BUTTON_MAX, num9 + 10, num3);
 					// Shows the count left after the queued units are taken off.
 					this.draw_kazu_str_sub(app, this.get_have_item_num(app, (int)list[num13], 1) - app.shop_price_list[num13], 1, num8 + USER_KEY_BUTTON_MAX + 300, num9 + 10, 1, 8, -1);
-					if (this.japan)
+					if (japan)
 					{
 						this.drawString_sub(app, this.ace_add_setumei_tbl[(int)list[num13] - 230], num8 + 208, num9 + KEY_DIR_26, 9);
 					}
@@ -714,7 +714,7 @@ public partial class gameSystem
 			// Direct keys are ignored while any joyCnt bit in the 1225 mask is held.
 			if ((app.joyCnt & 1225L) == 0L && (app.joyTrg & this.key_def_tbl[chk_key_str + i]) != 0L)
 			{
-				int num3 = this.get_sc_key_idx(app.joyTrg & this.key_def_tbl[chk_key_str + i]) - chk_key_str;
+				int num3 = get_sc_key_idx(app.joyTrg & this.key_def_tbl[chk_key_str + i]) - chk_key_str;
 				if (now_sel != sel_sta + num3)
 				{
 					this.snd_req_sub(app, KEY_DIR_8, 1);
@@ -815,7 +815,7 @@ public partial class gameSystem
 					this.__setColor(app, 9737364);
 					num15 = KEY_DIR_ANA_ALL;
 				}
-				if (this.japan)
+				if (japan)
 				{
 					this.drawString_sub(app, "" + this.title_str_tbl[(int)code[num14]], x + this.dram_roll_width[drag_id] / 2, num11 + this.drag_btn_height[drag_id] / 2 - KEY_DIR_SC_DN, num4);
 				}
@@ -852,7 +852,7 @@ public partial class gameSystem
 				}
 				else if (code[num14] == -1)
 				{
-					if (this.japan)
+					if (japan)
 					{
 						this.drawString_sub(app, "？？？？？？？？？", x + this.dram_roll_width[drag_id] / 2, num11 + this.drag_btn_height[drag_id] / 2 - KEY_DIR_SC_DN, num4);
 					}

@@ -333,7 +333,7 @@ public partial class gameSystem
 							}
 							this.wep_name_draw(app, app.shop_item_list[idx], drawX + 60, drawY + 10, 0, 8);
 							this.wep_option_draw(app, drawX + 58, drawY + KEY_DIR_24, (short)(app.scr_hensu[1700 + app.shop_item_list[idx]] >> 8 & 255), 0);
-							if (this.japan)
+							if (japan)
 							{
 								this.drawString_sub(app, "ＡＴＫ", drawX + 189 - KEY_DIR_2, drawY + 72, 8);
 							}
@@ -345,7 +345,7 @@ public partial class gameSystem
 							work = this.get_have_wep_atk(app, (int)app.shop_item_list[idx], 2);
 							if (work > 0)
 							{
-								if (this.japan)
+								if (japan)
 								{
 									this.drawString_sub(app, "＋", drawX + 366 + 6 - USER_KEY_BUTTON_MAX, drawY + 72, 8);
 									this.draw_kazu_str_sub(app, work, 1, drawX + 366, drawY + 72, 1, 8, KEY_DIR_2);
@@ -391,7 +391,7 @@ public partial class gameSystem
 							{
 								this.draw_kazu_str_sub(app, alpha, 1, drawX + 357 - KEY_DIR_2, drawY + 10, 1, 8, KEY_DIR_2);
 								this.drawString_sub(app, draw_str_tbl[itemNo], drawX + 60, drawY + 10, 8);
-								if (this.japan)
+								if (japan)
 								{
 									this.drawString_sub(app, "ＤＥＦ", drawX + 260 - KEY_DIR_18, drawY + KEY_DIR_28, 8);
 									// Armour defence is looked up by item number minus 180,
@@ -415,7 +415,7 @@ public partial class gameSystem
 								this.drawString_sub(app, draw_str_tbl[itemNo], drawX + 60, drawY + KEY_DIR_11, 8);
 							}
 						}
-						else if (this.japan)
+						else if (japan)
 						{
 							this.drawString_sub(app, "装備を外す", drawX + 60, drawY + KEY_DIR_11, 8);
 						}
@@ -468,7 +468,7 @@ public partial class gameSystem
 										}
 										work++;
 									}
-									if (this.japan)
+									if (japan)
 									{
 										this.drawString_sub(app, text + "で習得", drawX + 60 - 8, drawY + KEY_DIR_11 + KEY_DIR_2, 8);
 									}
@@ -478,7 +478,7 @@ public partial class gameSystem
 									}
 									this.setFont(0, KEY_DIR_10);
 								}
-								else if (this.japan)
+								else if (japan)
 								{
 									this.drawString_sub(app, "ＬＶ" + this.get_str_large_num(app, this.skill_data_tbl[itemNo * -1][6], 1) + "で習得", drawX + 60 - 8, drawY + KEY_DIR_11, 8);
 								}
@@ -517,7 +517,7 @@ public partial class gameSystem
 										}
 										work++;
 									}
-									if (this.japan)
+									if (japan)
 									{
 										this.drawString_sub(app, text + "で習得", drawX + 60 - 8, drawY + KEY_DIR_11 + KEY_DIR_2, 8);
 									}
@@ -527,16 +527,16 @@ public partial class gameSystem
 									}
 									this.setFont(0, KEY_DIR_10);
 								}
-								else if (this.japan)
+								else if (japan)
 								{
-									this.drawString_sub(app, this.zoku_name_tbl[this.math_log(this.skill_data_tbl[itemNo * -1][1])] + "ＬＶ" + this.get_str_large_num(app, this.skill_data_tbl[itemNo * -1][6], 1) + "で習得", drawX + 60 - 8, drawY + KEY_DIR_11, 8);
+									this.drawString_sub(app, zoku_name_tbl[this.math_log(this.skill_data_tbl[itemNo * -1][1])] + "ＬＶ" + this.get_str_large_num(app, this.skill_data_tbl[itemNo * -1][6], 1) + "で習得", drawX + 60 - 8, drawY + KEY_DIR_11, 8);
 								}
 								else
 								{
-									this.drawString_sub(app, this.e_zoku_name_tbl[this.math_log(this.skill_data_tbl[itemNo * -1][1])] + "Lv" + this.get_str_large_num(app, this.skill_data_tbl[itemNo * -1][6], 1) + " needed", drawX + 60 - 8, drawY + KEY_DIR_11, 8);
+									this.drawString_sub(app, e_zoku_name_tbl[this.math_log(this.skill_data_tbl[itemNo * -1][1])] + "Lv" + this.get_str_large_num(app, this.skill_data_tbl[itemNo * -1][6], 1) + " needed", drawX + 60 - 8, drawY + KEY_DIR_11, 8);
 								}
 							}
-							else if (this.japan)
+							else if (japan)
 							{
 								// Numbers past the range above are learned by an item; the item
 								// name comes from an offset into the item name table.
@@ -593,7 +593,7 @@ public partial class gameSystem
 							// is shown.
 							itemNo = app.scr_hensu[514 + (itemNo - 150)];
 							wepOpt = app.scr_hensu[1694 + (haveIdx - 150)];
-							if (this.japan)
+							if (japan)
 							{
 								this.drawString_sub(app, "Ｅ", drawX + 60 - KEY_DIR_16, drawY + 10, 8);
 							}
@@ -616,7 +616,7 @@ public partial class gameSystem
 						{
 							this.wep_name_draw(app, haveIdx, drawX + 60, drawY + 10, 0, 8);
 							this.wep_option_draw(app, drawX + 58, drawY + KEY_DIR_24, (short)wepOpt, 0);
-							if (this.japan)
+							if (japan)
 							{
 								this.drawString_sub(app, "ＡＴＫ", drawX + 189 - KEY_DIR_2, drawY + 72, 8);
 							}
@@ -628,7 +628,7 @@ public partial class gameSystem
 							work = this.get_have_wep_atk(app, haveIdx, 2);
 							if (work > 0)
 							{
-								if (this.japan)
+								if (japan)
 								{
 									this.drawString_sub(app, "＋", drawX + 366 - USER_KEY_BUTTON_MAX + 4, drawY + 72, 8);
 									this.draw_kazu_str_sub(app, work, 1, drawX + 366, drawY + 72, 1, 8, KEY_DIR_2);
@@ -724,7 +724,7 @@ public partial class gameSystem
 						// notice instead of counts.
 						if (app.shop_mode == 8 && app.scr_hensu[90] == 0 && idx >= this.kakin_item_para.GetLength(0))
 						{
-							if (this.japan)
+							if (japan)
 							{
 								this.drawString_sub(app, "■付きデータの物語終盤で利用可", drawX + 60, drawY + 60, 8);
 							}
@@ -738,7 +738,7 @@ public partial class gameSystem
 							if (app.shop_mode == 1 && app.shop_sell_type == 0)
 							{
 								this.wep_option_draw(app, drawX + 58, drawY + KEY_DIR_24, (short)(app.scr_hensu[1700 + app.have_item_list[idx]] >> 8 & 255), 0);
-								if (this.japan)
+								if (japan)
 								{
 									this.drawString_sub(app, "ＡＴＫ", drawX + 189 - KEY_DIR_2 - 126, drawY + 72, 8, KEY_DIR_6);
 								}
@@ -750,7 +750,7 @@ public partial class gameSystem
 								work = this.get_have_wep_atk(app, (int)app.have_item_list[idx], 2);
 								if (work > 0)
 								{
-									if (this.japan)
+									if (japan)
 									{
 										this.drawString_sub(app, "＋", drawX + 366 - USER_KEY_BUTTON_MAX - 121, drawY + 72, 8);
 										this.draw_kazu_str_sub(app, work, 1, drawX + 366 - 130, drawY + 72, 1, 8, KEY_DIR_2);
@@ -770,7 +770,7 @@ public partial class gameSystem
 									this.minus_draw_str(app, drawX + 372, drawY + 71, 5, 1, 8, KEY_DIR_2);
 								}
 								this.__setColor(app, 16759296);
-								if (this.japan)
+								if (japan)
 								{
 									this.drawString_sub(app, "Ｇ", drawX + 372 + KEY_DIR_2 + 5, drawY + 71, 8);
 								}
@@ -797,7 +797,7 @@ public partial class gameSystem
 							{
 								if ((this.item_dat_tbl[itemNo][0] & 1) != 0)
 								{
-									if (this.japan)
+									if (japan)
 									{
 										this.drawString_sub(app, "ＡＴＫ", drawX + 270, drawY + 60, 8, KEY_DIR_6);
 										this.draw_kazu_str_sub(app, this.wep_str_tbl[itemNo - 100], 1, drawX + 372, drawY + 60, 1, 8, KEY_DIR_2);
@@ -812,7 +812,7 @@ public partial class gameSystem
 								}
 								else
 								{
-									if (this.japan)
+									if (japan)
 									{
 										this.drawString_sub(app, "ＤＥＦ", drawX + 270, drawY + 60, 8, KEY_DIR_6);
 										this.draw_kazu_str_sub(app, this.amr_def_tbl[itemNo - 180], 1, drawX + 372, drawY + 60, 1, 8, KEY_DIR_2);
@@ -827,7 +827,7 @@ public partial class gameSystem
 								}
 								if (app.shop_mode == 8)
 								{
-									if (this.japan)
+									if (japan)
 									{
 										this.drawString_sub(app, "装備中", drawX + 60, drawY + 60, 8);
 										// Equipped count is total owned minus the unequipped
@@ -846,7 +846,7 @@ public partial class gameSystem
 								}
 								else if ((this.item_dat_tbl[itemNo][0] & 1) != 0)
 								{
-									if (this.japan)
+									if (japan)
 									{
 										this.drawString_sub(app, "所持数", drawX + 84 - KEY_DIR_9, drawY + 60, 8);
 										this.draw_kazu_str_sub(app, work, 1, drawX + 240, drawY + 60, 1, 8, KEY_DIR_2);
@@ -861,7 +861,7 @@ public partial class gameSystem
 										this.draw_kazu_str_sub(app, sub, 1, drawX + 240 - KEY_DIR_SHARP - 8 - KEY_DIR_4, drawY + 60, 1, 8, KEY_DIR_2);
 									}
 								}
-								else if (this.japan)
+								else if (japan)
 								{
 									this.drawString_sub(app, "所持数", drawX + 84, drawY + 60, 8);
 									this.draw_kazu_str_sub(app, work, 1, drawX + 240, drawY + 60, 1, 8, KEY_DIR_2);
@@ -879,7 +879,7 @@ public partial class gameSystem
 						}
 						else if (app.shop_mode == 8 && (this.item_dat_tbl[itemNo][0] & 260) != 0)
 						{
-							if (this.japan)
+							if (japan)
 							{
 								this.drawString_sub(app, "装備中", drawX + 84, drawY + 60, 8);
 								this.draw_kazu_str_sub(app, this.get_have_item_num(app, itemNo, 0) - this.get_have_item_num(app, itemNo, 1), 1, drawX + 84 + 90, drawY + 60, 1, 8, KEY_DIR_2);
@@ -899,7 +899,7 @@ public partial class gameSystem
 							this.draw_kazu_str_sub(app, this.get_have_item_num(app, itemNo, 0), 1, drawX + 240, drawY + 60, 1, 8, KEY_DIR_2);
 							if ((this.item_dat_tbl[itemNo][0] & 260) != 0)
 							{
-								if (this.japan)
+								if (japan)
 								{
 									this.drawString_sub(app, "／", drawX + 240 - KEY_DIR_18 - 4, drawY + 60, 8);
 									this.draw_kazu_str_sub(app, this.get_have_item_num(app, itemNo, 1), 1, drawX + 240 - KEY_DIR_SHARP - 8, drawY + 60, 1, 8, KEY_DIR_2);
@@ -912,7 +912,7 @@ public partial class gameSystem
 							}
 							else if (app.shop_mode == 8 && this.kakin_item_para[idx, 3] > 1)
 							{
-								if (this.japan)
+								if (japan)
 								{
 									this.drawString_sub(app, this.kakin_item_para[idx, 3] + "個セット", drawX + 240 + 18 + 32, drawY + 60, 8);
 								}
@@ -921,7 +921,7 @@ public partial class gameSystem
 									this.drawString_sub(app, this.kakin_item_para[idx, 3] + " set", drawX + 240 + 18 + 32, drawY + 60, 8);
 								}
 							}
-							if (this.japan)
+							if (japan)
 							{
 								this.drawString_sub(app, "所持数", drawX + 84, drawY + 60, 8);
 							}
@@ -956,7 +956,7 @@ public partial class gameSystem
 							else if (app.shop_mode == 4)
 							{
 								this.__setColor(app, 16759296);
-								if (this.japan)
+								if (japan)
 								{
 									this.drawString_sub(app, "枚", drawX + 372 + KEY_DIR_2 + 7, drawY + KEY_DIR_13, 8);
 								}
@@ -968,7 +968,7 @@ public partial class gameSystem
 							else
 							{
 								this.__setColor(app, 16759296);
-								if (this.japan)
+								if (japan)
 								{
 									this.drawString_sub(app, "Ｇ", drawX + 372 + KEY_DIR_2 + 5, drawY + KEY_DIR_13, 8);
 								}

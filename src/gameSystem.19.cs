@@ -812,7 +812,7 @@ public partial class gameSystem
                                 // 100 chance of yielding a single weapon, which resets the
                                 // counter. The seed minus KEY_DIR_14 must stay within 0 to 3 to
                                 // index tmp3.
-                                if (app.scr_hensu[3621] >= 10 && app.have_item_list[app.itemIdx] < KEY_DIR_18 && (gameSystem.srnd(app) % 100 == 0))//ハマームギと10回収穫以上で、一定確率発生
+                                if (app.scr_hensu[3621] >= 10 && app.have_item_list[app.itemIdx] < KEY_DIR_18 && (srnd(app) % 100 == 0))//ハマームギと10回収穫以上で、一定確率発生
                                 {
                                     short[] tmp3 = new short[] { 157, 117, 177, 137 };
                                     app.scr_hensu[3597 + app.selCurPos] = tmp3[app.have_item_list[app.itemIdx] - KEY_DIR_14];
@@ -825,7 +825,7 @@ public partial class gameSystem
                                     // n gives product KEY_DIR_24 + n.
                                     app.scr_hensu[3597 + app.selCurPos] = (short)(KEY_DIR_24 + (app.have_item_list[app.itemIdx] - KEY_DIR_14));
 
-                                    i = gameSystem.srnd(app) % 100;
+                                    i = srnd(app) % 100;
                                     for (w = 0; w < 4; w++)
                                     {
                                         if (i < tmp1[w]) break;

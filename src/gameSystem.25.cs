@@ -166,11 +166,11 @@ public partial class gameSystem
 			{
 				if (gameSystem.japan)
 				{
-					app.semi_auto_msg += gameSystem.item_nam_tbl[(int)app.scr_hensu[992 + num]];
+					app.semi_auto_msg += item_nam_tbl[(int)app.scr_hensu[992 + num]];
 				}
 				else
 				{
-					app.semi_auto_msg += gameSystem.e_item_nam_tbl[(int)app.scr_hensu[992 + num]];
+					app.semi_auto_msg += e_item_nam_tbl[(int)app.scr_hensu[992 + num]];
 				}
 			}
 			else if (gameSystem.japan)

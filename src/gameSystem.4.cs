@@ -79,25 +79,25 @@ public partial class gameSystem
                         image_delete(app, 4 + pos);
                         if (num <= 1)
                         {
-                            image_ptn_set_name_png(app, "set1", 4 + pos, this.bup00_ptn, 675, 0, KEY_ALL_WORK_IDX);
+                            image_ptn_set_name_png(app, "set1", 4 + pos, bup00_ptn, 675, 0, KEY_ALL_WORK_IDX);
                         }
                         else
                         {
                             if (num <= 2)
                             {
-                                image_ptn_set_name_png(app, "set1", 4 + pos, this.bup01_ptn, 722, 1, KEY_ALL_WORK_IDX);
+                                image_ptn_set_name_png(app, "set1", 4 + pos, bup01_ptn, 722, 1, KEY_ALL_WORK_IDX);
                             }
                             else
                             {
                                 if (num <= 3)
                                 {
-                                    image_ptn_set_name_png(app, "set1", 4 + pos, this.bup02_ptn, 769, 2, KEY_ALL_WORK_IDX);
+                                    image_ptn_set_name_png(app, "set1", 4 + pos, bup02_ptn, 769, 2, KEY_ALL_WORK_IDX);
                                 }
                                 else
                                 {
                                     if (num <= 4)
                                     {
-                                        image_ptn_set_name_png(app, "set1", 4 + pos, this.bup03_ptn, 816, 3, KEY_ALL_WORK_IDX);
+                                        image_ptn_set_name_png(app, "set1", 4 + pos, bup03_ptn, 816, 3, KEY_ALL_WORK_IDX);
                                     }
                                     else
                                     {

@@ -137,7 +137,7 @@ public partial class gameSystem
 						app.use_item_chr = -1;
 						app.item_use_mode = 0;
 						app.mnuFlg &= -129;
-						gameSystem.efe_all_reset(0, 0);
+						this.efe_all_reset(0, 0);
 						// Once the inventory list is empty, the item cursor goes back to the top.
 						if (app.have_item_list_max <= 0)
 						{
@@ -195,7 +195,7 @@ public partial class gameSystem
 							app.use_item_chr = -1;
 							app.item_use_mode = 0;
 							app.mnuFlg &= -268435457;
-							gameSystem.efe_all_reset(0, 0);
+							this.efe_all_reset(0, 0);
 							app.sub_cock_draw_cancel_flg = 0;
 							if (app.have_item_list_max <= 0)
 							{
@@ -368,7 +368,7 @@ public partial class gameSystem
 										if (usedCount == 0)
 										{
 											app.dialogFlg = 2;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												base.dialog(app, "すでに最大値なので使用できません！");
 											}
@@ -421,7 +421,7 @@ public partial class gameSystem
 											if (usedCount == 0)
 											{
 												app.dialogFlg = 2;
-												if (this.japan)
+												if (gameSystem.japan)
 												{
 													base.dialog(app, "すでに最大値なので使用できません！");
 												}
@@ -435,7 +435,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												base.dialog(app, "使用できません！");
 											}
@@ -531,7 +531,7 @@ public partial class gameSystem
 										if (usedCount == 0)
 										{
 											app.dialogFlg = 2;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												base.dialog(app, "すでに最大値なので使用できません！");
 											}
@@ -557,7 +557,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												base.dialog(app, "使用できません！");
 											}
@@ -580,7 +580,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												base.dialog(app, "使用できません！");
 											}
@@ -602,7 +602,7 @@ public partial class gameSystem
 											this.snd_req_sub(app, 17u, 1u);
 											effectSound = 1;
 											app.dialogFlg = 2;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												// At 1 copy or fewer, this use empties the stock, so
 												// the used-up line goes into the sub message.
@@ -625,7 +625,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												base.dialog(app, "使用できません！");
 											}
@@ -646,7 +646,7 @@ public partial class gameSystem
 											this.snd_req_sub(app, 17u, 1u);
 											effectSound = 1;
 											app.dialogFlg = 2;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												if (this.get_have_item_num(app, (int)app.use_item_num, 0) <= 1)
 												{
@@ -667,7 +667,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												base.dialog(app, "使用できません！");
 											}
@@ -690,7 +690,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												base.dialog(app, "使用できません！");
 											}
@@ -725,7 +725,7 @@ public partial class gameSystem
 											{
 												consumed = 0;
 												app.dialogFlg = 2;
-												if (this.japan)
+												if (gameSystem.japan)
 												{
 													base.dialog(app, "効果がありませんでした!");
 												}
@@ -739,7 +739,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												base.dialog(app, "使用できません!");
 											}
@@ -796,13 +796,13 @@ public partial class gameSystem
 											base.sint_bit_set(app, app.scr_hensu, 602 + chr * 1, 1, skillIdx + 1, 1);
 											app.cptDrw |= 2;
 											this.snd_req_sub(app, 17u, 1u);
-											if (this.japan)
+											if (gameSystem.japan)
 											{
-												base.dialog(app, this.skill_name_tbl[skillIdx] + "を習得した！");
+												base.dialog(app, skill_name_tbl[skillIdx] + "を習得した！");
 											}
 											else
 											{
-												base.dialog(app, this.e_skill_name_tbl[skillIdx] + " acquired!");
+												base.dialog(app, e_skill_name_tbl[skillIdx] + " acquired!");
 											}
 										}
 										else if ((int)app.scr_hensu[3050 + chr * 68 + skillIdx] + 1 < 99)
@@ -815,7 +815,7 @@ public partial class gameSystem
 											}
 											app.cptDrw |= 2;
 											this.snd_req_sub(app, 17u, 1u);
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												base.dialog(app, "スキルレベルがアップしました");
 											}
@@ -828,7 +828,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												base.dialog(app, "これ以上スキルレベルを上げられません");
 											}
@@ -1007,7 +1007,7 @@ public partial class gameSystem
 												if (usedCount == 0)
 												{
 													consumed = 0;
-													if (this.japan)
+													if (gameSystem.japan)
 													{
 														// maxedCount under the stat count means some stat
 														// was blocked only by its mode-0 value, so the
@@ -1081,7 +1081,7 @@ public partial class gameSystem
 																// goes on whichever line is last.
 																if (shown < 2)
 																{
-																	if (this.japan)
+																	if (gameSystem.japan)
 																	{
 																		if (mainText != string.Empty)
 																		{
@@ -1098,7 +1098,7 @@ public partial class gameSystem
 																		mainText = mainText + enStatNames[s] + " " + gains[2 + s];
 																	}
 																}
-																else if (this.japan)
+																else if (gameSystem.japan)
 																{
 																	if (subText != string.Empty)
 																	{
@@ -1117,7 +1117,7 @@ public partial class gameSystem
 																shown++;
 															}
 														}
-														if (this.japan)
+														if (gameSystem.japan)
 														{
 															if (shown < 3)
 															{
@@ -1153,7 +1153,7 @@ public partial class gameSystem
 														{
 															if (gains[s] != 0)
 															{
-																if (this.japan)
+																if (gameSystem.japan)
 																{
 																	if (mainText != string.Empty)
 																	{
@@ -1171,7 +1171,7 @@ public partial class gameSystem
 																}
 															}
 														}
-														if (this.japan)
+														if (gameSystem.japan)
 														{
 															mainText += "増加しました。";
 														}
@@ -1185,7 +1185,7 @@ public partial class gameSystem
 													// usedCount. Zero or less means the item runs out.
 													if (this.get_have_item_num(app, (int)app.use_item_num, 0) - usedCount <= 0)
 													{
-														if (this.japan)
+														if (gameSystem.japan)
 														{
 															if (subText != string.Empty)
 															{
@@ -1310,7 +1310,7 @@ public partial class gameSystem
 												if (usedCount == 0)
 												{
 													consumed = 0;
-													if (this.japan)
+													if (gameSystem.japan)
 													{
 														if ((effect == 23 && maxedCount < 4) || (effect == 71 && maxedCount < 2))
 														{
@@ -1352,7 +1352,7 @@ public partial class gameSystem
 													effectSound = 1;
 													app.cptDrw |= 2;
 													string mainText;
-													if (this.japan)
+													if (gameSystem.japan)
 													{
 														if (effect == 23)
 														{
@@ -1475,7 +1475,7 @@ public partial class gameSystem
 												app.dialogFlg = 2;
 												if (usedCount == 0)
 												{
-													if (this.japan)
+													if (gameSystem.japan)
 													{
 														if (maxedCount == 0)
 														{
@@ -1500,7 +1500,7 @@ public partial class gameSystem
 												else
 												{
 													string mainText;
-													if (this.japan)
+													if (gameSystem.japan)
 													{
 														mainText = string.Format("{0}が{1}増加しました。", jpParamNames[effect - 17], base.get_str_large_num(app, totalGain, 1));
 														if (this.get_have_item_num(app, (int)app.use_item_num, 0) - usedCount <= 0)
@@ -1524,7 +1524,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												base.dialog(app, "使用できません！");
 											}
@@ -1583,7 +1583,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												base.dialog(app, "これ以上下げられません！");
 											}
@@ -1637,7 +1637,7 @@ public partial class gameSystem
 											if (usedCount == 0)
 											{
 												app.dialogFlg = 2;
-												if (this.japan)
+												if (gameSystem.japan)
 												{
 													base.dialog(app, "すでに最大値なので使用できません！");
 												}
@@ -1651,7 +1651,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												base.dialog(app, "使用できません！");
 											}
@@ -1700,7 +1700,7 @@ public partial class gameSystem
 										if (app.scr_hensu[1093] == 26)
 										{
 											consumed = 0;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												base.dialog(app, "ここでは使用できません！");
 											}
@@ -1719,7 +1719,7 @@ public partial class gameSystem
 											{
 												chestMsg = 4;
 											}
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												if (chestMsg == 0)
 												{
@@ -1761,7 +1761,7 @@ public partial class gameSystem
 										{
 											consumed = 0;
 											app.dialogFlg = 2;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												base.dialog(app, "主人公には使用できません！");
 											}
@@ -1815,7 +1815,7 @@ public partial class gameSystem
 								{
 									consumed = 0;
 									app.dialogFlg = 2;
-									if (this.japan)
+									if (gameSystem.japan)
 									{
 										base.dialog(app, "使用できません！");
 									}
@@ -1861,7 +1861,7 @@ public partial class gameSystem
 								else
 								{
 									app.dialogFlg = 2;
-									if (this.japan)
+									if (gameSystem.japan)
 									{
 										base.dialog(app, "捨てられません！");
 									}
@@ -1905,7 +1905,7 @@ public partial class gameSystem
 							{
 								app.mnuFlg &= -268435457;
 							}
-							gameSystem.efe_all_reset(0, 0);
+							this.efe_all_reset(0, 0);
 							this.sel_ctrl_init(app, 1, app.selGrp, 5);
 							app.sub_cock_draw_cancel_flg = 0;
 						}
@@ -1961,7 +1961,7 @@ public partial class gameSystem
 						app.use_item_num = -1;
 						app.item_use_mode = 0;
 						app.mnuFlg &= -8193;
-						gameSystem.efe_all_reset(0, 0);
+						this.efe_all_reset(0, 0);
 						this.sel_ctrl_init(app, 1, app.selGrp, (int)app.use_zoku_max);
 						if (app.selMnu != 2)
 						{
@@ -2077,7 +2077,7 @@ public partial class gameSystem
 											app.scr_hensu[1029 + chr] = 0;
 											hitCount++;
 											app.dialogFlg = 2;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												base.dialog(app, "浮遊状態が切り替わりました！");
 											}
@@ -2092,7 +2092,7 @@ public partial class gameSystem
 											app.scr_hensu[1029 + chr] = 0;
 											hitCount++;
 											app.dialogFlg = 2;
-											if (this.japan)
+											if (gameSystem.japan)
 											{
 												base.dialog(app, "浮遊状態が切り替わりました！");
 											}
@@ -2158,7 +2158,7 @@ public partial class gameSystem
 									app.dialogFlg = 2;
 									if ((effect1 == 133 || effect1 == 5 || effect1 == 6) && healValue == 0)
 									{
-										if (this.japan)
+										if (gameSystem.japan)
 										{
 											base.dialog(app, "使用できません！");
 										}
@@ -2167,7 +2167,7 @@ public partial class gameSystem
 											base.dialog(app, "Can't be used!");
 										}
 									}
-									else if (this.japan)
+									else if (gameSystem.japan)
 									{
 										base.dialog(app, "すでに最大値なので使用できません！");
 									}
@@ -2202,7 +2202,7 @@ public partial class gameSystem
 							this.snd_req_sub(app, 9u, 1u);
 							app.mnuFlg &= -8193;
 							app.item_use_mode = 0;
-							gameSystem.efe_all_reset(0, 0);
+							this.efe_all_reset(0, 0);
 							this.sel_ctrl_init(app, 1, app.selGrp, (int)app.use_zoku_max);
 							if (app.selMnu != 2)
 							{

@@ -382,9 +382,9 @@ public partial class gameSystem {
                 num++;
             }
         } else {
-            int num2 = this.stat_darw_list.Length;
+            int num2 = stat_darw_list.Length;
             for (int i = 0; i < num2; i++) {
-                if ((stat & this.stat_darw_list[i]) != 0) {
+                if ((stat & stat_darw_list[i]) != 0) {
                     num++;
                 }
             }

@@ -148,7 +148,7 @@ public partial class gameSystem
 			// The half-scale flag draws the sprite at 50%.
 			rate0 = 50;
 		}
-		gameSystem.SprReqSub(this.shared_data.all_img[idx], x - ofs_x, y - ofs_y, (int)this.chr_ptn[(int)pat], (int)this.chr_ptn[(int)pat + 1], (int)this.chr_ptn[(int)pat + 2], src_y_size, cx, cy, rate0, rate0, trans_mode, -1, add_mode, alpha, rgb_alpha);
+		this.SprReqSub(this.shared_data.all_img[idx], x - ofs_x, y - ofs_y, (int)this.chr_ptn[(int)pat], (int)this.chr_ptn[(int)pat + 1], (int)this.chr_ptn[(int)pat + 2], src_y_size, cx, cy, rate0, rate0, trans_mode, -1, add_mode, alpha, rgb_alpha);
 		// The flip flag is shared state. It is cleared after every draw so that it does not leak
 		// into the next sprite.
 		this.shared_data.sprite_hanten_flg = 0;

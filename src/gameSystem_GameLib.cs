@@ -6,14 +6,14 @@ public partial class gameSystem
 	public partial class GameLib
 	{
 		public sbyte Attack_Target = -1;
-		// characters moved by a script (-1 free)
+		// Characters moved by a script (-1 free)
 		public int[] MoveChr = new int[16];
 		public int OldmapNum;
 		public bool act_chr_flg;
 		public int air_ship_addy;
 		public short air_ship_ofy;
 		public int all_damage_point;
-		// image slot of each pattern
+		// Image slot of each pattern
 		public short[] all_idx = new short[1280];
 		// 4 shorts a pattern: x, y, width, height
 		public short[] all_ptn = new short[5120];
@@ -40,7 +40,7 @@ public partial class gameSystem
 		public bool blvup_efe_req_flg;
 		public int btbg_kousei_tbl_idx;
 		public int btl_acm_mov_wait;
-		// battle turn order (character indexes)
+		// Battle turn order (character indexes)
 		public short[] btl_act_que_tbl = new short[16];
 		public int[] btl_act_que_time_cnt = new int[16];
 		public int btl_act_stn_time;
@@ -62,12 +62,12 @@ public partial class gameSystem
 		public int[] btl_chr_agl2 = new int[16];
 		public int[] btl_chr_alpha = new int[16];
 		public float[] btl_chr_alpha_now = new float[16];
-		// request slots (-1 free): chr, alpha, time, wait, count
+		// Request slots (-1 free): chr, alpha, time, wait, count
 		public short[,] btl_chr_alpha_req = new short[30, 5];
 		public int[] btl_chr_area = new int[16];
 		public int[] btl_chr_bp_write = new int[16];
 		public float[,] btl_chr_col = new float[16, 3];
-		// request slots (-1 free): chr, r, g, b, time, wait, count
+		// Request slots (-1 free): chr, r, g, b, time, wait, count
 		public short[,] btl_chr_color_req = new short[30, 7];
 		public int btl_chr_death;
 		public int[] btl_chr_def = new int[16];
@@ -88,12 +88,12 @@ public partial class gameSystem
 		public int[] btl_chr_pos = new int[16];
 		public float[,] btl_chr_pos_dat = new float[16, 6];
 		public float[] btl_chr_pos_ofsz = new float[16];
-		// request slots (-1 free): chr, time, wait, count
+		// Request slots (-1 free): chr, time, wait, count
 		public short[,] btl_chr_rotate_req = new short[30, 4];
-		// target and start rotation of each request
+		// Target and start rotation of each request
 		public Quaternion[,] btl_chr_rotate_reqf = new Quaternion[30, 2];
 		public float[,] btl_chr_scale = new float[16, 3];
-		// request slots (-1 free): chr, time, wait, count, scale, start scale
+		// Request slots (-1 free): chr, time, wait, count, scale, start scale
 		public short[,] btl_chr_scale_req = new short[30, 6];
 		public int[] btl_chr_size = new int[16];
 		public short[] btl_chr_skill = new short[16];
@@ -103,9 +103,9 @@ public partial class gameSystem
 		public short[] btl_chr_sp_write = new short[16];
 		public int[] btl_chr_stat = new int[16];
 		public sbyte[][] btl_chr_stat_counter = jagged<sbyte>(16, 36);
-		// request slots (-1 free): chr, time, wait, count, fov*100, fov step
+		// Request slots (-1 free): chr, time, wait, count, fov*100, fov step
 		public short[,] btl_chr_trans_req = new short[30, 6];
-		// target and start position of each request
+		// Target and start position of each request
 		public Vector3[,] btl_chr_trans_reqf = new Vector3[30, 2];
 		public int[] btl_chr_vector = new int[16];
 		public int[] btl_chr_width = new int[16];
@@ -162,7 +162,7 @@ public partial class gameSystem
 		public int btl_start_mov_wait;
 		public sbyte[][] btl_stat_chk_max_cnt = jagged<sbyte>(16, 36);
 		public sbyte[][] btl_stat_chk_start_cnt = jagged<sbyte>(16, 36);
-		// targets of the current action (tag_sel_chk scans 4000)
+		// Targets of the current action (tag_sel_chk scans 4000)
 		public short[] btl_tag_set_tbl = new short[4000];
 		public int btl_tut_flg;
 		public int[] btl_up_damage = new int[16];
@@ -185,7 +185,7 @@ public partial class gameSystem
 		public int com_set_selUse = -1;
 		public int command_ini_wait_time;
 		public int continue_flg;
-		// cockpit layers drawn this frame (bits, see cock_wrt)
+		// Cockpit layers drawn this frame (bits, see cock_wrt)
 		public int cptDrw = 0;
 		public short curTim2;
 		public int custom_add_exp;
@@ -219,7 +219,7 @@ public partial class gameSystem
 		public string eat_gem_msg = "";
 		public short eat_gem_no;
 		public int efe_draw_flg;
-		// effect position x, y, z (hundredths)
+		// Effect position x, y, z (hundredths)
 		public int[] efe_pos = new int[3];
 		public int efe_tame_lock;
 		public int efe_wait_pha;
@@ -238,7 +238,7 @@ public partial class gameSystem
 		public int fade_cnt;
 		public int farm_efe_set;
 		public sbyte fldNum;
-		// line pitch of the free text lines (default font size)
+		// Line pitch of the free text lines (default font size)
 		public int fontHeight = 24;
 		public int gamPha;
 		public int gatya_event_flg;
@@ -256,7 +256,7 @@ public partial class gameSystem
 		public short[] gchr_char_type = new short[180];
 		public short[] gchr_eve = new short[180];
 		public int[] gchr_flg = new int[180];
-		// speech balloon of each character (-1 none)
+		// Speech balloon of each character (-1 none)
 		public short[] gchr_fuk = new short[180];
 		public sbyte[] gchr_fuk_mode = new sbyte[180];
 		public sbyte[] gchr_fuk_move_cnt = new sbyte[180];
@@ -275,11 +275,11 @@ public partial class gameSystem
 		public short[] gchr_old_y = new short[180];
 		public sbyte[] gchr_ptn_cnt = new sbyte[180];
 		public short[] gchr_spd = new short[180];
-		// direction to face while talking, -1 none
+		// Direction to face while talking, -1 none
 		public short[] gchr_talk_flg = new short[180];
 		public short[] gchr_x = new short[180];
 		public short[] gchr_y = new short[180];
-		// height, 4096 a dot
+		// Height, 4096 a dot
 		public int[] gchr_z = new int[180];
 		public int genCnt;
 		public sbyte genFlg;
@@ -289,10 +289,10 @@ public partial class gameSystem
 		public short[] getItemEmyLv = new short[16];
 		public short[] getItemRareLv = new short[16];
 		public short[] getWepSetIdx = new short[16];
-		// exp rate (1 normal); the gain is multiplied by late + late2 - 1
+		// Exp rate (1 normal); the gain is multiplied by late + late2 - 1
 		public int get_exp_late = 1;
 		public int get_exp_late2 = 1;
-		// gold rate, as get_exp_late
+		// Gold rate, as get_exp_late
 		public int get_gold_late = 1;
 		public int get_gold_late2 = 1;
 		public sbyte get_item_cnt;
@@ -308,16 +308,16 @@ public partial class gameSystem
 		public int item_show_mode;
 		public int item_use_mode;
 		public int jidou_muki;
-		// keys held as key_idx_flg_tbl bits
+		// Keys held as key_idx_flg_tbl bits
 		public long joy = 0;
-		// keys held
+		// Keys held
 		public long joyCnt = 0;
 		public long joyCntPad;
 		public long joyCntPadCnt;
 		public long joyNowTrg;
 		public long joyOld;
 		public long joyPad;
-		// keys pressed this frame
+		// Keys pressed this frame
 		public long joyTrg = 0;
 		public long joy_mem;
 		public long joy_wait;
@@ -333,7 +333,7 @@ public partial class gameSystem
 		public sbyte kakin_mamechisiki_idx;
 		public int kakin_shop_flg;
 		public bool kakure_end_flg;
-		// kept turn order and change count
+		// Kept turn order and change count
 		public short[,] keep_act_que_tbl = new short[12, 2];
 		public sbyte keep_atk_wait;
 		public int keep_bgm_no;
@@ -361,9 +361,9 @@ public partial class gameSystem
 		public sbyte mamechisiki_idx;
 		public int mapNum;
 		public short map_cel_line_x;
-		// dots a map cell
+		// Dots a map cell
 		public int map_cel_size = 60;
-		// map cells [x][y], low 16 bits the cell data
+		// Map cells [x][y], low 16 bits the cell data
 		public int[][] map_data_put = jagged<int>(256, 256);
 		public int map_effect_mode;
 		public short[][] map_mon_pat_tbl = jagged<short>(3, 6);
@@ -384,9 +384,9 @@ public partial class gameSystem
 		public int map_write_ofy;
 		public sbyte max_use_flg;
 		public sbyte max_use_mode;
-		// scr_flg kept over a battle
+		// Copy of scr_flg kept over a battle
 		public sbyte[] mem_flg_btl = new sbyte[2048];
-		// scr_hensu kept over a battle
+		// Copy of scr_hensu kept over a battle
 		public short[] mem_hensu_btl = new short[4096];
 		public int mem_scr_btl_field;
 		public int menu_act_time;
@@ -405,7 +405,7 @@ public partial class gameSystem
 		public int mnuFlg;
 		public int mnuMax;
 		public int moji_time;
-		// data of each enemy in battle
+		// Data of each enemy in battle
 		public int[][] monster_dat_tbl = jagged<int>(8, 24);
 		public int[] mouth_sub_type = new int[3];
 		public int[] mouth_type = new int[3];
@@ -415,7 +415,7 @@ public partial class gameSystem
 		public int[] move_alpha_spd = new int[16];
 		public int move_chr_cnt;
 		public short[] move_chr_spd_mem = new short[16];
-		// camera moves: points of each move
+		// Camera moves: points of each move
 		public int[][] move_jmp = jagged<int>(16, 32);
 		public int move_lop_chr = -1;
 		public int[] move_lop_flg = new int[16];
@@ -426,7 +426,7 @@ public partial class gameSystem
 		public int[][] move_spd = jagged<int>(16, 32);
 		public int[][] move_wait = jagged<int>(16, 32);
 		public int[] move_wait_time = new int[16];
-		// enemy image slots (-1 free)
+		// Enemy image slots (-1 free)
 		public short[] mst_img_tbl = new short[4];
 		public bool nakama_kougeki_flg;
 		public int niku_reset_cancel_flg;
@@ -454,7 +454,7 @@ public partial class gameSystem
 		public int q_selAsk;
 		public int que_irekae_lock;
 		public byte ran_critical_flash_wait;
-		// items of each draw of a series [draw, n]
+		// Items of each draw of a series [draw, n]
 		public short[,] renzoku_item_no_save = new short[12, 12];
 		public short[,] renzoku_item_num_save = new short[12, 12];
 		public int[] renzoku_wep_idx_save = new int[12];
@@ -465,7 +465,7 @@ public partial class gameSystem
 		public bool result_start_flg;
 		public int review_flg;
 		public int rireki_disp_flg;
-		// header of each save slot
+		// Header of each save slot
 		public short[][] sav_tmp_dat = jagged<short>(5, 128);
 		public string[][] sav_tmp_dat_name = jagged<string>(5, 8);
 		public int save_item_chr_idx;
@@ -477,11 +477,11 @@ public partial class gameSystem
 		public int[] scr_btl_wait_dat = new int[4];
 		public int scr_btl_wait_idx = -1;
 		public int[] scr_btl_wait_label = new int[4];
-		// script files of the map
+		// Script files of the map
 		public byte[] scr_data = new byte[524288];
 		public sbyte[] scr_flg = new sbyte[2048];
 		public short[] scr_hensu = new short[4096];
-		// message log
+		// Message log
 		public string[] scr_keep_msg = new string[50];
 		public int scr_keep_msg_idx;
 		// 1 marks a speaker name line of the log
@@ -496,7 +496,7 @@ public partial class gameSystem
 		public int scr_msg_win_put_flg;
 		public short scr_ofs_x;
 		public short scr_ofs_y;
-		// visible map area in dots
+		// Visible map area in dots
 		public short scr_put_dot_size_x = 960;
 		public short scr_put_dot_size_y = 640;
 		public int scr_tbox_msg_flg;
@@ -526,7 +526,7 @@ public partial class gameSystem
 		public int sftKeyChg2;
 		public int sftKeyNum;
 		public bool shadow_use_flg;
-		// parts of a model, set when it is loaded
+		// Parts of a model, set when it is loaded
 		public Transform[] sho_trans = new Transform[0];
 		public int shop_all_price;
 		public int[] shop_buy_num_list = new int[512];
@@ -557,7 +557,7 @@ public partial class gameSystem
 		public int sync_time;
 		public int sysTim;
 		public int sys_key_req_hosei_flg;
-		// system save data (data_idx_save writes 256)
+		// System save data (data_idx_save writes 256)
 		public sbyte[] sys_save = new sbyte[256];
 		public int tag_set_idx_max;
 		public sbyte takara_num;
@@ -576,9 +576,9 @@ public partial class gameSystem
 		public int[] top_draw_rgb_alpha = new int[2];
 		public int[] top_draw_x = new int[2];
 		public int[] top_draw_y = new int[2];
-		// notice texts
+		// Notice texts
 		public string[] top_msg = new string[30];
-		// notices: x (9999 free), y, text, colour, flags, delay, time left, time
+		// Notices: x (9999 free), y, text, colour, flags, delay, time left, time
 		public int[][] top_msg_tbl = jagged<int>(30, 8);
 		public int top_msg_tbl_cnt;
 		public short trans_mode;

@@ -221,7 +221,7 @@ public partial class gameSystem
 				else if (japan)
 				{
 					__setColor(app, 16775047);
-					this.drawString_sub(app, gameSystem.item_nam_tbl[(int)app.eat_gem_no], baseX + 200 + KEY_DIR_ANA_ALL + 510 - KEY_DIR_5, baseY + KEY_DIR_13 + KEY_DIR_12, 9);
+					this.drawString_sub(app, item_nam_tbl[(int)app.eat_gem_no], baseX + 200 + KEY_DIR_ANA_ALL + 510 - KEY_DIR_5, baseY + KEY_DIR_13 + KEY_DIR_12, 9);
 					__setColor(app, 16776960);
 					this.drawString_sub(app, app.eat_gem_msg, baseX + 200 + KEY_DIR_ANA_ALL + 510 - KEY_DIR_5, baseY + KEY_DIR_13 + KEY_DIR_ANA_ALL3, 9);
 					__setColor(app, 16777215);
@@ -229,7 +229,7 @@ public partial class gameSystem
 				else
 				{
 					__setColor(app, 16775047);
-					this.drawString_sub(app, gameSystem.e_item_nam_tbl[(int)app.eat_gem_no], baseX + 200 + KEY_DIR_ANA_ALL + 510 - KEY_DIR_5, baseY + KEY_DIR_13 + KEY_DIR_12, 9);
+					this.drawString_sub(app, e_item_nam_tbl[(int)app.eat_gem_no], baseX + 200 + KEY_DIR_ANA_ALL + 510 - KEY_DIR_5, baseY + KEY_DIR_13 + KEY_DIR_12, 9);
 					__setColor(app, 16776960);
 					this.drawString_sub(app, app.eat_gem_msg, baseX + 200 + KEY_DIR_ANA_ALL + 510 - KEY_DIR_5, baseY + KEY_DIR_13 + KEY_DIR_ANA_ALL3, 9);
 					__setColor(app, 16777215);
@@ -347,8 +347,8 @@ public partial class gameSystem
 					this.draw_ptn_sub(app, 75 + skill3, baseX - KEY_DIR_ANA_ALL + 721, baseY + KEY_DIR_13 + skillOfsY, KEY_DIR_26, KEY_DIR_26, 0);
 				}
 			}
-			gameSystem.setHutiColor(app, 0);
-			gameSystem.setShadowColor(app, 0);
+			this.setHutiColor(app, 0);
+			this.setShadowColor(app, 0);
 			// HP and MP labels use one colour, or grey when the character is down. The HP value
 			// below turns red under 1/5 of max HP; the MP value is always white unless the
 			// character is down.
@@ -797,11 +797,11 @@ public partial class gameSystem
 						{
 							if (japan)
 							{
-								itemName = gameSystem.item_nam_tbl[(int)app.getItem[j]];
+								itemName = item_nam_tbl[(int)app.getItem[j]];
 							}
 							else
 							{
-								itemName = gameSystem.e_item_nam_tbl[(int)app.getItem[j]];
+								itemName = e_item_nam_tbl[(int)app.getItem[j]];
 							}
 						}
 						else if (app.getWepSetIdx[j] >= 0)
@@ -810,11 +810,11 @@ public partial class gameSystem
 						}
 						else if (japan)
 						{
-							itemName = gameSystem.item_nam_tbl[(int)app.getItem[j]] + " は持ちきれない";
+							itemName = item_nam_tbl[(int)app.getItem[j]] + " は持ちきれない";
 						}
 						else
 						{
-							itemName = gameSystem.e_item_nam_tbl[(int)app.getItem[j]] + " (can't be carried)";
+							itemName = e_item_nam_tbl[(int)app.getItem[j]] + " (can't be carried)";
 						}
 						if (app.getItem[j] < 100 || app.getItem[j] >= 180)
 						{

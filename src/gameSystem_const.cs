@@ -60,10 +60,12 @@ public partial class gameSystem
 	// the analog item bar held, read from app.joy
 	public const long _KEY_DIR_ANA_ALL3 = 1L << KEY_DIR_ANA_ALL3;
 
-	public bool japan;
+	public static bool japan;
 	public static int touch_mode;
 	public static int twitter_button_flg;
 	public static short cel_move_cnt = 1;
+	public static string[] esc_ask_str = { "いいえ", "はい" };
+	public static string[] e_esc_ask_str = { "No", "Yes" };
 
 	public int screen_width = 960;
 	public int screen_height = 640;

@@ -28,6 +28,8 @@ public partial class gameSystem
 	// The area the finger went down on (-1 none) and whether it has moved too far for a tap.
 	int touch_key_id = -1;
 	int touch_move_flg;
+	// The finger's x two frames back: with last_touch_pos_x it gives the speed it left at.
+	int touch_old_x = -1;
 
 	// Drag areas and drag lists (ids 0-3).
 	int[] drag_area_x = new int[4];
@@ -134,6 +136,7 @@ public partial class gameSystem
 			touch_mode = 0;
 		}
 
+		touch_old_x = last_touch_pos_x[0];
 		for (int i = 0; i < 3; i++)
 		{
 			last_touch_pos_x[i] = touch_pos_x[i];
@@ -590,16 +593,17 @@ public partial class gameSystem
 			return -1;
 		}
 		// Released: last_touch holds the last point, drag_old the one a frame before.
-		drag_start_y[id] = -1;
-		if (drag_move_flg[id] == 0)
-		{
-			return -1;
-		}
 		tx = last_touch_pos_x[0];
 		ty = last_touch_pos_y[0];
 		mx = tx - drag_start_x[id];
-		my = ty - drag_start_y_end(id, ty);
+		my = ty - drag_start_y[id];
 		cnt = drag_cnt[id];
+		drag_start_y[id] = -1;
+		if (drag_move_flg[id] == 0)
+		{
+			mx = my = 0;
+			return -1;
+		}
 		int vx = tx - drag_old_x[id];
 		int vy = ty - drag_old_y[id];
 		int v = Math.Max(Math.Abs(vx), Math.Abs(vy));
@@ -619,13 +623,6 @@ public partial class gameSystem
 		return 0;
 	}
 
-	// drag_start_y is cleared before the offset is taken on release; the start y stays in drag_old_y's partner.
-	int drag_start_y_end(int id, int ty)
-	{
-		return drag_end_y[id];
-	}
-	int[] drag_end_y = new int[4];
-
 	/// <summary>
 	/// Restarts drag id's offset from the finger moved by x, y (a dragged list reached its end).
 	/// </summary>
@@ -636,5 +633,480 @@ public partial class gameSystem
 			drag_start_x[id] = touch_pos_x[0] + x;
 			drag_start_y[id] = touch_pos_y[0] + y;
 		}
+	}
+
+	// The pixel a list drag has scrolled to with the finger at y: the start row less the finger's
+	// travel, held between the first row and the last page.
+	int drag_btn_pix(int id, int y)
+	{
+		int pitch = drag_btn_height[id];
+		int x_line = drag_btn_x_line[id];
+		int max = ((drag_btn_list_all_num[id] + x_line - 1) / x_line - drag_btn_gyo[id]) * pitch;
+		int pix = drag_btn_sta[id] / x_line * pitch - (y - drag_start_y[id]);
+		if (pix > max)
+		{
+			pix = max;
+		}
+		if (pix < 0)
+		{
+			pix = 0;
+		}
+		return pix;
+	}
+
+	/// <summary>
+	/// Starts drag list id: button width and row pitch, entries, rows shown, columns, first entry shown.
+	/// </summary>
+	void drag_button_init(int id, int dir, int w, int ht, int num, int gyo, int x_line, int sta)
+	{
+		drag_btn_width[id] = w;
+		drag_btn_height[id] = ht;
+		drag_btn_list_all_num[id] = num;
+		drag_btn_gyo[id] = gyo;
+		drag_btn_x_line[id] = x_line;
+		drag_btn_sta[id] = sta;
+		drag_btn_select_idx[id] = -1;
+		drag_start_y[id] = -1;
+		drag_move_flg[id] = 0;
+	}
+
+	/// <summary>
+	/// Control of drag list id. While the finger drags, the draw follows it; on release the list
+	/// settles on a row (and with csr the cursor sel is kept among the rows shown). Returns the
+	/// slot (from sta) of a button tapped, else -1.
+	/// </summary>
+	int drag_button_ctrl(int id, ref int sta, ref int sel, bool csr, int len)
+	{
+		int pitch = drag_btn_height[id];
+		int x_line = drag_btn_x_line[id];
+		int num = drag_btn_list_all_num[id];
+		drag_len[id] = len;
+		if (drag_press_chk(id))
+		{
+			drag_btn_sta[id] = sta;
+		}
+		if (drag_follow(id) || drag_start_y[id] == -1 || touch_pos_x[0] != -1 || pitch <= 0)
+		{
+			return -1;
+		}
+		int tx = last_touch_pos_x[0] - screen_ofx;
+		int ty = last_touch_pos_y[0] - screen_ofy;
+		if (drag_move_flg[id] != 0)
+		{
+			sta = (drag_btn_pix(id, last_touch_pos_y[0]) + pitch / 2) / pitch * x_line;
+			drag_btn_sta[id] = sta;
+			drag_start_y[id] = -1;
+			if (csr)
+			{
+				if (sel >= sta + drag_btn_gyo[id] * x_line)
+				{
+					sel = sta + drag_btn_gyo[id] * x_line - 1;
+				}
+				if (sel >= num)
+				{
+					sel = num - 1;
+				}
+				if (sel < sta)
+				{
+					sel = sta;
+				}
+			}
+			return -1;
+		}
+		drag_start_y[id] = -1;
+		int ry = ty - drag_area_y[id] - drag_key_area_ofy[id];
+		int rx = tx - drag_area_x[id] - drag_key_area_ofx[id];
+		int row = ry / pitch;
+		int col = 0;
+		if (ry < 0 || rx < 0 || row >= drag_btn_gyo[id] || ry % pitch >= drag_btn_ht[id])
+		{
+			return -1;
+		}
+		if (x_line > 1 && drag_btn_xpitch[id] > 0)
+		{
+			col = rx / drag_btn_xpitch[id];
+			rx %= drag_btn_xpitch[id];
+		}
+		if (col >= x_line || rx >= drag_btn_width[id] || sta + row * x_line + col >= num)
+		{
+			return -1;
+		}
+		return row * x_line + col;
+	}
+
+	/// <summary>
+	/// Draw side of drag list id: while the finger drags, sta becomes the first entry under the
+	/// finger and y moves up by the part of a row scrolled. Returns 1 while dragging.
+	/// </summary>
+	int drag_button_draw_ctrl(int id, ref int x, ref int y, ref int sta)
+	{
+		int pitch = drag_btn_height[id];
+		if (drag_press_chk(id))
+		{
+			drag_btn_sta[id] = sta;
+		}
+		if (!drag_follow(id) || drag_move_flg[id] == 0 || pitch <= 0)
+		{
+			return 0;
+		}
+		int pix = drag_btn_pix(id, touch_pos_y[0]);
+		sta = pix / pitch * drag_btn_x_line[id];
+		y -= pix % pitch;
+		return 1;
+	}
+
+	// The list start changed by keys: a drag now starts from there.
+	void drag_button_idx_chk(int id, int sta)
+	{
+		drag_btn_sta[id] = sta;
+	}
+
+	// 1 while the finger is dragging list id.
+	int drag_button_stat_chk(int id)
+	{
+		if (drag_start_y[id] != -1 && touch_pos_x[0] != -1 && drag_move_flg[id] != 0)
+		{
+			return 1;
+		}
+		return 0;
+	}
+
+	/// <summary>
+	/// The area of drum roll id and how it rolls on after a flick: at most spd_max/10 pixels a frame,
+	/// slowing to spd_dec/spd_max of its speed each frame. A roll with no contents yet becomes the
+	/// numbers 0-99, five rows, the middle one chosen.
+	/// </summary>
+	void dram_area_set(int id, int x, int y, int w, int h, int spd_max, int spd_dec)
+	{
+		drag_area_x[id] = x;
+		drag_area_y[id] = y;
+		drag_area_w[id] = w;
+		drag_area_h[id] = h;
+		dram_roll_width[id] = w;
+		dram_roll_height[id] = h;
+		dram_roll_spd_max[id] = spd_max;
+		dram_roll_spd_dec[id] = spd_dec;
+		if (dram_roll_list[id] == null)
+		{
+			dram_roll_list[id] = new short[100];
+			for (short i = 0; i < 100; i++)
+			{
+				dram_roll_list[id][i] = i;
+			}
+			drag_btn_list_all_num[id] = 100;
+			drag_btn_gyo[id] = 5;
+			drag_btn_height[id] = h / 5;
+			drag_btn_select_idx[id] = 2;
+			drag_key_area_ofy[id] = h % 5 / 2;
+		}
+	}
+
+	/// <summary>
+	/// Control of drum roll id: key bits 1 / 8 turn it a row while it rests. sta is the top row shown,
+	/// sel the entry in the chosen row. Returns the row tapped, else -1.
+	/// </summary>
+	int dram_button_ctrl(int id, ref int sta, ref int sel, bool csr, long key)
+	{
+		int pitch = drag_btn_height[id];
+		int n = drag_btn_list_all_num[id];
+		if (pitch <= 0 || n <= 0)
+		{
+			return -1;
+		}
+		int top = dram_roll_pos[id] / pitch;
+		if (dram_roll_move_flg[id] == 0)
+		{
+			if ((key & 1) != 0)
+			{
+				top--;
+			}
+			else if ((key & 8) != 0)
+			{
+				top++;
+			}
+			top = (top % n + n) % n;
+			dram_roll_pos[id] = top * pitch;
+		}
+		sta = top;
+		sel = (top + drag_btn_select_idx[id]) % n;
+		if (dram_roll_move_flg[id] == 0 && touch_pos_x[0] == -1 && last_touch_pos_x[0] != -1 && touch_move_flg == 0)
+		{
+			int tx = last_touch_pos_x[0] - screen_ofx - drag_area_x[id];
+			int ty = last_touch_pos_y[0] - screen_ofy - drag_area_y[id] - drag_key_area_ofy[id];
+			if (tx >= 0 && tx < drag_area_w[id] && ty >= 0 && ty / pitch < drag_btn_gyo[id])
+			{
+				return ty / pitch;
+			}
+		}
+		return -1;
+	}
+
+	/// <summary>
+	/// Draw side of drum roll id: follows the finger, rolls on after release and settles on a row.
+	/// sta becomes the top row shown and y moves up by the part of a row turned. Returns
+	/// dram_roll_move_flg: 1 while the roll turns.
+	/// </summary>
+	int dram_button_draw_ctrl(int id, ref int x, ref int y, ref int sta)
+	{
+		int pitch = drag_btn_height[id];
+		int n = drag_btn_list_all_num[id];
+		if (pitch <= 0 || n <= 0)
+		{
+			return 0;
+		}
+		if (drag_press_chk(id))
+		{
+			drag_btn_sta[id] = sta;
+			dram_roll_move_flg[id] = 0;
+		}
+		if (drag_follow(id))
+		{
+			if (drag_move_flg[id] == 0)
+			{
+				return 0;
+			}
+			dram_roll_pos[id] = drag_btn_sta[id] * pitch - (touch_pos_y[0] - drag_start_y[id]);
+			dram_roll_spd[id] = last_touch_pos_y[0] - touch_pos_y[0];
+			dram_roll_move_flg[id] = 1;
+		}
+		else if (dram_roll_move_flg[id] != 0)
+		{
+			drag_start_y[id] = -1;
+			int max = dram_roll_spd_max[id] / 10;
+			if (dram_roll_spd[id] > max)
+			{
+				dram_roll_spd[id] = max;
+			}
+			else if (dram_roll_spd[id] < -max)
+			{
+				dram_roll_spd[id] = -max;
+			}
+			dram_roll_pos[id] += dram_roll_spd[id];
+			if (dram_roll_spd_max[id] > 0)
+			{
+				dram_roll_spd[id] = dram_roll_spd[id] * dram_roll_spd_dec[id] / dram_roll_spd_max[id];
+			}
+			if (Math.Abs(dram_roll_spd[id]) < 2)
+			{
+				dram_roll_pos[id] = (int)Math.Round((double)dram_roll_pos[id] / pitch) * pitch;
+				dram_roll_move_flg[id] = 0;
+			}
+		}
+		else
+		{
+			dram_roll_pos[id] = sta * pitch;
+			return 0;
+		}
+		dram_roll_pos[id] = (dram_roll_pos[id] % (n * pitch) + n * pitch) % (n * pitch);
+		sta = dram_roll_pos[id] / pitch;
+		y -= dram_roll_pos[id] % pitch;
+		return dram_roll_move_flg[id];
+	}
+
+	//------------------------------------------------------------------ page flick
+	// menu_pos_add_x: how far the page is pushed (positive shows the previous page), menu_pos_spd_x:
+	// the direction of a page change in progress, menu_flick_jump_idx: the start index it goes to
+	// when not the next page.
+
+	void menu_flick_init(GameLib app)
+	{
+		app.menu_pos_add_x = 0;
+		app.menu_pos_spd_x = 0;
+		app.menu_flick_jump_idx = -1;
+		app.menu_flick_jump_csr = -1;
+		app.menu_flick_drag = 0;
+	}
+
+	/// <summary>
+	/// Turns the page to page (its first entry page * cnt); mode 1 goes round the end, so the page
+	/// moves the other way.
+	/// </summary>
+	void menu_flick_set(GameLib app, int page, int sta, int cnt, int mode)
+	{
+		int dir = -1;
+		if (page * cnt < sta)
+		{
+			dir = 1;
+		}
+		if (mode != 0)
+		{
+			dir = -dir;
+		}
+		app.menu_flick_jump_idx = page * cnt;
+		app.menu_pos_spd_x = dir;
+	}
+
+	/// <summary>
+	/// Sideways finger on a paged list (sta the first entry shown, ed the first entry of the last
+	/// page). Returns 0 when nothing happens, 1 while the page is dragged or turning, 2 when a
+	/// flick goes past the last page (to the first), 3 past the first (to the last).
+	/// </summary>
+	int menu_flick_chk(GameLib app, int sta, int ed)
+	{
+		if (app.menu_pos_spd_x != 0)
+		{
+			return 1;
+		}
+		if (touch_pos_x[0] != -1)
+		{
+			int dx = touch_pos_x[0] - first_touch_pos_x[0];
+			if (app.menu_flick_drag == 0 && Math.Abs(dx) > 24 && Math.Abs(dx) > Math.Abs(touch_pos_y[0] - first_touch_pos_y[0]))
+			{
+				app.menu_flick_drag = 1;
+			}
+			if (app.menu_flick_drag != 0)
+			{
+				app.menu_pos_add_x = Math.Max(-960, Math.Min(960, dx));
+				return 1;
+			}
+			return 0;
+		}
+		if (app.menu_flick_drag == 0)
+		{
+			return app.menu_pos_add_x != 0 ? 1 : 0;
+		}
+		app.menu_flick_drag = 0;
+		int v = last_touch_pos_x[0] - touch_old_x;
+		if (app.menu_pos_add_x >= 240 || (app.menu_pos_add_x > 0 && v >= 16))
+		{
+			if (sta <= 0)
+			{
+				return 3;
+			}
+			app.menu_pos_spd_x = 1;
+		}
+		else if (app.menu_pos_add_x <= -240 || (app.menu_pos_add_x < 0 && v <= -16))
+		{
+			if (sta >= ed)
+			{
+				return 2;
+			}
+			app.menu_pos_spd_x = -1;
+		}
+		return 1;
+	}
+
+	/// <summary>
+	/// Moves a page change on by 120 pixels a frame; when it has gone a screen width the page is
+	/// turned (sta moves by cnt, or the caller takes menu_flick_jump_idx) and 1 is returned. A page
+	/// let go short of a change slides back.
+	/// </summary>
+	int menu_flick_ctrl(GameLib app, ref int sta, int cnt)
+	{
+		if (app.menu_flick_drag != 0)
+		{
+			return 0;
+		}
+		if (app.menu_pos_spd_x != 0)
+		{
+			app.menu_pos_add_x += app.menu_pos_spd_x * 120;
+			if (Math.Abs(app.menu_pos_add_x) < 960)
+			{
+				return 0;
+			}
+			if (app.menu_flick_jump_idx < 0)
+			{
+				sta -= app.menu_pos_spd_x * cnt;
+			}
+			app.menu_pos_add_x = 0;
+			app.menu_pos_spd_x = 0;
+			return 1;
+		}
+		if (app.menu_pos_add_x > 0)
+		{
+			app.menu_pos_add_x = Math.Max(0, app.menu_pos_add_x - 120);
+		}
+		else if (app.menu_pos_add_x < 0)
+		{
+			app.menu_pos_add_x = Math.Min(0, app.menu_pos_add_x + 120);
+		}
+		return 0;
+	}
+}
+
+public partial class gameBase
+{
+	/// <summary>
+	/// Moves the cursor sel_ctrl_sub_init set up with the direction keys (joyCnt, so held keys
+	/// repeat) and returns it; a move plays the cursor sound.
+	/// </summary>
+	public int sel_ctrl(gameSystem.GameLib app)
+	{
+		int sel = app.sel_ctrl_idx;
+		int max = app.sel_ctrl_max;
+		int xnum = app.sel_ctrl_mode == 2 ? app.sel_ctrl_xnum : 1;
+		int step = 0;
+		if (max <= 0)
+		{
+			return sel;
+		}
+		if (app.sel_ctrl_mode != 1)
+		{
+			if ((app.joyCnt & 1) != 0)
+			{
+				step = -xnum;
+			}
+			else if ((app.joyCnt & 8) != 0)
+			{
+				step = xnum;
+			}
+		}
+		if (app.sel_ctrl_mode != 0 && step == 0)
+		{
+			if ((app.joyCnt & 128) != 0)
+			{
+				step = -1;
+			}
+			else if ((app.joyCnt & 64) != 0)
+			{
+				step = 1;
+			}
+		}
+		if (step == 0)
+		{
+			return sel;
+		}
+		int next = sel + step;
+		if (step == 1 || step == -1)
+		{
+			// Left and right stay in the row of a grid (a list is one row).
+			int row = sel / xnum * xnum;
+			int end = Math.Min(row + xnum, max);
+			if (xnum == 1)
+			{
+				row = 0;
+				end = max;
+			}
+			if (next < row || next >= end)
+			{
+				next = app.sel_ctrl_loop != 0 ? (next < row ? end - 1 : row) : sel;
+			}
+		}
+		else if (next < 0 || next >= max)
+		{
+			// Up and down go round to the same column of the other end.
+			if (app.sel_ctrl_loop == 0)
+			{
+				next = sel;
+			}
+			else if (next < 0)
+			{
+				next = (max - 1) / xnum * xnum + sel % xnum;
+				if (next >= max)
+				{
+					next -= xnum;
+				}
+			}
+			else
+			{
+				next = sel % xnum;
+			}
+		}
+		if (next != sel)
+		{
+			app.sel_ctrl_idx = next;
+			((gameSystem)this).sel_ctrl_snd(app);
+		}
+		return next;
 	}
 }

@@ -4,7 +4,7 @@ public partial class gameSystem
 {
 	// Item names by id: 0-99 items, 100-179 weapons, 180-229 armour, 230-242 gems,
 	// 243-299 accessories, 300-355 key items (339 Growth Potion Z, 340 Pandora Ticket).
-	public static string[] item_nam_tbl = {
+	public string[] item_nam_tbl = {
 		"アイテム0", "アイテム1", "アイテム2", "アイテム3",
 		"アイテム4", "アイテム5", "アイテム6", "アイテム7",
 		"アイテム8", "アイテム9", "アイテム10", "アイテム11",
@@ -95,7 +95,7 @@ public partial class gameSystem
 		"大事な物348", "大事な物349", "大事な物350", "大事な物351",
 		"大事な物352", "大事な物353", "大事な物354", "大事な物355",
 	};
-	public static string[] e_item_nam_tbl = {
+	public string[] e_item_nam_tbl = {
 		"Item 0", "Item 1", "Item 2", "Item 3",
 		"Item 4", "Item 5", "Item 6", "Item 7",
 		"Item 8", "Item 9", "Item 10", "Item 11",
@@ -1493,236 +1493,236 @@ public partial class gameSystem
 	// 37 delete effect, 38 present, 40/47/48 refining (the code writes the question), 46 slot to
 	// delete, 51 gems, 52 plant, 53 Growth Potion Z ({0} = count), 54 plant pot, 55 slot unlock.
 	public string[][] menu_sel_str_tbl = {
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {"ゲームを終了しますか？"},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {"誰に使いますか？"},
-		new string[] {"全員に使いますか？"},
-		new string[] {"使用しますか？"},
-		new string[] {"最強装備にしますか？"},
-		new string[] {"全員を最強装備にしますか？"},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {"購入しますか？"},
-		new string[] {"売却しますか？"},
-		new string[] {"交換しますか？"},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {"誰の武器を強化しますか？"},
-		new string[] {"誰の武器に移植しますか？"},
-		new string[] {"武器を合成しますか？"},
-		new string[] {"効果を移植しますか？"},
-		new string[] {"効果を削除しますか？"},
-		new string[] {"誰に渡しますか？"},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {"削除する効果を選んでください"},
-		new string[] {},
-		new string[] {},
-		new string[] {"お気に入りを設定するキャラクターを選んでください"},
-		new string[] {},
-		new string[] {"ジェムを与えますか？"},
-		new string[] {"この種を植えますか？"},
-		new string[] {"成長剤Ｚを{0}個使いますか？", "（すぐに収穫できるようになります）"},
-		new string[] {"錬金石５０個で植木鉢を購入しますか？"},
-		new string[] {"錬金石１００個で装備枠を解放しますか？"},
+		new string[] {},	// 0
+		new string[] {},	// 1
+		new string[] {},	// 2
+		new string[] {},	// 3
+		new string[] {"ゲームを終了しますか？"},	// 4
+		new string[] {},	// 5
+		new string[] {},	// 6
+		new string[] {},	// 7
+		new string[] {},	// 8
+		new string[] {},	// 9
+		new string[] {"誰に使いますか？"},	// 10
+		new string[] {"全員に使いますか？"},	// 11
+		new string[] {"使用しますか？"},	// 12
+		new string[] {"最強装備にしますか？"},	// 13
+		new string[] {"全員を最強装備にしますか？"},	// 14
+		new string[] {},	// 15
+		new string[] {},	// 16
+		new string[] {},	// 17
+		new string[] {"購入しますか？"},	// 18
+		new string[] {"売却しますか？"},	// 19
+		new string[] {"交換しますか？"},	// 20
+		new string[] {},	// 21
+		new string[] {},	// 22
+		new string[] {},	// 23
+		new string[] {},	// 24
+		new string[] {},	// 25
+		new string[] {},	// 26
+		new string[] {},	// 27
+		new string[] {},	// 28
+		new string[] {},	// 29
+		new string[] {},	// 30
+		new string[] {},	// 31
+		new string[] {},	// 32
+		new string[] {"誰の武器を強化しますか？"},	// 33
+		new string[] {"誰の武器に移植しますか？"},	// 34
+		new string[] {"武器を合成しますか？"},	// 35
+		new string[] {"効果を移植しますか？"},	// 36
+		new string[] {"効果を削除しますか？"},	// 37
+		new string[] {"誰に渡しますか？"},	// 38
+		new string[] {},	// 39
+		new string[] {},	// 40
+		new string[] {},	// 41
+		new string[] {},	// 42
+		new string[] {},	// 43
+		new string[] {},	// 44
+		new string[] {},	// 45
+		new string[] {"削除する効果を選んでください"},	// 46
+		new string[] {},	// 47
+		new string[] {},	// 48
+		new string[] {"お気に入りを設定するキャラクターを選んでください"},	// 49
+		new string[] {},	// 50
+		new string[] {"ジェムを与えますか？"},	// 51
+		new string[] {"この種を植えますか？"},	// 52
+		new string[] {"成長剤Ｚを{0}個使いますか？", "（すぐに収穫できるようになります）"},	// 53
+		new string[] {"錬金石５０個で植木鉢を購入しますか？"},	// 54
+		new string[] {"錬金石１００個で装備枠を解放しますか？"},	// 55
 	};
 	public string[][] menu_sel_ans_str_tbl = {
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"%P"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"%P"},
-		new string[] {"%P"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"%P"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"やめる", "挑戦する"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"スロット１", "スロット２", "スロット３", "スロット４", "スロット５"},
-		new string[] {"やめる", "挑戦する"},
-		new string[] {"やめる", "挑戦する"},
-		new string[] {"%P"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
-		new string[] {"いいえ", "はい"},
+		new string[] {"いいえ", "はい"},	// 0
+		new string[] {"いいえ", "はい"},	// 1
+		new string[] {"いいえ", "はい"},	// 2
+		new string[] {"いいえ", "はい"},	// 3
+		new string[] {"いいえ", "はい"},	// 4
+		new string[] {"いいえ", "はい"},	// 5
+		new string[] {"いいえ", "はい"},	// 6
+		new string[] {"いいえ", "はい"},	// 7
+		new string[] {"いいえ", "はい"},	// 8
+		new string[] {"いいえ", "はい"},	// 9
+		new string[] {"%P"},	// 10
+		new string[] {"いいえ", "はい"},	// 11
+		new string[] {"いいえ", "はい"},	// 12
+		new string[] {"いいえ", "はい"},	// 13
+		new string[] {"いいえ", "はい"},	// 14
+		new string[] {"いいえ", "はい"},	// 15
+		new string[] {"いいえ", "はい"},	// 16
+		new string[] {"いいえ", "はい"},	// 17
+		new string[] {"いいえ", "はい"},	// 18
+		new string[] {"いいえ", "はい"},	// 19
+		new string[] {"いいえ", "はい"},	// 20
+		new string[] {"いいえ", "はい"},	// 21
+		new string[] {"いいえ", "はい"},	// 22
+		new string[] {"いいえ", "はい"},	// 23
+		new string[] {"いいえ", "はい"},	// 24
+		new string[] {"いいえ", "はい"},	// 25
+		new string[] {"いいえ", "はい"},	// 26
+		new string[] {"いいえ", "はい"},	// 27
+		new string[] {"いいえ", "はい"},	// 28
+		new string[] {"いいえ", "はい"},	// 29
+		new string[] {"いいえ", "はい"},	// 30
+		new string[] {"いいえ", "はい"},	// 31
+		new string[] {"いいえ", "はい"},	// 32
+		new string[] {"%P"},	// 33
+		new string[] {"%P"},	// 34
+		new string[] {"いいえ", "はい"},	// 35
+		new string[] {"いいえ", "はい"},	// 36
+		new string[] {"いいえ", "はい"},	// 37
+		new string[] {"%P"},	// 38
+		new string[] {"いいえ", "はい"},	// 39
+		new string[] {"やめる", "挑戦する"},	// 40
+		new string[] {"いいえ", "はい"},	// 41
+		new string[] {"いいえ", "はい"},	// 42
+		new string[] {"いいえ", "はい"},	// 43
+		new string[] {"いいえ", "はい"},	// 44
+		new string[] {"いいえ", "はい"},	// 45
+		new string[] {"スロット１", "スロット２", "スロット３", "スロット４", "スロット５"},	// 46
+		new string[] {"やめる", "挑戦する"},	// 47
+		new string[] {"やめる", "挑戦する"},	// 48
+		new string[] {"%P"},	// 49
+		new string[] {"いいえ", "はい"},	// 50
+		new string[] {"いいえ", "はい"},	// 51
+		new string[] {"いいえ", "はい"},	// 52
+		new string[] {"いいえ", "はい"},	// 53
+		new string[] {"いいえ", "はい"},	// 54
+		new string[] {"いいえ", "はい"},	// 55
 	};
 	public string[][] e_menu_sel_str_tbl = {
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {"Quit the game?"},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {"Use it on whom?"},
-		new string[] {"Use it on the whole party?"},
-		new string[] {"Use this item?"},
-		new string[] {"Equip the strongest gear?"},
-		new string[] {"Equip the strongest gear on everyone?"},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {"Buy?"},
-		new string[] {"Sell?"},
-		new string[] {"Exchange?"},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {"Whose weapon do you want to strengthen?"},
-		new string[] {"Whose weapon gets the effect?"},
-		new string[] {"Amalgamate the weapons?"},
-		new string[] {"Transplant the effect?"},
-		new string[] {"Delete the effect?"},
-		new string[] {"Give it to whom?"},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {},
-		new string[] {"Choose the effect to delete."},
-		new string[] {},
-		new string[] {},
-		new string[] {"Choose whose favorites to set."},
-		new string[] {},
-		new string[] {"Give the gem(s)?"},
-		new string[] {"Plant this seed?"},
-		new string[] {"Use {0} Growth Potion Z?", "(The crop will be ready to harvest.)"},
-		new string[] {"Buy a plant pot for 50 Alchemy Stones?"},
-		new string[] {"Unlock this slot for 100 Alchemy Stones?"},
+		new string[] {},	// 0
+		new string[] {},	// 1
+		new string[] {},	// 2
+		new string[] {},	// 3
+		new string[] {"Quit the game?"},	// 4
+		new string[] {},	// 5
+		new string[] {},	// 6
+		new string[] {},	// 7
+		new string[] {},	// 8
+		new string[] {},	// 9
+		new string[] {"Use it on whom?"},	// 10
+		new string[] {"Use it on the whole party?"},	// 11
+		new string[] {"Use this item?"},	// 12
+		new string[] {"Equip the strongest gear?"},	// 13
+		new string[] {"Equip the strongest gear on everyone?"},	// 14
+		new string[] {},	// 15
+		new string[] {},	// 16
+		new string[] {},	// 17
+		new string[] {"Buy?"},	// 18
+		new string[] {"Sell?"},	// 19
+		new string[] {"Exchange?"},	// 20
+		new string[] {},	// 21
+		new string[] {},	// 22
+		new string[] {},	// 23
+		new string[] {},	// 24
+		new string[] {},	// 25
+		new string[] {},	// 26
+		new string[] {},	// 27
+		new string[] {},	// 28
+		new string[] {},	// 29
+		new string[] {},	// 30
+		new string[] {},	// 31
+		new string[] {},	// 32
+		new string[] {"Whose weapon do you want to strengthen?"},	// 33
+		new string[] {"Whose weapon gets the effect?"},	// 34
+		new string[] {"Amalgamate the weapons?"},	// 35
+		new string[] {"Transplant the effect?"},	// 36
+		new string[] {"Delete the effect?"},	// 37
+		new string[] {"Give it to whom?"},	// 38
+		new string[] {},	// 39
+		new string[] {},	// 40
+		new string[] {},	// 41
+		new string[] {},	// 42
+		new string[] {},	// 43
+		new string[] {},	// 44
+		new string[] {},	// 45
+		new string[] {"Choose the effect to delete."},	// 46
+		new string[] {},	// 47
+		new string[] {},	// 48
+		new string[] {"Choose whose favorites to set."},	// 49
+		new string[] {},	// 50
+		new string[] {"Give the gem(s)?"},	// 51
+		new string[] {"Plant this seed?"},	// 52
+		new string[] {"Use {0} Growth Potion Z?", "(The crop will be ready to harvest.)"},	// 53
+		new string[] {"Buy a plant pot for 50 Alchemy Stones?"},	// 54
+		new string[] {"Unlock this slot for 100 Alchemy Stones?"},	// 55
 	};
 	public string[][] e_menu_sel_ans_str_tbl = {
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"%P"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"%P"},
-		new string[] {"%P"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"%P"},
-		new string[] {"No", "Yes"},
-		new string[] {"Cancel", "Try"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"Slot 1", "Slot 2", "Slot 3", "Slot 4", "Slot 5"},
-		new string[] {"Cancel", "Try"},
-		new string[] {"Cancel", "Try"},
-		new string[] {"%P"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
-		new string[] {"No", "Yes"},
+		new string[] {"No", "Yes"},	// 0
+		new string[] {"No", "Yes"},	// 1
+		new string[] {"No", "Yes"},	// 2
+		new string[] {"No", "Yes"},	// 3
+		new string[] {"No", "Yes"},	// 4
+		new string[] {"No", "Yes"},	// 5
+		new string[] {"No", "Yes"},	// 6
+		new string[] {"No", "Yes"},	// 7
+		new string[] {"No", "Yes"},	// 8
+		new string[] {"No", "Yes"},	// 9
+		new string[] {"%P"},	// 10
+		new string[] {"No", "Yes"},	// 11
+		new string[] {"No", "Yes"},	// 12
+		new string[] {"No", "Yes"},	// 13
+		new string[] {"No", "Yes"},	// 14
+		new string[] {"No", "Yes"},	// 15
+		new string[] {"No", "Yes"},	// 16
+		new string[] {"No", "Yes"},	// 17
+		new string[] {"No", "Yes"},	// 18
+		new string[] {"No", "Yes"},	// 19
+		new string[] {"No", "Yes"},	// 20
+		new string[] {"No", "Yes"},	// 21
+		new string[] {"No", "Yes"},	// 22
+		new string[] {"No", "Yes"},	// 23
+		new string[] {"No", "Yes"},	// 24
+		new string[] {"No", "Yes"},	// 25
+		new string[] {"No", "Yes"},	// 26
+		new string[] {"No", "Yes"},	// 27
+		new string[] {"No", "Yes"},	// 28
+		new string[] {"No", "Yes"},	// 29
+		new string[] {"No", "Yes"},	// 30
+		new string[] {"No", "Yes"},	// 31
+		new string[] {"No", "Yes"},	// 32
+		new string[] {"%P"},	// 33
+		new string[] {"%P"},	// 34
+		new string[] {"No", "Yes"},	// 35
+		new string[] {"No", "Yes"},	// 36
+		new string[] {"No", "Yes"},	// 37
+		new string[] {"%P"},	// 38
+		new string[] {"No", "Yes"},	// 39
+		new string[] {"Cancel", "Try"},	// 40
+		new string[] {"No", "Yes"},	// 41
+		new string[] {"No", "Yes"},	// 42
+		new string[] {"No", "Yes"},	// 43
+		new string[] {"No", "Yes"},	// 44
+		new string[] {"No", "Yes"},	// 45
+		new string[] {"Slot 1", "Slot 2", "Slot 3", "Slot 4", "Slot 5"},	// 46
+		new string[] {"Cancel", "Try"},	// 47
+		new string[] {"Cancel", "Try"},	// 48
+		new string[] {"%P"},	// 49
+		new string[] {"No", "Yes"},	// 50
+		new string[] {"No", "Yes"},	// 51
+		new string[] {"No", "Yes"},	// 52
+		new string[] {"No", "Yes"},	// 53
+		new string[] {"No", "Yes"},	// 54
+		new string[] {"No", "Yes"},	// 55
 	};
 	// Yes/no buttons: 0 no, 1 yes (the colosseum and the paid shop).
 	public string[] ask_str = {"いいえ", "はい"};
