@@ -188,4 +188,14 @@ public partial class gameSystem
 	{
 		throw new NotImplementedException("#20");
 	}
+	// A battle started from the field's script or the colosseum against enemy group grp.
+	void btl_start(GameLib app, int grp)
+	{
+		throw new NotImplementedException("#20");
+	}
+	// The battle once loaded: the btl_pha stages.
+	void btl_ctrl(GameLib app)
+	{
+		throw new NotImplementedException("#20");
+	}
 }

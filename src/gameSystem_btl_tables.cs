@@ -390,8 +390,9 @@ public partial class gameSystem
 	public Texture[] tex_tbl = new Texture[200];
 	public Texture[] tex_font_res = new Texture[2];
 
-	// Motion type by skill number; both values lead to the same motion in btl_skl_motion_reset.
-	public byte[] skl_hatudou_motion_type = new byte[240];
+	// Motion type by skill number (skills 0-227, as skill_data_tbl); both values lead to the
+	// same motion in btl_skl_motion_reset.
+	public byte[] skl_hatudou_motion_type = new byte[228];
 	// Extra effects by skill: skill, effect, delay, 1 = delay in frames. None.
 	public short[][] ran_efe_draw_tbl = {};
 	public short[][] ran_end_efe_draw_tbl = {};
@@ -496,11 +497,11 @@ public partial class gameSystem
 
 	// Weapon drop slots. Chance in percent, rolled in turn, of 0-4 filled slots: one in five each.
 	public int[] slot_rnd_tbl = {20, 25, 33, 50, 100};
-	// Slot options 1-22: pairs (roll below this out of 140 picks the option, used flag).
+	// Slot options 1-11 (as add_para_name): pairs (roll below this out of 140 picks the option,
+	// used flag), one in eleven each.
 	// The used flags are cleared and set by btl_wep_get.
 	public int[] slot_param_mode_rnd_tbl = {
-		6,0, 12,0, 19,0, 25,0, 31,0, 38,0, 44,0, 50,0, 57,0, 63,0, 70,0,
-		76,0, 82,0, 89,0, 95,0, 101,0, 108,0, 114,0, 120,0, 127,0, 133,0, 140,0,
+		12,0, 25,0, 38,0, 50,0, 63,0, 76,0, 89,0, 101,0, 114,0, 127,0, 140,0,
 	};
 
 	// Defeat choices: 0 revive (50 Alchemy Stones), 1 retry, 2 return to the map.

@@ -31,4 +31,9 @@ public partial class gameSystem
 	{
 		throw new NotImplementedException("#8");
 	}
+	// The field's menu key opens the main menu.
+	void menu_open(GameLib app)
+	{
+		throw new NotImplementedException("#8");
+	}
 }

@@ -35,4 +35,14 @@ public partial class gameSystem
 	{
 		throw new NotImplementedException("#15");
 	}
+	// The field's script opens field shop no.
+	void shop_open(GameLib app, int no)
+	{
+		throw new NotImplementedException("#19");
+	}
+	// The field's script opens the paid shop.
+	void kakin_shop_open(GameLib app)
+	{
+		throw new NotImplementedException("#15");
+	}
 }

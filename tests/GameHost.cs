@@ -1,0 +1,66 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+// Drives gameSystem as the example host does: Start once, then Update and the coroutines each
+// frame with the input a test gives; exposes the game state and what the last frame drew.
+public class GameHost
+{
+	public gameSystem game;
+	public List<string> drawn = new List<string>();
+
+	public GameHost()
+	{
+		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Path.Combine(Path.GetTempPath(), "game_test_" + Guid.NewGuid().ToString("N")));
+		game = new GameObject("gameSystem").AddComponent<gameSystem>();
+		call("Start");
+	}
+
+	public gameSystem.GameLib app { get { return game.app; } }
+
+	public void wait(int n)
+	{
+		for (; n > 0; n--)
+		{
+			frame();
+		}
+	}
+
+	public void key(KeyCode k)
+	{
+		Input.SetKey(k, true);
+		frame();
+		Input.SetKey(k, false);
+		frame();
+	}
+
+	public void tap(float x, float y)
+	{
+		Input.SetMouse(true, x, y);
+		frame();
+		Input.SetMouse(false, x, y);
+		frame();
+	}
+
+	public bool drew(string part)
+	{
+		return drawn.Exists(s => s.Contains(part));
+	}
+
+	void frame()
+	{
+		Graphics.frame.Clear();
+		call("Update");
+		MonoBehaviour.StepCoroutines();
+		drawn = new List<string>(Graphics.frame);
+	}
+
+	void call(string name)
+	{
+		MethodInfo m = typeof(gameSystem).GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		m.Invoke(game, BindingFlags.DoNotWrapExceptions, null, null, null);
+	}
+}
