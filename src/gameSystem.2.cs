@@ -24,7 +24,14 @@ public partial class gameSystem
 		}
 		else
 		{
-			gctrl_v2_ctrl_draw(app);
+			if (btl_scene_chk(app))
+			{
+				btl_draw(app);
+			}
+			else
+			{
+				gctrl_v2_ctrl_draw(app);
+			}
 			
 			// When msg_game_ctrl returns zero, only the cockpit is drawn and the effect flush is
 			// skipped for this frame.

@@ -276,12 +276,12 @@ public partial class gameSystem
 							int usedCount = 0;
 							int effectSound = 0;
 							app.joy_wait = 3L;
-							// Bit 2 of the item attribute marks the item as usable from the menu.
+							// Bit 16 of the item attribute marks the item as usable from the menu.
 							// Bits 4 and 32 below decide whether it may be removed.
 							sbyte itemAttr = (sbyte)this.item_dat_tbl[(int)app.have_item_list[app.itemIdx]][0];
 							if (app.item_use_mode != 4)
 							{
-								if ((itemAttr & 2) != 0)
+								if ((itemAttr & 16) != 0)
 								{
 									int effect = (int)this.item_dat_tbl[(int)app.have_item_list[app.itemIdx]][2];
 									short amount = 100;
@@ -2298,7 +2298,7 @@ public partial class gameSystem
 							}
 							else
 							{
-								app.mnuFlg &= -17;
+								app.mnuFlg &= -19;
 								app.map_rewrite_flg = 1;
 								app.sftKeyChg2 = 0;
 							}
@@ -2349,11 +2349,11 @@ public partial class gameSystem
 				bool locked = false;
 				if (app.show_chr_sel == 0 && (app.joyTrg & 2L) == 0L)
 				{
-					if ((app.joyTrg & 12288L) != 0L)
+					if ((app.joyTrg & 201326592L) != 0L)
 					{
 						keyAction = 2;
 					}
-					else if ((app.joyTrg & 3145728L) != 0L)
+					else if ((app.joyTrg & 51539607552L) != 0L)
 					{
 						keyAction = 3;
 					}
@@ -2361,7 +2361,7 @@ public partial class gameSystem
 					{
 						// The shortcut index picks the top menu entry directly. Moving there also
 						// clears the share and leader-rotate highlights.
-						int sc_key_idx = gameSystem.get_sc_key_idx(app.joyTrg & 52843520L);
+						int sc_key_idx = gameSystem.get_sc_key_idx(app.joyTrg & 67092480L);
 						gameSystem.twitter_button_flg = 0;
 						app.top_change_menu_flg = 0;
 						if (app.selMnu != sc_key_idx)
@@ -2462,7 +2462,7 @@ public partial class gameSystem
 							{
 								this.snd_req_sub(app, 9u, 1u);
 								app.cptDrw &= -9;
-								app.mnuFlg |= 2;
+								app.mnuFlg |= 18;
 								app.itemIdxSta = 0;
 								app.itemIdx = 0;
 								app.show_stat_sel = 0;
@@ -2489,7 +2489,7 @@ public partial class gameSystem
 					else if (app.show_chr_sel != 0)
 					{
 						this.snd_req_sub(app, 9u, 1u);
-						app.mnuFlg |= 2;
+						app.mnuFlg |= 18;
 						initFuncs[(int)app.selMnu](app);
 					}
 				}

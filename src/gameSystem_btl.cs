@@ -1,201 +1,1197 @@
 using System;
 using UnityEngine;
 
-// The battle (issue #20): its start, the command input, targets, the log and the 3D requests.
+// The battle (issue #20): its start, the btl_pha stages, the command input, the actions, the
+// result and the defeat. The loading stages run 49 pha_btl_retry_ini, 33 pha_btl_ini_map,
+// 52 pha_btl_ini_map2, 75 the models, 34 the battle (the phase the party bar is drawn in).
+//
+// btl_pha: 0 start, 1 the timeline runs, 2 commands, 3 the skill or item list, 4 acting,
+// 5 next turn, 6 ally target, 7 enemy target, 16 escaped, 18 won, 19 result, 20 lost (q_select),
+// 38 help chart, 49 retreat prompt. btl_com_dat: 0 defend, 1 attack, 2/9 skill, 3 item, 4 escape.
 public partial class gameSystem
 {
-	void btl_init(GameLib app)
+	public partial class GameLib
 	{
-		throw new NotImplementedException("#20");
+		// The enemy group of the battle (btl_emy_grp_tbl), kept over a retry.
+		public int btl_grp;
+		// Frames the current stage waits, and whether the action has been worked out.
+		public int btl_wait;
+		public int btl_act_step;
+		// The list of btl_pha 3: 0 skills, 1 items; the stage the target panels go back to.
+		public int btl_list_mode;
+		public int btl_tag_ret_pha;
+		// The target under the cursor of the panels.
+		public int btl_tag_csr;
+		// Enemies whose rewards are counted.
+		public bool[] btl_emy_get_flg = new bool[8];
+		// The battle log: its lines and the frames each stays.
+		public string[] btl_log_str = new string[4];
+		public int[] btl_log_tim = new int[4];
 	}
-	int btl_map_num_set(GameLib app, int map)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void btl_map_png_set(GameLib app, int field)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void btl_emy_model_set(GameLib app, int chr, int area, int flg)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void btl_que_chr_pos_ini_init(GameLib app)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void btl_skill_item_menu(GameLib app)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void btl_status_set(GameLib app, int tag, int flg, int rnd)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void btl_statu_reset(GameLib app, int idx, int stat_flg)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void btl_target_reset(GameLib app)
-	{
-		throw new NotImplementedException("#20");
-	}
-	int btl_atk_chk(GameLib app, int chr)
-	{
-		throw new NotImplementedException("#20");
-	}
-	int btl_com_dat_get(GameLib app, int skl_no)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void para_chg_dat_set(GameLib app, int tag, int num, int wait, int flg, int a, int b, int c, int off_num, int miss_flg)
-	{
-		throw new NotImplementedException("#20");
-	}
-	long long_damage_counter_stop(GameLib app, long num)
-	{
-		throw new NotImplementedException("#20");
-	}
-	int living_emy_chk(GameLib app, int mode)
-	{
-		throw new NotImplementedException("#20");
-	}
-	int target_set_chk(GameLib app, int chr)
-	{
-		throw new NotImplementedException("#20");
-	}
-	Vector3 tag_pos_vec_get(GameLib app, int chr)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void tag_req_wait_set(GameLib app, int tag)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void skl_target_set(GameLib app, int tag, int type)
-	{
-		throw new NotImplementedException("#20");
-	}
-	int skl_atk_num_get(GameLib app, int skl_no, int hp, int sp, int mode, int chr)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void skl_combo_num_add(GameLib app, int idx)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void skill_target_name_draw(GameLib app, int type)
-	{
-		throw new NotImplementedException("#20");
-	}
-	int area_chr_chk(GameLib app, int area, int mode)
-	{
-		throw new NotImplementedException("#20");
-	}
-	int area_chr_idx_get(GameLib app, int area)
-	{
-		throw new NotImplementedException("#20");
-	}
-	int area_emy_idx_get(GameLib app, int area)
-	{
-		throw new NotImplementedException("#20");
-	}
-	float emy_pos_get(GameLib app, int chr, int area, int axis)
-	{
-		throw new NotImplementedException("#20");
-	}
-	int emy_draw_rate_get(GameLib app, int idx)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void stat_emy_hp_draw(GameLib app, int hp, int hp_max, int zoku, int x, int y, int idx)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void btl_msg_log_set(GameLib app, string name, string msg, int time)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void btl_msg_log_ctrl(GameLib app)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void btl_msg_log_draw(GameLib app)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void tr_gauge_add(GameLib app, int num, int mode)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void cock_half_wait_init(GameLib app)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void btl_end_fbx_mov_reset(GameLib app)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void btl_animation_gobj_set(int chr_no)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void btl_animation_req(int chr_no, int type, float time, int mode)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void btl_obj_animation_req(int obj_no, string name, float time, int mode)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void chr_btl_animation_all_stop(GameLib app, int chr_no, int type)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void obj_ani_end_set(GameLib app, int obj_no, string name)
-	{
-		throw new NotImplementedException("#20");
-	}
-	int motion_chg_chk(GameLib app, int chr, int mode)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void g3d_col_set(int obj_no, Color col)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void g3d_col_set_chr(GameLib app, int chr, float r, float g, float b, float a, int mode)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void g3d_del_req(GameObject obj)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void btl_chr_pos_reset(GameLib app, int chr, int mode, float ofs_x, float sx, float sy, float sz)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void btl_chr_obj_layer_reset()
-	{
-		throw new NotImplementedException("#20");
-	}
-	void M_postScale(int obj_no, float x, float y, float z)
-	{
-		throw new NotImplementedException("#20");
-	}
-	void M_postTranslate2(int obj_no, float x, float y, float z)
-	{
-		throw new NotImplementedException("#20");
-	}
+
+	const int BTL_PHA_WIN = 18;
+	const int BTL_PHA_LOSE = 20;
+	const int BTL_LIST_ROWS = 8;
+	const int BTL_LOG_TIME = 90;
+
+	//---------------------------------------------------------------- start and set-up
+
 	// A battle started from the field's script or the colosseum against enemy group grp.
 	void btl_start(GameLib app, int grp)
 	{
-		throw new NotImplementedException("#20");
+		app.btl_grp = grp;
+		app.btl_retry_flg = 0;
+		pha_btl_ini(app);
 	}
-	// The battle once loaded: the btl_pha stages.
+
+	// The party from scr_hensu, the group's enemies from mon_para_tbl, the timeline.
+	void btl_init(GameLib app)
+	{
+		short[] grp = btl_emy_grp_tbl[app.btl_grp];
+		int a;
+		app.battle_flg = true;
+		app.battle_end_flg = app.zenmetu_flg = app.btl_result_flg = app.btl_end_flg = false;
+		app.btl_jump = 0;
+		app.btl_auto_flg = app.btl_auto_flg_keep = false;
+		app.btl_ply_max = (sbyte)Math.Min((int)app.player_max, 4);
+		app.btl_emy_max = (sbyte)grp.Length;
+		app.btl_chr_max = (sbyte)(app.btl_ply_max + app.btl_emy_max);
+		for (a = 0; a < 9; a++)
+		{
+			app.area_emy_idx_tbl[a] = -1;
+		}
+		int agl = 0;
+		for (a = 0; a < app.btl_chr_max; a++)
+		{
+			app.btl_chr_flg[a] = app.btl_chr_flg3[a] = 0;
+			app.btl_chr_flg2[a] = 0;
+			app.btl_chr_add_agl[a] = app.btl_chr_add_str[a] = app.btl_chr_add_def[a] = app.btl_chr_add_mnd[a] = app.btl_chr_add_mdef[a] = 0;
+			app.btl_chr_add_agl2[a] = app.btl_chr_add_str2[a] = app.btl_chr_add_def2[a] = app.btl_chr_add_mnd2[a] = app.btl_chr_add_mdef2[a] = 0;
+			app.btl_chr_agl2[a] = app.btl_chr_def[a] = app.btl_up_damage[a] = 0;
+			app.btl_chr_pos[a] = app.btl_chr_vector[a] = 0;
+			app.btl_chr_pos_ofsz[a] = 0f;
+			app.btl_chr_size[a] = 1;
+			app.btl_chr_alpha[a] = 100;
+			app.btl_chr_alpha_now[a] = 1f;
+			for (int c = 0; c < 3; c++)
+			{
+				app.btl_chr_col[a, c] = 1f;
+				app.btl_chr_scale[a, c] = 1f;
+			}
+			if (a < app.btl_ply_max)
+			{
+				int chr = app.scr_hensu[269 + a];
+				app.btl_chr_hp[a] = sint_get2(app, app.scr_hensu, 394 + chr, 1115 + chr);
+				app.btl_chr_hp_max[a] = chr_para_get(app, chr, 8);
+				app.btl_chr_sp[a] = app.scr_hensu[410 + chr];
+				app.btl_chr_sp_max[a] = get_stat(app, chr, 1, 0);
+				app.btl_chr_agl[a] = get_stat(app, chr, 5, 0);
+				app.btl_chr_stat[a] = app.scr_hensu[1040 + chr];
+				app.btl_chr_area[a] = a;
+			}
+			else
+			{
+				int e = a - app.btl_ply_max;
+				int[] dat = mon_para_tbl[grp[e]];
+				dat.CopyTo(app.monster_dat_tbl[e], 0);
+				app.btl_emy_no[e] = grp[e];
+				app.btl_emy_get_flg[e] = false;
+				app.btl_mst_zoku[e] = dat[10];
+				app.btl_chr_img_no[a] = (short)dat[11];
+				app.btl_chr_hp[a] = app.btl_chr_hp_max[a] = dat[1];
+				app.btl_chr_sp[a] = app.btl_chr_sp_max[a] = dat[2];
+				app.btl_chr_agl[a] = dat[6];
+				app.btl_chr_stat[a] = 0;
+				app.btl_chr_area[a] = b_chk_area[e];
+				area_emy_idx_set(app, b_chk_area[e], a, 1);
+				// The screen rectangle the HP bar is placed by: columns 230 apart, rows 130.
+				int area = b_chk_area[e] - 4;
+				app.btl_chr_down_x[a] = 700 - area % 3 * 230;
+				app.btl_chr_down_y[a] = 300 + area / 3 * 130;
+				app.btl_chr_width[a] = 160;
+				app.btl_chr_height[a] = 140;
+			}
+			app.btl_chr_hp_write[a] = app.btl_chr_hp[a];
+			app.btl_chr_sp_write[a] = (short)app.btl_chr_sp[a];
+			for (int c = 0; c < 36; c++)
+			{
+				app.btl_chr_stat_counter[a][c] = app.btl_stat_chk_start_cnt[a][c] = app.btl_stat_chk_max_cnt[a][c] = 0;
+			}
+			agl += app.btl_chr_agl[a];
+		}
+		// A turn at the average speed takes about 40 frames of the timeline.
+		app.btl_act_stn_time = Math.Max(1, agl * 2 / app.btl_chr_max);
+		for (a = 0; a < app.btl_chr_max; a++)
+		{
+			app.btl_act_que_time_cnt[a] = app.btl_act_stn_time * KEY_DIR_6;
+		}
+		que_tbl_reset(app);
+		act_time_ini(app, 2);
+		que_tbl_reset(app);
+		app.act_chr_flg = app.kakure_end_flg = false;
+		if (app.scr_hensu[762] == 0)
+		{
+			app.scr_hensu[762] = 100;
+		}
+		app.btl_get_exp = app.btl_get_gold = app.btl_get_skill_point = 0;
+		app.btl_get_exp_bonus = app.btl_get_gold_bonus = app.btl_get_skill_point_bonus = 0;
+		app.get_item_cnt = 0;
+		app.skl_combo_num = app.skl_combo_draw_num = app.skl_combo_draw_num_max = 0;
+		app.btl_high_total_dam2 = 0;
+		app.btl_item_use_cnt = 0;
+		app.dam_req_idx_max = 0;
+		app.com_set_selUse = -1;
+		app.Attack_Target = -1;
+		app.btl_com_dat = 0;
+		app.skillIdxSta = 0;
+		app.btl_moji_flg = app.moji_time = 0;
+		app.command_ini_wait_time = 0;
+		app.result_phase = 0;
+		for (a = 0; a < 4; a++)
+		{
+			app.btl_log_tim[a] = 0;
+			for (int j = 0; j < 8; j++)
+			{
+				app.lvup_cnt[a][j] = app.lvup_ani[a][j] = 0;
+			}
+		}
+		for (a = 0; a < 30; a++)
+		{
+			app.btl_chr_color_req[a, 0] = app.btl_chr_alpha_req[a, 0] = app.btl_chr_scale_req[a, 0] = -1;
+		}
+		mov_rol_req_reset(app);
+		btl_target_reset(app);
+		btl_wait_jyoken_reset(app);
+		get_skill_tbl_clear(app);
+		app.keep_bgm_no = shared_data.bgm_no;
+		// The cockpit's patterns: commands, timeline, panels.
+		char_font_set(app, 1);
+	}
+
+	int btl_map_num_set(GameLib app, int map)
+	{
+		return btl_btbg_tbl[map];
+	}
+
+	// The background of field field: its model in slot KEY_DIR_25 (39).
+	void btl_map_png_set(GameLib app, int field)
+	{
+		GSYS.fbx_data_read(KEY_DIR_25, "btbg/btbg" + field + "_" + app.btbg_kousei_tbl_idx);
+	}
+
+	// The model of enemy chr in its area: scaled, at its place, in its looping motion.
+	void btl_emy_model_set(GameLib app, int chr, int area, int flg)
+	{
+		int obj = 9 + chr - app.btl_ply_max;
+		GSYS.fbx_data_read(obj, "mon/mon" + app.btl_chr_img_no[chr].ToString("D3"));
+		M_postTranslate2(obj, emy_pos_get(app, chr, area - 4, 0), emy_pos_get(app, chr, area - 4, 1), emy_pos_get(app, chr, area - 4, 2));
+		M_postScale(obj, app.btl_chr_scale[chr, 0], app.btl_chr_scale[chr, 1], app.btl_chr_scale[chr, 2]);
+		btl_obj_animation_req(obj, emy_anime_name_tbl[0], 0f, 2);
+	}
+
+	// The timeline: every counter at the start of the track.
+	void btl_que_chr_pos_ini_init(GameLib app)
+	{
+		for (int a = 0; a < app.btl_chr_max; a++)
+		{
+			app.btl_act_que_time_cnt[a] = app.btl_act_stn_time * KEY_DIR_6;
+		}
+		app.act_chr_flg = false;
+	}
+
+	// The party bar drops in from the top when the wait is set: none.
+	void cock_half_wait_init(GameLib app)
+	{
+		app.command_ini_wait_time = 0;
+	}
+
+	// The models stop where they are moving to.
+	void btl_end_fbx_mov_reset(GameLib app)
+	{
+		mov_rol_req_reset(app);
+		app.chr_move_flg = false;
+	}
+
+	//---------------------------------------------------------------- the stages
+
+	// The battle once loaded: 75 the models, one party member a frame; 34 the btl_pha stages.
 	void btl_ctrl(GameLib app)
 	{
-		throw new NotImplementedException("#20");
+		app.sysTim++;
+		if (app.gamPha == 75)
+		{
+			if (app.ply_fbx_load_idx < app.btl_ply_max)
+			{
+				btl_chr_fbx_road_idx(app, 0, app.ply_fbx_load_idx++, 2);
+				return;
+			}
+			for (int a = app.btl_ply_max; a < app.btl_chr_max; a++)
+			{
+				btl_emy_model_set(app, a, app.btl_chr_area[a], app.monster_dat_tbl[a - app.btl_ply_max][KEY_DIR_7]);
+			}
+			app.gamPha = KEY_DIR_20;
+			return;
+		}
+		dam_draw_req_ctrl(app);
+		btl_chr_color_req_chk(app);
+		btl_chr_alpha_req_chk(app);
+		btl_chr_trans_req_chk(app);
+		btl_chr_rotate_req_chk(app);
+		if ((app.joyTrg & (1L << 18)) != 0 && app.btl_auto_flg)
+		{
+			app.btl_auto_flg = app.btl_auto_flg_keep = false;
+		}
+		switch (app.btl_pha)
+		{
+		case 0:
+			btl_msg_log_set(app, btl_chr_name(app, app.btl_ply_max), japan ? "が現れた！" : " appeared!", 0);
+			btl_chart_draw_chk(app, 0);
+			if (app.btl_pha == 0)
+			{
+				app.btl_pha = 1;
+			}
+			break;
+		case 1:
+			if (!app.act_chr_flg)
+			{
+				que_tbl_move_chk(app);
+			}
+			if (app.act_chr_flg)
+			{
+				btl_turn_start(app);
+			}
+			break;
+		case 2:
+			btl_com_ctrl(app);
+			break;
+		case 3:
+			btl_list_ctrl(app);
+			break;
+		case 4:
+			btl_act_ctrl(app);
+			break;
+		case 5:
+			btl_next_turn(app);
+			break;
+		case 6:
+		case 7:
+			btl_tag_ctrl(app);
+			break;
+		case 16:
+			btl_end(app);
+			break;
+		case BTL_PHA_WIN:
+			if (--app.btl_wait <= 0)
+			{
+				btl_result_init(app);
+			}
+			break;
+		case 19:
+			btl_result_ctrl(app);
+			break;
+		case BTL_PHA_LOSE:
+			if (app.btl_wait > 0)
+			{
+				app.btl_wait--;
+				break;
+			}
+			q_select(app);
+			// The choice acts once its screen effect has run.
+			if (app.btl_pha == BTL_PHA_LOSE && app.gamPha == KEY_DIR_20 && app.q_active2 != 0 && app.efe_draw_flg == 0)
+			{
+				efe_set(app, 14, 2, 480, 320, 0);
+			}
+			break;
+		case KEY_DIR_24:
+			btl_chart_draw(app);
+			break;
+		case 49:
+			btl_esc_ask_ctrl(app);
+			break;
+		}
+	}
+
+	// The one at the head of the timeline acts: the party chooses, enemies attack.
+	void btl_turn_start(GameLib app)
+	{
+		int a = app.btl_act_que_tbl[0];
+		app.btl_chr_flg3[a] &= ~USER_KEY_BUTTON_MAX;
+		if (a >= app.btl_ply_max)
+		{
+			btl_emy_act_set(app, a);
+		}
+		else if (app.btl_auto_flg)
+		{
+			btl_auto_atk(app);
+		}
+		else
+		{
+			semi_auto_msg_get(app, a);
+			app.btl_pha = 2;
+			app.btl_com_pha = 0;
+			app.selBtlBk = 0;
+		}
+	}
+
+	// An enemy attacks one of the living party at random; the party's combo ends.
+	void btl_emy_act_set(GameLib app, int a)
+	{
+		int n = living_chr_get(app, 0);
+		int tag = 0;
+		for (int r = srnd(app) % n; tag < app.btl_ply_max; tag++)
+		{
+			if (btl_atk_chk(app, tag) != 0 && r-- == 0)
+			{
+				break;
+			}
+		}
+		app.skl_combo_num = app.skl_combo_draw_num = 0;
+		app.Attack_Target = (sbyte)tag;
+		app.skillIdxSta = 0;
+		app.btl_com_dat = 1;
+		app.atk_btl_wait = 5;
+		app.btlaniTime = KEY_DIR_1;
+		app.btl_pha = 4;
+	}
+
+	// An attack on the first enemy standing.
+	void btl_auto_atk(GameLib app)
+	{
+		app.Attack_Target = (sbyte)get_fast_chr_idx(app, 1, 0);
+		btl_attack_dat_set(app);
+	}
+
+	// The command buttons: taps act at once; up/down move in a column, left/right change
+	// columns, SELECT acts.
+	void btl_com_ctrl(GameLib app)
+	{
+		int col = -1;
+		int i = 0;
+		long trg = app.joyTrg;
+		if ((trg & (0xFL << 14)) != 0)
+		{
+			col = 0;
+			i = get_sc_key_idx(trg & (0xFL << 14));
+		}
+		else if ((trg & (7L << 19)) != 0)
+		{
+			col = 1;
+			i = get_sc_key_idx(trg & (7L << 19)) - 5;
+		}
+		else if ((trg & _KEY_DIR_SELECT) != 0)
+		{
+			col = app.btl_com_pha;
+			i = app.selBtlBk;
+		}
+		else if ((app.joyCnt & (1 | 8)) != 0)
+		{
+			int max = app.btl_com_pha == 0 ? 4 : 3;
+			int top = app.btl_com_pha == 1 && !app.btl_esc_flg ? 1 : 0;
+			app.selBtlBk += (app.joyCnt & 1) != 0 ? -1 : 1;
+			app.selBtlBk = app.selBtlBk < top ? max - 1 : app.selBtlBk >= max ? top : app.selBtlBk;
+			snd_req_sub(app, KEY_DIR_8, 1);
+		}
+		else if ((app.joyCnt & (64 | 128)) != 0)
+		{
+			app.btl_com_pha = (app.joyCnt & 128) != 0 ? 1 : 0;
+			app.selBtlBk = Math.Min(app.selBtlBk, app.btl_com_pha == 0 ? 3 : 2);
+			if (app.btl_com_pha == 1 && !app.btl_esc_flg && app.selBtlBk == 0)
+			{
+				app.selBtlBk = 1;
+			}
+			snd_req_sub(app, KEY_DIR_8, 1);
+		}
+		if (col < 0)
+		{
+			return;
+		}
+		int a = app.btl_act_que_tbl[0];
+		int chr = app.scr_hensu[269 + a];
+		// Buttons drawn dimmed (btl_cock_draw) do nothing.
+		bool seal = (app.btl_chr_flg2[a] & 1073741824) != 0;
+		if (col == 0 && i != 3 && (seal || (i == 2 && app.scr_flg[142] != 0 && app.scr_hensu[18] * 3 + app.scr_hensu[19] == 5)))
+		{
+			return;
+		}
+		snd_req_sub(app, KEY_DIR_9, 1);
+		app.btl_com_pha = col;
+		app.selBtlBk = i;
+		if (col == 1 && i == 2)
+		{
+			// The preset of the member (semi_auto_msg): attack, defend, retreat, or its list.
+			int k = app.scr_hensu[984 + chr];
+			col = 0;
+			i = k == 3 ? 0 : k == 1 ? 2 : k == 2 || k == 99 ? 1 : 3;
+			if (k == 4)
+			{
+				col = 1;
+				i = 0;
+			}
+		}
+		if (col == 1 && i == 0)
+		{
+			if (app.btl_esc_flg)
+			{
+				app.genFlg = 0;
+				app.btl_pha = 49;
+			}
+		}
+		else if (col == 1)
+		{
+			app.btl_auto_flg = app.btl_auto_flg_keep = true;
+			btl_auto_atk(app);
+		}
+		else if (i == 0)
+		{
+			app.btl_com_dat = 1;
+			app.skillIdxSta = 0;
+			btl_tag_open(app, 7, 2);
+		}
+		else if (i == 3)
+		{
+			app.btl_com_dat = 0;
+			app.btl_act_step = 0;
+			app.btl_pha = 4;
+		}
+		else
+		{
+			btl_list_open(app, i - 1);
+		}
+	}
+
+	// The skill (mode 0) or item (mode 1) list of the member acting.
+	void btl_list_open(GameLib app, int mode)
+	{
+		int a = app.btl_act_que_tbl[0];
+		int chr = app.scr_hensu[269 + a];
+		short[] list = new short[app.have_item_list.Length];
+		int n = 0;
+		if (mode == 0)
+		{
+			use_skill_list_set(app, 15, chr, 1);
+			Array.Copy(app.have_item_list, list, n = app.have_item_list_max);
+			use_skill_list_set(app, 0, chr, 5);
+			Array.Copy(app.have_item_list, 0, list, n, app.have_item_list_max);
+			n += app.have_item_list_max;
+		}
+		else
+		{
+			for (int i = 0; i < 100; i++)
+			{
+				if (app.scr_flg[660 + i] > 0 && (item_dat_tbl[i][0] & 128) != 0)
+				{
+					list[n++] = (short)i;
+				}
+			}
+		}
+		Array.Copy(list, app.have_item_list, n);
+		app.have_item_list_max = (short)n;
+		app.btl_list_mode = mode;
+		app.itemIdx = app.itemIdxSta = 0;
+		app.btl_pha = 3;
+	}
+
+	// The list: taps choose a row at once; up/down, SELECT, BACK back to the commands.
+	void btl_list_ctrl(GameLib app)
+	{
+		app.cptDrw |= 4;
+		int row = -1;
+		if ((app.joyTrg & (0xFFL << 14)) != 0)
+		{
+			row = app.itemIdxSta + get_sc_key_idx(app.joyTrg & (0xFFL << 14));
+		}
+		else if ((app.joyTrg & _KEY_DIR_SELECT) != 0)
+		{
+			row = app.itemIdx;
+		}
+		else if ((app.joyTrg & _KEY_DIR_SOFT1) != 0)
+		{
+			snd_req_sub(app, KEY_DIR_9, 1);
+			app.btl_pha = 2;
+			return;
+		}
+		else
+		{
+			item_csr_ctrl(app, BTL_LIST_ROWS, app.have_item_list_max, 1);
+		}
+		if (row < 0 || row >= app.have_item_list_max || btl_list_use_chk(app, row) != 0)
+		{
+			return;
+		}
+		snd_req_sub(app, KEY_DIR_9, 1);
+		app.itemIdx = row;
+		int no = app.have_item_list[row];
+		if (app.btl_list_mode == 0)
+		{
+			app.btl_com_dat = btl_com_dat_get(app, no);
+			app.skillIdxSta = no;
+		}
+		else
+		{
+			app.btl_com_dat = 3;
+			app.skillIdxSta = item_effect_no_tbl[no][4];
+		}
+		// Heals go to the party, attacks to the enemies.
+		btl_tag_open(app, skill_data_tbl[app.skillIdxSta][2] == 10 ? 6 : 7, 3);
+	}
+
+	// 0 when row of the list may be used now: a skill the member can pay for.
+	int btl_list_use_chk(GameLib app, int row)
+	{
+		int a = app.btl_act_que_tbl[0];
+		if (app.btl_list_mode != 0)
+		{
+			return 0;
+		}
+		return skill_use_chk(app, app.scr_hensu[269 + a], app.have_item_list[row], app.btl_chr_sp_write[a], 1);
+	}
+
+	// Opens target panel pha (6 the party, 7 the enemies) on the first target it takes.
+	void btl_tag_open(GameLib app, int pha, int ret)
+	{
+		int tag = -1;
+		int a = app.btl_act_que_tbl[0];
+		if (pha == 7)
+		{
+			tag = get_fast_chr_idx(app, 1, 0);
+		}
+		else
+		{
+			for (int i = 0; i < app.btl_ply_max && tag < 0; i++)
+			{
+				int t = (a + i) % app.btl_ply_max;
+				if (zen_tag_chk(app, t) != 0)
+				{
+					tag = t;
+				}
+			}
+		}
+		if (tag < 0)
+		{
+			return;
+		}
+		app.btl_tag_ret_pha = ret;
+		app.btl_pha = pha;
+		btl_tag_csr_set(app, tag);
+	}
+
+	void btl_tag_csr_set(GameLib app, int tag)
+	{
+		app.btl_tag_csr = tag;
+		btl_target_reset(app);
+		skl_target_set(app, tag, btl_tag_type_get(app));
+		app.Attack_Target = (sbyte)tag;
+		app.btl_moji_flg |= 512;
+		app.moji_time = 2;
+	}
+
+	// The target kind of the command: one, or all (1) as the skill or item says.
+	int btl_tag_type_get(GameLib app)
+	{
+		if (app.btl_com_dat == 1)
+		{
+			return 0;
+		}
+		if (app.btl_com_dat == 3)
+		{
+			return item_effect_no_tbl[app.have_item_list[app.itemIdx]][1];
+		}
+		return skill_data_tbl[app.skillIdxSta][3];
+	}
+
+	// The target panels: a tap on a target chooses it, the arrows move to the next one,
+	// SELECT chooses, BACK goes back.
+	void btl_tag_ctrl(GameLib app)
+	{
+		app.btl_moji_flg |= 512;
+		app.moji_time = 2;
+		int tag = -1;
+		if (app.btl_pha == 7 && (app.joyTrg & (0x1FFL << 19)) != 0)
+		{
+			tag = area_emy_idx_get(app, get_sc_key_idx(app.joyTrg & (0x1FFL << 19)) - 5 + 4);
+		}
+		else if (app.btl_pha == 6 && (app.joyTrg & (0xFL << 14)) != 0)
+		{
+			tag = get_sc_key_idx(app.joyTrg & (0xFL << 14));
+		}
+		else if ((app.joyTrg & _KEY_DIR_SELECT) != 0)
+		{
+			tag = app.btl_tag_csr;
+		}
+		else if ((app.joyTrg & _KEY_DIR_SOFT1) != 0)
+		{
+			snd_req_sub(app, KEY_DIR_9, 1);
+			btl_target_reset(app);
+			app.btl_moji_flg = 0;
+			app.btl_pha = app.btl_tag_ret_pha;
+			return;
+		}
+		else if ((app.joyCnt & 0xC9) != 0)
+		{
+			int step = (app.joyCnt & (1 | 128)) != 0 ? -1 : 1;
+			int top = app.btl_pha == 7 ? app.btl_ply_max : 0;
+			int max = app.btl_pha == 7 ? app.btl_chr_max - top : app.btl_ply_max;
+			for (int i = 1; i < max; i++)
+			{
+				int t = top + ((app.btl_tag_csr - top + step * i) % max + max) % max;
+				if (app.btl_pha == 7 ? btl_atk_chk(app, t) != 0 : zen_tag_chk(app, t) != 0)
+				{
+					snd_req_sub(app, KEY_DIR_8, 1);
+					btl_tag_csr_set(app, t);
+					break;
+				}
+			}
+			return;
+		}
+		if (tag < 0 || (app.btl_pha == 7 ? btl_atk_chk(app, tag) == 0 : zen_tag_chk(app, tag) == 0))
+		{
+			return;
+		}
+		snd_req_sub(app, KEY_DIR_9, 1);
+		btl_tag_csr_set(app, tag);
+		app.btl_moji_flg = 0;
+		app.btl_act_step = 0;
+		if (app.btl_com_dat == 1)
+		{
+			btl_attack_dat_set(app);
+		}
+		else if (app.btl_com_dat == 3)
+		{
+			int no = app.have_item_list[app.itemIdx];
+			btl_item_use_dat_set(app, app.itemIdx, item_effect_no_tbl[no][2] != 0 ? 1 : 0, tag);
+		}
+		else
+		{
+			btl_skill_use_dat_set(app, app.itemIdx, tag);
+		}
+	}
+
+	// The retreat prompt (genFlg bit 0: 0 No, 1 Yes; keys 18 No, 19 Yes).
+	void btl_esc_ask_ctrl(GameLib app)
+	{
+		int sel = -1;
+		if ((app.joyTrg & (3L << 18)) != 0)
+		{
+			sel = get_sc_key_idx(app.joyTrg & (3L << 18)) - 4;
+		}
+		else if ((app.joyTrg & _KEY_DIR_SELECT) != 0)
+		{
+			sel = app.genFlg & 1;
+		}
+		else if ((app.joyTrg & _KEY_DIR_SOFT1) != 0)
+		{
+			sel = 0;
+		}
+		else if ((app.joyCnt & (64 | 128)) != 0)
+		{
+			app.genFlg ^= 1;
+			snd_req_sub(app, KEY_DIR_8, 1);
+		}
+		if (sel < 0)
+		{
+			return;
+		}
+		snd_req_sub(app, KEY_DIR_9, 1);
+		if (sel == 0)
+		{
+			app.btl_pha = 2;
+		}
+		else
+		{
+			app.btl_com_dat = 4;
+			app.btl_act_step = 0;
+			app.btl_pha = 4;
+		}
+	}
+
+	//---------------------------------------------------------------- the actions
+
+	// Acting: the action is worked out on its first frame, then its frames and damage run.
+	void btl_act_ctrl(GameLib app)
+	{
+		int a = app.btl_act_que_tbl[0];
+		if (app.btl_com_dat == 4)
+		{
+			btl_escape_set(app, 0);
+			return;
+		}
+		if (app.btl_act_step == 0)
+		{
+			app.btl_act_step = 1;
+			app.btl_wait = Math.Max((int)app.btlaniTime, 20);
+			string name = btl_chr_name(app, a);
+			if (app.btl_com_dat == 0)
+			{
+				app.btl_chr_flg3[a] |= USER_KEY_BUTTON_MAX;
+				btl_msg_log_set(app, name, japan ? "は身を守っている" : " defends.", 0);
+			}
+			else if (app.btl_com_dat == 1)
+			{
+				int tag = app.Attack_Target;
+				if (btl_atk_chk(app, tag) == 0)
+				{
+					tag = a < app.btl_ply_max ? get_fast_chr_idx(app, 1, 0) : tag;
+				}
+				int dam = btl_dam_get(app, a, tag, 100, 0);
+				btl_msg_log_set(app, name, string.Format(japan ? "の攻撃！ {0}に{1}のダメージ" : " attacks! {0} takes {1} damage.", btl_chr_name(app, tag), dam), 0);
+				btl_hit(app, a, tag, dam, app.atk_btl_wait);
+			}
+			else if (app.btl_com_dat == 3)
+			{
+				btl_item_act(app, a);
+			}
+			else
+			{
+				btl_skill_act(app, a);
+			}
+			return;
+		}
+		if (app.btl_wait > 0)
+		{
+			app.btl_wait--;
+		}
+		else if (app.dam_req_idx_max == 0)
+		{
+			app.btl_pha = 5;
+		}
+	}
+
+	// Damage of a hit by a on tag at pow percent: mode 0 physical (STR against VIT), 1 magic
+	// (INT against INT), through add_para_hosei_dam_get.
+	int btl_dam_get(GameLib app, int a, int tag, int pow, int mode)
+	{
+		int dam = mode == 0 ? btl_para_get(app, a, 2) * 2 - btl_para_get(app, tag, 3) : btl_para_get(app, a, 4) * 2 - btl_para_get(app, tag, 4) / 2;
+		dam = Math.Max(1, dam * pow / 100);
+		return Math.Max(1, add_para_hosei_dam_get(app, a, tag, dam, mode));
+	}
+
+	// Stat stat (2 STR, 3 VIT, 4 INT) of battle character idx.
+	int btl_para_get(GameLib app, int idx, int stat)
+	{
+		if (idx < app.btl_ply_max)
+		{
+			return get_stat(app, app.scr_hensu[269 + idx], stat, 0);
+		}
+		return app.monster_dat_tbl[idx - app.btl_ply_max][stat + 1];
+	}
+
+	// A hit of dam by a on tag after wait frames; the party's hits count in the combo.
+	void btl_hit(GameLib app, int a, int tag, int dam, int wait)
+	{
+		dam_draw_req_sub(app, tag, -dam, wait, 0);
+		if (a < app.btl_ply_max)
+		{
+			skl_combo_num_add(app, a);
+		}
+		if (dam > app.btl_high_total_dam2 && a < app.btl_ply_max)
+		{
+			app.btl_high_total_dam2 = dam;
+		}
+	}
+
+	// A skill: its MP paid, then heal (kind 10) or damage (1 physical, 2 magic) on its targets.
+	void btl_skill_act(GameLib app, int a)
+	{
+		int s = app.skillIdxSta;
+		short[] dat = skill_data_tbl[s];
+		int pow = skl_pw_data_get(app, s, a, 0);
+		app.btl_chr_sp[a] = Math.Max(0, app.btl_chr_sp[a] - ace_shouhi_sp_get(app, a, dat[0], s));
+		app.btl_chr_sp_write[a] = (short)app.btl_chr_sp[a];
+		btl_msg_log_set(app, btl_chr_name(app, a), ": " + (japan ? skill_name_tbl[s] : e_skill_name_tbl[s]), 0);
+		for (int i = 0; i < app.tag_set_idx_max; i++)
+		{
+			int tag = app.btl_tag_set_tbl[i];
+			int wait = 5 + app.btl_req_wait_time[tag];
+			if (dat[2] == 10)
+			{
+				kyoutuu_stat_set(app, tag, 5, (btl_para_get(app, a, 4) * 2 + 10) * pow / 100, 100, wait, 0);
+			}
+			else
+			{
+				btl_hit(app, a, tag, btl_dam_get(app, a, tag, pow, dat[2] == 1 ? 0 : 1), wait);
+			}
+		}
+		if (a < app.btl_ply_max)
+		{
+			bskill_exp_add(app, a, s);
+		}
+	}
+
+	// An item (btl_item_use_dat_set has taken it from the stock): the HP (1) and MP (2) it
+	// restores on its targets.
+	void btl_item_act(GameLib app, int a)
+	{
+		int no = app.have_item_list[app.itemIdx];
+		int kind = item_effect_no_tbl[no][2];
+		for (int i = 0; i < app.tag_set_idx_max; i++)
+		{
+			int tag = app.btl_tag_set_tbl[i];
+			if ((kind & 1) != 0)
+			{
+				kyoutuu_stat_set(app, tag, 5, app.btl_damage_point, 100, 5 + app.btl_req_wait_time[tag], 0);
+			}
+			if ((kind & 2) != 0)
+			{
+				app.btl_chr_sp[tag] = Math.Min(app.btl_chr_sp_max[tag], app.btl_chr_sp[tag] + app.btl_damage_point);
+				app.btl_chr_sp_write[tag] = (short)app.btl_chr_sp[tag];
+			}
+		}
+	}
+
+	// The end of a turn: the one who acted goes back to the start of the timeline, fallen
+	// enemies give their rewards, then the battle is won, lost or goes on.
+	void btl_next_turn(GameLib app)
+	{
+		int a = app.btl_act_que_tbl[0];
+		if (a >= 0)
+		{
+			app.btl_act_que_time_cnt[a] = app.btl_act_stn_time * KEY_DIR_6;
+			app.btl_chr_flg[a] &= ~(2 | 4 | 0x10000000);
+		}
+		app.act_chr_flg = false;
+		for (int i = 0; i < app.btl_chr_max; i++)
+		{
+			// Revived by q_select: fully restored.
+			if ((app.btl_chr_flg3[i] & 128) != 0)
+			{
+				app.btl_chr_flg3[i] &= ~128;
+				app.btl_chr_hp[i] = app.btl_chr_hp_max[i];
+				app.btl_chr_sp[i] = app.btl_chr_sp_max[i];
+				app.btl_chr_stat[i] = 0;
+			}
+			app.btl_chr_hp_write[i] = app.btl_chr_hp[i];
+			app.btl_chr_sp_write[i] = (short)app.btl_chr_sp[i];
+			int e = i - app.btl_ply_max;
+			if (e >= 0 && app.btl_chr_hp[i] <= 0 && !app.btl_emy_get_flg[e])
+			{
+				int[] dat = app.monster_dat_tbl[e];
+				app.btl_emy_get_flg[e] = true;
+				app.btl_get_exp += dat[7];
+				app.btl_get_gold += dat[8];
+				app.btl_get_skill_point += dat[9];
+				if (app.get_item_cnt < 8 && srnd(app) % 100 < dat[13])
+				{
+					app.getItemEmyLv[app.get_item_cnt] = (short)dat[0];
+					app.getItemRareLv[app.get_item_cnt] = 0;
+					app.getItem[app.get_item_cnt++] = (short)dat[12];
+				}
+				btl_msg_log_set(app, btl_chr_name(app, i), japan ? "を倒した！" : " is defeated!", 0);
+			}
+		}
+		emy_zenmetu_chk(app);
+		btl_cam_alpha_tra_reset(app, 0);
+		que_tbl_reset(app);
+		app.btl_wait = 30;
+		if (living_emy_chk(app, 0) == 0)
+		{
+			app.battle_end_flg = true;
+			btl_msg_log_set(app, japan ? "戦闘に勝利した！" : "Victory!", string.Empty, 0);
+			app.btl_pha = BTL_PHA_WIN;
+		}
+		else if (living_chr_get(app, 0) == 0)
+		{
+			app.battle_end_flg = app.zenmetu_flg = true;
+			btl_msg_log_set(app, japan ? "全滅した…" : "The party has fallen...", string.Empty, 0);
+			app.q_active2 = 0;
+			app.selAsk = 0;
+			app.btl_pha = BTL_PHA_LOSE;
+		}
+		else
+		{
+			app.btl_pha = 1;
+		}
+	}
+
+	//---------------------------------------------------------------- the result and the end
+
+	// The party's HP and MP back into scr_hensu.
+	void btl_chr_para_save(GameLib app)
+	{
+		for (int j = 0; j < app.btl_ply_max; j++)
+		{
+			int chr = app.scr_hensu[269 + j];
+			sint_set2(app, app.scr_hensu, 394 + chr, 1115 + chr, app.btl_chr_hp[j]);
+			app.scr_hensu[410 + chr] = (short)app.btl_chr_sp[j];
+		}
+	}
+
+	// The rewards (btl_pha_result_ini_set) and the experience, which counts the levels gained.
+	void btl_result_init(GameLib app)
+	{
+		btl_chr_para_save(app);
+		for (int j = 0; j < app.btl_ply_max; j++)
+		{
+			app.btl_chr_flg[j] &= ~(USER_KEY_BUTTON_MAX | 128 | SYS_KEY_BUTTON_ON | SYS_KEY_BUTTON_OFF | SYS_KEY_BUTTON_MOVE_END | 4096);
+		}
+		btl_pha_result_ini_set(app);
+		for (int j = 0; j < app.btl_ply_max; j++)
+		{
+			exp_dat_set(app, j, app.btl_get_exp + app.btl_get_exp_bonus);
+		}
+	}
+
+	// The result: level-ups (result_phase 0), rank-ups (1), skills learned (4), items (2); a tap
+	// or SELECT moves on once each has run, the last one back to the field.
+	void btl_result_ctrl(GameLib app)
+	{
+		app.cptDrw |= 2048;
+		// The level and rank banners run before a press counts (the skill banners hold theirs).
+		if ((app.joyTrg & (1L << 14 | _KEY_DIR_SELECT)) == 0 || ((app.result_phase & 4) == 0 && party_lvup_ani_end_chk(app, -1) != 0))
+		{
+			return;
+		}
+		int j;
+		if (app.result_phase == 0)
+		{
+			for (j = 0; j < app.btl_ply_max; j++)
+			{
+				skl_point_dat_set(app, j, app.btl_get_skill_point + app.btl_get_skill_point_bonus);
+			}
+			app.result_phase = 1;
+			return;
+		}
+		if ((app.result_phase & 6) == 0 && party_skill_get_chk(app, 0) != 0)
+		{
+			for (j = 0; j < app.btl_ply_max; j++)
+			{
+				app.lvup_ani[0][j] = 0;
+			}
+			app.result_phase |= 4;
+			return;
+		}
+		if ((app.result_phase & 6) == 4)
+		{
+			for (j = 0; j < app.btl_ply_max; j++)
+			{
+				if (app.get_skill_tbl_idx[j] < now_get_skill_max(app, j))
+				{
+					app.get_skill_tbl_idx[j]++;
+					app.lvup_ani[0][j] = 0;
+				}
+			}
+			if (party_skill_get_chk(app, 1) < app.btl_ply_max)
+			{
+				return;
+			}
+		}
+		if ((app.result_phase & 2) == 0 && app.get_item_cnt > 0)
+		{
+			app.result_phase |= 2;
+			app.btlaniTime = 0;
+			return;
+		}
+		btl_end(app);
+	}
+
+	// Back to the field (gamPha 5): HP and MP kept, the stones spent saved, the map's images.
+	void btl_end(GameLib app)
+	{
+		btl_chr_para_save(app);
+		if (app.btl_shouhi_agp_num != 0)
+		{
+			sint_add(app, app.kakin_hensu, 0, app.btl_shouhi_agp_num);
+			data_idx_save_short(app, app.kakin_hensu, 6, 0, app.kakin_hensu.Length);
+			kakin_point_update(app);
+			app.btl_shouhi_agp_num = 0;
+		}
+		if (app.map_op_del_flg)
+		{
+			image_ptn_set_name_png(app, "set1", 39, null, -1, 25, 120);
+			image_ptn_set_name_png(app, "set", 44, sys01_ptn, 308, 5, 120);
+			menu_bup_img_reset(app);
+			app_image_load();
+			app.map_op_del_flg = false;
+		}
+		shared_data.sys_window_flg &= ~32;
+		shared_data.key_spr_not_draw = 0;
+		app.btl_result_flg = false;
+		app.battle_flg = false;
+		app.btl_auto_flg = app.btl_auto_flg_keep = false;
+		efe_all_reset(0, 0);
+		app.gamPha = 5;
+		app.fade_cnt = 5;
+	}
+
+	//---------------------------------------------------------------- targets and areas
+
+	int btl_atk_chk(GameLib app, int chr)
+	{
+		return chr >= 0 && chr < app.btl_chr_max && app.btl_chr_hp[chr] > 0 && (app.btl_chr_flg[chr] & 524288) == 0 ? 1 : 0;
+	}
+
+	// 9 for a physical skill, 2 for magic.
+	int btl_com_dat_get(GameLib app, int skl_no)
+	{
+		return skill_data_tbl[skl_no][2] == 1 ? 9 : 2;
+	}
+
+	void btl_target_reset(GameLib app)
+	{
+		for (int i = 0; i < app.tag_set_idx_max; i++)
+		{
+			app.btl_tag_set_tbl[i] = -1;
+		}
+		for (int i = 0; i < 16; i++)
+		{
+			app.btl_req_wait_time[i] = 0;
+		}
+		app.tag_set_idx_max = 0;
+	}
+
+	// The targets of an action on tag: tag alone (type 0) or all its side can take.
+	void skl_target_set(GameLib app, int tag, int type)
+	{
+		int top = tag < app.btl_ply_max ? 0 : app.btl_ply_max;
+		int end = tag < app.btl_ply_max ? app.btl_ply_max : app.btl_chr_max;
+		app.tag_set_idx_max = 0;
+		for (int i = top; i < end; i++)
+		{
+			if (i == tag || (type != 0 && (tag < app.btl_ply_max ? zen_tag_chk(app, i) : btl_atk_chk(app, i)) != 0))
+			{
+				app.btl_tag_set_tbl[app.tag_set_idx_max++] = (short)i;
+			}
+		}
+	}
+
+	// The targets are hit one after the other, 4 frames apart.
+	void tag_req_wait_set(GameLib app, int tag)
+	{
+		for (int i = 0; i < app.tag_set_idx_max; i++)
+		{
+			app.btl_req_wait_time[app.btl_tag_set_tbl[i]] = i * 4;
+		}
+	}
+
+	int target_set_chk(GameLib app, int chr)
+	{
+		return tag_sel_chk(app, chr);
+	}
+
+	int skl_atk_num_get(GameLib app, int skl_no, int hp, int sp, int mode, int chr)
+	{
+		return 1;
+	}
+
+	void skl_combo_num_add(GameLib app, int idx)
+	{
+		app.skl_combo_draw_num = ++app.skl_combo_num;
+		if (app.skl_combo_num > app.skl_combo_draw_num_max)
+		{
+			app.skl_combo_draw_num_max = app.skl_combo_num;
+		}
+	}
+
+	// Living enemies: all (mode 0), or those whose monster flags have bit mode.
+	int living_emy_chk(GameLib app, int mode)
+	{
+		int n = 0;
+		for (int i = app.btl_ply_max; i < app.btl_chr_max; i++)
+		{
+			if (app.btl_chr_hp[i] > 0 && (mode == 0 || (app.monster_dat_tbl[i - app.btl_ply_max][KEY_DIR_7] & (1 << mode)) != 0))
+			{
+				n++;
+			}
+		}
+		return n;
+	}
+
+	// 1 when a character stands in area (mode 1: one living).
+	int area_chr_chk(GameLib app, int area, int mode)
+	{
+		for (int i = 0; i < app.btl_chr_max; i++)
+		{
+			if (app.btl_chr_area[i] == area && (mode != 1 || app.btl_chr_hp[i] > 0))
+			{
+				return 1;
+			}
+		}
+		return 0;
+	}
+
+	int area_chr_idx_get(GameLib app, int area)
+	{
+		for (int i = 0; i < app.btl_chr_max; i++)
+		{
+			if (app.btl_chr_area[i] == area && app.btl_chr_hp[i] > 0)
+			{
+				return i;
+			}
+		}
+		return -1;
+	}
+
+	int area_emy_idx_get(GameLib app, int area)
+	{
+		return area >= 4 && area < 13 ? app.area_emy_idx_tbl[area - 4] : -1;
+	}
+
+	// The place of enemy area 0-8 (three to a row) on axis 0 x, 1 y, 2 z.
+	float emy_pos_get(GameLib app, int chr, int area, int axis)
+	{
+		float[] pos = { 2.5f - area % 3 * 2.5f, 0f, 4f + area / 3 * 2.5f };
+		return pos[axis];
+	}
+
+	int emy_draw_rate_get(GameLib app, int idx)
+	{
+		return 100;
+	}
+
+	// The place of battle character chr's model.
+	Vector3 tag_pos_vec_get(GameLib app, int chr)
+	{
+		GameObject obj = btl_chr_obj_get(app, chr);
+		return obj != null ? obj.transform.position : Vector3.zero;
+	}
+
+	// The model of battle character chr: the member's character slot, enemies from 9.
+	GameObject btl_chr_obj_get(GameLib app, int chr)
+	{
+		if (chr < 0 || chr >= app.btl_chr_max)
+		{
+			return null;
+		}
+		return GSYS.cobj_data_obj[chr < app.btl_ply_max ? app.scr_hensu[269 + chr] : 9 + chr - app.btl_ply_max];
+	}
+
+	string btl_chr_name(GameLib app, int idx)
+	{
+		if (idx < app.btl_ply_max)
+		{
+			return get_chr_name(app, app.scr_hensu[269 + idx]);
+		}
+		int m = app.btl_emy_no[idx - app.btl_ply_max];
+		return japan ? monster_name_tbl[m] : e_monster_name_tbl[m];
+	}
+
+	//---------------------------------------------------------------- status and numbers
+
+	// The hit of a status attack lands one time in rnd out of 100.
+	void btl_status_set(GameLib app, int tag, int flg, int rnd)
+	{
+		app.attack_hit_flg = app.btl_chr_hp[tag] > 0 && srnd(app) % 100 < rnd;
+	}
+
+	void btl_statu_reset(GameLib app, int idx, int stat_flg)
+	{
+		app.btl_chr_stat[idx] &= ~stat_flg;
+	}
+
+	// A change of num to tag's HP after wait frames (kyoutuu_stat_set's area kinds).
+	void para_chg_dat_set(GameLib app, int tag, int num, int wait, int flg, int a, int b, int c, int off_num, int miss_flg)
+	{
+		dam_draw_req_sub(app, tag, num, wait, flg);
+	}
+
+	// Damage stops at 99999 either way.
+	long long_damage_counter_stop(GameLib app, long num)
+	{
+		return Math.Max(-99999L, Math.Min(99999L, num));
+	}
+
+	// The skill gauge (scr_hensu 393) up to its top (762).
+	void tr_gauge_add(GameLib app, int num, int mode)
+	{
+		app.scr_hensu[393] = (short)Math.Max(0, Math.Min(app.scr_hensu[762], app.scr_hensu[393] + num));
 	}
 }

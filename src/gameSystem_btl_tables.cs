@@ -532,4 +532,44 @@ public partial class gameSystem
 		"Shop No. 2, line 1", "Shop No. 2, line 2",
 		"Shop No. 3, line 1", "Shop No. 3, line 2",
 	};
+
+	// Monster data by monster number (0-239), copied into monster_dat_tbl when a battle starts:
+	// [0] level, [1] max HP, [2] max MP, [3] STR, [4] VIT, [5] INT, [6] SPD, [7] experience,
+	// [8] gold, [9] skill points, [10] element (btl_mst_zoku, 0 none), [11] image number,
+	// [12] item dropped, [13] drop chance %, [21] flags (KEY_DIR_7; none of the special kinds).
+	// Level 1 + number / 2, the rest grows with the level; every monster drops a Potion.
+	public int[][] mon_para_tbl = mon_para_make(240);
+	static int[][] mon_para_make(int n)
+	{
+		int[][] tbl = new int[n][];
+		for (int m = 0; m < n; m++)
+		{
+			int lv = 1 + m / 2;
+			tbl[m] = new int[24];
+			int[] v = {lv, 20 + 10 * lv, 5 + 2 * lv, 6 + 6 * lv, 3 + 2 * lv, 4 + 3 * lv, 5 + lv, 15 + 10 * lv, 10 + 5 * lv, 1 + lv / 2, m % 4, m, 1, 100};
+			v.CopyTo(tbl[m], 0);
+		}
+		return tbl;
+	}
+	// Enemy groups btl_start takes (monster numbers, up to 4): 0-15 the field's (0 one weak
+	// monster, 1 two, 2 one far too strong for a new party), 16-63 the colosseum's teams,
+	// 16 + cup * 12 + level * 4 + round: two monsters of the level tougijyou_info_tbl names
+	// for the cup and level, plus the round.
+	public short[][] btl_emy_grp_tbl = btl_emy_grp_make();
+	static short[][] btl_emy_grp_make()
+	{
+		short[][] tbl = new short[64][];
+		for (int g = 0; g < 16; g++)
+		{
+			tbl[g] = new short[] {0};
+		}
+		tbl[1] = new short[] {0, 1};
+		tbl[2] = new short[] {200};
+		for (int t = 0; t < 48; t++)
+		{
+			short m = (short)(2 * (5 * (t / 4 + 1) + t % 4 - 1));
+			tbl[16 + t] = new short[] {m, m};
+		}
+		return tbl;
+	}
 }

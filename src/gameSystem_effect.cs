@@ -101,6 +101,11 @@ public partial class gameSystem
 		shared_data.efe_buff_data_efe_no[i] = -1;
 		if (efe_buff_obj[i] != null)
 		{
+			// A 2D request's effect (draw_2d_req_draw_sub) has ended: one fewer running.
+			if (efe_buff_obj[i].name == "2D" && req_efe_idx > 0)
+			{
+				req_efe_idx--;
+			}
 			UnityEngine.Object.Destroy(efe_buff_obj[i]);
 			efe_buff_obj[i] = null;
 		}
@@ -224,5 +229,44 @@ public partial class gameSystem
 		app.req_dam_tbl[i][4] = 0;
 		app.req_dam_tbl_num[i] = dam;
 		return dam;
+	}
+
+	// Frames a damage number stays up.
+	const int DAM_DRAW_TIME = 20;
+
+	/// <summary>
+	/// One frame of the damage requests: a request waits its frames, then shows (column 4 counts
+	/// the frames shown), its number moving the character's HP (0 to max), and ends after
+	/// DAM_DRAW_TIME frames (column 3 back to -1).
+	/// </summary>
+	void dam_draw_req_ctrl(GameLib app)
+	{
+		for (int i = 0; i < app.dam_req_idx_max; i++)
+		{
+			int[] r = app.req_dam_tbl[i];
+			if (r[3] == -1)
+			{
+				continue;
+			}
+			if (r[4] == 0 && r[1] > 0)
+			{
+				r[1]--;
+				continue;
+			}
+			if (r[4] == 0)
+			{
+				int idx = r[0];
+				app.btl_chr_hp[idx] = System.Math.Max(0, System.Math.Min(app.btl_chr_hp[idx] + app.req_dam_tbl_num[i], app.btl_chr_hp_max[idx]));
+				app.btl_chr_hp_write[idx] = app.btl_chr_hp[idx];
+			}
+			if (++r[4] > DAM_DRAW_TIME)
+			{
+				r[3] = -1;
+			}
+		}
+		while (app.dam_req_idx_max > 0 && app.req_dam_tbl[app.dam_req_idx_max - 1][3] == -1)
+		{
+			app.dam_req_idx_max--;
+		}
 	}
 }

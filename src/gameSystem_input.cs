@@ -270,8 +270,10 @@ public partial class gameSystem
 		app.sel_ctrl_loop = loop;
 	}
 
+	// selMax keeps max: the paid shop draws that many sections, the colosseum sets it up again.
 	void sel_ctrl_init(GameLib app, int mode, int sel, int max)
 	{
+		app.selMax = max;
 		sel_ctrl_sub_init(app, mode, sel, max, 1, 1);
 	}
 

@@ -13,6 +13,7 @@ public partial class gameSystem
 		app = new GameLib();
 		japan = Application.systemLanguage == SystemLanguage.Japanese;
 		data_idx_load(app);
+		char_font_set(app, 1);
 		game_start(app);
 	}
 
@@ -29,12 +30,22 @@ public partial class gameSystem
 
 	void phase_ctrl(GameLib app)
 	{
+		if (twitter_req_stat != 0) twitter_ctrl(app);	// the share window takes the frame's input
 		switch (app.gamPha)
 		{
 		case 5:
-			fld_reload(app);
+			// The system menu's quit leaves the menu flag up: the game starts again.
+			if (app.mnuFlg != 0)
+			{
+				Start();
+			}
+			else
+			{
+				fld_reload(app);
+			}
 			break;
 		case 10:
+			if (shop_ctrl(app)) break;	// an open shop takes the frame (gameSystem_shop.cs)
 			if (app.mnuFlg != 0 || app.kakin_shop_flg != 0)
 			{
 				kakin_chk_ctrl(app);
@@ -44,39 +55,91 @@ public partial class gameSystem
 				fld_ctrl(app);
 			}
 			break;
+		// The battle: btl_start runs pha_btl_ini (which sets 49); each loading stage sets the
+		// number of the next: 49 -> 33 -> 52 -> 75 (the models) -> 34 (the battle).
 		case 49:
-			pha_btl_ini(app);
-			break;
-		case 33:
 			pha_btl_retry_ini(app);
 			break;
-		case 52:
+		case 33:
 			pha_btl_ini_map(app);
 			break;
-		case 34:
+		case 52:
 			pha_btl_ini_map2(app);
 			break;
 		case 75:
+		case 34:
 			btl_ctrl(app);
 			break;
 		}
 	}
 
-	// The first playable state: the party on the first map.
+	// The first playable state, a new game: the party (members 0-2 at level 1, names, full HP and
+	// MP, nothing worn, an empty weapon bag), some gold, and map 1 loading with the player at 3,5.
 	void game_start(GameLib app)
 	{
-		throw new NotImplementedException("#7");
+		int[] base_stat = { 60, 20, 10, 8, 8, 8 };
+		for (int i = 0; i < 6; i++)
+		{
+			app.scr_hensu[269 + i] = (short)(i < 3 ? i : -1);
+		}
+		app.player_max = (sbyte)player_num_get(app);
+		for (int c = 0; c < 8; c++)
+		{
+			app.scr_hensu[738 + c] = 0;
+			sint_set(app, app.scr_hensu, 746 + c * 2, ply_next_lv[0]);
+			for (int s = 0; s < 6; s++)
+			{
+				stat_part_set(app, c, s, 0, base_stat[s]);
+			}
+			sint_set2(app, app.scr_hensu, 394 + c, 1115 + c, get_stat(app, c, 0, 0));
+			app.scr_hensu[410 + c] = (short)get_stat(app, c, 1, 0);
+			app.scr_hensu[514 + c] = app.scr_hensu[522 + c] = -1;
+			app.scr_hensu[530 + c] = app.scr_hensu[466 + c] = app.scr_hensu[594 + c] = -1;
+			name_data_set(app, japan ? chr_name_tbl[c] : e_chr_name_tbl[c], c);
+			name_str_set(app, c);
+		}
+		for (int i = 0; i < 100; i++)
+		{
+			app.scr_hensu[1700 + i] = -1;
+		}
+		custom_start_items(app);
+		menu_start_skills(app);
+		sint_set(app, app.scr_hensu, 308, 1000);
+		app.scr_hensu[299] = 1;
+		app.scr_hensu[300] = 0;
+		app.scr_hensu[FLD_X] = 3;
+		app.scr_hensu[FLD_Y] = 5;
+		app.scr_hensu[FLD_MUKI] = 2;
+		app.fldNum = -1;
+		msg_rireki_init(app);
+		bup_init(app);
+		fld_map_load(app);
+		app.gamPha = 10;
 	}
 
 	// Back to the field with the map loaded again (after a battle, or the system menu's quit).
 	void fld_reload(GameLib app)
 	{
-		throw new NotImplementedException("#7");
+		app.fldNum = -1;
+		fld_map_load(app);
+		app.gamPha = 10;
 	}
 
-	// The field phase: moving, talking, the menu key.
+	// The field phase: a running script, else moving, talking, the menu key.
 	void fld_ctrl(GameLib app)
 	{
-		throw new NotImplementedException("#7");
+		if (Scr_lock_chk(app) || app.name_input_chr >= 0)
+		{
+			scr_ctrl(app);
+		}
+		else
+		{
+			fld_move_ctrl(app);
+		}
+		for (int i = 0; i < app.eveChrCnt; i++)
+		{
+			gchr_cnt_ctrl(app, i);
+		}
+		fukidasi_ctrl(app, 100);
 	}
 }

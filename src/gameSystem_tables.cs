@@ -1117,13 +1117,13 @@ public partial class gameSystem
 	public int[] gatya_price_tbl = {30, 30, 30, 30};
 	// Eleven tries: Pandora Tickets, stones for weapons, stones for gems.
 	public int[] gatya_10_price_tbl = {10, 300, 300};
-	// Items a draw gives: [row][list tab][rarity band][items], row 0 tickets, 1-3 weapon tiers.
+	// Weapons a draw gives: [row][list tab][rarity band][weapons], row 0 ticket draws, 1-3 stone draws by tier.
 	public short[][][][] gatya_item_tbl = {
 		new short[][][] {new short[][] {
-			new short[] {1, 2, 9, 10},
-			new short[] {3, 11, 22, 48},
-			new short[] {4, 12, 14, 51},
-			new short[] {5, 15, 339},
+			new short[] {100, 101, 102, 103},
+			new short[] {105, 106, 107, 108},
+			new short[] {110, 111, 112, 113},
+			new short[] {115, 116, 117},
 		}},
 		new short[][][] {new short[][] {
 			new short[] {100, 101, 102, 103, 104, 120, 121, 122, 123, 124, 140, 141, 142, 143, 144, 160, 161, 162, 163, 164},

@@ -123,6 +123,11 @@ public partial class gameSystem
 
 	int get_have_wep_atk(GameLib app, int idx, int mode)
 	{
+		// The lists name the weapon chr wears 150 + chr.
+		if (idx >= 150)
+		{
+			return get_equ_wep_atk(app, idx - 150, mode);
+		}
 		return get_wep_atk(app, (app.scr_hensu[1700 + idx] & 0xFF) + 100, (app.scr_hensu[1700 + idx] >> 8) & 0xFF, mode, 0);
 	}
 

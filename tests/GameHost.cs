@@ -5,6 +5,9 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 
+// The games share the stand-in engine's input and coroutines: one test at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 // Drives gameSystem as the example host does: Start once, then Update and the coroutines each
 // frame with the input a test gives; exposes the game state and what the last frame drew.
 public class GameHost

@@ -1,0 +1,77 @@
+using UnityEngine;
+using Xunit;
+
+// Gems (#11): main menu entry 4 gives gems to member 1: queue, Select All, favourites, the lock.
+public class GemTests
+{
+	// A new game with 5 of gem 230 (max HP +50) and 3 of gem 232 (STR +5), the gem screen open.
+	static GameHost open()
+	{
+		GameHost host = new GameHost();
+		host.app.scr_flg[660 + 230] = 5;
+		host.app.scr_flg[660 + 232] = 3;
+		host.wait(30);
+		host.key(KeyCode.Space);
+		host.wait(15);
+		for (int i = 0; i < 4; i++)
+		{
+			host.key(KeyCode.RightArrow);
+		}
+		host.key(KeyCode.Return);
+		return host;
+	}
+
+	[Fact]
+	public void GiveTwoGems()
+	{
+		GameHost host = open();
+		int hp = host.game.get_stat(host.app, 1, 0, 0);
+		host.key(KeyCode.RightArrow);
+		host.tap(710, 170);
+		Assert.Equal(2, host.app.shop_all_price);
+		host.tap(88, 536);
+		Assert.True(host.drew("(Once given, this cannot be undone)"));
+		host.key(KeyCode.Return);
+		Assert.True(host.drew("Gem(s) given."));
+		Assert.Equal(hp + 100, host.game.get_stat(host.app, 1, 0, 0));
+		Assert.Equal(3, host.app.scr_flg[660 + 230]);
+		Assert.Equal(2, host.app.scr_hensu[49]);
+		Assert.Equal(0, host.app.shop_all_price);
+		host.key(KeyCode.Return);
+		host.key(KeyCode.Escape);
+		Assert.False(host.drew("Choose the gems to give."));
+	}
+
+	// Select All stops where max HP reaches its cap; a favourite gem leaves the queue and cannot
+	// be queued; the entry stays shut while scr_flg[100] is set.
+	[Fact]
+	public void CapFavouriteAndLock()
+	{
+		GameHost host = open();
+		host.game.stat_add_set(host.app, 1, 0, 99879 - host.game.get_stat(host.app, 1, 0, 0), 1);
+		host.tap(294, 536);
+		Assert.Equal(3, host.app.shop_price_list[0]);
+		Assert.Equal(2, host.app.shop_price_list[1]);
+		host.tap(88, 536);
+		host.key(KeyCode.Return);
+		Assert.Equal(99999, host.game.get_stat(host.app, 1, 0, 0));
+		host.key(KeyCode.Return);
+
+		host.key(KeyCode.DownArrow);
+		host.key(KeyCode.RightArrow);
+		Assert.Equal(1, host.app.shop_all_price);
+		host.tap(294, 472);
+		host.key(KeyCode.Return);
+		Assert.Equal(1, host.app.scr_hensu[3622 + 2]);
+		Assert.Equal(0, host.app.shop_all_price);
+		host.tap(88, 472);
+		host.key(KeyCode.RightArrow);
+		Assert.Equal(0, host.app.shop_all_price);
+		host.key(KeyCode.Escape);
+
+		host.app.scr_flg[100] = 1;
+		host.key(KeyCode.Return);
+		Assert.True(host.drew("Gems"));
+		Assert.False(host.drew("Choose the gems to give."));
+	}
+}
