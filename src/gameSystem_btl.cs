@@ -142,7 +142,7 @@ public partial class gameSystem
 		app.dam_req_idx_max = 0;
 		app.com_set_selUse = -1;
 		app.Attack_Target = -1;
-		app.btl_com_dat = 0;
+		app.btl_com_dat = app.btl_act_step = 0;
 		app.skillIdxSta = 0;
 		app.btl_moji_flg = app.moji_time = 0;
 		app.command_ini_wait_time = 0;
@@ -164,8 +164,6 @@ public partial class gameSystem
 		btl_wait_jyoken_reset(app);
 		get_skill_tbl_clear(app);
 		app.keep_bgm_no = shared_data.bgm_no;
-		// The cockpit's patterns: commands, timeline, panels.
-		char_font_set(app, 1);
 	}
 
 	int btl_map_num_set(GameLib app, int map)
@@ -450,7 +448,6 @@ public partial class gameSystem
 		else if (i == 3)
 		{
 			app.btl_com_dat = 0;
-			app.btl_act_step = 0;
 			app.btl_pha = 4;
 		}
 		else
@@ -650,7 +647,6 @@ public partial class gameSystem
 		snd_req_sub(app, KEY_DIR_9, 1);
 		btl_tag_csr_set(app, tag);
 		app.btl_moji_flg = 0;
-		app.btl_act_step = 0;
 		if (app.btl_com_dat == 1)
 		{
 			btl_attack_dat_set(app);
@@ -699,7 +695,6 @@ public partial class gameSystem
 		else
 		{
 			app.btl_com_dat = 4;
-			app.btl_act_step = 0;
 			app.btl_pha = 4;
 		}
 	}
@@ -849,6 +844,7 @@ public partial class gameSystem
 			app.btl_chr_flg[a] &= ~(2 | 4 | 0x10000000);
 		}
 		app.act_chr_flg = false;
+		app.btl_act_step = 0;
 		for (int i = 0; i < app.btl_chr_max; i++)
 		{
 			// Revived by q_select: fully restored.
@@ -961,6 +957,13 @@ public partial class gameSystem
 		}
 		if ((app.result_phase & 6) == 4)
 		{
+			for (j = 0; j < app.btl_ply_max; j++)
+			{
+				if (app.btl_chr_hp[j] > 0 && app.get_skill_tbl_idx[j] < now_get_skill_max(app, j) && app.lvup_ani[0][j] < 8)
+				{
+					return;
+				}
+			}
 			for (j = 0; j < app.btl_ply_max; j++)
 			{
 				if (app.get_skill_tbl_idx[j] < now_get_skill_max(app, j))

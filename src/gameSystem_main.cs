@@ -11,10 +11,11 @@ public partial class gameSystem
 	void Start()
 	{
 		app = new GameLib();
+		kill_menu_ret_all(app);	// the menu stack is static: no submenu of an earlier game stays open
 		japan = Application.systemLanguage == SystemLanguage.Japanese;
 		data_idx_load(app);
 		char_font_set(app, 1);
-		game_start(app);
+		if (!data_download_start(app)) game_start(app);	// with a download source set, the data check starts it (gameSystem_download.cs)
 	}
 
 	void Update()
@@ -25,6 +26,7 @@ public partial class gameSystem
 			phase_ctrl(app);
 		}
 		paint_scr(app);
+		if (app.data_dl_pha != 0) data_download_ctrl(app);	// the data check and download (gameSystem_download.cs)
 		dialog_draw(app);
 	}
 
@@ -46,6 +48,7 @@ public partial class gameSystem
 			break;
 		case 10:
 			if (shop_ctrl(app)) break;	// an open shop takes the frame (gameSystem_shop.cs)
+			if (app.tougijyou_flg != 0) { tougijyou_main(app); break; }	// the open colosseum (gameSystem_tougijyou.cs)
 			if (app.mnuFlg != 0 || app.kakin_shop_flg != 0)
 			{
 				kakin_chk_ctrl(app);

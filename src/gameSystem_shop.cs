@@ -47,6 +47,12 @@ public partial class gameSystem
 			kakin_save_ret(app);
 		}
 		menu_ctrl(app);
+		// The shop the field's script opened has closed (menu_ctrl took it back to the field):
+		// it is not drawn again.
+		if (app.mnuFlg == 0)
+		{
+			app.cptDrw &= ~0x4000000;
+		}
 		return true;
 	}
 
@@ -157,7 +163,7 @@ public partial class gameSystem
 			if ((app.joyTrg & 0x4500) != 0)
 			{
 				snd_req_sub(app, KEY_DIR_9, 1);
-				shop_menu_make(app, shop, 1);
+				app.shop_sel_flg = 0;
 				if (app.shop_no < 0)
 				{
 					app.selItm = 1;
@@ -178,7 +184,10 @@ public partial class gameSystem
 				snd_req_sub(app, KEY_DIR_9, 1);
 				if ((app.joyTrg & _KEY_DIR_SOFT1) == 0 && app.selAsk == 1)
 				{
-					shop_trade(app);
+					// The list again (what is sold leaves it), under the notice.
+					int flg = shop_trade(app);
+					shop_menu_make(app, shop, 1);
+					app.shop_sel_flg = flg;
 				}
 				else
 				{
@@ -250,7 +259,7 @@ public partial class gameSystem
 		}
 		if (app.shop_mode == 1 && app.shop_sell_type == 0)
 		{
-			if (get_wep_param(app, (app.scr_hensu[1700 + app.have_item_list[csr]] >> 8) & 0xFF, 14) == 0)
+			if (!shop_wep_locked(app, csr))
 			{
 				snd_req_sub(app, KEY_DIR_9, 1);
 				app.shop_buy_num_list[csr] ^= 1;
@@ -265,6 +274,12 @@ public partial class gameSystem
 		snd_req_sub(app, KEY_DIR_9, 1);
 		app.shop_sel_flg = 1;
 		shop_num_set(app, 1);
+	}
+
+	// Weapon i of the list to sell is locked (weapon parameter 14): it is not sold.
+	bool shop_wep_locked(GameLib app, int i)
+	{
+		return get_wep_param(app, (app.scr_hensu[1700 + app.have_item_list[i]] >> 8) & 0xFF, 14) != 0;
 	}
 
 	// The Select All / Sell buttons under the weapons to sell (taps 24 / 25, or the cursor on them).
@@ -282,7 +297,7 @@ public partial class gameSystem
 			{
 				for (int i = 0; i < app.mnuMax; i++)
 				{
-					if (app.shop_buy_num_list[i] == 0 && app.shop_price_list[i] >= 0 && get_wep_param(app, (app.scr_hensu[1700 + app.have_item_list[i]] >> 8) & 0xFF, 14) == 0)
+					if (app.shop_buy_num_list[i] == 0 && app.shop_price_list[i] >= 0 && !shop_wep_locked(app, i))
 					{
 						app.shop_buy_num_list[i] = 1;
 						app.shop_all_price += app.shop_price_list[i];
@@ -321,18 +336,18 @@ public partial class gameSystem
 		}
 		if (dram_roll_list[2] != null && dram_roll_move_flg[2] == 0 && drag_button_stat_chk(2) == 0)
 		{
+			int old = app.shop_buy_num_list[app.menu_csr];
 			int n = dram_item_list_ctrl(app, 2, app.joyCnt);
 			// 0 buys nothing: the roll goes on round to 99.
 			if (n < 1)
 			{
 				n = 99;
 			}
-			n = Math.Min(n, shop_buy_max(app));
-			if (n != app.shop_all_price / app.shop_price_list[app.menu_csr])
+			shop_num_set(app, Math.Min(n, shop_buy_max(app)));
+			if (app.shop_buy_num_list[app.menu_csr] != old)
 			{
 				snd_req_sub(app, KEY_DIR_8, 1);
 			}
-			shop_num_set(app, n);
 		}
 		if ((app.joyTrg & _KEY_DIR_SELECT) != 0)
 		{
@@ -368,7 +383,7 @@ public partial class gameSystem
 		int room = 99 - get_have_item_num(app, id, 0);
 		if (app.shop_mode == 8)
 		{
-			room = (kakin_item_para[csr, 4] - 1 - get_have_item_num(app, id, 0)) / kakin_item_para[csr, 3] + 1;
+			room = (kakin_item_para[csr, 3] + kakin_item_para[csr, 4] - 1 - get_have_item_num(app, id, 0)) / kakin_item_para[csr, 3];
 		}
 		else if ((item_dat_tbl[id][0] & 1) != 0)
 		{
@@ -377,8 +392,8 @@ public partial class gameSystem
 		return Math.Min(money / price, room);
 	}
 
-	// The confirmed trade: the money and the goods change hands, then the notice.
-	void shop_trade(GameLib app)
+	// The confirmed trade: the money and the goods change hands. Returns the notice's shop_sel_flg.
+	int shop_trade(GameLib app)
 	{
 		int csr = app.menu_csr;
 		int id = app.shop_item_list[csr];
@@ -401,23 +416,22 @@ public partial class gameSystem
 				item_chk(app, id, 0);
 			}
 			hen_gold_add(app, app.shop_all_price);
-			app.shop_sel_flg = KEY_DIR_8;
-			return;
+			return KEY_DIR_8;
 		}
+		int flg = KEY_DIR_7;
 		if (app.shop_mode == 0)
 		{
 			hen_gold_add(app, -app.shop_all_price);
-			app.shop_sel_flg = KEY_DIR_7;
 		}
 		else if (app.shop_mode == 4)
 		{
 			app.scr_hensu[255] -= (short)app.shop_all_price;
-			app.shop_sel_flg = KEY_DIR_10;
+			flg = KEY_DIR_10;
 		}
 		else
 		{
 			sint_add(app, app.kakin_hensu, 0, -app.shop_all_price);
-			app.shop_sel_flg = KEY_DIR_14;
+			flg = KEY_DIR_14;
 		}
 		if ((item_dat_tbl[id][0] & 1) != 0)
 		{
@@ -431,6 +445,7 @@ public partial class gameSystem
 			app.item_chk_cnt = num;
 			item_chk(app, id, 1);
 		}
+		return flg;
 	}
 
 	// The field's script opens field shop no.

@@ -205,6 +205,7 @@ public partial class gameSystem
 			kill_menu_ret_all(app);
 			app.mnuFlg = 0;
 			app.cptDrw &= -33;
+			app.scr_hensu[7] = 0;
 			app.map_rewrite_flg = 1;
 			shared_data.key_spr_not_draw = 0;
 			app.sftKeyChg = 2;

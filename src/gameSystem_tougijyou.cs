@@ -1,11 +1,40 @@
 using System;
 
-// The colosseum (issue #18).
+// The colosseum (issue #18): tougijyou_ctrl / tougijyou_draw (gameSystem.9.cs) pick the cup
+// (selEqu), the level (selMnu) and Yes/No (selAsk) over selGrp 0-3. Leaving sets
+// scr_hensu[18] = 99; Yes sets scr_hensu[18] / [19] (cup, level), [28] = 0 (the round) and
+// scr_flg[142] = 1: the match, a battle with the team of that cup, level and round.
 public partial class gameSystem
 {
-	// The field's script opens the colosseum.
+	public partial class GameLib
+	{
+		// The colosseum is open: phase_ctrl runs it in the field's place.
+		public int tougijyou_flg;
+	}
+
+	// The field's script opens the colosseum: the cup list, the Maid Cup with scr_flg[128].
 	void tougijyou_init(GameLib app)
 	{
-		throw new NotImplementedException("#18");
+		app.tougijyou_flg = 1;
+		app.scr_hensu[18] = 0;
+		app.scr_flg[142] = 0;
+		app.selGrp = 0;
+		app.selEqu = 0;
+		sel_ctrl_init(app, 0, app.selEqu, app.scr_flg[128] == 0 ? 3 : 4);
+	}
+
+	// Each frame while open: the choice, then back to the field or into the match.
+	void tougijyou_main(GameLib app)
+	{
+		tougijyou_ctrl(app);
+		if (app.scr_hensu[18] == 99)
+		{
+			app.tougijyou_flg = 0;
+		}
+		else if (app.scr_flg[142] != 0)
+		{
+			app.tougijyou_flg = 0;
+			btl_start(app, 16 + app.scr_hensu[18] * 12 + app.scr_hensu[19] * 4 + app.scr_hensu[28]);
+		}
 	}
 }

@@ -2,13 +2,12 @@ using System;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+// Battle (#20): a battle won from the field's soldier; the defeat menu (revive refused without
+// 50 stones, retry, revive, return); a skill refused without MP, an item, the retreat.
 public class BattleTests
 {
-	ITestOutputHelper o;
-	public BattleTests(ITestOutputHelper o) { this.o = o; }
-
+	// The battle against enemy group grp, started as the field's script starts it.
 	static GameHost start(int grp)
 	{
 		GameHost host = new GameHost();
@@ -18,30 +17,138 @@ public class BattleTests
 		return host;
 	}
 
-	void dump(GameHost h, string tag)
+	// Attack (the top command), then the first enemy's cell.
+	static void attack(GameHost host)
 	{
-		o.WriteLine("== " + tag + " gamPha " + h.app.gamPha + " btl_pha " + h.app.btl_pha + " hp " + string.Join(",", h.app.btl_chr_hp) + " cnt " + string.Join(",", h.app.btl_act_que_time_cnt) + " que " + string.Join(",", h.app.btl_act_que_tbl) + " act " + h.app.act_chr_flg + " stn " + h.app.btl_act_stn_time);
-		foreach (string s in h.drawn) if (s.StartsWith("text")) o.WriteLine(s);
+		host.tap(900, 170);
+		host.tap(880, 340);
+	}
+
+	// The party attacks whenever it chooses until btl_pha is pha.
+	static void fight_until(GameHost host, int pha)
+	{
+		for (int n = 0; n < 1000 && host.app.btl_pha != pha; n++)
+		{
+			if (host.app.btl_pha == 2)
+			{
+				attack(host);
+			}
+			else
+			{
+				host.wait(1);
+			}
+		}
+		host.wait(40);
 	}
 
 	[Fact]
-	public void Explore()
+	public void WinFromTheField()
+	{
+		GameHost host = new GameHost();
+		host.wait(25);
+		int gold = host.game.sint_get(host.app, host.app.scr_hensu, 308);
+		// The soldier at 7,8 of map 1: "btl 0", one monster of 30 HP.
+		foreach (KeyCode k in new KeyCode[] { KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.Return })
+		{
+			host.key(k);
+		}
+		host.wait(10);
+		Assert.Equal(34, host.app.gamPha);
+		Assert.Equal(2, host.app.btl_pha);
+		attack(host);
+		host.wait(30);
+		Assert.Equal(15, host.app.btl_chr_hp[3]);
+		Assert.True(host.drew("attacks! Monster 0 takes 15 damage."));
+		Assert.True(host.drew("\"15\" 807 174"));
+		fight_until(host, 19);
+		Assert.True(host.drew("Level Up!"));
+		for (int n = 0; n < 8 && host.app.gamPha != 10; n++)
+		{
+			host.key(KeyCode.Return);
+			host.wait(10);
+		}
+		host.wait(30);
+		Assert.Equal(10, host.app.gamPha);
+		Assert.Equal(gold + 15, host.game.sint_get(host.app, host.app.scr_hensu, 308));
+		Assert.Equal(1, host.app.scr_hensu[738]);
+		Assert.Equal(25, host.game.sint_get(host.app, host.app.scr_hensu, 808));
+		Assert.Equal(1, host.app.scr_flg[661]);
+	}
+
+	[Fact]
+	public void DefeatReviveRetryReturn()
 	{
 		GameHost host = start(2);
-		dump(host, "start");
-		for (int n = 0; n < 400 && host.app.btl_pha != 20; n++)
-		{
-			if (host.app.btl_pha == 2) { host.tap(900, 170); host.tap(880, 340); dump(host, "atk"); }
-			else host.wait(1);
-			if (n % 20 == 0) dump(host, "n" + n);
-		}
-		host.wait(40);
-		dump(host, "lost");
-		host.key(KeyCode.Return);
-		dump(host, "revive refused");
-		host.key(KeyCode.DownArrow);
+		fight_until(host, 20);
+		Assert.True(host.drew("Revive fully restored (50 Alchemy Stones)"));
+		// No stones: revive is refused, the menu stays.
 		host.key(KeyCode.Return);
 		host.wait(30);
-		dump(host, "retry");
+		Assert.Equal(20, host.app.btl_pha);
+		Assert.Equal(0, host.app.q_active2);
+		// Retry: the battle from its snapshot, everyone at full HP.
+		host.key(KeyCode.DownArrow);
+		host.key(KeyCode.Return);
+		host.wait(40);
+		Assert.Equal(2, host.app.btl_pha);
+		Assert.Equal(host.app.btl_chr_hp_max[0], host.app.btl_chr_hp[0]);
+		Assert.Equal(host.app.btl_chr_hp_max[3], host.app.btl_chr_hp[3]);
+		// Revive with 60 stones: the battle goes on restored; 50 are spent when it ends.
+		fight_until(host, 20);
+		host.game.sint_set(host.app, host.app.kakin_hensu, 0, 60);
+		host.key(KeyCode.Return);
+		host.wait(30);
+		Assert.Equal(34, host.app.gamPha);
+		Assert.NotEqual(20, host.app.btl_pha);
+		Assert.Equal(-50, host.app.btl_shouhi_agp_num);
+		fight_until(host, 20);
+		// 10 stones left: revive refused again; return to the map.
+		host.key(KeyCode.Return);
+		host.wait(30);
+		Assert.Equal(20, host.app.btl_pha);
+		host.key(KeyCode.DownArrow);
+		host.key(KeyCode.DownArrow);
+		host.key(KeyCode.Return);
+		host.wait(45);
+		Assert.Equal(10, host.app.gamPha);
+		Assert.Equal(10, host.game.sint_get(host.app, host.app.kakin_hensu, 0));
+	}
+
+	[Fact]
+	public void SkillItemRetreat()
+	{
+		GameHost host = start(0);
+		int gold = host.game.sint_get(host.app, host.app.scr_hensu, 308);
+		// Member 1 knows skills 0 and 68 (3 MP) but has 2 MP: the row of 68 is refused.
+		host.game.sint_bit_set(host.app, host.app.scr_hensu, 602 + host.app.scr_hensu[269] * 15, 15, 68 + 1, 1);
+		host.app.scr_flg[661] = 1;
+		host.app.btl_chr_sp[0] = host.app.btl_chr_sp_write[0] = 2;
+		host.tap(900, 280);
+		Assert.True(host.drew("Skill 68"));
+		host.tap(400, 214);
+		Assert.Equal(3, host.app.btl_pha);
+		host.app.btl_chr_sp[0] = host.app.btl_chr_sp_write[0] = 10;
+		host.tap(400, 214);
+		host.tap(880, 340);
+		host.wait(30);
+		Assert.Equal(7, host.app.btl_chr_sp[0]);
+		Assert.True(host.drew("Member 1: Skill 68"));
+		Assert.True(host.app.btl_chr_hp[3] < 30);
+		// Member 2: the item on itself; the last one is gone.
+		host.tap(900, 390);
+		host.tap(400, 170);
+		host.key(KeyCode.Return);
+		host.wait(30);
+		Assert.Equal(0, host.app.scr_flg[661]);
+		// Member 3 retreats: the field, no rewards.
+		host.tap(40, 210);
+		host.key(KeyCode.RightArrow);
+		host.key(KeyCode.Return);
+		host.wait(10);
+		Assert.True(host.drew("retreated!"));
+		host.wait(40);
+		Assert.Equal(10, host.app.gamPha);
+		Assert.Equal(gold, host.game.sint_get(host.app, host.app.scr_hensu, 308));
+		Assert.Equal(0, host.app.scr_hensu[738]);
 	}
 }

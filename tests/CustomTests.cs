@@ -8,6 +8,8 @@ public class CustomTests
 	// no item 341; the customisation screen open.
 	static GameHost open(params int[][] weps)
 	{
+		// The menu stack is static: a menu another test left open is not this game's.
+		gameSystem.delegate_idx = 0;
 		GameHost host = new GameHost();
 		gameSystem.GameLib app = host.app;
 		for (int i = 0; i < 100; i++)

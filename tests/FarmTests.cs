@@ -16,7 +16,7 @@ public class FarmTests
 		{
 			set(host.app);
 		}
-		host.wait(10);
+		host.wait(25);
 		host.key(KeyCode.Space);
 		host.wait(15);
 		host.app.selMnu = 10;
@@ -25,7 +25,7 @@ public class FarmTests
 		return host;
 	}
 
-	// On the pot under the cursor: the seed list, the seed idx of it, Yes.
+	// On the pot under the cursor: the seed list, the seed idx of it, Yes (then input waits 5 frames).
 	static void plant(GameHost host, int idx)
 	{
 		host.key(KeyCode.Return);
@@ -36,6 +36,7 @@ public class FarmTests
 		host.key(KeyCode.Return);
 		host.key(KeyCode.RightArrow);
 		host.key(KeyCode.Return);
+		host.wait(5);
 	}
 
 	[Fact]

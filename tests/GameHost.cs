@@ -18,6 +18,7 @@ public class GameHost
 	public GameHost()
 	{
 		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Path.Combine(Path.GetTempPath(), "game_test_" + Guid.NewGuid().ToString("N")));
+		gameSystem.delegate_idx = 0;
 		game = new GameObject("gameSystem").AddComponent<gameSystem>();
 		call("Start");
 	}

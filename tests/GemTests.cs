@@ -7,6 +7,8 @@ public class GemTests
 	// A new game with 5 of gem 230 (max HP +50) and 3 of gem 232 (STR +5), the gem screen open.
 	static GameHost open()
 	{
+		// The menu stack is static: a menu another test left open is not this game's.
+		gameSystem.delegate_idx = 0;
 		GameHost host = new GameHost();
 		host.app.scr_flg[660 + 230] = 5;
 		host.app.scr_flg[660 + 232] = 3;

@@ -7,6 +7,8 @@ public class SenryakuTests
 	// Opens the main menu and its entry no.
 	static GameHost open(int no)
 	{
+		// The menu stack is static: drop what an earlier game left open.
+		gameSystem.delegate_idx = 0;
 		GameHost host = new GameHost();
 		host.wait(25);
 		host.key(KeyCode.Space);

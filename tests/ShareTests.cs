@@ -17,7 +17,7 @@ public class ShareTests
 	{
 		GameHost host = new GameHost();
 		host.app.sys_save[72] = 1;
-		host.wait(10);
+		host.wait(25);
 		host.key(KeyCode.Space);
 		host.wait(15);
 		return host;

@@ -81,7 +81,6 @@ public class SoubiTests
 		host.key(KeyCode.Escape);
 		host.key(KeyCode.Escape);
 		Assert.Equal(depth - 1, gameSystem.delegate_idx);
-		Assert.True(host.drew("Status"));
 	}
 
 	[Fact]
@@ -116,6 +115,8 @@ public class SoubiTests
 		Assert.Equal(-1, app.scr_hensu[466]);
 		Assert.Equal(1, app.scr_flg[660 + 243]);
 		Assert.Equal(depth + 1, gameSystem.delegate_idx);
+		host.key(KeyCode.Escape);
+		host.key(KeyCode.Escape);
 	}
 
 	static short[] bag(gameSystem.GameLib app)

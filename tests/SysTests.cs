@@ -7,6 +7,8 @@ public class SysTests
 	// Opens the main menu's entry 8, the system menu, with its cursor on icon sel.
 	static GameHost open(int sel)
 	{
+		// The menu stack is static: drop what an earlier game left open.
+		gameSystem.delegate_idx = 0;
 		GameHost host = new GameHost();
 		host.wait(25);
 		host.key(KeyCode.Space);

@@ -1,0 +1,122 @@
+using UnityEngine;
+using Xunit;
+
+// Main menu (#8): the grid, items and field skills used on the party, the refusals, taps.
+public class MenuTests
+{
+	// A new game on the field with the main menu open; member 2 (character 1) at 1 HP of 60, 2 of
+	// Item 1 (HP +50).
+	static GameHost open()
+	{
+		GameHost host = new GameHost();
+		host.wait(25);
+		host.key(KeyCode.Space);
+		host.app.scr_hensu[394 + 1] = 1;
+		host.app.scr_hensu[1115 + 1] = 0;
+		host.app.scr_flg[660 + 1] = 2;
+		return host;
+	}
+
+	static int hp(GameHost host, int chr)
+	{
+		return host.game.sint_get2(host.app, host.app.scr_hensu, 394 + chr, 1115 + chr);
+	}
+
+	[Fact]
+	public void ItemsAndSkillsOnTheParty()
+	{
+		GameHost host = open();
+		Assert.Equal(32, host.app.mnuFlg);
+		foreach (string s in new[] { "Items", "Equipment", "Status", "Memo", "Gems", "Custom", "Skills", "Strategy", "System", "Help", "Farm", "Shop" })
+		{
+			Assert.True(host.drew("\"" + s + "\""), s);
+		}
+		// Items: Item 1 on member 2, twice; the second is the last copy.
+		host.key(KeyCode.Return);
+		host.key(KeyCode.Return);
+		host.key(KeyCode.RightArrow);
+		host.key(KeyCode.Return);
+		Assert.Equal(51, hp(host, 1));
+		Assert.Equal(1, host.app.scr_flg[661]);
+		host.wait(3);
+		host.key(KeyCode.Return);
+		Assert.Equal(60, hp(host, 1));
+		Assert.Equal(0, host.app.scr_flg[661]);
+		Assert.True(host.drew("Item 1: used up."));
+		host.wait(8);
+		host.key(KeyCode.Return);
+		Assert.Equal(0, host.app.mnuFlg & 128);
+		// Back on the grid (the submenu bits 2 and 16 gone), then Skills: member 1 heals member 2.
+		host.key(KeyCode.Escape);
+		host.app.scr_hensu[394 + 1] = 30;
+		Assert.Equal(32, host.app.mnuFlg);
+		host.key(KeyCode.DownArrow);
+		host.key(KeyCode.Return);
+		host.key(KeyCode.Return);
+		Assert.True(host.drew("Skill 0"));
+		host.key(KeyCode.Return);
+		host.key(KeyCode.RightArrow);
+		host.key(KeyCode.Return);
+		Assert.Equal(42, hp(host, 1));
+		Assert.Equal(16, host.app.scr_hensu[410 + 0]);
+		// Back to the caster, the grid, and the menu closes onto the field.
+		host.wait(3);
+		host.key(KeyCode.Escape);
+		host.key(KeyCode.Escape);
+		host.key(KeyCode.Escape);
+		host.key(KeyCode.Escape);
+		host.wait(12);
+		Assert.Equal(0, host.app.mnuFlg);
+		Assert.False(host.drew("\"Items\""));
+	}
+
+	// An item on a member at full HP, a battle-only item and a skill with too little MP are refused.
+	[Fact]
+	public void Refusals()
+	{
+		GameHost host = open();
+		host.key(KeyCode.Return);
+		host.key(KeyCode.Return);
+		host.key(KeyCode.Return);
+		Assert.True(host.drew("Can't be used: already at max value!"));
+		Assert.Equal(2, host.app.scr_flg[661]);
+		host.key(KeyCode.Return);
+		host.key(KeyCode.Escape);
+		Assert.Equal(0, host.app.mnuFlg & 128);
+		// Item 16 is for battles only: choosing it asks for no target.
+		host.app.scr_flg[660 + 16] = 1;
+		host.key(KeyCode.Escape);
+		host.key(KeyCode.Return);
+		host.key(KeyCode.RightArrow);
+		host.key(KeyCode.Return);
+		Assert.Equal(16, host.app.have_item_list[host.app.itemIdx]);
+		Assert.Equal(0, host.app.mnuFlg & 128);
+		// Skill 0 costs 4 MP; with 3 it is not cast.
+		host.key(KeyCode.Escape);
+		host.app.scr_hensu[410 + 0] = 3;
+		host.key(KeyCode.DownArrow);
+		host.key(KeyCode.Return);
+		host.key(KeyCode.Return);
+		host.key(KeyCode.Return);
+		Assert.Equal(0, host.app.mnuFlg & 8192);
+		Assert.Equal(3, host.app.scr_hensu[410 + 0]);
+	}
+
+	// A tap on an entry opens it; a tap on Change leader rotates the party.
+	[Fact]
+	public void Taps()
+	{
+		GameHost host = open();
+		host.tap(540, 340);
+		Assert.Equal(9, host.app.selMnu);
+		Assert.True(host.drew("Arrow keys: move the cursor"));
+		host.key(KeyCode.Escape);
+		host.tap(100, 150);
+		Assert.Equal(0, host.app.selMnu);
+		Assert.True(host.drew("Restores 50 HP."));
+		host.key(KeyCode.Escape);
+		host.tap(820, 40);
+		Assert.Equal(1, host.app.scr_hensu[269]);
+		Assert.Equal(0, host.app.scr_hensu[271]);
+	}
+}
