@@ -12,16 +12,16 @@ public partial class gameSystem {
 		int a, b, c, d, e, f, g, up;
 		int key = 0;
 		
+		// This draw flag stays set for the whole time the shop is active. It is cleared only when
+		// an event draw finishes, so later code can tell that the shop screen owns the display.
+		app.cptDrw |= 0x4000000;
+		
 		// When the shop is not open as a standalone screen and a menu is up, the regular menu
 		// handles input instead, unless this is a title jump.
 		if( app.kakin_shop_flg == 0 && app.mnuFlg != 0 && app.title_jump == 0 ) {
 			menu_ctrl( app );
 			return;
 		}
-		
-		// This draw flag stays set for the whole time the shop is active. It is cleared only when
-		// an event draw finishes, so later code can tell that the shop screen owns the display.
-		app.cptDrw |= 0x4000000;
 		
 		int i, l, p;
 		

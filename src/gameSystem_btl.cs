@@ -129,6 +129,7 @@ public partial class gameSystem
 		act_time_ini(app, 2);
 		que_tbl_reset(app);
 		app.act_chr_flg = app.kakure_end_flg = false;
+		// The top of the skill gauge, which the timeline divides by.
 		if (app.scr_hensu[762] == 0)
 		{
 			app.scr_hensu[762] = 100;
@@ -491,7 +492,6 @@ public partial class gameSystem
 	// The list: taps choose a row at once; up/down, SELECT, BACK back to the commands.
 	void btl_list_ctrl(GameLib app)
 	{
-		app.cptDrw |= 4;
 		int row = -1;
 		if ((app.joyTrg & (0xFFL << 14)) != 0)
 		{
@@ -723,10 +723,6 @@ public partial class gameSystem
 			else if (app.btl_com_dat == 1)
 			{
 				int tag = app.Attack_Target;
-				if (btl_atk_chk(app, tag) == 0)
-				{
-					tag = a < app.btl_ply_max ? get_fast_chr_idx(app, 1, 0) : tag;
-				}
 				int dam = btl_dam_get(app, a, tag, 100, 0);
 				btl_msg_log_set(app, name, string.Format(japan ? "の攻撃！ {0}に{1}のダメージ" : " attacks! {0} takes {1} damage.", btl_chr_name(app, tag), dam), 0);
 				btl_hit(app, a, tag, dam, app.atk_btl_wait);
@@ -930,7 +926,6 @@ public partial class gameSystem
 	// or SELECT moves on once each has run, the last one back to the field.
 	void btl_result_ctrl(GameLib app)
 	{
-		app.cptDrw |= 2048;
 		// The level and rank banners run before a press counts (the skill banners hold theirs).
 		if ((app.joyTrg & (1L << 14 | _KEY_DIR_SELECT)) == 0 || ((app.result_phase & 4) == 0 && party_lvup_ani_end_chk(app, -1) != 0))
 		{
@@ -1019,7 +1014,7 @@ public partial class gameSystem
 
 	int btl_atk_chk(GameLib app, int chr)
 	{
-		return chr >= 0 && chr < app.btl_chr_max && app.btl_chr_hp[chr] > 0 && (app.btl_chr_flg[chr] & 524288) == 0 ? 1 : 0;
+		return app.btl_chr_hp[chr] > 0 && (app.btl_chr_flg[chr] & 524288) == 0 ? 1 : 0;
 	}
 
 	// 9 for a physical skill, 2 for magic.
@@ -1143,18 +1138,14 @@ public partial class gameSystem
 	// The place of battle character chr's model.
 	Vector3 tag_pos_vec_get(GameLib app, int chr)
 	{
-		GameObject obj = btl_chr_obj_get(app, chr);
+		GameObject obj = GSYS.cobj_data_obj[btl_chr_obj_no(app, chr)];
 		return obj != null ? obj.transform.position : Vector3.zero;
 	}
 
-	// The model of battle character chr: the member's character slot, enemies from 9.
-	GameObject btl_chr_obj_get(GameLib app, int chr)
+	// The model slot of battle character chr: the member's character number, enemies from 9.
+	int btl_chr_obj_no(GameLib app, int chr)
 	{
-		if (chr < 0 || chr >= app.btl_chr_max)
-		{
-			return null;
-		}
-		return GSYS.cobj_data_obj[chr < app.btl_ply_max ? app.scr_hensu[269 + chr] : 9 + chr - app.btl_ply_max];
+		return chr < app.btl_ply_max ? app.scr_hensu[269 + chr] : 9 + chr - app.btl_ply_max;
 	}
 
 	string btl_chr_name(GameLib app, int idx)

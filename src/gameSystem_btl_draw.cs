@@ -5,9 +5,6 @@ using UnityEngine;
 // damage numbers, the skill and item list) and its models, blank objects the code moves.
 public partial class gameSystem
 {
-	// Colours given to the models (there is no renderer to take them).
-	Color[] obj_col = new Color[GSYS.OBJ_MAX];
-
 	// The battle's gamPha: the loading stages and the battle.
 	bool btl_scene_chk(GameLib app)
 	{
@@ -177,6 +174,7 @@ public partial class gameSystem
 
 	//---------------------------------------------------------------- the models
 
+	// The models have no render layers here.
 	void btl_chr_obj_layer_reset()
 	{
 	}
@@ -227,10 +225,9 @@ public partial class gameSystem
 		return 0;
 	}
 
-	// The colour of model obj_no; a model with no alpha is not drawn.
+	// The colour of model obj_no: only its alpha tells here, a model with none is not drawn.
 	void g3d_col_set(int obj_no, Color col)
 	{
-		obj_col[obj_no] = col;
 		if (GSYS.cobj_data_obj[obj_no] != null)
 		{
 			GSYS.cobj_data_obj[obj_no].renderer.enabled = col.a > 0f;
@@ -239,15 +236,8 @@ public partial class gameSystem
 
 	void g3d_col_set_chr(GameLib app, int chr, float r, float g, float b, float a, int mode)
 	{
-		GameObject obj = btl_chr_obj_get(app, chr);
-		if (obj != null)
-		{
-			g3d_col_set(Array.IndexOf(GSYS.cobj_data_obj, obj), new Color(r, g, b, a));
-		}
-		if (chr >= 0 && chr < app.btl_chr_max)
-		{
-			app.btl_chr_alpha_now[chr] = a;
-		}
+		g3d_col_set(btl_chr_obj_no(app, chr), new Color(r, g, b, a));
+		app.btl_chr_alpha_now[chr] = a;
 	}
 
 	// Takes the model off the screen.

@@ -49,9 +49,9 @@ public partial class gameSystem
 		case 10:
 			if (shop_ctrl(app)) break;	// an open shop takes the frame (gameSystem_shop.cs)
 			if (app.tougijyou_flg != 0) { tougijyou_main(app); break; }	// the open colosseum (gameSystem_tougijyou.cs)
-			if (app.mnuFlg != 0 || app.kakin_shop_flg != 0)
+			if (app.mnuFlg != 0)
 			{
-				kakin_chk_ctrl(app);
+				menu_ctrl(app);
 			}
 			else
 			{

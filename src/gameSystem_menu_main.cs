@@ -1,5 +1,3 @@
-using System;
-
 // The main menu (issue #8): its grid, the item and skill menus, memo and help.
 //
 // mnuFlg: 32 the main menu is up (its grid is drawn), 2 | 16 a submenu runs and draws (menu_exec),
