@@ -234,7 +234,7 @@ public partial class gameSystem
         int i;
         // Scale in percent that stretches pattern 193 to the requested width. For example, a width
         // of 120 on a 60-pixel pattern gives 200.
-        int scl = width * 100 / System.Math.Max(get_ptn_width(app, 193), 1);
+        int scl = width * 100 / get_ptn_width(app, 193);
 
         if (add != 0)
         {
