@@ -251,7 +251,18 @@ public partial class gameSystem
 		{
 			menu_item_use_set(app);
 		}
-		else if ((app.joyCnt & 1) != 0 && app.itemIdx < 2)
+		else
+		{
+			menu_list_csr_ctrl(app);
+		}
+	}
+
+	/// <summary>
+	/// The cursor of the two-column item or skill list: up from the first row goes to the tabs.
+	/// </summary>
+	void menu_list_csr_ctrl(GameLib app)
+	{
+		if ((app.joyCnt & 1) != 0 && app.itemIdx < 2)
 		{
 			snd_req_sub(app, KEY_DIR_8, 1);
 			app.selSys = 0;
@@ -457,24 +468,9 @@ public partial class gameSystem
 		{
 			menu_skill_use_set(app);
 		}
-		else if ((app.joyCnt & 1) != 0 && app.itemIdx < 2)
-		{
-			snd_req_sub(app, KEY_DIR_8, 1);
-			app.selSys = 0;
-		}
-		else if ((app.joyCnt & 128) != 0 && app.itemIdx % 2 == 1)
-		{
-			snd_req_sub(app, KEY_DIR_8, 1);
-			app.itemIdx--;
-		}
-		else if ((app.joyCnt & 64) != 0 && app.itemIdx % 2 == 0 && app.itemIdx + 1 < app.have_item_list_max)
-		{
-			snd_req_sub(app, KEY_DIR_8, 1);
-			app.itemIdx++;
-		}
 		else
 		{
-			item_csr_ctrl(app, 4, app.have_item_list_max, 2);
+			menu_list_csr_ctrl(app);
 		}
 	}
 

@@ -42,7 +42,7 @@ public partial class gameSystem
 		}
 		// The paid shop runs as a submenu (menu_kakin_ctrl/ret through menu_ctrl). When it is on
 		// top again, a save screen it opened has closed.
-		if (menu_stack[delegate_idx - 1][0].Method.Name == "menu_kakin_ctrl")
+		if (menu_stack[delegate_idx - 1][0] == new Delegate(menu_kakin_ctrl))
 		{
 			kakin_save_ret(app);
 		}
