@@ -12,20 +12,6 @@
 // result is closed; favourite (locked) weapons are never materials.
 public partial class gameSystem
 {
-	// What a new game (game_start) puts in the bag for the gem and customisation screens: gems
-	// 230 and 232, five weapons (103 with two effects, 120 at +2 with four) and one item 341.
-	void custom_start_items(GameLib app)
-	{
-		app.scr_flg[660 + 230] = 5;
-		app.scr_flg[660 + 232] = 3;
-		app.scr_flg[600 + 341 - 300] = 1;
-		add_have_wep_item(app, 100, 0, new short[] { 0 });
-		add_have_wep_item(app, 101, 0, new short[] { 0 });
-		add_have_wep_item(app, 102, 0, new short[] { 1 });
-		add_have_wep_item(app, 103, 0, new short[] { 0, 2, 30, 3, 40 });
-		add_have_wep_item(app, 120, 0, new short[] { 2, 1, 10, 2, 10, 3, 10, 4, 10 });
-	}
-
 	void menu_custom_init(GameLib app)
 	{
 		app.selOptSta = 0;

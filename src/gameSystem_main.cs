@@ -105,7 +105,6 @@ public partial class gameSystem
 		{
 			app.scr_hensu[1700 + i] = -1;
 		}
-		custom_start_items(app);
 		menu_start_skills(app);
 		sint_set(app, app.scr_hensu, 308, 1000);
 		app.scr_hensu[299] = 1;

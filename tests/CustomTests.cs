@@ -12,10 +12,6 @@ public class CustomTests
 		gameSystem.delegate_idx = 0;
 		GameHost host = new GameHost();
 		gameSystem.GameLib app = host.app;
-		for (int i = 0; i < 100; i++)
-		{
-			app.scr_hensu[1700 + i] = -1;
-		}
 		for (int i = 0; i < weps.Length; i++)
 		{
 			int top = 1800 + (i + 1) * 11;
@@ -31,7 +27,6 @@ public class CustomTests
 				app.scr_hensu[top + 2 + k] = (short)weps[i][3 + k * 2];
 			}
 		}
-		app.scr_flg[600 + 41] = 0;
 		host.wait(30);
 		host.key(KeyCode.Space);
 		host.wait(15);

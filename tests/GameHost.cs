@@ -25,6 +25,20 @@ public class GameHost
 
 	public gameSystem.GameLib app { get { return game.app; } }
 
+	// The bag of example/save_items: gems 230 x5 and 232 x3, item 341, weapons 100, 101, 102+1,
+	// 103 (two effects) and 120+2 (four effects).
+	public void give_start_items()
+	{
+		app.scr_flg[660 + 230] = 5;
+		app.scr_flg[660 + 232] = 3;
+		app.scr_flg[600 + 341 - 300] = 1;
+		MethodInfo m = typeof(gameSystem).GetMethod("add_have_wep_item", BindingFlags.Instance | BindingFlags.NonPublic);
+		foreach (short[] w in new[] { new short[] { 100, 0 }, new short[] { 101, 0 }, new short[] { 102, 1 }, new short[] { 103, 0, 2, 30, 3, 40 }, new short[] { 120, 2, 1, 10, 2, 10, 3, 10, 4, 10 } })
+		{
+			m.Invoke(game, new object[] { app, (int)w[0], 0, w[1..] });
+		}
+	}
+
 	public void wait(int n)
 	{
 		for (; n > 0; n--)

@@ -4,14 +4,14 @@ using Xunit;
 // Gems (#11): main menu entry 4 gives gems to member 1: queue, Select All, favourites, the lock.
 public class GemTests
 {
-	// A new game with 5 of gem 230 (max HP +50) and 3 of gem 232 (STR +5), the gem screen open.
+	// A new game given the bag of example/save_items (5 of gem 230, max HP +50, and 3 of gem 232,
+	// STR +5), the gem screen open.
 	static GameHost open()
 	{
 		// The menu stack is static: a menu another test left open is not this game's.
 		gameSystem.delegate_idx = 0;
 		GameHost host = new GameHost();
-		host.app.scr_flg[660 + 230] = 5;
-		host.app.scr_flg[660 + 232] = 3;
+		host.give_start_items();
 		host.wait(30);
 		host.key(KeyCode.Space);
 		host.wait(15);

@@ -10,10 +10,11 @@ public class ShopTests
 		return (host.app.scr_hensu[308] & 0xFFFF) | (host.app.scr_hensu[309] << 16);
 	}
 
-	// Field shop no opened as the field's script does it.
+	// Field shop no opened as the field's script does it (the bag of example/save_items).
 	static GameHost open(int no)
 	{
 		GameHost host = new GameHost();
+		host.give_start_items();
 		host.wait(25);
 		typeof(gameSystem).GetMethod("shop_open", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(host.game, new object[] { host.app, no });
 		host.wait(1);

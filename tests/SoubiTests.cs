@@ -6,10 +6,12 @@ using Xunit;
 // Equipment (#9): main menu entry 1, the weapon list, strongest equipment, the fourth slot.
 public class SoubiTests
 {
-	// A new game's main menu entry 1 (bag: weapons 100, 101, 102+1, 103, 120+2; nothing worn).
+	// A new game given the bag of example/save_items, main menu entry 1 (weapons 100, 101, 102+1,
+	// 103, 120+2; nothing worn).
 	static GameHost open()
 	{
 		GameHost host = new GameHost();
+		host.give_start_items();
 		host.wait(30);
 		host.key(KeyCode.Space);
 		host.wait(15);
