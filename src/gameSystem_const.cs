@@ -72,8 +72,6 @@ public partial class gameSystem
 	public int screen_ofx;
 	public int screen_ofy;
 
-	public SharedData shared_data = new SharedData();
-
 	public int chr_draw_scale_half_flg;
 	public int zoom_normal_flg;
 	public int cam_layer;

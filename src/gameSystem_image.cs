@@ -5,6 +5,11 @@ using UnityEngine;
 // Image slots, textures, model slots, data files and sound requests.
 public partial class gameBase
 {
+	public void snd_req_sub(gameSystem.GameLib app, uint no, uint mode)
+	{
+		Debug.Log("snd " + no);
+	}
+
 	// The art loaded into each image slot (shared_data.all_img holds the slot's handle, the
 	// slot itself, or -1 while it is empty) and the size its patterns span.
 	protected Texture2D[] img_tex = new Texture2D[256];
@@ -27,7 +32,7 @@ public partial class gameBase
 		img_tex[slot] = Resources.Load<Texture2D>(path);
 		img_w[slot] = 0;
 		img_h[slot] = 0;
-		((gameSystem)this).shared_data.all_img[slot] = slot;
+		shared_data.all_img[slot] = slot;
 	}
 
 	protected void img_ptn_set(gameSystem.GameLib app, int slot, short[] ptn, int ptn_no)
@@ -137,11 +142,6 @@ public partial class gameSystem
 	//---------------------------------------------------------------- sound
 
 	// Sound effect no (8 and 22 cursor, 9 and 23 confirm / cancel).
-	void snd_req_sub(GameLib app, uint no, uint mode)
-	{
-		Debug.Log("snd " + no);
-	}
-
 	void bgm_req(GameLib app, int no)
 	{
 		shared_data.bgm_no = no;

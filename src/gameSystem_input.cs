@@ -278,11 +278,6 @@ public partial class gameSystem
 	}
 
 	// The cursor sound of sel_ctrl, which lives in gameBase.
-	public void sel_ctrl_snd(GameLib app)
-	{
-		snd_req_sub(app, KEY_DIR_8, 1);
-	}
-
 	/// <summary>
 	/// Moves the list cursor (itemIdx) with up/down, wrapping, and scrolls itemIdxSta so that it
 	/// stays among the rows shown.
@@ -1107,7 +1102,7 @@ public partial class gameBase
 		if (next != sel)
 		{
 			app.sel_ctrl_idx = next;
-			((gameSystem)this).sel_ctrl_snd(app);
+			snd_req_sub(app, gameSystem.KEY_DIR_8, 1);
 		}
 		return next;
 	}
