@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		public string name;
 		public int layer;
-		public float speed = 1f;
 		public float time;
 		public bool enabled;
 	}
@@ -59,11 +58,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string animation, float fadeLength = 0.3f)
-		{
-			Play(animation);
-		}
-
 		public void Stop()
 		{
 			foreach (AnimationState s in states.Values)
@@ -78,34 +72,6 @@ namespace UnityEngine
 			AnimationState s = this[name];
 			s.enabled = false;
 			s.time = 0f;
-		}
-
-		public bool IsPlaying(string name)
-		{
-			AnimationState s;
-			return states.TryGetValue(name, out s) && s.enabled;
-		}
-
-		public bool isPlaying
-		{
-			get
-			{
-				foreach (AnimationState s in states.Values)
-				{
-					if (s.enabled)
-					{
-						return true;
-					}
-				}
-				return false;
-			}
-		}
-
-		internal override Component copy()
-		{
-			Animation a = (Animation)MemberwiseClone();
-			a.states = new Dictionary<string, AnimationState>();
-			return a;
 		}
 	}
 }

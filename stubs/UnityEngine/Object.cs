@@ -23,19 +23,6 @@ namespace UnityEngine
 			}
 		}
 
-		// A GameObject is copied with its children into the scene under the name "NAME(Clone)".
-		public static Object Instantiate(Object original)
-		{
-			GameObject g = original as GameObject;
-			if (g != null)
-			{
-				return g.clone(null);
-			}
-			Object o = (Object)original.MemberwiseClone();
-			o.name = original.name + "(Clone)";
-			return o;
-		}
-
 		public override string ToString() { return name; }
 	}
 
@@ -65,8 +52,6 @@ namespace UnityEngine
 		// Every stand-in object can render and animate: the component is made on first use.
 		public Renderer renderer { get { return GetComponent<Renderer>() ?? AddComponent<Renderer>(); } }
 		public Animation animation { get { return GetComponent<Animation>() ?? AddComponent<Animation>(); } }
-
-		public bool activeSelf { get { return self_active; } }
 
 		public bool activeInHierarchy
 		{
@@ -152,31 +137,6 @@ namespace UnityEngine
 				child.gameObject.remove();
 			}
 		}
-
-		internal GameObject clone(Transform parent)
-		{
-			GameObject g = new GameObject(parent == null ? name + "(Clone)" : name);
-			g.self_active = self_active;
-			Transform t = g.transform;
-			t.localPosition = transform.localPosition;
-			t.localRotation = transform.localRotation;
-			t.localScale = transform.localScale;
-			if (parent != null)
-			{
-				t.parent_set(parent);
-			}
-			for (int i = 1; i < components.Count; i++)
-			{
-				Component c = components[i].copy();
-				c.gameObject = g;
-				g.components.Add(c);
-			}
-			foreach (Transform child in transform.children)
-			{
-				child.gameObject.clone(t);
-			}
-			return g;
-		}
 	}
 
 	public class Component : Object
@@ -184,8 +144,6 @@ namespace UnityEngine
 		public GameObject gameObject;
 
 		public Transform transform { get { return gameObject.transform; } }
-
-		internal virtual Component copy() { return (Component)MemberwiseClone(); }
 	}
 
 	public class Behaviour : Component
@@ -214,12 +172,6 @@ namespace UnityEngine
 			set { localRotation = parent_tr == null ? value : Quaternion.Inverse(parent_tr.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		// Re-parenting keeps the world position and rotation, as Unity does.
 		public Transform parent
 		{
@@ -234,7 +186,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal void parent_set(Transform p)
+		void parent_set(Transform p)
 		{
 			if (parent_tr != null)
 			{
@@ -247,13 +199,13 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 TransformPoint(Vector3 p)
+		Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 q = localPosition + localRotation * Vector3.Scale(localScale, p);
 			return parent_tr == null ? q : parent_tr.TransformPoint(q);
 		}
 
-		public Vector3 InverseTransformPoint(Vector3 p)
+		Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 q = Quaternion.Inverse(localRotation) * ((parent_tr == null ? p : parent_tr.InverseTransformPoint(p)) - localPosition);
 			return new Vector3(q.x / localScale.x, q.y / localScale.y, q.z / localScale.z);
@@ -278,20 +230,8 @@ namespace UnityEngine
 	// There is no art: every load gives a blank placeholder named after the path.
 	public static class Resources
 	{
-		// A blank model (prefab) that is not in the scene until instantiated.
-		public static Object Load(string path)
+		public static T Load<T>(string path) where T : Texture, new()
 		{
-			GameObject g = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-			GameObject.scene.Remove(g);
-			return g;
-		}
-
-		public static T Load<T>(string path) where T : Object, new()
-		{
-			if (typeof(T) == typeof(GameObject) || typeof(T) == typeof(Object))
-			{
-				return (T)Load(path);
-			}
 			T o = new T();
 			o.name = path.Substring(path.LastIndexOf('/') + 1);
 			return o;

@@ -3,16 +3,11 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface IAchievement
-	{
-		string id { get; set; }
-		double percentCompleted { get; set; }
-		void ReportProgress(Action<bool> callback);
-	}
+	// Empty: only here so that the namespace exists for src/gameSystem.7.cs's using directive.
+	public interface IAchievement { }
 }
 
 namespace UnityEngine
@@ -29,22 +24,6 @@ namespace UnityEngine
 			if (callback != null)
 			{
 				callback(true);
-			}
-		}
-
-		public static IAchievement CreateAchievement()
-		{
-			return new Achievement();
-		}
-
-		class Achievement : IAchievement
-		{
-			public string id { get; set; }
-			public double percentCompleted { get; set; }
-
-			public void ReportProgress(Action<bool> callback)
-			{
-				Social.ReportProgress(id, percentCompleted, callback);
 			}
 		}
 	}
