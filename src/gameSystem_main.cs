@@ -122,6 +122,7 @@ public partial class gameSystem
 	// Back to the field with the map loaded again (after a battle, or the system menu's quit).
 	void fld_reload(GameLib app)
 	{
+		app.scr_flg[142] = 0;	// back on the field, a colosseum match is over
 		app.fldNum = -1;
 		fld_map_load(app);
 		app.gamPha = 10;
