@@ -443,8 +443,8 @@ public partial class gameSystem
 	{
 		string url = "http://files.example/apk_files/AD01030010/";
 
-		string fname = string.Format("{0}{1, 2:d2}_hs.bin", dl_fname, data_download_idx);
-		string local_fname = string.Format("{0}{1, 2:d2}_hs.bin", "data", data_download_idx);
+		string fname = string.Format("{0}{1, 2:d2}_hs.bin", dl_fname, data_download_tbl[ data_download_idx ]);
+		string local_fname = string.Format("{0}{1, 2:d2}_hs.bin", "data", data_download_tbl[ data_download_idx ]);
 
 		WWW www = new WWW(url + fname);
 

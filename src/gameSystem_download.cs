@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 // The data check and download before the field (issue #21): each file of data_download_tbl is
-// checked (chk_md5 of dataNN.ext against dataNN_hs.bin under mem_path); one absent or wrong is
+// checked against the server's hash (coroutine_data_chk writes it over dataNN_hs.bin when it
+// differs), then locally (chk_md5 of dataNN.ext against dataNN_hs.bin under mem_path); one absent or wrong is
 // fetched (coroutine_data_download, gameSystem.12.cs) with its progress shown; when all pass the
 // game starts. It runs only when a download source is set (env GAME_DOWNLOAD_DIR, which the WWW
 // stand-in serves from); without one the game starts as before.
@@ -10,7 +11,7 @@ public partial class gameSystem
 {
 	public partial class GameLib
 	{
-		// 0 off, 1 checking, 2 fetching, 3 failed (SELECT checks again).
+		// 0 off, 1 checking, 2 fetching, 3 failed (SELECT checks again), 4 the server's hash, 5 the local check.
 		public int data_dl_pha;
 	}
 
@@ -53,11 +54,15 @@ public partial class gameSystem
 				app.data_dl_pha = 1;
 			}
 		}
+		else if (app.data_dl_pha == 4 && data_download_end_flg != 0)
+		{
+			app.data_dl_pha = data_download_end_flg == 1 ? 5 : 3;
+		}
 		else if (app.data_dl_pha == 3 && (app.joyTrg & _KEY_DIR_SELECT) != 0)
 		{
 			app.data_dl_pha = 1;
 		}
-		while (app.data_dl_pha == 1)
+		while (app.data_dl_pha == 1 || app.data_dl_pha == 5)
 		{
 			if (data_download_idx >= data_download_max)
 			{
@@ -65,13 +70,20 @@ public partial class gameSystem
 				game_start(app);
 				return;
 			}
+			data_download_end_flg = 0;
+			data_download_progress_add = 0;
+			if (app.data_dl_pha == 1)
+			{
+				app.data_dl_pha = 4;
+				StartCoroutine(coroutine_data_chk(app));
+				break;
+			}
 			if (data_download_chk(data_download_idx))
 			{
 				data_download_idx++;
+				app.data_dl_pha = 1;
 				continue;
 			}
-			data_download_end_flg = 0;
-			data_download_progress_add = 0;
 			app.data_dl_pha = 2;
 			StartCoroutine(coroutine_data_download(app));
 		}

@@ -77,4 +77,29 @@ public class DownloadTests
 			Environment.SetEnvironmentVariable("GAME_DOWNLOAD_DIR", null);
 		}
 	}
+
+	// A game holding an older pair of file 2 (data and its hash) takes the server's newer one; a
+	// served hash of the wrong size fails.
+	[Fact]
+	public void ServerHashCheckedFirst()
+	{
+		string dir = serve("second");
+		Environment.SetEnvironmentVariable("GAME_DOWNLOAD_DIR", dir);
+		try
+		{
+			GameHost host = new GameHost();
+			put(Application.persistentDataPath, "02", "old");
+			host.wait(30);
+			Assert.Equal("second", File.ReadAllText(Path.Combine(Application.persistentDataPath, "data02.bin")));
+
+			File.WriteAllBytes(Path.Combine(dir, "data02_hs.bin"), new byte[15]);
+			host = new GameHost();
+			host.wait(30);
+			Assert.True(host.drew("The download failed."));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_DOWNLOAD_DIR", null);
+		}
+	}
 }
