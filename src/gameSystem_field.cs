@@ -26,6 +26,11 @@ using UnityEngine;
 //   name_input N     name entry for party member N
 //   shop N / kakin_shop / tougijyou / btl GROUP   open the field shop N, the paid shop, the
 //                    colosseum, a battle with enemy group GROUP
+//   set N V          game word scr_hensu[N] becomes V (20: the story's progress)
+//   view LOOP X Y SPD WAIT JMP [X Y SPD WAIT JMP ...]  the view glides to centre cell X,Y, SPD dots a
+//                    frame (JMP 1: there at once), stays WAIT frames, then on to the next point;
+//                    LOOP 1 goes round the points again and again. The talk goes on when the
+//                    move ends (with LOOP 1 it never does)
 //   end              the end of the block
 public partial class gameSystem
 {
@@ -164,6 +169,13 @@ public partial class gameSystem
 	// The view follows the character v2_scr_chr, inside its scroll limits.
 	void gctrl_v2_scr_follow(GameLib app)
 	{
+		if (move_char_chk(app, 201))
+		{
+			// A script's camera move (view_scrl_ctrl) places the view.
+			app.scr_x = app.v2_scr_x[0] = app.view_x;
+			app.scr_y = app.v2_scr_y[0] = app.view_y;
+			return;
+		}
 		for (int i = 0; i <= app.scr_hensu[290]; i++)
 		{
 			int[] s = app.v2_scr_stop[i];
@@ -562,6 +574,7 @@ public partial class gameSystem
 		app.scr_msg_wait = 0;
 		app.scr_page.Clear();
 		app.name_input_chr = -1;
+		move_chr_init(app);
 	}
 
 	// Runs the block of label.
@@ -645,6 +658,27 @@ public partial class gameSystem
 				scr_end(app);
 				btl_start(app, int.Parse(a[0]));
 				return;
+			case "set":
+				app.scr_hensu[int.Parse(a[0])] = short.Parse(a[1]);
+				break;
+			case "view":
+				// A camera move: entry 201 of the move registry, run by view_scrl_ctrl.
+				int m = move_chr_make_idx_get(app, 201);
+				app.move_lop_flg[m] = int.Parse(a[0]);
+				app.move_pos_cnt[m] = (a.Length - 1) / 5;
+				for (int p = 0; p < app.move_pos_cnt[m]; p++)
+				{
+					app.move_pos_x[m][p] = int.Parse(a[1 + p * 5]);
+					app.move_pos_y[m][p] = int.Parse(a[2 + p * 5]);
+					app.move_spd[m][p] = int.Parse(a[3 + p * 5]);
+					app.move_wait[m][p] = int.Parse(a[4 + p * 5]);
+					app.move_jmp[m][p] = int.Parse(a[5 + p * 5]);
+				}
+				app.view_object_x = app.view_x;
+				app.view_object_y = app.view_y;
+				app.move_act_flg = 1;
+				app.scr_msg_wait = 3;
+				return;
 			case "end":
 				scr_end(app);
 				return;
@@ -686,6 +720,15 @@ public partial class gameSystem
 		{
 			name_input_ctrl(app);
 		}
+		else if (app.scr_msg_wait == 3)
+		{
+			// A camera move: the talk goes on when it ends.
+			if (!move_char_chk(app, 201))
+			{
+				app.scr_msg_wait = 0;
+				scr_exec(app);
+			}
+		}
 		else if (app.scr_msg_wait != 0)
 		{
 			if ((app.joyTrg & (_KEY_DIR_SELECT | 1L << KEY_DIR_1)) != 0)
@@ -708,7 +751,7 @@ public partial class gameSystem
 	// The layers of the script for this frame: message window and text, portraits, name entry.
 	int msg_game_ctrl(GameLib app)
 	{
-		if (app.scr_msg_wait != 0)
+		if (app.scr_msg_wait == 1)
 		{
 			app.cptDrw |= 8 | SYS_KEY_BUTTON_MOVE_END;
 		}

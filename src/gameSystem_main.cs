@@ -139,6 +139,7 @@ public partial class gameSystem
 		{
 			fld_move_ctrl(app);
 		}
+		view_scrl_ctrl(app);
 		for (int i = 0; i < app.eveChrCnt; i++)
 		{
 			gchr_cnt_ctrl(app, i);

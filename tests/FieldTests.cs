@@ -69,6 +69,33 @@ public class FieldTests
 		Assert.True(host.drew("The village is just to the west."));
 	}
 
+	// The lookout on map 2: a camera move (view) the talk waits for, then the story word (set).
+	[Fact]
+	public void ScriptViewAndStory()
+	{
+		GameHost host = start();
+		host.key(KeyCode.DownArrow);
+		keys(host, KeyCode.RightArrow, 11);
+		host.key(KeyCode.UpArrow);
+		host.key(KeyCode.RightArrow);
+		host.wait(25);
+		keys(host, KeyCode.UpArrow, 2);
+		host.key(KeyCode.RightArrow);
+		host.key(KeyCode.Return);
+		Assert.True(host.drew("img 11 126 178 "));
+		host.key(KeyCode.Return);
+		Assert.True(host.drew("img 11 114 178 "));
+		host.wait(1);
+		Assert.True(host.drew("img 11 102 178 "));
+		host.wait(100);
+		Assert.False(host.drew("It is clear now."));
+		host.wait(15);
+		Assert.True(host.drew("It is clear now."));
+		Assert.True(host.drew("img 11 126 178 "));
+		host.key(KeyCode.Return);
+		Assert.Equal(120, host.app.scr_hensu[20]);
+	}
+
 	[Fact]
 	public void StopsBlock()
 	{
