@@ -417,7 +417,8 @@ public partial class gameSystem
 		app.selBtlBk = i;
 		if (col == 1 && i == 2)
 		{
-			// The preset of the member (semi_auto_msg): attack, defend, retreat, or its list.
+			// The member's last command (semi_auto_dat_set, shown by semi_auto_msg_get): attack,
+			// defend, retreat, or the skill or item it used again, else its list.
 			int k = app.scr_hensu[984 + chr];
 			col = 0;
 			i = k == 3 ? 0 : k == 1 ? 2 : k == 2 || k == 99 ? 1 : 3;
@@ -425,6 +426,12 @@ public partial class gameSystem
 			{
 				col = 1;
 				i = 0;
+			}
+			else if (i == 1 || i == 2)
+			{
+				btl_list_open(app, i - 1);
+				btl_list_sel(app, have_item_list_idx_get(app, app.scr_hensu[992 + chr]));
+				return;
 			}
 		}
 		if (col == 1 && i == 0)
@@ -448,6 +455,7 @@ public partial class gameSystem
 		}
 		else if (i == 3)
 		{
+			semi_auto_dat_set(app, a, 0, 0);
 			app.btl_com_dat = 0;
 			app.btl_pha = 4;
 		}
@@ -511,6 +519,12 @@ public partial class gameSystem
 		{
 			item_csr_ctrl(app, BTL_LIST_ROWS, app.have_item_list_max, 1);
 		}
+		btl_list_sel(app, row);
+	}
+
+	// Row row of the list chosen: its targets next.
+	void btl_list_sel(GameLib app, int row)
+	{
 		if (row < 0 || row >= app.have_item_list_max || btl_list_use_chk(app, row) != 0)
 		{
 			return;
@@ -647,6 +661,8 @@ public partial class gameSystem
 		snd_req_sub(app, KEY_DIR_9, 1);
 		btl_tag_csr_set(app, tag);
 		app.btl_moji_flg = 0;
+		// The command the semi-auto button repeats: 3 attack, 1 item, 2 skill, with its number.
+		semi_auto_dat_set(app, app.btl_act_que_tbl[0], app.btl_com_dat == 1 ? 3 : app.btl_com_dat == 3 ? 1 : 2, app.have_item_list[app.itemIdx]);
 		if (app.btl_com_dat == 1)
 		{
 			btl_attack_dat_set(app);
@@ -694,6 +710,7 @@ public partial class gameSystem
 		}
 		else
 		{
+			semi_auto_dat_set(app, app.btl_act_que_tbl[0], 4, 0);
 			app.btl_com_dat = 4;
 			app.btl_pha = 4;
 		}
@@ -858,6 +875,7 @@ public partial class gameSystem
 			{
 				int[] dat = app.monster_dat_tbl[e];
 				app.btl_emy_get_flg[e] = true;
+				area_data_del(app, i);
 				app.btl_get_exp += dat[7];
 				app.btl_get_gold += dat[8];
 				app.btl_get_skill_point += dat[9];
@@ -1006,6 +1024,7 @@ public partial class gameSystem
 		app.battle_flg = false;
 		app.btl_auto_flg = app.btl_auto_flg_keep = false;
 		efe_all_reset(0, 0);
+		btl_fbx_tex_release(app);
 		app.gamPha = 5;
 		app.fade_cnt = 5;
 	}
@@ -1154,8 +1173,9 @@ public partial class gameSystem
 		{
 			return get_chr_name(app, app.scr_hensu[269 + idx]);
 		}
-		int m = app.btl_emy_no[idx - app.btl_ply_max];
-		return japan ? monster_name_tbl[m] : e_monster_name_tbl[m];
+		System.Text.StringBuilder name = new System.Text.StringBuilder();
+		one_btl_mon_name_get(app, app.btl_emy_no[idx - app.btl_ply_max], name);
+		return name.ToString();
 	}
 
 	//---------------------------------------------------------------- status and numbers

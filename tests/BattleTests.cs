@@ -151,4 +151,31 @@ public class BattleTests
 		Assert.Equal(gold, host.game.sint_get(host.app, host.app.scr_hensu, 308));
 		Assert.Equal(0, host.app.scr_hensu[738]);
 	}
+
+	[Fact]
+	public void SemiAutoRepeatsTheLastCommand()
+	{
+		GameHost host = start(0);
+		host.app.btl_chr_hp[3] = host.app.btl_chr_hp_write[3] = 999;
+		host.game.sint_bit_set(host.app, host.app.scr_hensu, 602 + host.app.scr_hensu[269] * 15, 15, 68 + 1, 1);
+		host.app.btl_chr_sp[0] = host.app.btl_chr_sp_write[0] = 10;
+		// Member 1 uses skill 68 on the monster; the others defend until its next turn.
+		host.tap(900, 280);
+		host.tap(400, 214);
+		host.tap(880, 340);
+		for (int n = 0; n < 1000 && (host.app.btl_pha != 2 || host.app.btl_act_que_tbl[0] != 0); n++)
+		{
+			if (host.app.btl_pha == 2)
+			{
+				host.tap(900, 500);
+			}
+			host.wait(1);
+		}
+		host.wait(2);
+		// The semi-auto button names skill 68 and takes it to the monster's panel again.
+		Assert.True(host.drew("text \"Skill 68\" 82"));
+		host.tap(40, 500);
+		Assert.Equal(7, host.app.btl_pha);
+		Assert.Equal(68, host.app.skillIdxSta);
+	}
 }
