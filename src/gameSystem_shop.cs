@@ -474,28 +474,41 @@ public partial class gameSystem
 	void kakin_menu_save_init(GameLib app, int mode)
 	{
 		app.kakin_save_mode = mode;
+		// menu_file_ctrl sets it when it saves: kakin_save_ret tells a save from a close.
+		app.ttlDsp = 0;
 		menu_save_init(app);
 	}
 
 	/// <summary>
 	/// The paid shop is the top submenu again: a save screen it opened has closed. After
-	/// kakin_menu_save_init its step runs and the section list shows; after the refining entry
-	/// (selGrp 1) the refining screen shows.
+	/// kakin_menu_save_init its step runs and the section list shows, when the game was saved;
+	/// closed without saving it is as answering no (gameSystem.10.cs): no step, and the items
+	/// bought are taken back. After the refining entry (selGrp 1) the refining screen shows.
 	/// </summary>
 	void kakin_save_ret(GameLib app)
 	{
 		int add = 0;
+		if (app.kakin_save_mode == 3 && app.ttlDsp == 0)
+		{
+			app.kakin_save_mode = -1;
+			app.selItm = 6;
+			sint_set(app, app.kakin_hensu, 0, app.keep_kakin_point);
+			Array.Copy(app.mem_flg_btl, app.scr_flg, 2000);
+			have_item_list_reset(app);
+			app.menu_title = japan ? "ＳＨＯＰ" : "Shop";
+			return;
+		}
 		if (app.kakin_save_mode >= 0)
 		{
-			if (app.kakin_save_mode == 0)
+			if (app.kakin_save_mode == 0 && app.ttlDsp != 0)
 			{
 				review_jump_set(app);
 			}
-			else if (app.kakin_save_mode == 1)
+			else if (app.kakin_save_mode == 1 && app.ttlDsp != 0)
 			{
 				add = Store.Purchase("alchemy_stones");
 			}
-			else if (app.kakin_save_mode == 2)
+			else if (app.kakin_save_mode == 2 && app.ttlDsp != 0)
 			{
 				add = Store.Restore();
 			}

@@ -13,10 +13,12 @@ public partial class gameSystem
 	static string[][] option_val_tbl = { new[] { "オフ", "オン" }, new[] { "オフ", "オン", "全体" }, new[] { "オフ", "オン" }, new[] { "オフ", "オン" } };
 	static string[][] e_option_val_tbl = { new[] { "Off", "On" }, new[] { "Off", "On", "Full" }, new[] { "Off", "On" }, new[] { "Off", "On" } };
 
-	// Save (selMnu 12) and load (13) share one screen: the five slots, menu_csr the cursor.
+	// Save (selMnu 12) and load (13) share one screen: the five slots, menu_csr the cursor. The
+	// paid shop opens the save screen without the system menu: the slots are read here.
 	void menu_save_init(GameLib app)
 	{
 		app.menu_title = japan ? "セーブ" : "Save";
+		save_item_make(app);
 		menu_file_init(app);
 	}
 

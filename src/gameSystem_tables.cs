@@ -1108,9 +1108,10 @@ public partial class gameSystem
 	public int[] wep_para_use_tbl = {1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11};
 	public int[] para_icon_tbl = {0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0};
 	// Refining. Categories by page: 0 weapons, 1 gems and accessories, 2 ticket draw; row 1
-	// once scr_hensu[KEY_DIR_6] reaches 88 (three pages), row 0 before (two pages).
+	// once scr_hensu[KEY_DIR_6] reaches 88 (three pages), row 0 before (two pages: weapon
+	// refining with stones comes later, kankin_new_help_tbl).
 	public int[,] gatya_category_tbl = {
-		{0, 1, 2},
+		{1, 2, 2},
 		{0, 1, 2},
 	};
 	// Stones for one try: weapons by tier 0-2, then gems.

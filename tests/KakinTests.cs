@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +14,8 @@ public class KakinTests
 		host.app.kakin_hensu[0] = (short)stones;
 		host.app.sys_save[47] = (sbyte)notice_read;
 		host.wait(25);
+		// Story progress 88: weapon refining with stones is open.
+		host.app.scr_hensu[20] = 88;
 		host.key(KeyCode.Space);
 		host.wait(15);
 		host.key(KeyCode.DownArrow);
@@ -83,8 +86,8 @@ public class KakinTests
 		Assert.True(host.drew("You can't carry any more weapons!"));
 		Assert.Equal(400, host.app.kakin_hensu[0]);
 		host.key(KeyCode.Return);
-		// Buy stones: yes, the save screen closed, the store's answer: nothing bought.
-		keys(host, KeyCode.Escape, KeyCode.DownArrow, KeyCode.Return, KeyCode.DownArrow, KeyCode.Return, KeyCode.Escape);
+		// Buy stones: yes, saved, the store's answer: nothing bought.
+		keys(host, KeyCode.Escape, KeyCode.DownArrow, KeyCode.Return, KeyCode.DownArrow, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Escape);
 		Assert.Contains("unpaid", Store.requests[Store.requests.Count - 1]);
 		Assert.Equal(400, host.app.kakin_hensu[0]);
 		host.app.kakin_hensu[0] = 13000;
@@ -109,5 +112,41 @@ public class KakinTests
 		Assert.Equal(11, host.app.gatya_renzoku_idx);
 		host.key(KeyCode.Return);
 		Assert.True(host.drew("Do you want to try again?"));
+	}
+
+	// The save screen the shop opens lists the saves (file 1 here); closed without saving it is as
+	// answering no: the item bought is taken back, the store is not asked.
+	[Fact]
+	public void SaveScreenClosedUnsaved()
+	{
+		GameHost host = open(350, 1);
+		typeof(gameSystem).GetMethod("save_data_write", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(host.game, new object[] { host.app, 0 });
+		keys(host, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.DownArrow, KeyCode.Return, KeyCode.DownArrow, KeyCode.Return);
+		Assert.True(host.drew("Member 1  Lv 1"));
+		host.key(KeyCode.Escape);
+		Assert.Equal(350, host.app.kakin_hensu[0]);
+		Assert.Equal(0, host.app.scr_flg[600 + 39]);
+		int n = Store.requests.Count;
+		keys(host, KeyCode.Return, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.DownArrow, KeyCode.Return, KeyCode.Escape);
+		Assert.Equal(n, Store.requests.Count);
+	}
+
+	// Before story progress 88 refining has two pages: gems and meteorites for stones, then the
+	// Pandora Ticket draw.
+	[Fact]
+	public void RefiningBeforeProgress88()
+	{
+		GameHost host = open(350, 1);
+		host.app.scr_hensu[20] = 0;
+		keys(host, KeyCode.DownArrow, KeyCode.Return, KeyCode.Escape, KeyCode.RightArrow);
+		host.wait(20);
+		host.key(KeyCode.Return);
+		Assert.True(host.drew("You don't have enough Pandora Tickets!"));
+		int n = bag(host);
+		keys(host, KeyCode.Return, KeyCode.LeftArrow);
+		host.wait(20);
+		keys(host, KeyCode.Return, KeyCode.Return);
+		Assert.Equal(320, host.app.kakin_hensu[0]);
+		Assert.Equal(n, bag(host));
 	}
 }
