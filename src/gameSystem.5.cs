@@ -2253,10 +2253,10 @@ public partial class gameSystem
 							this.menu_ret_snd_cancel_flg = 0;
 						}
 						// delegate_idx 0 means the submenu has returned to the top. In battle
-						// (phase 20) the menu closes straight back to the battle command cursor.
+						// (phase KEY_DIR_20) the menu closes straight back to the battle command cursor.
 						if (gameSystem.delegate_idx == 0)
 						{
-							if (app.gamPha == 20)
+							if (app.gamPha == KEY_DIR_20)
 							{
 								app.mnuFlg = 0;
 								app.map_rewrite_flg = 1;

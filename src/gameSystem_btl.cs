@@ -353,11 +353,80 @@ public partial class gameSystem
 		app.btl_pha = 4;
 	}
 
-	// An attack on the first enemy standing.
+	// The action rates of the tactics (scr_hensu[1013 + chr]) as their third line on the
+	// strategy screen gives them: attack, skill, item; ◎ 3, ○ 2, △ 1, × 0.
+	static int[,] btl_auto_rate_tbl = { { 2, 3, 0 }, { 2, 2, 1 }, { 3, 0, 0 }, { 1, 2, 2 }, { 0, 2, 2 } };
+
+	// Auto: the member acts as its tactic says, an attack, a skill or an item picked at its
+	// rates. Skills and items heal the weakest member when one is at half HP or less; otherwise
+	// a skill hits the first enemy (not with "No attacks"). With nothing to do, it defends.
 	void btl_auto_atk(GameLib app)
 	{
-		app.Attack_Target = (sbyte)get_fast_chr_idx(app, 1, 0);
-		btl_attack_dat_set(app);
+		int a = app.btl_act_que_tbl[0];
+		int t = app.scr_hensu[1013 + app.scr_hensu[269 + a]];
+		int heal = -1;
+		int k, sum = 0;
+		for (k = 0; k < app.btl_ply_max; k++)
+		{
+			if (btl_atk_chk(app, k) != 0 && app.btl_chr_hp[k] * 2 <= app.btl_chr_hp_max[k] && (heal < 0 || app.btl_chr_hp[k] < app.btl_chr_hp[heal]))
+			{
+				heal = k;
+			}
+		}
+		int[] w = new int[3];
+		for (k = 0; k < 3; k++)
+		{
+			w[k] = k > 0 && btl_auto_row_get(app, k - 1, heal, btl_auto_rate_tbl[t, 0]) < 0 ? 0 : btl_auto_rate_tbl[t, k];
+			sum += w[k];
+		}
+		int r = srnd(app) % Math.Max(sum, 1);
+		for (k = 0; k < 3 && (w[k] == 0 || r >= w[k]); k++)
+		{
+			r -= w[k];
+		}
+		int tag = get_fast_chr_idx(app, 1, 0);
+		if (k == 0)
+		{
+			app.Attack_Target = (sbyte)tag;
+			btl_attack_dat_set(app);
+		}
+		else if (k == 1)
+		{
+			int row = btl_auto_row_get(app, 0, heal, btl_auto_rate_tbl[t, 0]);
+			app.itemIdx = row;
+			app.skillIdxSta = app.have_item_list[row];
+			app.btl_com_dat = btl_com_dat_get(app, app.skillIdxSta);
+			btl_tag_csr_set(app, skill_data_tbl[app.skillIdxSta][2] == 10 ? heal : tag);
+			app.btl_moji_flg = 0;
+			btl_skill_use_dat_set(app, row, app.btl_tag_csr);
+		}
+		else if (k == 2)
+		{
+			app.itemIdx = btl_auto_row_get(app, 1, heal, 0);
+			btl_item_use_dat_set(app, app.itemIdx, 1, heal);
+		}
+		else
+		{
+			app.btl_com_dat = 0;
+			app.btl_pha = 4;
+		}
+	}
+
+	// The first row of the member's skill (mode 0) or item (1) list it can use now that fits:
+	// a heal when heal (the member to heal) is set, else a skill on the enemies if atk; -1 none.
+	int btl_auto_row_get(GameLib app, int mode, int heal, int atk)
+	{
+		btl_list_open(app, mode);
+		for (int row = 0; row < app.have_item_list_max; row++)
+		{
+			int no = app.have_item_list[row];
+			bool cure = mode == 0 ? skill_data_tbl[no][2] == 10 : (item_effect_no_tbl[no][2] & 1) != 0;
+			if (btl_list_use_chk(app, row) == 0 && (heal >= 0 ? cure : mode == 0 && !cure && atk != 0))
+			{
+				return row;
+			}
+		}
+		return -1;
 	}
 
 	// The command buttons: taps act at once; up/down move in a column, left/right change
@@ -381,6 +450,13 @@ public partial class gameSystem
 		{
 			col = app.btl_com_pha;
 			i = app.selBtlBk;
+		}
+		else if ((trg & _KEY_DIR_SOFT2) != 0)
+		{
+			// The main menu as on the field; from a battle (btl_jump) its close, strategy and
+			// system return to these commands (menu_ctrl, menu_senryaku_ret, menu_sys_ret).
+			menu_open(app);
+			app.btl_jump = 1;
 		}
 		else if ((app.joyCnt & (1 | 8)) != 0)
 		{

@@ -312,11 +312,13 @@ public partial class gameSystem
 		app.eveChrCnt = 0;
 	}
 
-	// The player (character 0) at its cell, then the map's characters (1 on).
+	// The player (character 0) at its cell, then the map's characters (1 on). The player is
+	// image 1, whose pattern image_ptn[1] is the leader's (the menu refreshes it on a new leader).
 	void gchr_init(GameLib app)
 	{
 		app.plyIdx = 0;
-		gchr_make(app, 0, get_ply_ptn(app, app.scr_hensu[269]), app.scr_hensu[FLD_X], app.scr_hensu[FLD_Y], app.scr_hensu[FLD_MUKI], null);
+		app.image_ptn[1] = get_ply_ptn(app, app.scr_hensu[269]);
+		gchr_make(app, 0, 1, app.scr_hensu[FLD_X], app.scr_hensu[FLD_Y], app.scr_hensu[FLD_MUKI], null);
 		foreach (string[] w in map_items(app, "chr"))
 		{
 			int i = app.eveChrCnt;

@@ -71,7 +71,14 @@ public partial class gameSystem
 			break;
 		case 75:
 		case 34:
-			btl_ctrl(app);
+			if (app.mnuFlg != 0)
+			{
+				menu_ctrl(app);	// the main menu opened from the command input
+			}
+			else
+			{
+				btl_ctrl(app);
+			}
 			break;
 		}
 	}

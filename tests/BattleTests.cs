@@ -114,6 +114,41 @@ public class BattleTests
 		Assert.Equal(10, host.game.sint_get(host.app, host.app.kakin_hensu, 0));
 	}
 
+	// MENU at the commands: the main menu; Strategy sets everyone "Defense first!" and returns to
+	// the commands; Auto then defends only; System's quit settles a revive's pending 50 stones.
+	[Fact]
+	public void MenuTacticsAutoQuit()
+	{
+		GameHost host = start(0);
+		host.key(KeyCode.Space);
+		Assert.Equal(1, host.app.btl_jump);
+		host.app.selMnu = host.app.sel_ctrl_idx = 7;
+		host.key(KeyCode.Return);
+		foreach (KeyCode k in new KeyCode[] { KeyCode.RightArrow, KeyCode.Return, KeyCode.Return, KeyCode.UpArrow, KeyCode.Return, KeyCode.Escape, KeyCode.Escape })
+		{
+			host.key(k);
+		}
+		Assert.Equal(4, host.app.scr_hensu[1013 + host.app.scr_hensu[270]]);
+		Assert.Equal(0, host.app.mnuFlg);
+		Assert.Equal(2, host.app.btl_pha);
+		host.tap(40, 410);
+		host.wait(200);
+		Assert.True(host.drew("Member 2 defends."));
+		Assert.Equal(30, host.app.btl_chr_hp[3]);
+		host.tap(40, 410);
+		fight_until(host, 2);
+		host.game.sint_set(host.app, host.app.kakin_hensu, 0, 60);
+		host.app.btl_shouhi_agp_num = -50;
+		host.key(KeyCode.Space);
+		host.app.selMnu = host.app.sel_ctrl_idx = 8;
+		foreach (KeyCode k in new KeyCode[] { KeyCode.Return, KeyCode.LeftArrow, KeyCode.Return, KeyCode.LeftArrow, KeyCode.Return })
+		{
+			host.key(k);
+		}
+		host.wait(60);
+		Assert.Equal(10, host.game.sint_get(host.app, host.app.kakin_hensu, 0));
+	}
+
 	[Fact]
 	public void SkillItemRetreat()
 	{

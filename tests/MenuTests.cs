@@ -118,5 +118,7 @@ public class MenuTests
 		host.tap(820, 40);
 		Assert.Equal(1, host.app.scr_hensu[269]);
 		Assert.Equal(0, host.app.scr_hensu[271]);
+		// The field's player sprite takes the new leader's pattern at once.
+		Assert.Equal(host.game.get_ply_ptn(host.app, 1), host.app.image_ptn[host.app.gchr_image_num[host.app.plyIdx]]);
 	}
 }
