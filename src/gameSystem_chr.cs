@@ -284,6 +284,11 @@ public partial class gameSystem
 		}
 		app.scr_flg[idx] = (sbyte)num;
 		app.item_chk_cnt = 1;
+		// An item got goes on the owned-item list once (have_item_list_reset takes it off).
+		if (mode != 0 && have_item_list_chk(app, id) == 0)
+		{
+			have_item_list_add(app, id);
+		}
 	}
 
 	/// <summary>

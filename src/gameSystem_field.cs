@@ -712,7 +712,7 @@ public partial class gameSystem
 		{
 			app.cptDrw |= 8 | SYS_KEY_BUTTON_MOVE_END;
 		}
-		if (app.bupNum[0] != 0 || app.bupNum[1] != 0 || app.bupNum[2] != 0)
+		if (bup_disp_chk(app) != 0)
 		{
 			app.cptDrw |= SYS_KEY_BUTTON_OFF;
 		}
@@ -751,13 +751,14 @@ public partial class gameSystem
 		}
 	}
 
-	// The speaker's name over the page.
+	// The speaker's name in its window over the page.
 	void scr_name_draw(GameLib app)
 	{
 		if (app.code_put_work_str[0] != "")
 		{
+			name_window_draw(app, 24 - screen_ofx, 480 + screen_ofy - 52, 0, 0);
 			__setColor(app, 0xFFFF00);
-			drawString_sub(app, app.code_put_work_str[0], 64 - screen_ofx, 480 + screen_ofy + 10, 8);
+			drawString_sub(app, app.code_put_work_str[0], 48 - screen_ofx, 480 + screen_ofy - 38, 8);
 			app.draw_name_flg = true;
 		}
 	}

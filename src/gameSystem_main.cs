@@ -106,6 +106,7 @@ public partial class gameSystem
 			app.scr_hensu[1700 + i] = -1;
 		}
 		menu_start_skills(app);
+		have_item_list_init(app);
 		sint_set(app, app.scr_hensu, 308, 1000);
 		app.scr_hensu[299] = 1;
 		app.scr_hensu[300] = 0;

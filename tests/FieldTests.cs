@@ -35,6 +35,7 @@ public class FieldTests
 		host.key(KeyCode.UpArrow);
 		host.key(KeyCode.Return);
 		Assert.True(host.drew("text \"Elder\""));
+		Assert.True(host.drew(" 26 430 362 48"));	// the name's window (name_window_draw)
 		Assert.True(host.drew("Welcome to the village, Member 1."));
 		Assert.True(host.drew("ptn 675 "));
 		Assert.True(host.drew("ptn 225 "));
