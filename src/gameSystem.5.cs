@@ -175,17 +175,17 @@ public partial class gameSystem
 					else if (app.selEqu == 9999 && app.genCnt == app.selOpt && (app.joyTrg & 34048L) != 0L)
 					{
 						this.snd_req_sub(app, 9u, 1u);
-						// genFlg holds the character id, so the value stored at index 47 + chr - 1
+						// genFlg holds the character id, so the trust at index 39 + chr - 1
 						// is adjusted by genCnt and clamped to 0..100. For example 95 + 10 becomes
 						// 100.
-						app.scr_hensu[47 + (int)app.genFlg - 1] += (short)app.genCnt;
-						if (app.scr_hensu[47 + (int)app.genFlg - 1] < 0)
+						app.scr_hensu[39 + (int)app.genFlg - 1] += (short)app.genCnt;
+						if (app.scr_hensu[39 + (int)app.genFlg - 1] < 0)
 						{
-							app.scr_hensu[47 + (int)app.genFlg - 1] = 0;
+							app.scr_hensu[39 + (int)app.genFlg - 1] = 0;
 						}
-						else if (app.scr_hensu[47 + (int)app.genFlg - 1] > 100)
+						else if (app.scr_hensu[39 + (int)app.genFlg - 1] > 100)
 						{
-							app.scr_hensu[47 + (int)app.genFlg - 1] = 100;
+							app.scr_hensu[39 + (int)app.genFlg - 1] = 100;
 						}
 						app.genFlg = 0;
 						// If the last copy of the item is gone, leave the target-selection mode.
@@ -1751,7 +1751,7 @@ public partial class gameSystem
 									}
 									else if (effect == 70)
 									{
-										// Effect 70 opens the step-counter adjustment (the
+										// Effect 70 opens the trust adjustment (the
 										// selEqu/genCnt animation above) for the chosen member.
 										// Character 0 is refused. selOpt is the target change
 										// taken from pre_item_para_chg_tbl for this item and

@@ -102,6 +102,7 @@ public partial class gameSystem
 		long key = 0;
 		long trg;
 		long cnt;
+		long ret = 0;
 		int id;
 
 		// The areas registered while the last frame was drawn are the ones this frame's touch hits.
@@ -182,6 +183,9 @@ public partial class gameSystem
 			touch_key_id = -1;
 		}
 
+		// menu_ctrl reads bit 1 as back and 2 as confirm; the submenus it runs read bit 1 as UP,
+		// which menu_exec gives back to them from joyNowTrg.
+		app.joyNowTrg = trg;
 		if (app.mnuFlg != 0)
 		{
 			trg &= ~1L;
@@ -194,22 +198,32 @@ public partial class gameSystem
 				trg |= 2;
 			}
 		}
-		// An open notice takes the whole input: confirm, back or a tap closes it.
+		// An open notice takes the whole input: confirm, back or a tap closes it. The notice of the
+		// last copy of an item used from the menu closes onto the list: its press answers the
+		// used-up wait of menu_ctrl as the tap on that notice (key 15) would.
 		if (app.dialogFlg != 0)
 		{
 			if ((trg & ~0xC9L) != 0)
 			{
 				dialog_close(app);
+				if ((app.mnuFlg & 128) != 0 && get_have_item_num(app, app.use_item_num, 0) == 0)
+				{
+					app.use_item_wait_cnt = 1;
+					ret = 1L << KEY_DIR_1;
+				}
 			}
 			trg = 0;
 			cnt = 0;
+			app.joyNowTrg = 0;
 		}
 		if (app.joy_wait > 0)
 		{
 			app.joy_wait--;
 			trg = 0;
 			cnt = 0;
+			app.joyNowTrg = 0;
 		}
+		trg |= ret;
 		app.joy = key;
 		app.joyTrg = trg;
 		app.joyCnt = cnt;

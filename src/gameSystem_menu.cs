@@ -15,12 +15,17 @@ public partial class gameSystem
 	}
 
 	/// <summary>
-	/// Runs the top submenu's control (mode 0), draw (1) or return (2).
+	/// Runs the top submenu's control (mode 0), draw (1) or return (2). The control gets UP back
+	/// in bit 1 of joyTrg (key_ctrl, joyNowTrg).
 	/// </summary>
 	void menu_exec(GameLib app, int mode)
 	{
 		if (delegate_idx > 0)
 		{
+			if (mode == 0)
+			{
+				app.joyTrg |= app.joyNowTrg & 1;
+			}
 			menu_stack[delegate_idx - 1][mode](app);
 		}
 	}

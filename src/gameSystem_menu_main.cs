@@ -1,9 +1,9 @@
 // The main menu (issue #8): its grid, the item and skill menus, memo and help.
 //
 // mnuFlg: 32 the main menu is up (its grid is drawn), 2 | 16 a submenu runs and draws (menu_exec),
-// 128 / 8192 an item / a skill is being used on the party (menu_ctrl, cock_wrt). Touch keys of
-// the grid: 14 + entry, 26 the share button, 34 the leader rotation; of the submenus: 14 + tab,
-// 20 + list slot (item_list_draw2), 28 + party card.
+// 128 / 8192 an item / a skill is being used on the party, 268435456 a present (menu_ctrl,
+// cock_wrt). Touch keys of the grid: 14 + entry, 26 the share button, 34 the leader rotation; of
+// the submenus: 14 + tab, 20 + list slot (item_list_draw2), 28 + party card.
 public partial class gameSystem
 {
 	string[] menu_main_str_tbl = { "アイテム", "装備", "ステータス", "メモ", "ジェム", "カスタム", "スキル", "作戦", "システム", "ヘルプ", "農園", "ショップ" };
@@ -286,7 +286,9 @@ public partial class gameSystem
 	/// <summary>
 	/// Chooses the item under the cursor: a field item (group 0, bit 16) asks for its target,
 	/// one member (item_use_mode 1) or, for the party's items and those with none, yes / no
-	/// (mode 2); menu_ctrl then uses it (mnuFlg 128). Any other does nothing.
+	/// (mode 2); menu_ctrl then uses it (mnuFlg 128, a present 268435456). The items whose
+	/// effect menu_ctrl repeats for "use all" get the Single / All toggle (max_use_flg 1).
+	/// Any other does nothing.
 	/// </summary>
 	void menu_item_use_set(GameLib app)
 	{
@@ -304,12 +306,12 @@ public partial class gameSystem
 			app.item_use_mode = 2;
 		}
 		app.selUse = 0;
-		app.max_use_flg = 0;
+		app.max_use_flg = (sbyte)(effect <= 15 || (effect >= 17 && effect <= 21) || (effect >= 66 && effect <= 69) || effect == 71 || effect == 74 || effect == 75 ? 1 : 0);
 		app.max_use_mode = 0;
 		app.use_item_wait_cnt = 0;
 		sel_ctrl_init(app, 1, app.selUse, app.item_use_mode == 2 ? 2 : app.player_max);
 		app.sub_cock_draw_cancel_flg = 1;
-		app.mnuFlg |= 128;
+		app.mnuFlg |= effect == 70 ? 268435456 : 128;
 	}
 
 	void menu_item_draw(GameLib app)

@@ -119,4 +119,51 @@ public class MenuTests
 		Assert.Equal(1, host.app.scr_hensu[269]);
 		Assert.Equal(0, host.app.scr_hensu[271]);
 	}
+
+	// Item menu (#27): a present gives member 2 the trust the status page reads; Item 18 x3 used
+	// all at once; the notice of its last copy closes onto the list.
+	[Fact]
+	public void PresentUseAllLastCopy()
+	{
+		GameHost host = open();
+		host.app.scr_flg[660 + 18] = 3;
+		host.app.scr_flg[660 + 95] = 2;
+		host.key(KeyCode.Return);
+		host.key(KeyCode.DownArrow);
+		host.key(KeyCode.Return);
+		host.key(KeyCode.RightArrow);
+		host.key(KeyCode.Return);
+		host.wait(20);
+		host.key(KeyCode.Return);
+		Assert.Equal(5, host.app.scr_hensu[39]);
+		host.key(KeyCode.Escape);
+		host.key(KeyCode.UpArrow);
+		host.key(KeyCode.RightArrow);
+		host.key(KeyCode.Return);
+		host.key(KeyCode.DownArrow);
+		host.key(KeyCode.RightArrow);
+		host.key(KeyCode.DownArrow);
+		host.key(KeyCode.Return);
+		Assert.True(host.drew("Max MP increased by 15."));
+		host.key(KeyCode.Return);
+		Assert.Equal(0, host.app.mnuFlg & 128);
+	}
+
+	// UP moves the answer of a submenu's yes / no prompt (the paid shop's data refresh) to Yes.
+	[Fact]
+	public void UpInPrompts()
+	{
+		GameHost host = open();
+		host.key(KeyCode.DownArrow);
+		host.key(KeyCode.LeftArrow);
+		host.key(KeyCode.Return);
+		host.key(KeyCode.Return);
+		host.key(KeyCode.DownArrow);
+		host.key(KeyCode.DownArrow);
+		host.key(KeyCode.DownArrow);
+		host.key(KeyCode.Return);
+		host.key(KeyCode.UpArrow);
+		host.key(KeyCode.Return);
+		Assert.True(host.drew("Choose a file to save to."));
+	}
 }
