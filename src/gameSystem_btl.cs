@@ -41,6 +41,7 @@ public partial class gameSystem
 	{
 		app.btl_grp = grp;
 		app.btl_retry_flg = 0;
+		app.scr_hensu[317] = app.scr_hensu[299];	// the battle's map (analytics event 46)
 		pha_btl_ini(app);
 	}
 
@@ -236,6 +237,7 @@ public partial class gameSystem
 		btl_chr_alpha_req_chk(app);
 		btl_chr_trans_req_chk(app);
 		btl_chr_rotate_req_chk(app);
+		ran_critical_flash_chk(app);
 		if ((app.joyTrg & (1L << 18)) != 0 && app.btl_auto_flg)
 		{
 			app.btl_auto_flg = app.btl_auto_flg_keep = false;
@@ -474,13 +476,16 @@ public partial class gameSystem
 		}
 		else
 		{
-			for (int i = 0; i < 100; i++)
-			{
-				if (app.scr_flg[660 + i] > 0 && (item_dat_tbl[i][0] & 128) != 0)
-				{
-					list[n++] = (short)i;
-				}
-			}
+			// The bag (have_item_list_init), the kinds of item_dat_tbl usable in battle: HP and
+			// MP, cures, the revive, the skill gauge, the cure of 8192.
+			have_item_list_init(app);
+			app.have_item_list_max = 0;
+			btl_item_list_set(app, 100, 1, 15);
+			btl_item_list_set(app, 100, 22, 25);
+			btl_item_list_set(app, 100, KEY_DIR_14, KEY_DIR_14);
+			btl_item_list_set(app, 100, 66, 69);
+			btl_item_list_set(app, 100, 72, 72);
+			Array.Copy(app.have_item_list, list, n = app.have_item_list_max);
 		}
 		Array.Copy(list, app.have_item_list, n);
 		app.have_item_list_max = (short)n;
@@ -557,7 +562,7 @@ public partial class gameSystem
 			for (int i = 0; i < app.btl_ply_max && tag < 0; i++)
 			{
 				int t = (a + i) % app.btl_ply_max;
-				if (zen_tag_chk(app, t) != 0)
+				if (btl_ally_tag_chk(app, t) != 0)
 				{
 					tag = t;
 				}
@@ -570,6 +575,17 @@ public partial class gameSystem
 		app.btl_tag_ret_pha = ret;
 		app.btl_pha = pha;
 		btl_tag_csr_set(app, tag);
+	}
+
+	// 1 when ally t may be taken: a fallen one by a revive item (a revival kind in the first
+	// commit's item list, gameSystem.18.cs), else as zen_tag_chk says.
+	int btl_ally_tag_chk(GameLib app, int t)
+	{
+		if (app.btl_com_dat == 3 && item_dat_tbl[app.have_item_list[app.itemIdx]][2] == KEY_DIR_14)
+		{
+			return app.btl_chr_hp[t] <= 0 ? 1 : 0;
+		}
+		return zen_tag_chk(app, t);
 	}
 
 	void btl_tag_csr_set(GameLib app, int tag)
@@ -631,7 +647,7 @@ public partial class gameSystem
 			for (int i = 1; i < max; i++)
 			{
 				int t = top + ((app.btl_tag_csr - top + step * i) % max + max) % max;
-				if (app.btl_pha == 7 ? btl_atk_chk(app, t) != 0 : zen_tag_chk(app, t) != 0)
+				if (app.btl_pha == 7 ? btl_atk_chk(app, t) != 0 : btl_ally_tag_chk(app, t) != 0)
 				{
 					snd_req_sub(app, KEY_DIR_8, 1);
 					btl_tag_csr_set(app, t);
@@ -640,7 +656,7 @@ public partial class gameSystem
 			}
 			return;
 		}
-		if (tag < 0 || (app.btl_pha == 7 ? btl_atk_chk(app, tag) == 0 : zen_tag_chk(app, tag) == 0))
+		if (tag < 0 || (app.btl_pha == 7 ? btl_atk_chk(app, tag) == 0 : btl_ally_tag_chk(app, tag) == 0))
 		{
 			return;
 		}
@@ -766,54 +782,83 @@ public partial class gameSystem
 		return app.monster_dat_tbl[idx - app.btl_ply_max][stat + 1];
 	}
 
-	// A hit of dam by a on tag after wait frames; the party's hits count in the combo.
+	// A hit of dam by a on tag after wait frames; the party's hits (plu_hit_dam_set) count in the
+	// combo and the best damage.
 	void btl_hit(GameLib app, int a, int tag, int dam, int wait)
 	{
-		dam_draw_req_sub(app, tag, -dam, wait, 0);
-		if (a < app.btl_ply_max)
+		if (a >= app.btl_ply_max)
 		{
-			skl_combo_num_add(app, a);
+			dam_draw_req_sub(app, tag, -dam, wait, 0);
+			return;
 		}
-		if (dam > app.btl_high_total_dam2 && a < app.btl_ply_max)
+		plu_hit_dam_set(app, tag, dam, wait, 1, 1, a, 0);
+		if (app.all_damage_point > app.btl_high_total_dam2)
 		{
-			app.btl_high_total_dam2 = dam;
+			app.btl_high_total_dam2 = app.all_damage_point;
 		}
 	}
 
-	// A skill: its MP paid, then heal (kind 10) or damage (1 physical, 2 magic) on its targets.
+	// A skill: its MP paid, then its effect (btl_skill_efe_set) on its targets.
 	void btl_skill_act(GameLib app, int a)
 	{
 		int s = app.skillIdxSta;
-		short[] dat = skill_data_tbl[s];
-		int pow = skl_pw_data_get(app, s, a, 0);
-		app.btl_chr_sp[a] = Math.Max(0, app.btl_chr_sp[a] - ace_shouhi_sp_get(app, a, dat[0], s));
+		app.btl_chr_sp[a] = Math.Max(0, app.btl_chr_sp[a] - ace_shouhi_sp_get(app, a, skill_data_tbl[s][0], s));
 		app.btl_chr_sp_write[a] = (short)app.btl_chr_sp[a];
 		btl_msg_log_set(app, btl_chr_name(app, a), ": " + (japan ? skill_name_tbl[s] : e_skill_name_tbl[s]), 0);
-		for (int i = 0; i < app.tag_set_idx_max; i++)
-		{
-			int tag = app.btl_tag_set_tbl[i];
-			int wait = 5 + app.btl_req_wait_time[tag];
-			if (dat[2] == 10)
-			{
-				kyoutuu_stat_set(app, tag, 5, (btl_para_get(app, a, 4) * 2 + 10) * pow / 100, 100, wait, 0);
-			}
-			else
-			{
-				btl_hit(app, a, tag, btl_dam_get(app, a, tag, pow, dat[2] == 1 ? 0 : 1), wait);
-			}
-		}
+		btl_skill_efe_set(app, a, s);
 		if (a < app.btl_ply_max)
 		{
 			bskill_exp_add(app, a, s);
 		}
 	}
 
+	// Skill s of a on its targets: heal (kind 10, heel_hp_damage_get as on the field) or damage
+	// (1 physical, 2 magic), then the statuses of its effect columns [8]/[9] (kyoutuu_stat_set's
+	// status kinds, above its area kinds 4-7) at its rate [12].
+	void btl_skill_efe_set(GameLib app, int a, int s)
+	{
+		short[] dat = skill_data_tbl[s];
+		int pow = skl_pw_data_get(app, s, a, 0);
+		for (int i = 0; i < app.tag_set_idx_max; i++)
+		{
+			int tag = app.btl_tag_set_tbl[i];
+			int wait = 5 + app.btl_req_wait_time[tag] + skill_draw_dam_wait_get(app, s, 0, 1);
+			if (dat[2] == 10)
+			{
+				kyoutuu_stat_set(app, tag, 5, heel_hp_damage_get(app, btl_para_get(app, a, 4), s, a), 100, wait, 0);
+			}
+			else
+			{
+				skl_ran_efe_req(app, wait, tag, 0, 1);
+				btl_hit(app, a, tag, btl_dam_get(app, a, tag, pow, dat[2] == 1 ? 0 : 1), wait);
+			}
+			for (int c = 8; c <= 9; c++)
+			{
+				if (dat[c] > 7)
+				{
+					kyoutuu_stat_set(app, tag, dat[c], 0, dat[12], wait, 0);
+				}
+			}
+		}
+	}
+
 	// An item (btl_item_use_dat_set has taken it from the stock): the HP (1) and MP (2) it
-	// restores on its targets.
+	// restores on its targets, the skill gauge it fills (0x20000000); the revive (item_dat_tbl
+	// effect KEY_DIR_14) plays the skill it carries on a fallen member; the cures clear statuses
+	// as on the field (effects 22-25: every status, 512, 1024, all but 8192 and 16384).
 	void btl_item_act(GameLib app, int a)
 	{
 		int no = app.have_item_list[app.itemIdx];
 		int kind = item_effect_no_tbl[no][2];
+		int efe = item_dat_tbl[no][2];
+		if ((kind & 0x20000000) != 0)
+		{
+			tr_gauge_add(app, app.btl_damage_point, 0);
+		}
+		else if (efe == KEY_DIR_14)
+		{
+			btl_skill_efe_set(app, a, app.skillIdxSta);
+		}
 		for (int i = 0; i < app.tag_set_idx_max; i++)
 		{
 			int tag = app.btl_tag_set_tbl[i];
@@ -825,6 +870,10 @@ public partial class gameSystem
 			{
 				app.btl_chr_sp[tag] = Math.Min(app.btl_chr_sp_max[tag], app.btl_chr_sp[tag] + app.btl_damage_point);
 				app.btl_chr_sp_write[tag] = (short)app.btl_chr_sp[tag];
+			}
+			if (efe >= 22 && efe <= 25)
+			{
+				btl_statu_reset(app, tag, new int[] { -1, 512, 1024, ~24576 }[efe - 22]);
 			}
 		}
 	}
@@ -907,7 +956,8 @@ public partial class gameSystem
 		}
 	}
 
-	// The rewards (btl_pha_result_ini_set) and the experience, which counts the levels gained.
+	// The rewards (btl_pha_result_ini_set), the play counters of the battle (best damage, best
+	// combo, gold won) and the experience, which counts the levels gained.
 	void btl_result_init(GameLib app)
 	{
 		btl_chr_para_save(app);
@@ -916,6 +966,9 @@ public partial class gameSystem
 			app.btl_chr_flg[j] &= ~(USER_KEY_BUTTON_MAX | 128 | SYS_KEY_BUTTON_ON | SYS_KEY_BUTTON_OFF | SYS_KEY_BUTTON_MOVE_END | 4096);
 		}
 		btl_pha_result_ini_set(app);
+		Update_Counter(app, 1103, app.btl_high_total_dam2);
+		Update_Counter(app, 1012, app.skl_combo_draw_num_max);
+		Update_Counter(app, 1097, app.btl_get_gold + app.btl_get_gold_bonus);
 		for (int j = 0; j < app.btl_ply_max; j++)
 		{
 			exp_dat_set(app, j, app.btl_get_exp + app.btl_get_exp_bonus);
@@ -981,7 +1034,8 @@ public partial class gameSystem
 		btl_end(app);
 	}
 
-	// Back to the field (gamPha 5): HP and MP kept, the stones spent saved, the map's images.
+	// Back to the field (gamPha 5, where fld_reload leaves the battle): HP and MP kept, the stones
+	// spent saved, the map's images.
 	void btl_end(GameLib app)
 	{
 		btl_chr_para_save(app);
@@ -1000,11 +1054,6 @@ public partial class gameSystem
 			app_image_load();
 			app.map_op_del_flg = false;
 		}
-		shared_data.sys_window_flg &= ~32;
-		shared_data.key_spr_not_draw = 0;
-		app.btl_result_flg = false;
-		app.battle_flg = false;
-		app.btl_auto_flg = app.btl_auto_flg_keep = false;
 		efe_all_reset(0, 0);
 		app.gamPha = 5;
 		app.fade_cnt = 5;
@@ -1025,7 +1074,7 @@ public partial class gameSystem
 
 	void btl_target_reset(GameLib app)
 	{
-		for (int i = 0; i < app.tag_set_idx_max; i++)
+		for (int i = 0; i < app.btl_tag_set_tbl.Length; i++)
 		{
 			app.btl_tag_set_tbl[i] = -1;
 		}

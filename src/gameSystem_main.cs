@@ -123,6 +123,12 @@ public partial class gameSystem
 	void fld_reload(GameLib app)
 	{
 		app.scr_flg[142] = 0;	// back on the field, a colosseum match is over
+		// and a battle too, however it ended (btl_end, or the defeat's return in q_select)
+		shared_data.sys_window_flg &= ~32;
+		shared_data.key_spr_not_draw = 0;
+		app.btl_result_flg = false;
+		app.battle_flg = false;
+		app.btl_auto_flg = app.btl_auto_flg_keep = false;
 		app.fldNum = -1;
 		fld_map_load(app);
 		app.gamPha = 10;
