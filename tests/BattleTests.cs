@@ -73,6 +73,11 @@ public class BattleTests
 		Assert.Equal(1, host.app.scr_hensu[738]);
 		Assert.Equal(25, host.game.sint_get(host.app, host.app.scr_hensu, 808));
 		Assert.Equal(1, host.app.scr_flg[661]);
+		// The counters of the battle: best damage, best combo, gold won; the battle's map.
+		Assert.Equal(15, host.game.sint_get(host.app, host.app.scr_hensu, 1103));
+		Assert.Equal(2, host.app.scr_hensu[1012]);
+		Assert.Equal(15, host.game.sint_get(host.app, host.app.scr_hensu, 1097));
+		Assert.Equal(1, host.app.scr_hensu[317]);
 	}
 
 	[Fact]
@@ -112,6 +117,7 @@ public class BattleTests
 		host.wait(45);
 		Assert.Equal(10, host.app.gamPha);
 		Assert.Equal(10, host.game.sint_get(host.app, host.app.kakin_hensu, 0));
+		Assert.False(host.app.battle_flg);
 	}
 
 	[Fact]
@@ -137,6 +143,8 @@ public class BattleTests
 		// Member 2: the item on itself; the last one is gone.
 		host.tap(900, 390);
 		host.tap(400, 170);
+		// Member 2 targets itself: member 1 is no target.
+		Assert.Equal(-1, System.Array.IndexOf(host.app.btl_tag_set_tbl, (short)0));
 		host.key(KeyCode.Return);
 		host.wait(30);
 		Assert.Equal(0, host.app.scr_flg[661]);
@@ -151,4 +159,39 @@ public class BattleTests
 		Assert.Equal(gold, host.game.sint_get(host.app, host.app.scr_hensu, 308));
 		Assert.Equal(0, host.app.scr_hensu[738]);
 	}
+
+	// Skill 0 heals as on the field (150% of INT 8: 12); the revive item (16) raises a fallen
+	// member; Bronze Hard names its rule.
+	[Fact]
+	public void HealReviveRules()
+	{
+		GameHost host = start(0);
+		host.app.scr_flg[676] = 1;
+		host.app.btl_chr_hp[0] = host.app.btl_chr_hp_write[0] = 20;
+		host.app.btl_chr_hp[1] = host.app.btl_chr_hp_write[1] = 0;
+		host.tap(900, 280);
+		host.tap(400, 170);
+		host.key(KeyCode.Return);
+		host.wait(10);
+		Assert.Equal(32, host.app.btl_chr_hp[0]);
+		while (host.app.btl_pha != 2)
+		{
+			host.wait(1);
+		}
+		host.tap(900, 390);
+		host.tap(400, 170);
+		host.key(KeyCode.Return);
+		host.wait(10);
+		Assert.True(host.app.btl_chr_hp[1] > 0);
+		Assert.Equal(0, host.app.scr_flg[676]);
+
+		host = new GameHost();
+		host.wait(25);
+		foreach (KeyCode k in new KeyCode[] { KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.RightArrow, KeyCode.RightArrow })
+		{
+			host.key(k);
+		}
+		Assert.True(host.drew("Damage to the party doubled"));
+	}
 }
+
