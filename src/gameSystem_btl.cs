@@ -317,6 +317,11 @@ public partial class gameSystem
 	{
 		int a = app.btl_act_que_tbl[0];
 		app.btl_chr_flg3[a] &= ~USER_KEY_BUTTON_MAX;
+		// The fire flag's counter (kyoutuu_stat_set's flg 11 starts it) runs a turn.
+		if ((app.btl_chr_flg[a] & 0x40000) != 0)
+		{
+			stat_counter_reset(app, a, 4, 0x40000, 1);
+		}
 		if (a >= app.btl_ply_max)
 		{
 			btl_emy_act_set(app, a);
@@ -898,6 +903,12 @@ public partial class gameSystem
 		app.btl_chr_sp[a] = Math.Max(0, app.btl_chr_sp[a] - ace_shouhi_sp_get(app, a, skill_data_tbl[s][0], s));
 		app.btl_chr_sp_write[a] = (short)app.btl_chr_sp[a];
 		btl_msg_log_set(app, btl_chr_name(app, a), ": " + (japan ? skill_name_tbl[s] : e_skill_name_tbl[s]), 0);
+		// A chanted skill (chant column [4] not 10): the chant's effect on the one acting.
+		if (skill_data_tbl[s][4] != 10)
+		{
+			efe_pos_set(app, a, 0);
+			effect_request(get_eishou_efe(app, a), app.efe_pos[0], app.efe_pos[1], app.efe_pos[2], a + 1, 0, 1f, Vector3.zero, Vector3.zero);
+		}
 		btl_skill_efe_set(app, a, s);
 		if (a < app.btl_ply_max)
 		{

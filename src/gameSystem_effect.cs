@@ -256,7 +256,9 @@ public partial class gameSystem
 			if (r[4] == 0)
 			{
 				int idx = r[0];
-				app.btl_chr_hp[idx] = System.Math.Max(0, System.Math.Min(app.btl_chr_hp[idx] + app.req_dam_tbl_num[i], app.btl_chr_hp_max[idx]));
+				int hp = System.Math.Max(0, System.Math.Min(app.btl_chr_hp[idx] + app.req_dam_tbl_num[i], app.btl_chr_hp_max[idx]));
+				// A hit that would fell one who does not fall (non_death_chk) leaves 1.
+				app.btl_chr_hp[idx] = hp == 0 && app.btl_chr_hp[idx] > 0 && non_death_chk(app, idx) != 0 ? 1 : hp;
 				app.btl_chr_hp_write[idx] = app.btl_chr_hp[idx];
 			}
 			if (++r[4] > DAM_DRAW_TIME)

@@ -240,9 +240,10 @@ public class BattleTests
 		{
 			host.wait(1);
 		}
+		// The revive by a tap on the fallen member's row.
 		host.tap(900, 390);
 		host.tap(400, 170);
-		host.key(KeyCode.Return);
+		host.tap(890, 420);
 		host.wait(10);
 		Assert.True(host.app.btl_chr_hp[1] > 0);
 		Assert.Equal(0, host.app.scr_flg[676]);
@@ -254,6 +255,27 @@ public class BattleTests
 			host.key(k);
 		}
 		Assert.True(host.drew("Damage to the party doubled"));
+	}
+
+	// A hit that would fell a member whose weapon has effect 94 (non_death_chk) leaves it 1 HP.
+	[Fact]
+	public void NonDeathKeepsOne()
+	{
+		GameHost host = start(2);
+		int chr = host.app.scr_hensu[269];
+		host.app.scr_hensu[514 + chr] = 100;
+		host.app.scr_hensu[1694 + chr] = 1;
+		host.app.scr_hensu[1800 + 11 + 6] = 94;
+		host.app.scr_hensu[1800 + 11 + 2] = 1;
+		for (int n = 0; n < 3000 && (host.app.btl_chr_hp[1] > 0 || host.app.btl_chr_hp[2] > 0 || host.app.btl_pha != 2); n++)
+		{
+			if (host.app.btl_pha == 2)
+			{
+				attack(host);
+			}
+			host.wait(1);
+		}
+		Assert.Equal(1, host.app.btl_chr_hp[0]);
 	}
 }
 
