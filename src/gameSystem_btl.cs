@@ -507,7 +507,11 @@ public partial class gameSystem
 			}
 			else if (i == 1 || i == 2)
 			{
-				btl_list_open(app, i - 1);
+				if (i == 1)
+				{
+					skl_pos_dat_set(app, a, app.scr_hensu[992 + chr], 0);
+				}
+				btl_com_list_open(app, i - 1);
 				btl_list_sel(app, have_item_list_idx_get(app, app.scr_hensu[992 + chr]));
 				return;
 			}
@@ -539,11 +543,49 @@ public partial class gameSystem
 		}
 		else
 		{
-			btl_list_open(app, i - 1);
+			btl_com_list_open(app, i - 1);
 		}
 	}
 
-	// The skill (mode 0) or item (mode 1) list of the member acting.
+	// The list a command opens: the skills in the first commit's window (chr_skill_draw), a tab
+	// an attribute of the member, on its last skill (skl_pos_dat_get); selSys 1 the list.
+	void btl_com_list_open(GameLib app, int mode)
+	{
+		int a = app.btl_act_que_tbl[0];
+		btl_list_open(app, mode);
+		if (mode == 0)
+		{
+			app.show_chr = (sbyte)a;
+			use_zoku_set(app, app.scr_hensu[269 + a], 0);
+			btl_skill_grp_set(app, 0);
+			skl_pos_dat_get(app, a, 0);
+			app.selSys = app.have_item_list_max > 0 ? 1 : 0;
+		}
+	}
+
+	// Tab grp of the skills, built as skl_pos_dat_get builds it: an attribute's magic, then
+	// (use_zoku_max) the physical skills. The first commit builds no list for the tab after it
+	// (member 0's from story 120).
+	void btl_skill_grp_set(GameLib app, int grp)
+	{
+		int chr = app.scr_hensu[269 + app.btl_act_que_tbl[0]];
+		app.selGrp = grp;
+		app.itemIdx = app.itemIdxSta = app.have_item_list_max = 0;
+		if (grp < app.use_zoku_max)
+		{
+			use_skill_list_set(app, 1 << app.use_zoku_tbl[grp], chr, 1);
+			app.item_show_mode = 2;
+		}
+		else if (grp == app.use_zoku_max)
+		{
+			use_skill_list_set(app, -1, chr, 5);
+			app.item_show_mode = 3;
+		}
+		sel_ctrl_init(app, 1, grp, app.selMax);
+	}
+
+	// The skill (mode 0, all its tabs in one, as Auto picks) or item (mode 1) list of the member
+	// acting.
 	void btl_list_open(GameLib app, int mode)
 	{
 		int a = app.btl_act_que_tbl[0];
@@ -578,23 +620,51 @@ public partial class gameSystem
 		app.btl_pha = 3;
 	}
 
-	// The list: taps choose a row at once; up/down, SELECT, BACK back to the commands.
+	// The list: taps choose a row at once; up/down, SELECT, BACK back to the commands. The
+	// skills' tabs (keys 14 on, selSys 0) by tap or LEFT/RIGHT, their two columns (keys 20 on,
+	// selSys 1) as the field's skill list.
 	void btl_list_ctrl(GameLib app)
 	{
 		int row = -1;
-		if ((app.joyTrg & (0xFFL << 14)) != 0)
+		int skl = app.btl_list_mode == 0 ? 1 : 0;
+		long rows = 0xFFL << (14 + skl * 6);
+		if (skl != 0 && (app.joyTrg & (0x3FL << 14)) != 0)
 		{
-			row = app.itemIdxSta + get_sc_key_idx(app.joyTrg & (0xFFL << 14));
+			snd_req_sub(app, KEY_DIR_8, 1);
+			btl_skill_grp_set(app, get_sc_key_idx(app.joyTrg & (0x3FL << 14)));
+			app.selSys = 0;
+			return;
 		}
-		else if ((app.joyTrg & _KEY_DIR_SELECT) != 0)
+		if ((app.joyTrg & rows) != 0)
 		{
-			row = app.itemIdx;
+			row = app.itemIdxSta + get_sc_key_idx(app.joyTrg & rows) - skl * 6;
 		}
 		else if ((app.joyTrg & _KEY_DIR_SOFT1) != 0)
 		{
 			snd_req_sub(app, KEY_DIR_9, 1);
 			app.btl_pha = 2;
 			return;
+		}
+		else if (skl != 0 && app.selSys == 0)
+		{
+			int grp = sel_ctrl(app);
+			if (grp != app.selGrp)
+			{
+				btl_skill_grp_set(app, grp);
+			}
+			else if ((app.joyCnt & 8) != 0 && app.have_item_list_max > 0)
+			{
+				snd_req_sub(app, KEY_DIR_8, 1);
+				app.selSys = 1;
+			}
+		}
+		else if ((app.joyTrg & _KEY_DIR_SELECT) != 0)
+		{
+			row = app.itemIdx;
+		}
+		else if (skl != 0)
+		{
+			menu_list_csr_ctrl(app);
 		}
 		else
 		{
@@ -617,6 +687,7 @@ public partial class gameSystem
 		{
 			app.btl_com_dat = btl_com_dat_get(app, no);
 			app.skillIdxSta = no;
+			skl_pos_dat_set(app, app.btl_act_que_tbl[0], no, 0);
 		}
 		else
 		{

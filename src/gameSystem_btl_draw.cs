@@ -71,16 +71,21 @@ public partial class gameSystem
 		setFont(0, 24);
 	}
 
-	// The skill (btl_list_mode 0, name and MP) or item (1, name and count) list, BTL_LIST_ROWS
-	// rows with a touch key each (14 on); rows that cannot be used now are grey.
+	// The skills (btl_list_mode 0) in the first commit's window; the items (1, name and count),
+	// BTL_LIST_ROWS rows with a touch key each (14 on).
 	void btl_skill_item_menu(GameLib app)
 	{
 		int x = 200;
 		int y = 120;
+		if (app.btl_list_mode == 0)
+		{
+			chr_skill_draw(app, 1);
+			return;
+		}
 		window_draw(app, x, y, 560, 60 + BTL_LIST_ROWS * 44, 1, 1, 100);
 		setFont(0, 24);
 		__setColor(app, 0xffff00);
-		drawString_sub(app, app.btl_list_mode == 0 ? (japan ? "スキル" : "Skills") : (japan ? "アイテム" : "Items"), x + 20, y + 12, 8);
+		drawString_sub(app, japan ? "アイテム" : "Items", x + 20, y + 12, 8);
 		if (app.have_item_list_max == 0)
 		{
 			__setColor(app, 0xffffff);
@@ -92,18 +97,9 @@ public partial class gameSystem
 			int i = app.itemIdxSta + r;
 			int no = app.have_item_list[i];
 			int ry = y + 50 + r * 44;
-			__setColor(app, btl_list_use_chk(app, i) != 0 ? 0x808080 : i == app.itemIdx ? 0xffff00 : 0xffffff);
-			if (app.btl_list_mode == 0)
-			{
-				drawString_sub(app, japan ? skill_name_tbl[no] : e_skill_name_tbl[no], x + 30, ry, 8);
-				drawString_sub(app, "MP", x + 400, ry, 8);
-				draw_kazu_str_sub(app, ace_shouhi_sp_get(app, app.btl_act_que_tbl[0], skill_data_tbl[no][0], no), 1, x + 520, ry, 1, 8, -1);
-			}
-			else
-			{
-				drawString_sub(app, japan ? item_nam_tbl[no] : e_item_nam_tbl[no], x + 30, ry, 8);
-				draw_kazu_str_sub(app, app.scr_flg[660 + no], 1, x + 520, ry, 1, 8, -1);
-			}
+			__setColor(app, i == app.itemIdx ? 0xffff00 : 0xffffff);
+			drawString_sub(app, japan ? item_nam_tbl[no] : e_item_nam_tbl[no], x + 30, ry, 8);
+			draw_kazu_str_sub(app, app.scr_flg[660 + no], 1, x + 520, ry, 1, 8, -1);
 			sys_key_req(14 + r, x + 10, ry - 8, 540, 44, 1, 2);
 		}
 	}

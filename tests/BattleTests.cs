@@ -17,6 +17,16 @@ public class BattleTests
 		return host;
 	}
 
+	// The battle of group 0, its monster of 999 HP; member 1 knows skill skl and has sp MP.
+	static GameHost start_skill(int skl, int sp)
+	{
+		GameHost host = start(0);
+		host.app.btl_chr_hp[3] = host.app.btl_chr_hp_write[3] = 999;
+		host.game.sint_bit_set(host.app, host.app.scr_hensu, 602 + host.app.scr_hensu[269] * 15, 15, skl + 1, 1);
+		host.app.btl_chr_sp[0] = host.app.btl_chr_sp_write[0] = (short)sp;
+		return host;
+	}
+
 	// Attack (the top command), then the first enemy's cell.
 	static void attack(GameHost host)
 	{
@@ -39,6 +49,19 @@ public class BattleTests
 			}
 		}
 		host.wait(40);
+	}
+
+	// The others defend until member 1's next commands.
+	static void defend_until_member_1(GameHost host)
+	{
+		for (int n = 0; n < 1000 && (host.app.btl_pha != 2 || host.app.btl_act_que_tbl[0] != 0); n++)
+		{
+			if (host.app.btl_pha == 2)
+			{
+				host.tap(900, 500);
+			}
+			host.wait(1);
+		}
 	}
 
 	[Fact]
@@ -165,11 +188,12 @@ public class BattleTests
 		host.app.scr_flg[661] = 1;
 		host.app.btl_chr_sp[0] = host.app.btl_chr_sp_write[0] = 2;
 		host.tap(900, 280);
+		host.tap(576, 590);
 		Assert.True(host.drew("Skill 68"));
-		host.tap(400, 214);
+		host.tap(270, 258);
 		Assert.Equal(3, host.app.btl_pha);
 		host.app.btl_chr_sp[0] = host.app.btl_chr_sp_write[0] = 10;
-		host.tap(400, 214);
+		host.tap(270, 258);
 		host.tap(880, 340);
 		host.wait(30);
 		Assert.Equal(7, host.app.btl_chr_sp[0]);
@@ -198,28 +222,37 @@ public class BattleTests
 	[Fact]
 	public void SemiAutoRepeatsTheLastCommand()
 	{
-		GameHost host = start(0);
-		host.app.btl_chr_hp[3] = host.app.btl_chr_hp_write[3] = 999;
-		host.game.sint_bit_set(host.app, host.app.scr_hensu, 602 + host.app.scr_hensu[269] * 15, 15, 68 + 1, 1);
-		host.app.btl_chr_sp[0] = host.app.btl_chr_sp_write[0] = 10;
+		GameHost host = start_skill(68, 10);
 		// Member 1 uses skill 68 on the monster; the others defend until its next turn.
 		host.tap(900, 280);
-		host.tap(400, 214);
+		host.tap(576, 590);
+		host.tap(270, 258);
 		host.tap(880, 340);
-		for (int n = 0; n < 1000 && (host.app.btl_pha != 2 || host.app.btl_act_que_tbl[0] != 0); n++)
-		{
-			if (host.app.btl_pha == 2)
-			{
-				host.tap(900, 500);
-			}
-			host.wait(1);
-		}
+		defend_until_member_1(host);
 		host.wait(2);
 		// The semi-auto button names skill 68 and takes it to the monster's panel again.
 		Assert.True(host.drew("text \"Skill 68\" 82"));
 		host.tap(40, 500);
 		Assert.Equal(7, host.app.btl_pha);
 		Assert.Equal(68, host.app.skillIdxSta);
+	}
+
+	// The skill list in tabs (#31): member 1 takes skill 33 from its second tab (UP to the tabs,
+	// RIGHT, DOWN, SELECT); on its next turn the list opens on that tab, the cursor on skill 33.
+	[Fact]
+	public void SkillListReopensOnTheLastSkill()
+	{
+		GameHost host = start_skill(33, 30);
+		host.tap(900, 280);
+		foreach (KeyCode k in new KeyCode[] { KeyCode.UpArrow, KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.Return })
+		{
+			host.key(k);
+		}
+		defend_until_member_1(host);
+		host.tap(900, 280);
+		Assert.Equal(1, host.app.selGrp);
+		Assert.Equal(33, host.app.have_item_list[host.app.itemIdx]);
+		Assert.True(host.drew("text \"Skill 33\""));
 	}
 
 	// Skill 0 heals as on the field (150% of INT 8: 12); the revive item (16) raises a fallen
@@ -232,7 +265,7 @@ public class BattleTests
 		host.app.btl_chr_hp[0] = host.app.btl_chr_hp_write[0] = 20;
 		host.app.btl_chr_hp[1] = host.app.btl_chr_hp_write[1] = 0;
 		host.tap(900, 280);
-		host.tap(400, 170);
+		host.tap(270, 258);
 		host.key(KeyCode.Return);
 		host.wait(10);
 		Assert.Equal(32, host.app.btl_chr_hp[0]);
