@@ -2435,7 +2435,7 @@ public partial class gameSystem
 						}
 						else if ((app.top_change_menu_flg != 0 && keyAction == 0) || keyAction == 3)
 						{
-							if (app.player_max > 1)
+							if (app.player_max > 1 && app.btl_jump == 0)
 							{
 								this.snd_req_sub(app, 9u, 1u);
 								int firstChr = (int)app.scr_hensu[269];

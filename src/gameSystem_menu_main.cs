@@ -94,9 +94,10 @@ public partial class gameSystem
 				}
 			}
 			// The leader rotation, above the first row.
+			// From a battle (btl_jump) it is shut as the entries main_menu_lock_chk shuts.
 			sel = app.top_change_menu_flg != 0;
-			__setColor(app, sel ? 0xFFFF00 : 0xFFFFFF);
-			window_draw(app, 700, 16, 240, 64, KEY_DIR_2 | (sel ? 16384 : 0), sel ? 4 : 0, 100);
+			__setColor(app, app.btl_jump != 0 ? 9737364 : sel ? 0xFFFF00 : 0xFFFFFF);
+			window_draw(app, 700, 16, 240, 64, KEY_DIR_2 | (sel ? 16384 : 0), sel ? 4 : 0, app.btl_jump != 0 ? KEY_DIR_ANA_ALL : 100);
 			if (sel)
 			{
 				window_draw(app, 700, 16, 240, 64, SYS_KEY_BUTTON_ON, 11, 100);

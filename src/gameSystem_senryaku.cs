@@ -44,7 +44,9 @@ public partial class gameSystem
 				key = 1;
 			}
 		}
-		if ((app.joyTrg & _KEY_DIR_SELECT) != 0 || key != 0)
+		// From a battle (btl_jump) the formation does not open: the battle keeps each member's HP,
+		// MP and statuses by its place in the party.
+		if (((app.joyTrg & _KEY_DIR_SELECT) != 0 || key != 0) && (app.selSys != 0 || app.btl_jump == 0))
 		{
 			snd_req_sub(app, KEY_DIR_9, 1);
 			// selEqu tells menu_senryaku_ret which screen was opened last.
@@ -89,6 +91,10 @@ public partial class gameSystem
 				mode |= 0x4000;
 				col = 4;
 				__setColor(app, 0xFFFF00);
+			}
+			if (i == 0 && app.btl_jump != 0)
+			{
+				__setColor(app, 9737364);
 			}
 			draw_win_cur_area(app, 220 + i * 280, 240, 240, 86, mode, col, 100, 14 + i);
 			drawString_sub(app, japan ? senryaku_str_tbl[i] : e_senryaku_str_tbl[i], 340 + i * 280, 270, 9);

@@ -775,20 +775,22 @@ public partial class gameSystem
 		130, 135, 140, 145, 150, 155, 160, 165, 170, 175, 180, 185, 190, 195, 200, 205, 210, 215, 220, 225, 230, 235, 240, 245, 250,
 	};
 	// Items 230-299 in the gem menu: (stat, amount) pairs, stats 0-5 = MaxHP, MaxMP, STR, VIT, INT,
-	// SPD. Only the gems 230-242 give anything; an empty row cannot be given.
+	// SPD. Only the gems 230-242 give anything; an empty row cannot be given. 230-241 are four
+	// kinds (230, 233, 236, 239, as the battle result picks them) of three sizes, two stats each
+	// (hiroigui_chk compares the first two).
 	public short[][] nurture_add_tbl = {
-		new short[] {0, 50},
-		new short[] {1, 10},
-		new short[] {2, 5},
-		new short[] {3, 5},
-		new short[] {4, 5},
-		new short[] {5, 5},
-		new short[] {0, 200},
-		new short[] {1, 40},
-		new short[] {2, 20},
-		new short[] {3, 20},
-		new short[] {4, 20},
-		new short[] {5, 20},
+		new short[] {0, 50, 3, 5},
+		new short[] {0, 100, 3, 10},
+		new short[] {0, 200, 3, 20},
+		new short[] {1, 10, 4, 5},
+		new short[] {1, 20, 4, 10},
+		new short[] {1, 40, 4, 20},
+		new short[] {2, 5, 5, 5},
+		new short[] {2, 10, 5, 10},
+		new short[] {2, 20, 5, 20},
+		new short[] {0, 50, 1, 10},
+		new short[] {0, 100, 1, 20},
+		new short[] {0, 200, 1, 40},
 		new short[] {2, 10, 3, 10, 4, 10, 5, 10},
 		new short[] {},
 		new short[] {},

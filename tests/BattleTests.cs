@@ -83,8 +83,19 @@ public class BattleTests
 		Assert.Equal(15, host.app.btl_chr_hp[3]);
 		Assert.True(host.drew("attacks! Monster 0 takes 15 damage."));
 		Assert.True(host.drew("\"15\" 807 174"));
+		// A second won battle (scr_hensu[1077]), member 2's stats below members 1 and 3's: it eats
+		// the smallest gem of a kind, which raises two stats.
+		host.app.scr_hensu[1077] = 1;
+		for (int s = 0; s < 6; s++)
+		{
+			host.game.stat_add_set(host.app, 0, s, 100, 1);
+			host.game.stat_add_set(host.app, 2, s, 100, 1);
+		}
 		fight_until(host, 19);
 		Assert.True(host.drew("Level Up!"));
+		Assert.Contains((int)host.app.eat_gem_no, new int[] { 230, 233, 236, 239 });
+		Assert.True(host.drew("Gem " + host.app.eat_gem_no));
+		Assert.Equal(2, host.app.eat_gem_msg.Split('･').Length);
 		for (int n = 0; n < 8 && host.app.gamPha != 10; n++)
 		{
 			host.key(KeyCode.Return);
@@ -143,16 +154,25 @@ public class BattleTests
 		Assert.False(host.app.battle_flg);
 	}
 
-	// MENU at the commands: the main menu; Strategy sets everyone "Defense first!" and returns to
-	// the commands; Auto then defends only; System's quit settles a revive's pending 50 stones.
+	// MENU at the commands: the main menu, its leader rotation and Strategy's formation shut;
+	// Strategy sets everyone "Defense first!" and returns to the commands; Auto then defends only;
+	// System's quit settles a revive's pending 50 stones.
 	[Fact]
 	public void MenuTacticsAutoQuit()
 	{
 		GameHost host = start(0);
 		host.key(KeyCode.Space);
 		Assert.Equal(1, host.app.btl_jump);
+		// Change leader and Formation stay shut: the battle keeps HP and MP by the party's order.
+		int leader = host.app.scr_hensu[269];
+		host.key(KeyCode.UpArrow);
+		host.key(KeyCode.Return);
+		Assert.Equal(leader, host.app.scr_hensu[269]);
+		host.key(KeyCode.DownArrow);
 		host.app.selMnu = host.app.sel_ctrl_idx = 7;
 		host.key(KeyCode.Return);
+		host.key(KeyCode.Return);
+		Assert.False(host.drew("Choose two characters to swap."));
 		foreach (KeyCode k in new KeyCode[] { KeyCode.RightArrow, KeyCode.Return, KeyCode.Return, KeyCode.UpArrow, KeyCode.Return, KeyCode.Escape, KeyCode.Escape })
 		{
 			host.key(k);

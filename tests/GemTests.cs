@@ -4,8 +4,8 @@ using Xunit;
 // Gems (#11): main menu entry 4 gives gems to member 1: queue, Select All, favourites, the lock.
 public class GemTests
 {
-	// A new game given the bag of example/save_items (5 of gem 230, max HP +50, and 3 of gem 232,
-	// STR +5), the gem screen open.
+	// A new game given the bag of example/save_items (5 of gem 230, max HP +50 and VIT +5, and 3 of
+	// gem 232, max HP +200 and VIT +20), the gem screen open.
 	static GameHost open()
 	{
 		// The menu stack is static: a menu another test left open is not this game's.
@@ -44,21 +44,12 @@ public class GemTests
 		Assert.False(host.drew("Choose the gems to give."));
 	}
 
-	// Select All stops where max HP reaches its cap; a favourite gem leaves the queue and cannot
-	// be queued; the entry stays shut while scr_flg[100] is set.
+	// A favourite gem leaves the queue and cannot be queued; Select All stops where max HP and VIT,
+	// the two stats gem 230 raises, reach their caps; the entry stays shut while scr_flg[100] is set.
 	[Fact]
 	public void CapFavouriteAndLock()
 	{
 		GameHost host = open();
-		host.game.stat_add_set(host.app, 1, 0, 99879 - host.game.get_stat(host.app, 1, 0, 0), 1);
-		host.tap(294, 536);
-		Assert.Equal(3, host.app.shop_price_list[0]);
-		Assert.Equal(2, host.app.shop_price_list[1]);
-		host.tap(88, 536);
-		host.key(KeyCode.Return);
-		Assert.Equal(99999, host.game.get_stat(host.app, 1, 0, 0));
-		host.key(KeyCode.Return);
-
 		host.key(KeyCode.DownArrow);
 		host.key(KeyCode.RightArrow);
 		Assert.Equal(1, host.app.shop_all_price);
@@ -69,6 +60,16 @@ public class GemTests
 		host.tap(88, 472);
 		host.key(KeyCode.RightArrow);
 		Assert.Equal(0, host.app.shop_all_price);
+
+		host.game.stat_add_set(host.app, 1, 0, 99879 - host.game.get_stat(host.app, 1, 0, 0), 1);
+		host.game.stat_add_set(host.app, 1, 3, 9984 - host.game.get_stat(host.app, 1, 3, 0), 1);
+		host.tap(294, 536);
+		Assert.Equal(3, host.app.shop_price_list[0]);
+		Assert.Equal(0, host.app.shop_price_list[1]);
+		host.tap(88, 536);
+		host.key(KeyCode.Return);
+		Assert.Equal(99999, host.game.get_stat(host.app, 1, 0, 0));
+		host.key(KeyCode.Return);
 		host.key(KeyCode.Escape);
 
 		host.app.scr_flg[100] = 1;
