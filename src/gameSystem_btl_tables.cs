@@ -379,10 +379,15 @@ public partial class gameSystem
 	public int[] wep_fbx_idx = new int[80];
 	// Texture variant of the character model by armour (id - 180, armour 180-229): all 0.
 	public int[] amr_tex_chg_tbl = new int[50];
-	// Accessory model name parts by gem (id - 230, gems 230-242), two entries a gem;
+	// Accessory model name parts by item (id - 230, items 230-299 as tex_fbx_chg_soubi_chk and
+	// the equipped accessories 242-299 index it; gems 230-241 have none), two entries an item;
 	// a blank first entry means no model.
 	public string[] ace_fbx_name = {
-		"", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "",
+		"", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "",
+		"", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "",
+		"", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "",
+		"", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "",
+		"", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "",
 	};
 	// Engine objects: the 2D layer objects (1 the battle layer) and loaded textures
 	// (slots 100-123 battle models, 198-199 the fonts in tex_font_res).

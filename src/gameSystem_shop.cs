@@ -474,8 +474,6 @@ public partial class gameSystem
 	void kakin_menu_save_init(GameLib app, int mode)
 	{
 		app.kakin_save_mode = mode;
-		// menu_file_ctrl sets it when it saves: kakin_save_ret tells a save from a close.
-		app.ttlDsp = 0;
 		menu_save_init(app);
 	}
 
@@ -483,7 +481,9 @@ public partial class gameSystem
 	/// The paid shop is the top submenu again: a save screen it opened has closed. After
 	/// kakin_menu_save_init its step runs and the section list shows, when the game was saved;
 	/// closed without saving it is as answering no (gameSystem.10.cs): no step, and the items
-	/// bought are taken back. After the refining entry (selGrp 1) the refining screen shows.
+	/// bought are taken back. After the refining entry (selGrp 1) the refining screen shows when
+	/// the game was saved, else the section list. Otherwise no save was made yet: ttlDsp, which
+	/// menu_file_ctrl sets when it saves, is cleared.
 	/// </summary>
 	void kakin_save_ret(GameLib app)
 	{
@@ -518,12 +518,18 @@ public partial class gameSystem
 			app.selSys = 0;
 			app.sftKeyChg = 4;
 		}
-		else if (app.selSys == 0 && app.kakin_gatya_flg != 0)
+		else if (app.selSys == 0 && app.kakin_gatya_flg != 0 && app.ttlDsp != 0)
 		{
 			app.selSys = 1;
 		}
+		else if (app.selSys == 0 && app.kakin_gatya_flg != 0)
+		{
+			app.kakin_gatya_flg = 0;
+			app.sftKeyChg = 4;
+		}
 		else
 		{
+			app.ttlDsp = 0;
 			return;
 		}
 		app.menu_title = japan ? "ＳＨＯＰ" : "Shop";

@@ -2,8 +2,8 @@
 // Plain neutral entries; the prompts, labels and amounts follow the code that reads them.
 public partial class gameSystem
 {
-	// Item names by id: 0-99 items, 100-179 weapons, 180-229 armour, 230-242 gems,
-	// 243-299 accessories, 300-355 key items (339 Growth Potion Z, 340 Pandora Ticket).
+	// Item names by id: 0-99 items, 100-179 weapons, 180-229 armour, 230-241 gems,
+	// 242-299 accessories, 300-355 key items (339 Growth Potion Z, 340 Pandora Ticket).
 	public string[] item_nam_tbl = {
 		"アイテム0", "アイテム1", "アイテム2", "アイテム3",
 		"アイテム4", "アイテム5", "アイテム6", "アイテム7",
@@ -65,7 +65,7 @@ public partial class gameSystem
 		"防具228", "防具229", "ジェム230", "ジェム231",
 		"ジェム232", "ジェム233", "ジェム234", "ジェム235",
 		"ジェム236", "ジェム237", "ジェム238", "ジェム239",
-		"ジェム240", "ジェム241", "ジェム242", "アクセサリ243",
+		"ジェム240", "ジェム241", "アクセサリ242", "アクセサリ243",
 		"アクセサリ244", "アクセサリ245", "アクセサリ246", "アクセサリ247",
 		"アクセサリ248", "アクセサリ249", "アクセサリ250", "アクセサリ251",
 		"アクセサリ252", "アクセサリ253", "アクセサリ254", "アクセサリ255",
@@ -156,7 +156,7 @@ public partial class gameSystem
 		"Armor 228", "Armor 229", "Gem 230", "Gem 231",
 		"Gem 232", "Gem 233", "Gem 234", "Gem 235",
 		"Gem 236", "Gem 237", "Gem 238", "Gem 239",
-		"Gem 240", "Gem 241", "Gem 242", "Accessory 243",
+		"Gem 240", "Gem 241", "Accessory 242", "Accessory 243",
 		"Accessory 244", "Accessory 245", "Accessory 246", "Accessory 247",
 		"Accessory 248", "Accessory 249", "Accessory 250", "Accessory 251",
 		"Accessory 252", "Accessory 253", "Accessory 254", "Accessory 255",

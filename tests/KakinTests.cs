@@ -59,9 +59,12 @@ public class KakinTests
 		Assert.True(host.drew("Item purchase"));
 		Assert.Equal(350, host.app.kakin_hensu[0]);
 		Assert.Equal(0, host.app.scr_flg[600 + 39]);
-		// Refining: the save screen, closed, then one weapon for 30 stones.
+		// Refining: its save screen closed unsaved goes back to the list, nothing spent; saved, one
+		// weapon for 30 stones.
 		int n = bag(host);
-		keys(host, KeyCode.Return, KeyCode.DownArrow, KeyCode.Return, KeyCode.Escape, KeyCode.Return, KeyCode.Return, KeyCode.Return);
+		keys(host, KeyCode.Return, KeyCode.DownArrow, KeyCode.Return, KeyCode.Escape);
+		Assert.True(host.drew("Try Refining!"));
+		keys(host, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Escape, KeyCode.Return, KeyCode.Return, KeyCode.Return);
 		Assert.True(host.drew("gained!"));
 		Assert.Equal(320, host.app.kakin_hensu[0]);
 		Assert.Equal(n + 1, bag(host));
@@ -74,7 +77,7 @@ public class KakinTests
 	public void Refusals()
 	{
 		GameHost host = open(20, 1);
-		keys(host, KeyCode.DownArrow, KeyCode.Return, KeyCode.Escape, KeyCode.Return);
+		keys(host, KeyCode.DownArrow, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Escape, KeyCode.Return);
 		Assert.True(host.drew("You don't have enough Alchemy Stones!"));
 		host.key(KeyCode.Return);
 		for (int i = 0; i < 100; i++)
@@ -100,7 +103,7 @@ public class KakinTests
 	public void TenPull()
 	{
 		GameHost host = open(350, 1);
-		keys(host, KeyCode.DownArrow, KeyCode.Return, KeyCode.Escape, KeyCode.DownArrow, KeyCode.Return);
+		keys(host, KeyCode.DownArrow, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Escape, KeyCode.DownArrow, KeyCode.Return);
 		int n = bag(host);
 		host.key(KeyCode.Return);
 		Assert.Equal(50, host.app.kakin_hensu[0]);
@@ -131,14 +134,16 @@ public class KakinTests
 		Assert.Equal(n, Store.requests.Count);
 	}
 
-	// Before story progress 88 refining has two pages: gems and meteorites for stones, then the
-	// Pandora Ticket draw.
+	// Before story progress 88 refining has two pages: gems and meteorites for stones (its List
+	// shows the accessories too), then the Pandora Ticket draw.
 	[Fact]
 	public void RefiningBeforeProgress88()
 	{
 		GameHost host = open(350, 1);
 		host.app.scr_hensu[20] = 0;
-		keys(host, KeyCode.DownArrow, KeyCode.Return, KeyCode.Escape, KeyCode.RightArrow);
+		keys(host, KeyCode.DownArrow, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Escape, KeyCode.UpArrow, KeyCode.RightArrow, KeyCode.Return);
+		Assert.True(host.drew("Accessory 243"));
+		keys(host, KeyCode.Escape, KeyCode.DownArrow, KeyCode.RightArrow);
 		host.wait(20);
 		host.key(KeyCode.Return);
 		Assert.True(host.drew("You don't have enough Pandora Tickets!"));
