@@ -775,7 +775,7 @@ public partial class gameSystem
 		130, 135, 140, 145, 150, 155, 160, 165, 170, 175, 180, 185, 190, 195, 200, 205, 210, 215, 220, 225, 230, 235, 240, 245, 250,
 	};
 	// Items 230-299 in the gem menu: (stat, amount) pairs, stats 0-5 = MaxHP, MaxMP, STR, VIT, INT,
-	// SPD. Only the gems 230-242 give anything; an empty row cannot be given. 230-241 are four
+	// SPD. Only items 230-242 give anything; an empty row cannot be given. Gems 230-241 are four
 	// kinds (230, 233, 236, 239, as the battle result picks them) of three sizes, two stats each
 	// (hiroigui_chk compares the first two).
 	public short[][] nurture_add_tbl = {
