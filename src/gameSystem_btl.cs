@@ -366,7 +366,8 @@ public partial class gameSystem
 
 	// Auto: the member acts as its tactic says, an attack, a skill or an item picked at its
 	// rates. Skills and items heal the weakest member when one is at half HP or less; otherwise
-	// a skill hits the first enemy (not with "No attacks"). With nothing to do, it defends.
+	// a skill hits the first enemy (not with "No attacks"); no item with "No items". With nothing
+	// to do, it defends.
 	void btl_auto_atk(GameLib app)
 	{
 		int a = app.btl_act_que_tbl[0];
@@ -383,7 +384,7 @@ public partial class gameSystem
 		int[] w = new int[3];
 		for (k = 0; k < 3; k++)
 		{
-			w[k] = k > 0 && btl_auto_row_get(app, k - 1, heal, btl_auto_rate_tbl[t, 0]) < 0 ? 0 : btl_auto_rate_tbl[t, k];
+			w[k] = k > 0 && (btl_auto_row_get(app, k - 1, heal, btl_auto_rate_tbl[t, 0]) < 0 || (k == 2 && app.scr_flg[142] != 0 && app.scr_hensu[18] * 3 + app.scr_hensu[19] == 5)) ? 0 : btl_auto_rate_tbl[t, k];
 			sum += w[k];
 		}
 		int r = srnd(app) % Math.Max(sum, 1);
@@ -489,37 +490,33 @@ public partial class gameSystem
 		}
 		int a = app.btl_act_que_tbl[0];
 		int chr = app.scr_hensu[269 + a];
-		// Buttons drawn dimmed (btl_cock_draw) do nothing.
+		int btn = col * 4 + i;
+		if (btn == 6)
+		{
+			// The member's last command (semi_auto_dat_set, shown by semi_auto_msg_get): attack,
+			// defend, retreat, or the skill or item it used again, else its list.
+			int k = app.scr_hensu[984 + chr];
+			col = k == 4 ? 1 : 0;
+			i = k == 3 || k == 4 ? 0 : k == 1 ? 2 : k == 2 || k == 99 ? 1 : 3;
+		}
+		// Buttons drawn dimmed (btl_cock_draw), and the semi-auto button on their command, do nothing.
 		bool seal = (app.btl_chr_flg2[a] & 1073741824) != 0;
 		if (col == 0 && i != 3 && (seal || (i == 2 && app.scr_flg[142] != 0 && app.scr_hensu[18] * 3 + app.scr_hensu[19] == 5)))
 		{
 			return;
 		}
 		snd_req_sub(app, KEY_DIR_9, 1);
-		app.btl_com_pha = col;
-		app.selBtlBk = i;
-		if (col == 1 && i == 2)
+		app.btl_com_pha = btn / 4;
+		app.selBtlBk = btn % 4;
+		if (btn == 6 && col == 0 && (i == 1 || i == 2))
 		{
-			// The member's last command (semi_auto_dat_set, shown by semi_auto_msg_get): attack,
-			// defend, retreat, or the skill or item it used again, else its list.
-			int k = app.scr_hensu[984 + chr];
-			col = 0;
-			i = k == 3 ? 0 : k == 1 ? 2 : k == 2 || k == 99 ? 1 : 3;
-			if (k == 4)
+			if (i == 1)
 			{
-				col = 1;
-				i = 0;
+				skl_pos_dat_set(app, a, app.scr_hensu[992 + chr], 0);
 			}
-			else if (i == 1 || i == 2)
-			{
-				if (i == 1)
-				{
-					skl_pos_dat_set(app, a, app.scr_hensu[992 + chr], 0);
-				}
-				btl_com_list_open(app, i - 1);
-				btl_list_sel(app, have_item_list_idx_get(app, app.scr_hensu[992 + chr]));
-				return;
-			}
+			btl_com_list_open(app, i - 1);
+			btl_list_sel(app, have_item_list_idx_get(app, app.scr_hensu[992 + chr]));
+			return;
 		}
 		if (col == 1 && i == 0)
 		{

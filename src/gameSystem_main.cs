@@ -127,9 +127,14 @@ public partial class gameSystem
 		app.gamPha = 10;
 	}
 
-	// Back to the field with the map loaded again (after a battle, or the system menu's quit).
+	// Back to the field with the map loaded again (after a battle, or the system menu's quit),
+	// or on to a colosseum match's next round.
 	void fld_reload(GameLib app)
 	{
+		if (tougijyou_btl_end(app))
+		{
+			return;
+		}
 		app.scr_flg[142] = 0;	// back on the field, a colosseum match is over
 		// and a battle too, however it ended (btl_end, or the defeat's return in q_select)
 		shared_data.sys_window_flg &= ~32;
