@@ -658,6 +658,7 @@ public partial class gameSystem
 				return;
 			case "btl":
 				scr_end(app);
+				app.scr_hensu[276] = app.scr_hensu[277] = 0;	// an ordinary battle: not from behind (the colosseum's 1 would shut Retreat)
 				btl_start(app, int.Parse(a[0]));
 				return;
 			case "set":

@@ -330,5 +330,34 @@ public class BattleTests
 		}
 		Assert.Equal(1, host.app.btl_chr_hp[0]);
 	}
+
+	// The colosseum's cup list left with BACK (#40): the soldier's battle still offers Retreat,
+	// and a match after it still does not.
+	[Fact]
+	public void RetreatAfterTheColosseum()
+	{
+		GameHost host = new GameHost();
+		host.wait(25);
+		foreach (KeyCode k in new KeyCode[] { KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.Return, KeyCode.Escape,
+			KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.Return })
+		{
+			host.key(k);
+		}
+		host.wait(10);
+		host.tap(40, 210);
+		Assert.True(host.drew("Retreat from battle?"));
+		host.key(KeyCode.RightArrow);
+		host.key(KeyCode.Return);
+		host.wait(50);
+		Assert.Equal(10, host.app.gamPha);
+		foreach (KeyCode k in new KeyCode[] { KeyCode.LeftArrow, KeyCode.LeftArrow, KeyCode.LeftArrow, KeyCode.LeftArrow, KeyCode.DownArrow,
+			KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.RightArrow, KeyCode.Return })
+		{
+			host.key(k);
+		}
+		host.wait(10);
+		Assert.Equal(16, host.app.btl_grp);
+		Assert.False(host.app.btl_esc_flg);
+	}
 }
 
