@@ -20,15 +20,14 @@ public partial class gameSystem
 				// Fully transparent party members keep their colour and position untouched.
 				if(app.btl_chr_alpha[chr]==0)continue;
 
-				// The colour call passes act_chr, not chr, so every pass of this loop recolours
-				// the acting fighter; flag 524288 only chooses a blue of 1 or 0.
+				// Each member gets its own colour back; flag 524288 only chooses a blue of 1 or 0.
 				if((app.btl_chr_flg[chr]&524288)==0)
 				{
-					g3d_col_set_chr(app,act_chr,app.btl_chr_col[act_chr,0],app.btl_chr_col[act_chr,1],1f,1f,0);
+					g3d_col_set_chr(app,chr,app.btl_chr_col[chr,0],app.btl_chr_col[chr,1],1f,1f,0);
 				}
 				else
 				{
-					g3d_col_set_chr(app,act_chr,app.btl_chr_col[act_chr,0],app.btl_chr_col[act_chr,1],0f,1f,0);
+					g3d_col_set_chr(app,chr,app.btl_chr_col[chr,0],app.btl_chr_col[chr,1],0f,1f,0);
 				}
 
 				// With flag 16777216 set the fighter is left where it stands; otherwise it goes
@@ -515,8 +514,7 @@ public partial class gameSystem
 			}
 			else if(GSYS.cobj_data_obj[chr_no]!=null)
 			{
-				// An all-zero quaternion is passed as this rotation.
-				GSYS.cobj_data_obj[chr_no].transform.rotation=new Quaternion(0f,0f,0f,0f);
+				GSYS.cobj_data_obj[chr_no].transform.rotation=Quaternion.identity;
 			}
 
 			// Mode other than 0 only reapplies colour and animation to models that are already
@@ -544,9 +542,7 @@ public partial class gameSystem
 				obj.animation.playAutomatically=false;
 				for(int ani=0;ani<KEY_DIR_8;ani++)
 				{
-					// Layers are read from anime_layer_tbl at ani plus chr_no, whereas
-					// btl_chr_fbx_road_idx reads them at ani alone.
-					obj.animation[anime_name_tbl[ani]].layer=anime_layer_tbl[ani+chr_no];
+					obj.animation[anime_name_tbl[ani]].layer=anime_layer_tbl[ani];
 				}
 			}
 
@@ -656,7 +652,7 @@ public partial class gameSystem
 				btl_animation_req(chr_no,motion_chg_chk(app,idx,0),0f,3);
 				if(GSYS.cobj_data_obj[chr_no]!=null)
 				{
-					GSYS.cobj_data_obj[chr_no].transform.rotation=new Quaternion(0f,0f,0f,0f);
+					GSYS.cobj_data_obj[chr_no].transform.rotation=Quaternion.identity;
 				}
 			}
 
@@ -764,7 +760,7 @@ public partial class gameSystem
 			btl_obj_animation_req(8,emy_anime_name_tbl[0],0f,3);
 			if(GSYS.cobj_data_obj[8]!=null)
 			{
-				GSYS.cobj_data_obj[8].transform.rotation=new Quaternion(0f,0f,0f,0f);
+				GSYS.cobj_data_obj[8].transform.rotation=Quaternion.identity;
 			}
 		}
 

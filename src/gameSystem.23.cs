@@ -301,11 +301,11 @@ public partial class gameSystem {
       }
       if (app.btl_up_damage[use_idx] != 0) n_long += n_long * app.btl_up_damage[use_idx] / 100;
       if (soubi_kouka_chk(app, use_idx, 80) != 0) {
-        up = app.skl_combo_num;
+        n = app.skl_combo_num;
         // Equipment effect 80 adds one percent per combo, up to +400%, which is five times the
         // damage.
-        if (up > 400) up = 400;
-        n_long += n_long * up / 100;
+        if (n > 400) n = 400;
+        n_long += n_long * n / 100;
       }
       soubi_kouka = soubi_kouka_chk(app, use_idx, KEY_DIR_7);
       if (soubi_kouka != 0) n_long = n_long + n_long * soubi_kouka / 100;

@@ -29,7 +29,7 @@ public partial class gameSystem {
                 num3 -= KEY_DIR_26;
             }
             num2 -= (int)((app.btl_chr_scale[idx, 0] - 1.5f) * (float)app.btl_chr_width[idx]) / 2;
-            num3 -= (int)((app.btl_chr_scale[idx, 1] - 1.5f) * (float)app.btl_chr_height[idx]) / 2 - (int)(app.btl_chr_pos_ofsz[idx] * 90f);
+            num3 -= (int)((app.btl_chr_scale[idx, 1] - 1.5f) * (float)app.btl_chr_height[idx]) / 2 + (int)(app.btl_chr_pos_ofsz[idx] * 90f);
             // With scale 2.0, width 100 and num4 20, the bar is 120 + 60 = 180 wide.
             num5 = app.btl_chr_width[idx] + num4 + (int)((app.btl_chr_scale[idx, 0] - 1.5f) * (float)(app.btl_chr_width[idx] + num4));
         }

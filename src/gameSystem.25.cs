@@ -185,7 +185,7 @@ public partial class gameSystem
 		else if (app.scr_hensu[984 + num] == 99 || app.scr_hensu[984 + num] == 2)
 		{
 			bool flag = false;
-			int num3 = -1;
+			int num3 = 0;
 			// Preset values below 100 are ordinary skills: values below 68 take the magic path and
 			// the rest take the physical path. Values of 100 and up take the branch at the end of
 			// this method.
@@ -195,8 +195,7 @@ public partial class gameSystem
 				{
 					// For the magic path, the member's usable attributes are collected into the
 					// bit mask num3, one bit per attribute (taken modulo 32). The skill list is
-					// built from that mask. num3 starts at -1, so all bits are already set before
-					// the OR.
+					// built from that mask.
 					this.use_zoku_set(app, num, 0);
 					for (int i = 0; i < (int)app.use_zoku_max; i++)
 					{
@@ -324,7 +323,7 @@ public partial class gameSystem
 			{
 				67,
 				10 - this.screen_ofx,
-				181 - this.screen_ofy,
+				181 + this.screen_ofy,
 				74,
 				10 - this.screen_ofx,
 				387 + this.screen_ofy,

@@ -718,8 +718,8 @@ public partial class gameSystem  {
 		for(int a = 0; a < 6; a++) {//----全モンスターのアニメ中止----
 			if(a < app.sys_save[43] && GSYS.cobj_data_obj[0+a] != null) {//----必要な数だけCobj結果オブジェクト確保はする
 				chr_btl_animation_all_stop(app, a, -1);
-				GSYS.cobj_data_obj[0+a].transform.rotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
-				GSYS.cobj_data_obj[0+a].transform.position.Set(0.0f, 0.0f, 0.0f);
+				GSYS.cobj_data_obj[0+a].transform.rotation = Quaternion.identity;
+				GSYS.cobj_data_obj[0+a].transform.position = new Vector3(0.0f, 0.0f, 0.0f);
 				g3d_del_req(GSYS.cobj_data_obj[0+a]);
 				GSYS.cobj_data_obj[0+a].animation.cullingType = AnimationCullingType.BasedOnRenderers;
 			}

@@ -363,13 +363,13 @@ public partial class gameSystem
 	};
 
 	// Battle models. Motion clips of the party models (KEY_DIR_8 = 22 of them) and their
-	// layers, read at motion plus character number (0-7).
+	// layers.
 	public string[] anime_name_tbl = {
 		"motion00", "motion01", "motion02", "motion03", "motion04", "motion05", "motion06", "motion07",
 		"motion08", "motion09", "motion10", "motion11", "motion12", "motion13", "motion14", "motion15",
 		"motion16", "motion17", "motion18", "motion19", "motion20", "motion21",
 	};
-	public int[] anime_layer_tbl = new int[29];
+	public int[] anime_layer_tbl = new int[22];
 	// Motion clips of the companion and enemy models: 0 the looping one, 2 played once.
 	public string[] emy_anime_name_tbl = {"emy_motion00", "emy_motion01", "emy_motion02"};
 	public int[] emy_anime_layer_tbl = {0, 0};

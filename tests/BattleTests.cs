@@ -359,5 +359,38 @@ public class BattleTests
 		Assert.Equal(16, host.app.btl_grp);
 		Assert.False(host.app.btl_esc_flg);
 	}
-}
 
+	// Equipment effect 80 (#46): a hit in a combo of 100 gets its combo bonus (+20%) and +100%
+	// once, 15 -> 18 -> 36, however long the combo.
+	[Fact]
+	public void ComboEffectAppliedOnce()
+	{
+		GameHost host = start(0);
+		int chr = host.app.scr_hensu[269];
+		host.app.btl_chr_hp[3] = host.app.btl_chr_hp_write[3] = host.app.btl_chr_hp_max[3] = 999;
+		host.app.scr_hensu[514 + chr] = 100;
+		host.app.scr_hensu[1694 + chr] = 1;
+		host.app.scr_hensu[1800 + 11 + 6] = 80;
+		host.app.scr_hensu[1800 + 11 + 2] = 1;
+		host.app.skl_combo_num = 100;
+		attack(host);
+		host.wait(30);
+		Assert.Equal(999 - 36, host.app.btl_chr_hp[3]);
+	}
+
+	// Models reset while a member picks an ally (btl_pha 6, as after the app resumes): every
+	// visible member gets its own colour back, not only the acting one (#46); loading the
+	// models (mode 0) reads each motion's own layer whatever the character number.
+	[Fact]
+	public void ModelsResetForEveryMember()
+	{
+		GameHost host = start(0);
+		host.tap(900, 280);
+		host.tap(270, 258);
+		Assert.Equal(6, host.app.btl_pha);
+		host.app.btl_chr_alpha_now[1] = host.app.btl_chr_alpha_now[2] = 0.5f;
+		typeof(gameSystem).GetMethod("btl_alpha_pos_rreset", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(host.game, new object[] { host.app });
+		Assert.Equal(new float[] { 1f, 1f, 1f }, host.app.btl_chr_alpha_now[0..3]);
+		typeof(gameSystem).GetMethod("btl_chr_fbx_road", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(host.game, BindingFlags.DoNotWrapExceptions, null, new object[] { host.app, 0 }, null);
+	}
+}
