@@ -313,8 +313,8 @@ public partial class gameSystem {
                 
                 
                 c=16777215;
-                // HP is drawn in red once current HP is at or below one fifth of max HP; for
-                // example max 500 turns red at 100.
+                // HP is drawn in red once current HP is under one fifth of max HP, as in the
+                // party bars; for example max 500 turns red at 99.
                 if(b/5>chr_para_get(app,d,6))
                 {
                     c=16711680;

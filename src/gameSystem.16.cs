@@ -809,7 +809,7 @@ public partial class gameSystem
                             app.genFlg  = 1 ;
                             app.selAsk  = 1 ;
                         }
-                    } else if( ( sel_idx == 2 && app.selGrp == 2 ) || 
+                    } else if( sel_idx == 2 || 
                              ( sel_idx == 0 && app.selGrp == 1 ) ) {
                         if( app.have_item_list_max > 0 ) {
                             snd_req_sub( app , 23 , 1 ) ;

@@ -317,10 +317,10 @@ public partial class gameSystem
                 page_window_touch_idx = -1;
             }
         }
-        else
+        else if (page_window_touch_id == -1 || touch_pos_x[page_window_touch_id] == -1)
         {
-            // No new press this frame. The selection is taken only if the tracked finger's last
-            // position lies over the same tab it started on.
+            // No new press this frame and no tracked finger still down. The selection is taken
+            // only if the tracked finger's last position lies over the same tab it started on.
             if (page_window_touch_idx != -1)
             {
                 for (i = 0; i < 3; i++)

@@ -44,6 +44,17 @@ public class GemTests
 		Assert.False(host.drew("Choose the gems to give."));
 	}
 
+	// Select All is taken with the cursor on another command (Favorite): all but one of each gem queued.
+	[Fact]
+	public void SelectAllFromFavorite()
+	{
+		GameHost host = open();
+		host.tap(294, 472);
+		host.tap(294, 536);
+		Assert.Equal(6, host.app.shop_all_price);
+		Assert.True(host.drew("Clear All"));
+	}
+
 	// A favourite gem leaves the queue and cannot be queued; Select All stops where max HP and VIT,
 	// the two stats gem 230 raises, reach their caps; the entry stays shut while scr_flg[100] is set.
 	[Fact]
