@@ -778,14 +778,14 @@ public partial class gameSystem
 									else if (effect == 76)
 									{
 										// Effect 76 teaches the skill in column 1 of the item
-										// table. Flag bits at 602+chr are 1-based (skillIdx+1).
+										// table. Flag bits at 602+chr*15 are 1-based (skillIdx+1).
 										int skillIdx = (int)this.item_dat_tbl[(int)app.have_item_list[app.itemIdx]][1];
-										if (base.sint_bit_get(app, app.scr_hensu, 602 + chr * 1, 1, skillIdx + 1) == 0)
+										if (base.sint_bit_get(app, app.scr_hensu, 602 + chr * KEY_DIR_1, KEY_DIR_1, skillIdx + 1) == 0)
 										{
 											int member = 0;
 											// If no one of the first four members knew the skill
 											// yet, this counter is bumped once.
-											while (member < 4 && base.sint_bit_get(app, app.scr_hensu, 602 + member * 1, 1, skillIdx + 1) == 0)
+											while (member < 4 && base.sint_bit_get(app, app.scr_hensu, 602 + member * KEY_DIR_1, KEY_DIR_1, skillIdx + 1) == 0)
 											{
 												member++;
 											}
@@ -793,7 +793,7 @@ public partial class gameSystem
 											{
 												this.Update_Counter(app, 1048, 1);
 											}
-											base.sint_bit_set(app, app.scr_hensu, 602 + chr * 1, 1, skillIdx + 1, 1);
+											base.sint_bit_set(app, app.scr_hensu, 602 + chr * KEY_DIR_1, KEY_DIR_1, skillIdx + 1, 1);
 											app.cptDrw |= 2;
 											this.snd_req_sub(app, 17u, 1u);
 											if (gameSystem.japan)
@@ -1571,10 +1571,11 @@ public partial class gameSystem
 									}
 									else if (effect == 65)
 									{
-										// Effect 65 only checks that the gauge at 800+chr is above
-										// zero; the code shown here does not lower it.
+										// Effect 65 lowers the gauge at 800+chr to zero; at zero it
+										// is refused.
 										if (app.scr_hensu[800 + chr] > 0)
 										{
+											app.scr_hensu[800 + chr] = 0;
 											app.cptDrw |= 2;
 											this.snd_req_sub(app, 17u, 1u);
 											effectSound = 1;
@@ -2331,7 +2332,7 @@ public partial class gameSystem
 					}
 					for (int idx = 5; idx > 2; idx--)
 					{
-						app.menu_move_time[idx] = 5 - (idx - 3 - 1) * 2;
+						app.menu_move_time[idx] = 5 - (idx - 2 - 1) * 2;
 					}
 					for (int idx = 8; idx > 5; idx--)
 					{

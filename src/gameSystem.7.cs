@@ -193,15 +193,15 @@ void have_item_list_add(GameLib app, int item_no){
 
 /// <summary>
 /// Compacts the list in place, dropping entries the player no longer owns while keeping their
-/// order. Entries under 100 are checked as regular items; all others are treated as key items
+/// order. Entries under 300 are checked as regular items; all others are treated as key items
 /// offset by 300.
 /// </summary>
 void have_item_list_reset(GameLib app){
 int i, j, data;
-short[] buf = new short[250];
+short[] buf = new short[450];
 	j = 0;
 	for (i = 0; i < app.scr_hensu[1237]; i++) {
-		if (app.scr_hensu[1238 + i] < 100) {
+		if (app.scr_hensu[1238 + i] < 300) {
 			data = app.scr_flg[660 + app.scr_hensu[1238 + i]];
 		} else {
 			data = app.scr_flg[600 + (app.scr_hensu[1238 + i] - 300)];
@@ -659,20 +659,20 @@ int[] sk_zoku_use_tbl= new int[]{-1, -1, -1, -1, -1};
 				}
 			}
 			if ((app.scr_hensu[866 + chr * 4]) != -1) {
-				sk_zoku_use_tbl[(app.scr_hensu[866 + chr * 4])] = app.scr_hensu[sk_pos_tbl[(app.scr_hensu[866 + chr * 4])] + chr];
-				sk_zoku_use_tbl[(app.scr_hensu[866 + chr * 4])]++;
 				if ((app.scr_hensu[866 + chr * 4]) != (app.scr_hensu[865 + chr * 4]) || app.scr_hensu[848 + chr] > app.scr_hensu[840 + chr]) {
+					sk_zoku_use_tbl[(app.scr_hensu[866 + chr * 4])] = app.scr_hensu[sk_pos_tbl[(app.scr_hensu[866 + chr * 4])] + chr];
+					sk_zoku_use_tbl[(app.scr_hensu[866 + chr * 4])]++;
 					if (sk_zoku_use_tbl[(app.scr_hensu[866 + chr * 4])] > app.scr_hensu[848 + chr]) {
 						sk_zoku_use_tbl[(app.scr_hensu[866 + chr * 4])] = app.scr_hensu[848 + chr];
 					}
 				}
 			}
 			if ((app.scr_hensu[867 + chr * 4]) != -1) {
-				sk_zoku_use_tbl[(app.scr_hensu[867 + chr * 4])] = app.scr_hensu[(sk_pos_tbl[(app.scr_hensu[867 + chr * 4])]) + chr];
-				sk_zoku_use_tbl[(app.scr_hensu[867 + chr * 4])]++;
 				if (((app.scr_hensu[867 + chr * 4]) != (app.scr_hensu[865 + chr * 4]) && (app.scr_hensu[867 + chr * 4]) != (app.scr_hensu[866 + chr * 4])) ||
 					(((app.scr_hensu[867 + chr * 4]) == (app.scr_hensu[865 + chr * 4]) && (app.scr_hensu[856 + chr]) > app.scr_hensu[840 + chr]) ||
 					 ((app.scr_hensu[867 + chr * 4]) == (app.scr_hensu[866 + chr * 4]) && app.scr_hensu[856 + chr] > app.scr_hensu[848 + chr]))) {
+					sk_zoku_use_tbl[(app.scr_hensu[867 + chr * 4])] = app.scr_hensu[(sk_pos_tbl[(app.scr_hensu[867 + chr * 4])]) + chr];
+					sk_zoku_use_tbl[(app.scr_hensu[867 + chr * 4])]++;
 					if (sk_zoku_use_tbl[(app.scr_hensu[867 + chr * 4])] > app.scr_hensu[856 + chr]) {
 						sk_zoku_use_tbl[(app.scr_hensu[867 + chr * 4])] = app.scr_hensu[856 + chr];
 					}

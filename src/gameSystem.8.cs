@@ -756,10 +756,10 @@ public partial class gameSystem {
                     num4 = this.bskill_pw_get(app, chr, skl_no, int.Parse(str.Substring(num + 1, num2 - 1)), 0);
                 }
                 text += this.get_str_large_num(app, num4, 1);
-                // Skips past the closing marker; the loop's num++ then moves one further, and num2
+                // Moves to the closing marker; the loop's num++ then steps past it, and num2
                 // records where the next literal run begins.
-                num = num + num2 + 1;
-                num2 = num;
+                num = num + num2;
+                num2 = num + 1;
             }
         }
         // Appends whatever follows the last marker; when no marker was found num2 is still 0 and

@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -167,5 +168,101 @@ public class MenuTests
 		host.key(KeyCode.UpArrow);
 		host.key(KeyCode.Return);
 		Assert.True(host.drew("Choose a file to save to."));
+	}
+
+	// A skill book (Item 60, Skill 33) read by member 2: its description ends on a number, and
+	// the skill is member 2's (character 1), not member 1's.
+	[Fact]
+	public void SkillBookOnMember2()
+	{
+		GameHost host = open();
+		host.app.scr_flg[660 + 60] = 1;
+		host.game.e_skill_setumei_tbl[33 * 2] = "Power &30&";
+		host.key(KeyCode.Return);
+		host.key(KeyCode.RightArrow);
+		host.key(KeyCode.Return);
+		Assert.True(host.drew("\"Power 30\""));
+		host.key(KeyCode.RightArrow);
+		host.key(KeyCode.Return);
+		Assert.True(host.drew("Skill 33 acquired!"));
+		Assert.Equal(1, host.game.sint_bit_get(host.app, host.app.scr_hensu, 602 + 1 * 15, 15, 33 + 1));
+		Assert.Equal(0, host.app.scr_flg[660 + 60]);
+	}
+
+	// Item 55 (effect 65) lowers member 2's gauge; at zero it is refused and kept.
+	[Fact]
+	public void GaugeLowered()
+	{
+		GameHost host = open();
+		host.app.scr_flg[660 + 55] = 2;
+		host.app.scr_hensu[800 + 1] = 40;
+		host.key(KeyCode.Return);
+		host.key(KeyCode.RightArrow);
+		host.key(KeyCode.Return);
+		host.key(KeyCode.RightArrow);
+		host.key(KeyCode.Return);
+		Assert.Equal(0, host.app.scr_hensu[800 + 1]);
+		Assert.Equal(1, host.app.scr_flg[660 + 55]);
+		host.wait(3);
+		host.key(KeyCode.Return);
+		Assert.True(host.drew("Can't be reduced any more!"));
+		Assert.Equal(1, host.app.scr_flg[660 + 55]);
+	}
+
+	// Member 1's slots 865 and 866 both hold attribute 0 (the base slot 864 attribute 1), each
+	// capped at level 1: the field skills of attribute 0 stop at level 1 (Skill 0, not Skill 1)
+	// though that attribute is at level 6.
+	[Fact]
+	public void RepeatedAttributeKeepsItsCap()
+	{
+		GameHost host = open();
+		gameSystem.GameLib app = host.app;
+		app.scr_hensu[864] = 1;
+		app.scr_hensu[865] = 0;
+		app.scr_hensu[866] = 0;
+		app.scr_hensu[867] = -1;
+		app.scr_hensu[840] = 1;
+		app.scr_hensu[848] = 1;
+		app.scr_hensu[896] = 5;
+		host.game.sint_bit_set(app, app.scr_hensu, 602, 15, 1 + 1, 1);
+		host.key(KeyCode.DownArrow);
+		host.key(KeyCode.Return);
+		host.key(KeyCode.Return);
+		host.key(KeyCode.RightArrow);
+		Assert.Equal(0, app.use_zoku_tbl[app.selGrp]);
+		Assert.Equal(1, app.have_item_list_max);
+		Assert.Equal(0, app.have_item_list[0]);
+	}
+
+	// The paid shop's save screen closed unsaved takes the bought item back and rebuilds the
+	// owned-item list: of 258 kinds owned (items 1-99, equipment and gems 180-299, key items
+	// 300-338) none is dropped.
+	[Fact]
+	public void OwnedListAfterTheShopSaveScreen()
+	{
+		GameHost host = open();
+		gameSystem.GameLib app = host.app;
+		app.kakin_hensu[0] = 350;
+		app.sys_save[47] = 1;
+		app.scr_hensu[20] = 88;
+		app.scr_hensu[1237] = 0;
+		for (int id = 1; id < 339; id++)
+		{
+			if (id < 100 || id >= 180)
+			{
+				app.scr_flg[id < 300 ? 660 + id : 600 + id - 300] = 1;
+				app.scr_hensu[1238 + app.scr_hensu[1237]++] = (short)id;
+			}
+		}
+		typeof(gameSystem).GetMethod("save_data_write", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(host.game, new object[] { app, 0 });
+		foreach (KeyCode k in new[] { KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.DownArrow, KeyCode.Return, KeyCode.DownArrow, KeyCode.Return })
+		{
+			host.key(k);
+		}
+		Assert.True(host.drew("Member 1  Lv 1"));
+		host.key(KeyCode.Escape);
+		Assert.Equal(0, app.scr_flg[600 + 39]);
+		Assert.Equal(258, app.scr_hensu[1237]);
+		Assert.Equal(230, app.scr_hensu[1238 + 99 + 50]);
 	}
 }
