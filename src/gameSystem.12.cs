@@ -359,7 +359,7 @@ public partial class gameSystem
 	// データダウンロードコルーチン
 	public IEnumerator coroutine_data_download( GameLib app )
 	{
-		string url = "http://files.example/apk_files/AD01030010/";
+		string url = "https://files.example/apk_files/AD01030010/";
 		string path;
 
 		if(	storage_mode == 1 )				// SDカード
@@ -388,6 +388,7 @@ public partial class gameSystem
 				fname = string.Format("{0}{1, 2:d2}.{2}", dl_fname, data_download_tbl[ data_download_idx ], download_file_ext_tbl[ data_download_tbl[ data_download_idx ] ]);
 				local_fname = string.Format("{0}{1, 2:d2}.{2}", "data", data_download_tbl[ data_download_idx ], download_file_ext_tbl[ data_download_tbl[ data_download_idx ] ]);
 		
+				www.Dispose();
 				www = new WWW(url + fname);
 				
 				while( www.isDone == false )
@@ -441,7 +442,7 @@ public partial class gameSystem
 	// データチェックコルーチン
 	public IEnumerator coroutine_data_chk( GameLib app )
 	{
-		string url = "http://files.example/apk_files/AD01030010/";
+		string url = "https://files.example/apk_files/AD01030010/";
 
 		string fname = string.Format("{0}{1, 2:d2}_hs.bin", dl_fname, data_download_tbl[ data_download_idx ]);
 		string local_fname = string.Format("{0}{1, 2:d2}_hs.bin", "data", data_download_tbl[ data_download_idx ]);
@@ -539,7 +540,7 @@ public partial class gameSystem
 			
 			data_download_end_flg = 1;
 
-			if( i == 9999 )
+			if( i == 9999 || i < KEY_DIR_2 )
 			{
 				File.WriteAllBytes(path, data);
 			}
@@ -720,7 +721,7 @@ public partial class gameSystem
                             }
                             else
                             {
-                                buff = string.Format("Now playing 'Antiquia Lost'!", e_map_str[app.scr_hensu[260]]);
+                                buff = string.Format("Now playing 'Antiquia Lost'! Adventuring in {0}!", e_map_str[app.scr_hensu[260]]);
                                 twitter_url_req(app, new string[]
                                 {
                                     buff,
@@ -736,7 +737,7 @@ public partial class gameSystem
 
                             if (japan == true)
                             {
-                                buff = string.Format("【忘失のイストリア】錬金で{0}錬金に成功したよ！", gatya_rare_str_tbl[twitter_req_mode - 1 + 2]);
+                                buff = string.Format("【忘失のイストリア】錬金で{0}錬金に成功したよ！", gatya_rare_str_tbl[twitter_req_mode - 1 + 2 + 1]);
                                 twitter_url_req(app, new string[]
                                 {
                                     buff,
@@ -747,7 +748,7 @@ public partial class gameSystem
                             }
                             else
                             {
-                                buff = string.Format("(Antiquia Lost) Succeeded in refining {0}!", e_gatya_rare_str_tbl[twitter_req_mode - 1 + 2]);
+                                buff = string.Format("(Antiquia Lost) Succeeded in refining {0}!", e_gatya_rare_str_tbl[twitter_req_mode - 1 + 2 + 1]);
                                 twitter_url_req(app, new string[]
                                 {
                                     buff,

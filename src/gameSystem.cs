@@ -119,7 +119,7 @@ public partial class gameSystem
 			int alpha_kage = 70 * alpha / 100;
 			this.draw_ptn_sub2(app, 289, x + 11 - ofs_x, y + 36 + kage_ofy, 100, 100, 0, alpha_kage, 100, 0, 0, 0, 0, 0, 0);
 		}
-		if ((int)app.trans_mode == 4)
+		if (((int)app.trans_mode & 4) != 0)
 		{
 			this.shared_data.sprite_hanten_flg = 1;
 		}
@@ -189,7 +189,7 @@ public partial class gameSystem
 		{
 			this.draw_ptn_sub2(app, 289, x + 9 - ofs_x, y + 36 - 2 + kage_ofy, 100, 100, 0, 70, 100, 0, 0, 0, 0, 0, 0);
 		}
-		if ((int)app.trans_mode == 4)
+		if (((int)app.trans_mode & 4) != 0)
 		{
 			this.shared_data.sprite_hanten_flg = 1;
 		}
@@ -299,8 +299,8 @@ public partial class gameSystem
 			if (cut_w > 0 && cut_h > 0)
 			{
 				this.drawTex_cut(app, idx, x - ofs_x, y - ofs_y, alpha, 0, 1, cut);
-				app.trans_mode = 0;
 			}
+			app.trans_mode = 0;
 		}
 		this.shared_data.sprite_hanten_flg = 0;
 	}

@@ -51,11 +51,11 @@ public partial class gameSystem
 		return x <= r[0] + r[2] && x + w >= r[0] && y <= r[1] + r[3] && y + h >= r[1];
 	}
 
-	void draw_img(string kind, int num, int x, int y, int w, int h, int alpha)
+	void draw_img(string kind, int num, int x, int y, int w, int h, int alpha, bool flip = false)
 	{
 		if (g2d_req_pos(ref x, ref y, ref w, ref h))
 		{
-			Graphics.DrawImage(kind, num, x, y, w, h, alpha);
+			Graphics.DrawImage(kind, num, x, y, flip ? -w : w, h, alpha);
 		}
 	}
 
@@ -250,7 +250,8 @@ public partial class gameSystem
 	/// <summary>
 	/// Draws the w x h part at sx, sy of image img (w -1: the whole image) at dx, dy, scaled rx,
 	/// ry percent about cx, cy and turned rot degrees; add 4096 is additive, pal -1 the image's
-	/// own colours.
+	/// own colours. Mirrored while shared_data.sprite_hanten_flg is set (recorded with a negative
+	/// width).
 	/// </summary>
 	void SprReqSub(int img, int dx, int dy, int sx, int sy, int w, int h, int cx, int cy, int rx, int ry, int rot, int pal, int add, int alpha, int rgb)
 	{
@@ -269,7 +270,7 @@ public partial class gameSystem
 			w = h;
 			h = t;
 		}
-		draw_img("img", img, dx + cx - cx * rx / 100, dy + cy - cy * ry / 100, w * rx / 100, h * ry / 100, alpha);
+		draw_img("img", img, dx + cx - cx * rx / 100, dy + cy - cy * ry / 100, w * rx / 100, h * ry / 100, alpha, shared_data.sprite_hanten_flg != 0);
 	}
 
 	void SprReq(int img, int dx, int dy, int sx, int sy, int w, int h, int cx, int cy, int rx, int ry, int rot, int pal, int add)

@@ -26,10 +26,14 @@ public class DownloadTests
 		File.WriteAllBytes(Path.Combine(dir, "data" + no + "_hs.bin"), MD5.HashData(b));
 	}
 
+	// Both files fetched over https, both pass, then the field.
 	[Fact]
 	public void BothFetchedThenTheField()
 	{
 		Environment.SetEnvironmentVariable("GAME_DOWNLOAD_DIR", serve("second"));
+		TextWriter out_ = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
 		try
 		{
 			GameHost host = new GameHost();
@@ -41,9 +45,12 @@ public class DownloadTests
 			Assert.Equal(0, host.app.data_dl_pha);
 			Assert.Equal(1, host.game.data_download_end_flg);
 			Assert.Equal("second", File.ReadAllText(Path.Combine(Application.persistentDataPath, "data02.bin")));
+			Assert.Contains("WWW https://files.example/apk_files/AD01030010/data02.bin", log.ToString());
+			Assert.DoesNotContain("WWW http:", log.ToString());
 		}
 		finally
 		{
+			Console.SetOut(out_);
 			Environment.SetEnvironmentVariable("GAME_DOWNLOAD_DIR", null);
 		}
 	}

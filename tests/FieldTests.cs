@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -111,5 +112,35 @@ public class FieldTests
 		Assert.Equal(3, host.app.scr_hensu[296]);
 		Assert.Equal(7, host.app.scr_hensu[297]);
 		Assert.Equal(2, host.app.scr_hensu[298]);
+	}
+
+	static void call(GameHost host, string name, params object[] args)
+	{
+		typeof(gameSystem).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(host.game, args);
+	}
+
+	// The elder (at 306 168) as a ship (image 105) facing right with an angle: trans_mode angle + 4,
+	// drawn mirrored, opaque or faded (then turned too). A mirrored monster wholly off the left edge
+	// draws nothing and leaves the next sprite, the elder as a tile (image 82), unmirrored.
+	[Fact]
+	public void MirroredSprites()
+	{
+		GameHost host = start();
+		host.app.gchr_image_num[1] = 105;
+		host.app.gchr_muki[1] = 0;
+		host.app.gchr_ang[1] = 1;
+		host.wait(1);
+		Assert.True(host.drew("img 11 306 168 -48 64"));
+		host.app.gchr_alpha[1] = 50;
+		host.wait(1);
+		Assert.True(host.drew("img 11 306 168 -64 48"));
+
+		host.app.gchr_image_num[1] = 82;
+		host.app.gchr_alpha[1] = 100;
+		host.app.img_type_tbl[14] = 2;
+		Graphics.frame.Clear();
+		call(host, "draw_chr_trans", host.app, 14, -100, 300, new short[] { 0, 0, 48, 64, 0, 0 }, 8, 0);
+		call(host, "gchr_disp", host.app, 1);
+		Assert.Equal(new[] { "img 11 306 168 48 64" }, Graphics.frame);
 	}
 }
