@@ -4,7 +4,7 @@ using UnityEngine;
 // The data check and download before the field (issue #21): each file of data_download_tbl is
 // checked against the server's hash (coroutine_data_chk writes it over dataNN_hs.bin when it
 // differs), then locally (chk_md5 of dataNN.ext against dataNN_hs.bin under mem_path); one absent or wrong is
-// fetched (coroutine_data_download, gameSystem.12.cs) with its progress shown; when all pass the
+// fetched (coroutine_data_download, gameSystem_coroutine.cs) with its progress shown; when all pass the
 // game starts. It runs only when a download source is set (env GAME_DOWNLOAD_DIR, which the WWW
 // stand-in serves from); without one the game starts as before.
 public partial class gameSystem

@@ -6,7 +6,7 @@ using System.Globalization;
 
 namespace UnityEngine.SocialPlatforms
 {
-	// Empty: only here so that the namespace exists for src/gameSystem.7.cs's using directive.
+	// Empty: only here so that the namespace exists for src/gameSystem_trophy.cs's using directive.
 	public interface IAchievement { }
 }
 
