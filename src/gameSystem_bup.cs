@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Portraits and party cards (issue #6).
+// Portraits and party cards.
 //
 // The portrait set of character chr is image "set1" chr with the patterns bupNN_ptn from
 // menu_bup_start_tbl[chr] (675 + 47 * chr): the first is the standing portrait, the next the

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Party and stats, items (issue #6).
+// Party and stats, items.
 //
 // The six stats, by the numbers the callers pass (0 max HP, 1 max MP, 2 STR, 3 VIT, 4 INT,
 // 5 SPD), are each kept in scr_hensu in three parts, one word a character (chr 0-7):

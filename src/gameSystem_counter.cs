@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-// Achievements and analytics (issue #22), and the share request (issue #17).
+// Achievements and analytics, and the share request.
 public partial class gameSystem
 {
 	// The counter, the flag index and the flag's prior tier that tropy_data_analytics_achivement_req

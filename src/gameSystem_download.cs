@@ -1,12 +1,12 @@
 using System;
 using UnityEngine;
 
-// The data check and download before the field (issue #21): each file of data_download_tbl is
+// The data check and download before the field: each file of data_download_tbl is
 // checked against the server's hash (coroutine_data_chk writes it over dataNN_hs.bin when it
 // differs), then locally (chk_md5 of dataNN.ext against dataNN_hs.bin under mem_path); one absent or wrong is
 // fetched (coroutine_data_download, gameSystem_coroutine.cs) with its progress shown; when all pass the
 // game starts. It runs only when a download source is set (env GAME_DOWNLOAD_DIR, which the WWW
-// stand-in serves from); without one the game starts as before.
+// stand-in serves from); without one the game starts at once.
 public partial class gameSystem
 {
 	public partial class GameLib

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
-// The field (issue #7): the map, its characters, the script and its messages.
+// The field: the map, its characters, the script and its messages.
 //
 // Map data: data/map_NNN.txt (NNN = scr_hensu[299]), one item a line ("#" first: a comment):
 //   tile C NO STOP HEIGHT   grid character C is map part NO (pattern NO of the map image), a stop

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Counters (#22): a farm harvest counts in scr_hensu[1049]; its tiers (10, 50, 100) in
+// Counters: a farm harvest counts in scr_hensu[1049]; its tiers (10, 50, 100) in
 // scr_flg[166] report achievements 25-27 once.
 public class CounterTests
 {

@@ -5,7 +5,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// The data check and download before the field (#21), served from a folder (GAME_DOWNLOAD_DIR).
+// The data check and download before the field, served from a folder (GAME_DOWNLOAD_DIR).
 public class DownloadTests
 {
 	// A served folder with data01/02.bin and the MD5 files of "first" and "second"; file 2 holds data2.

@@ -2,7 +2,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The field (#7): the first map, walking, a talk with its message and log, a warp, the stops.
+// The field: the first map, walking, a talk with its message and log, a warp, the stops.
 public class FieldTests
 {
 	// A new game on map 1, input open (the map loads over 14 frames, then input waits 8).

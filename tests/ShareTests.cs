@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Share (#17): the main menu's share button, Tweet for 10 Alchemy Stones once a day, Cancel.
+// Share: the main menu's share button, Tweet for 10 Alchemy Stones once a day, Cancel.
 public class ShareTests
 {
 	// The share window from the main menu's share button (sharing on in the options).
