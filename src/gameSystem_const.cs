@@ -29,8 +29,7 @@ public partial class gameSystem
 	public const int KEY_DIR_29 = 43;
 	public const int KEY_DIR_30 = 44;
 	public const int KEY_DIR_31 = 45;
-	// No use fixes these two; 46 and 49 are the free numbers in the run and every use
-	// (image slots, prompt numbers, a y position, a window height) accepts them.
+	// The named keys go on from 46.
 	public const int KEY_DIR_MENU = 46;
 	public const int KEY_DIR_ASTER = 47;
 	public const int KEY_DIR_SHARP = 48;

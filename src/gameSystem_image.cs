@@ -5,6 +5,7 @@ using UnityEngine;
 // Image slots, textures, model slots, data files and sound requests.
 public partial class gameBase
 {
+	// Sound effect no (8 and 22 cursor, 9 and 23 confirm / cancel).
 	public void snd_req_sub(gameSystem.GameLib app, uint no, uint mode)
 	{
 		Debug.Log("snd " + no);
@@ -141,7 +142,7 @@ public partial class gameSystem
 
 	//---------------------------------------------------------------- sound
 
-	// Sound effect no (8 and 22 cursor, 9 and 23 confirm / cancel).
+	// Background music no.
 	void bgm_req(GameLib app, int no)
 	{
 		shared_data.bgm_no = no;

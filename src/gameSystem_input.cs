@@ -291,7 +291,6 @@ public partial class gameSystem
 		sel_ctrl_sub_init(app, mode, sel, max, 1, 1);
 	}
 
-	// The cursor sound of sel_ctrl, which lives in gameBase.
 	/// <summary>
 	/// Moves the list cursor (itemIdx) with up/down, wrapping, and scrolls itemIdxSta so that it
 	/// stays among the rows shown.

@@ -1,5 +1,5 @@
 // Data tables that src/ indexes: items, skills, equipment, farm, shop, refining, colosseum,
-// map characters, windows. Plain neutral entries; the values the code or its comments fix are kept.
+// map characters, windows.
 public partial class gameSystem
 {
 	// Items 0-355: [0] flags (1 weapon, 2 armour, 4 accessory; 16 usable in the field menu,

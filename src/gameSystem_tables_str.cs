@@ -1,5 +1,4 @@
 // Text tables (Japanese x and English e_x side by side) that src/ indexes.
-// Plain neutral entries; the prompts, labels and amounts follow the code that reads them.
 public partial class gameSystem
 {
 	// Item names by id: 0-99 items, 100-179 weapons, 180-229 armour, 230-241 gems,
