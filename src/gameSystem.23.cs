@@ -276,7 +276,7 @@ public partial class gameSystem {
         if (n_combo_per >= 200) n_combo_per = 200;
         // The combo bonus is capped at 200 combos. Dividing by 5 first drops any remainder, so
         // 1..4 combos add nothing.
-        n_long += n_long * (n_combo_per / 5) / KEY_MANUVA;
+        n_long += n_long * (n_combo_per / 5) / PERCENT;
       }
       if (app.btl_com_dat == 9 || app.btl_com_dat == 2) {
         if (

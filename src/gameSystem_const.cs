@@ -47,7 +47,7 @@ public partial class gameSystem
 	public const int SYS_KEY_BUTTON_MOVE_END = 1024;
 	public const int SYS_KEY_BUTTON_MOVE = 760;
 	// A divisor in the combo bonus (gameSystem.23.cs): a percentage.
-	public const int KEY_MANUVA = 100;
+	public const int PERCENT = 100;
 	// up | down | right | left
 	public const long DEF_KEY_MOVE = 0xC9;
 
