@@ -547,7 +547,7 @@ using System;
 				int y = 0;
 				string z = string.Empty;
 				int ah;
-				int @as;
+				int card_y;
 				int aw;
 				int bg;
 				int by;
@@ -555,13 +555,13 @@ using System;
 				int cw;
 				int cx;
 				int cy = KEY_DIR_14;
-				int @do = KEY_DIR_22;
+				int tab_pitch = KEY_DIR_22;
 				// Selling a type other than 0 uses different page indicator values than the other
 				// shop modes.
 				if (app.shop_mode == 1 && app.shop_sell_type != 0)
 				{
 					cy = KEY_DIR_7;
-					@do = KEY_DIR_12;
+					tab_pitch = KEY_DIR_12;
 				}
 				draw_menu_back(app);
 				window_draw(app, 6, 102, 948, 74, 4, 1, 100);
@@ -679,11 +679,11 @@ using System;
 				// During a flick the page follows the jump target and drops the x offset.
 				if (app.menu_flick_jump_idx >= 0)
 				{
-					page_window_draw(app, 480, 184, cy, @do, y, app.menu_flick_jump_idx / w, 0, 960);
+					page_window_draw(app, 480, 184, cy, tab_pitch, y, app.menu_flick_jump_idx / w, 0, 960);
 				}
 				else
 				{
-					page_window_draw(app, 480, 184, cy, @do, y, app.menu_idx_start / w, app.menu_pos_add_x, 960);
+					page_window_draw(app, 480, 184, cy, tab_pitch, y, app.menu_idx_start / w, app.menu_pos_add_x, 960);
 				}
 				if (app.mnuMax > 0)
 				{
@@ -1101,23 +1101,23 @@ using System;
 								}
 								__setColor(app, 16777215);
 								ah = 265;
-								@as = 528;
+								card_y = 528;
 								if (app.shop_mode == 8)
 								{
-									@as = 0;
+									card_y = 0;
 								}
 								c = app.shop_item_list[app.menu_csr];
 								// In the purchase shop the detail card moves to the top (y = 0) so
 								// it clears the smaller dimmed area.
-								window_draw(app, ah - 10, @as, 450, 102, 128, 0, 100);
-								draw_ptn_sub2(app, get_item_icon(c), ah + KEY_DIR_5, @as + KEY_DIR_17, 60, 60, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+								window_draw(app, ah - 10, card_y, 450, 102, 128, 0, 100);
+								draw_ptn_sub2(app, get_item_icon(c), ah + KEY_DIR_5, card_y + KEY_DIR_17, 60, 60, 0, 100, 100, 0, 0, 0, 0, 0, 0);
 								if (app.shop_mode == 8 && kakin_item_para[app.menu_csr, 3] > 1)
 								{
-									drawString_sub(app, app.menu_one_page_data[app.menu_csr], ah + 60, @as + 14, 8);
+									drawString_sub(app, app.menu_one_page_data[app.menu_csr], ah + 60, card_y + 14, 8);
 								}
 								else
 								{
-									drawString_sub(app, app.menu_one_page_data[app.menu_csr], ah + 60, @as + KEY_DIR_9, 8);
+									drawString_sub(app, app.menu_one_page_data[app.menu_csr], ah + 60, card_y + KEY_DIR_9, 8);
 								}
 								// Item flags: bit 1 marks weapons, which show ATK from wep_str_tbl
 								// offset by 100. Other bit-2 items show DEF from amr_def_tbl
@@ -1130,104 +1130,104 @@ using System;
 										cx = get_have_wep_num(app, c, 1);
 										if (japan)
 										{
-											drawString_sub(app, "ＡＴＫ", ah + 265, @as + 60, 8, KEY_DIR_6);
+											drawString_sub(app, "ＡＴＫ", ah + 265, card_y + 60, 8, KEY_DIR_6);
 										}
 										else
 										{
-											drawString_sub(app, "ATK", ah + 265, @as + 60, 8, KEY_DIR_6);
+											drawString_sub(app, "ATK", ah + 265, card_y + 60, 8, KEY_DIR_6);
 										}
-										draw_kazu_str_sub(app, wep_str_tbl[c - 100], 1, ah + 367, @as + 60, 1, 8, KEY_DIR_2);
+										draw_kazu_str_sub(app, wep_str_tbl[c - 100], 1, ah + 367, card_y + 60, 1, 8, KEY_DIR_2);
 									}
 									else
 									{
 										if (japan)
 										{
-											drawString_sub(app, "ＤＥＦ", ah + 265, @as + 60, 8, KEY_DIR_6);
-											draw_kazu_str_sub(app, amr_def_tbl[c - 180], 1, ah + 367, @as + 60, 1, 8, KEY_DIR_2);
+											drawString_sub(app, "ＤＥＦ", ah + 265, card_y + 60, 8, KEY_DIR_6);
+											draw_kazu_str_sub(app, amr_def_tbl[c - 180], 1, ah + 367, card_y + 60, 1, 8, KEY_DIR_2);
 										}
 										else
 										{
-											drawString_sub(app, "DEF", ah + 265, @as + 60, 8, KEY_DIR_6);
-											draw_kazu_str_sub(app, amr_def_tbl[c - 180], 1, ah + 367, @as + 60, 1, 8, KEY_DIR_2);
+											drawString_sub(app, "DEF", ah + 265, card_y + 60, 8, KEY_DIR_6);
+											draw_kazu_str_sub(app, amr_def_tbl[c - 180], 1, ah + 367, card_y + 60, 1, 8, KEY_DIR_2);
 										}
 										cw = get_have_item_num(app, c, 0);
 										cx = get_have_item_num(app, c, 1);
 									}
 									if (japan)
 									{
-										draw_kazu_str_sub(app, cw, 1, ah + 240, @as + 60, 1, 8, KEY_DIR_2);
-										drawString_sub(app, "／", ah + 240 - KEY_DIR_18 - 4, @as + 60, 8);
-										draw_kazu_str_sub(app, cx, 1, ah + 240 - KEY_DIR_SHARP - 8, @as + 60, 1, 8, KEY_DIR_2);
-										drawString_sub(app, "所持数", ah + 84, @as + 60, 8);
+										draw_kazu_str_sub(app, cw, 1, ah + 240, card_y + 60, 1, 8, KEY_DIR_2);
+										drawString_sub(app, "／", ah + 240 - KEY_DIR_18 - 4, card_y + 60, 8);
+										draw_kazu_str_sub(app, cx, 1, ah + 240 - KEY_DIR_SHARP - 8, card_y + 60, 1, 8, KEY_DIR_2);
+										drawString_sub(app, "所持数", ah + 84, card_y + 60, 8);
 									}
 									else
 									{
-										draw_kazu_str_sub(app, cw, 1, ah + 240, @as + 60, 1, 8, KEY_DIR_2);
-										drawString_sub(app, "/", ah + 240 - KEY_DIR_18 - 4, @as + 60, 8);
-										draw_kazu_str_sub(app, cx, 1, ah + 240 - KEY_DIR_SHARP - 8, @as + 60, 1, 8, KEY_DIR_2);
-										drawString_sub(app, "Owned", ah + 84, @as + 60, 8);
+										draw_kazu_str_sub(app, cw, 1, ah + 240, card_y + 60, 1, 8, KEY_DIR_2);
+										drawString_sub(app, "/", ah + 240 - KEY_DIR_18 - 4, card_y + 60, 8);
+										draw_kazu_str_sub(app, cx, 1, ah + 240 - KEY_DIR_SHARP - 8, card_y + 60, 1, 8, KEY_DIR_2);
+										drawString_sub(app, "Owned", ah + 84, card_y + 60, 8);
 									}
 								}
 								else
 								{
 									if (japan)
 									{
-										draw_kazu_str_sub(app, get_have_item_num(app, c, 0), 1, ah + 240, @as + 60, 1, 8, KEY_DIR_2);
+										draw_kazu_str_sub(app, get_have_item_num(app, c, 0), 1, ah + 240, card_y + 60, 1, 8, KEY_DIR_2);
 										if ((item_dat_tbl[c][0] & 260) != 0)
 										{
-											drawString_sub(app, "／", ah + 240 - KEY_DIR_18 - 4, @as + 60, 8);
-											draw_kazu_str_sub(app, get_have_item_num(app, c, 1), 1, ah + 240 - KEY_DIR_SHARP - 8, @as + 60, 1, 8, KEY_DIR_2);
+											drawString_sub(app, "／", ah + 240 - KEY_DIR_18 - 4, card_y + 60, 8);
+											draw_kazu_str_sub(app, get_have_item_num(app, c, 1), 1, ah + 240 - KEY_DIR_SHARP - 8, card_y + 60, 1, 8, KEY_DIR_2);
 										}
 										else if (app.shop_mode == 8 && kakin_item_para[app.menu_csr, 3] > 1)
 										{
-											drawString_sub(app, kakin_item_para[app.menu_csr, 3] + "個セット", ah + 84, @as + KEY_DIR_23, 8);
+											drawString_sub(app, kakin_item_para[app.menu_csr, 3] + "個セット", ah + 84, card_y + KEY_DIR_23, 8);
 										}
 									}
 									else
 									{
-										draw_kazu_str_sub(app, get_have_item_num(app, c, 0), 1, ah + 240, @as + 60, 1, 8, KEY_DIR_2);
+										draw_kazu_str_sub(app, get_have_item_num(app, c, 0), 1, ah + 240, card_y + 60, 1, 8, KEY_DIR_2);
 										if ((item_dat_tbl[c][0] & 260) != 0)
 										{
-											drawString_sub(app, "/", ah + 240 - KEY_DIR_18 - 4, @as + 60, 8);
-											draw_kazu_str_sub(app, get_have_item_num(app, c, 1), 1, ah + 240 - KEY_DIR_SHARP - 8, @as + 60, 1, 8, KEY_DIR_2);
+											drawString_sub(app, "/", ah + 240 - KEY_DIR_18 - 4, card_y + 60, 8);
+											draw_kazu_str_sub(app, get_have_item_num(app, c, 1), 1, ah + 240 - KEY_DIR_SHARP - 8, card_y + 60, 1, 8, KEY_DIR_2);
 										}
 										else if (app.shop_mode == 8 && kakin_item_para[app.menu_csr, 3] > 1)
 										{
-											drawString_sub(app, kakin_item_para[app.menu_csr, 3] + " set", ah + 84, @as + KEY_DIR_23, 8);
+											drawString_sub(app, kakin_item_para[app.menu_csr, 3] + " set", ah + 84, card_y + KEY_DIR_23, 8);
 										}
 									}
 									if (japan)
 									{
-										drawString_sub(app, "所持数", ah + 84, @as + 60, 8);
+										drawString_sub(app, "所持数", ah + 84, card_y + 60, 8);
 									}
 									else
 									{
-										drawString_sub(app, "Owned", ah + 84, @as + 60, 8);
+										drawString_sub(app, "Owned", ah + 84, card_y + 60, 8);
 									}
 								}
 								if (app.shop_mode == 8)
 								{
-									draw_kazu_str_sub(app, app.shop_price_list[app.menu_csr], 1, ah + 367 + KEY_DIR_2, @as + KEY_DIR_13, 1, 8, KEY_DIR_2);
+									draw_kazu_str_sub(app, app.shop_price_list[app.menu_csr], 1, ah + 367 + KEY_DIR_2, card_y + KEY_DIR_13, 1, 8, KEY_DIR_2);
 								}
 								else
 								{
-									draw_kazu_str_sub(app, app.shop_price_list[app.menu_csr], 1, ah + 367, @as + KEY_DIR_13, 1, 8, KEY_DIR_2);
+									draw_kazu_str_sub(app, app.shop_price_list[app.menu_csr], 1, ah + 367, card_y + KEY_DIR_13, 1, 8, KEY_DIR_2);
 								}
 								if (app.shop_mode == 8)
 								{
 									__setColor(app, 16759296);
-									draw_ptn(app, 293, ah + 367 - KEY_DIR_MENU, @as + KEY_DIR_9);
+									draw_ptn(app, 293, ah + 367 - KEY_DIR_MENU, card_y + KEY_DIR_9);
 								}
 								else if (app.shop_mode == 4)
 								{
 									__setColor(app, 16759296);
 									if (japan)
 									{
-										drawString_sub(app, "枚", ah + 367 + KEY_DIR_2 + 7, @as + KEY_DIR_13, 8);
+										drawString_sub(app, "枚", ah + 367 + KEY_DIR_2 + 7, card_y + KEY_DIR_13, 8);
 									}
 									else
 									{
-										drawString_sub(app, " ", ah + 367 + KEY_DIR_2 + 7, @as + KEY_DIR_13, 8);
+										drawString_sub(app, " ", ah + 367 + KEY_DIR_2 + 7, card_y + KEY_DIR_13, 8);
 									}
 								}
 								else
@@ -1235,11 +1235,11 @@ using System;
 									__setColor(app, 16759296);
 									if (japan)
 									{
-										drawString_sub(app, "Ｇ", ah + 367 + KEY_DIR_2 + 5, @as + KEY_DIR_13, 8);
+										drawString_sub(app, "Ｇ", ah + 367 + KEY_DIR_2 + 5, card_y + KEY_DIR_13, 8);
 									}
 									else
 									{
-										drawString_sub(app, "G", ah + 367 + KEY_DIR_2 + 5, @as + KEY_DIR_13, 8);
+										drawString_sub(app, "G", ah + 367 + KEY_DIR_2 + 5, card_y + KEY_DIR_13, 8);
 									}
 								}
 							}
