@@ -342,7 +342,7 @@ public partial class gameSystem
 	}
 	private int chr_pat_get(gameSystem.GameLib app, int chr, int muki, int cnt)
 	{
-		int ptn = (int)app.image_ptn[chr];
+		int ptn = app.image_ptn[chr];
 		return this.chr_pat_get_sub(app, ptn, muki, cnt);
 	}
 	private int chr_pat_get_sub(gameSystem.GameLib app, int pat, int muki, int cnt)
@@ -405,9 +405,9 @@ public partial class gameSystem
 						if ((app.gchr_flg[num] & 4194304) != 0)
 						{
 							alpha = 10;
-							if ((float)this.layer_zoom[1] >= 1.05f)
+							if (this.layer_zoom[1] >= 1.05f)
 							{
-								alpha += (int)(((float)this.layer_zoom[1] - 1f) * 200f);
+								alpha += (int)((this.layer_zoom[1] - 1f) * 200f);
 								if (alpha > 100)
 								{
 									alpha = 100;
@@ -647,7 +647,7 @@ public partial class gameSystem
 							else
 							{
 								int org_image_num = image_num;
-								if ((image_num == 1 && (int)app.image_ptn[image_num] == 55) || image_num == 5)
+								if ((image_num == 1 && app.image_ptn[image_num] == 55) || image_num == 5)
 								{
 									if ((int)app.scr_flg[228] != 0)
 									{
@@ -670,7 +670,7 @@ public partial class gameSystem
 											// Image 1 picks 7 or 8 from the parity of its pattern
 											// base relative to 55. Other images use the parity of
 											// their own number.
-											image_num = 7 + ((int)app.image_ptn[image_num] - 55) % 2;
+											image_num = 7 + (app.image_ptn[image_num] - 55) % 2;
 										}
 										else
 										{
@@ -716,7 +716,7 @@ public partial class gameSystem
 								{
 									if ((int)app.gchr_image_num[num] != 1 || (int)app.mini_map_wait == 0)
 									{
-										ptn = this.chr_pat_get_sub(app, (int)app.image_ptn[image_num] + 16, muki, (int)app.gchr_ptn_cnt[num]);
+										ptn = this.chr_pat_get_sub(app, app.image_ptn[image_num] + 16, muki, (int)app.gchr_ptn_cnt[num]);
 									}
 								}
 								// Images 1..43 get a drop shadow unless flag 1073741824 is set.
@@ -758,7 +758,7 @@ public partial class gameSystem
 	}
 	private void gchr_ptn_add(gameSystem.GameLib app, int num, int add)
 	{
-		int ptn = (int)app.image_ptn[(int)app.gchr_image_num[num]];
+		int ptn = app.image_ptn[(int)app.gchr_image_num[num]];
 		// Characters with a fixed frame (bit 15) or with flag 64 set keep their counter unchanged.
 		if ((ptn & 32768) == 0 && (app.gchr_flg[num] & 64) == 0)
 		{
@@ -771,7 +771,7 @@ public partial class gameSystem
 			app.gchr_ptn_cnt[num] = (sbyte)(((int)app.gchr_ptn_cnt[num] + add) % 24);
 			// A -1 entry ends a short animation: if the new slot is -1, the counter restarts at 0
 			// so chr_pat_get_sub never returns -1 for this facing.
-			if ((int)this.chr_ptn_tbl[(int)app.image_ptn[(int)app.gchr_image_num[num]]][(int)(app.gchr_muki[num] * 4 + app.gchr_ptn_cnt[num] / 2 / 3)] == -1)
+			if ((int)this.chr_ptn_tbl[app.image_ptn[(int)app.gchr_image_num[num]]][app.gchr_muki[num] * 4 + app.gchr_ptn_cnt[num] / 2 / 3] == -1)
 			{
 				app.gchr_ptn_cnt[num] = 0;
 			}
@@ -801,7 +801,7 @@ public partial class gameSystem
 						app.gchr_fuk[i] = -1;
 					}
 				}
-				if ((sbyte)app.gchr_fuk_move_cnt[i] > 0)
+				if (app.gchr_fuk_move_cnt[i] > 0)
 				{
 					app.gchr_fuk_move_cnt[i]--;
 				}
@@ -850,26 +850,26 @@ public partial class gameSystem
 						draw_y -= (int)((float)app.gchr_z[i] / 4096f);
 						int ofy = 0;
 						int ptn;
-						if ((sbyte)app.gchr_fuk_move_cnt[i] > 0)
+						if (app.gchr_fuk_move_cnt[i] > 0)
 						{
 							// While move_cnt is positive the balloon opens. Example: counts 12..15
 							// give step 0, counts 0..3 give step 3. After that the idle frames
 							// alternate every 4 ticks.
-							ptn = move_ptn_tbl[3 - (int)(app.gchr_fuk_move_cnt[i] / 4) % 4];
+							ptn = move_ptn_tbl[3 - app.gchr_fuk_move_cnt[i] / 4 % 4];
 							this.draw_ptn(app, 132 + ptn, draw_x - ofs_tbl[ptn][0], draw_y - 60 - ofy - ofs_tbl[ptn][1]);
 						}
 						else
 						{
-							ptn = wait_ptn_tbl[(int)(app.sysTim / 4 % 2)];
+							ptn = wait_ptn_tbl[app.sysTim / 4 % 2];
 							this.draw_ptn(app, 132 + ptn, draw_x - ofs_tbl[ptn][0], draw_y - 60 - ofy - ofs_tbl[ptn][1]);
 						}
 						// The icon inside is drawn only once the balloon frame has fully opened.
-						if (ptn >= 3 || (sbyte)app.gchr_fuk_move_cnt[i] == 0)
+						if (ptn >= 3 || app.gchr_fuk_move_cnt[i] == 0)
 						{
-							ptn = (int)((short)this.hukidasi_ptn_tbl[up_ptn - 1, 0]);
-							if ((int)((short)this.hukidasi_ptn_tbl[up_ptn - 1, 1]) != -1)
+							ptn = this.hukidasi_ptn_tbl[up_ptn - 1, 0];
+							if (this.hukidasi_ptn_tbl[up_ptn - 1, 1] != -1)
 							{
-								ptn = (int)((short)this.hukidasi_ptn_tbl[up_ptn - 1, (int)(app.sysTim / 4 % 2)]);
+								ptn = this.hukidasi_ptn_tbl[up_ptn - 1, app.sysTim / 4 % 2];
 							}
 							this.draw_ptn(app, ptn, draw_x + 1, draw_y - 60 - ofy);
 						}
@@ -882,14 +882,14 @@ public partial class gameSystem
 						// Flag 2097152 shows a balloon while the player is within 120 px. It opens
 						// from 12 down, then -1 marks it as opened. Moving out of range resets it
 						// to 0.
-						if ((sbyte)app.gchr_fuk_move_cnt[i] == 0)
+						if (app.gchr_fuk_move_cnt[i] == 0)
 						{
 							app.gchr_fuk_move_cnt[i] = 12;
 						}
-						else if ((sbyte)app.gchr_fuk_move_cnt[i] > 0)
+						else if (app.gchr_fuk_move_cnt[i] > 0)
 						{
 							app.gchr_fuk_move_cnt[i]--;
-							if ((sbyte)app.gchr_fuk_move_cnt[i] == 0)
+							if (app.gchr_fuk_move_cnt[i] == 0)
 							{
 								app.gchr_fuk_move_cnt[i] = -1;
 							}
@@ -898,17 +898,17 @@ public partial class gameSystem
 						int draw_y = (int)(app.gchr_y[i] - app.scr_y + app.map_write_ofy) - this.screen_ofy;
 						draw_y -= (int)((float)app.gchr_z[i] / 4096f);
 						int ptn;
-						if ((sbyte)app.gchr_fuk_move_cnt[i] > 0)
+						if (app.gchr_fuk_move_cnt[i] > 0)
 						{
-							ptn = move_ptn_tbl[3 - (int)(app.gchr_fuk_move_cnt[i] / 4) % 4];
+							ptn = move_ptn_tbl[3 - app.gchr_fuk_move_cnt[i] / 4 % 4];
 							this.draw_ptn(app, 132 + ptn, draw_x - ofs_tbl[ptn][0], draw_y - 60 - ofs_tbl[ptn][1]);
 						}
 						else
 						{
-							ptn = wait_ptn_tbl[(int)(app.sysTim / 4 % 2)];
+							ptn = wait_ptn_tbl[app.sysTim / 4 % 2];
 							this.draw_ptn(app, 132 + ptn, draw_x - ofs_tbl[ptn][0], draw_y - 60 - ofs_tbl[ptn][1]);
 						}
-						if (ptn >= 3 || (sbyte)app.gchr_fuk_move_cnt[i] <= 0)
+						if (ptn >= 3 || app.gchr_fuk_move_cnt[i] <= 0)
 						{
 							this.draw_ptn(app, 137, draw_x, draw_y - 60);
 						}

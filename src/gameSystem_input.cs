@@ -203,7 +203,7 @@ public partial class gameSystem
 		// used-up wait of menu_ctrl as the tap on that notice (key 15) would.
 		if (app.dialogFlg != 0)
 		{
-			if ((trg & ~0xC9L) != 0)
+			if ((trg & ~DEF_KEY_MOVE) != 0)
 			{
 				dialog_close(app);
 				if ((app.mnuFlg & 128) != 0 && get_have_item_num(app, app.use_item_num, 0) == 0)
