@@ -741,7 +741,7 @@ public partial class gameSystem
 	}
 
 	// 1 when ally t may be taken: a fallen one by a revive item (a revival kind in the first
-	// commit's item list, gameSystem.18.cs), else as zen_tag_chk says.
+	// commit's item list, gameSystem_item_list_draw.cs), else as zen_tag_chk says.
 	int btl_ally_tag_chk(GameLib app, int t)
 	{
 		if (app.btl_com_dat == 3 && item_dat_tbl[app.have_item_list[app.itemIdx]][2] == KEY_DIR_14)

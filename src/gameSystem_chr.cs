@@ -7,7 +7,7 @@ using UnityEngine;
 //   part 0  the level part        lvup_dat_set adds to it at each level
 //   part 1  the bought part       items and gems add to it (stat_add_set mode 1)
 //   part 2  the worn part         what the worn gems lend (item_soubi_sub)
-// The screens add the three up (gameSystem.14.cs bar_tbl, 6.cs). Max HP runs to 99999, so each
+// The screens add the three up (gameSystem_stat_draw.cs bar_tbl, gameSystem_ply_stat_draw.cs). Max HP runs to 99999, so each
 // of its parts is two words (sint_get2): 402/1123, 482/1131, 538/1139 + chr. Current HP is
 // 394/1115 + chr, current MP 410 + chr.
 public partial class gameBase

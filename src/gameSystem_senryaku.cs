@@ -1,14 +1,15 @@
 using System;
 
 // Strategy (main menu entry 7): the screen offering formation and tactics, and the formation
-// (issue #13). The tactics screen is menu_tactics_* in gameSystem.14-15.cs.
+// (issue #13). The tactics screen is menu_tactics_* in gameSystem_stat_draw.cs and
+// gameSystem_tactics_soubi.cs.
 public partial class gameSystem
 {
 	static string[] senryaku_str_tbl = { "隊\u3000列", "作\u3000戦" };
 	static string[] e_senryaku_str_tbl = { "Formation", "Tactics" };
 
 	// The strategy screen: two buttons side by side, selSys 0 formation, 1 tactics. Its return is
-	// menu_senryaku_ret (gameSystem.16.cs), back to the main menu.
+	// menu_senryaku_ret (gameSystem_menu_sys.cs), back to the main menu.
 	void menu_senryaku_init(GameLib app)
 	{
 		app.sftKeyChg = 3;
