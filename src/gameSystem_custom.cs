@@ -1,4 +1,4 @@
-// Weapon customisation (issue #12), drawn by menu_custom_draw (gameSystem_custom_draw.cs).
+// Weapon customisation, drawn by menu_custom_draw (gameSystem_custom_draw.cs).
 //
 // selEqu 0 the three-way choice (selGrp 0 strengthen, 1 transplant an effect, 2 favourites) and,
 // with selOptSta set, the picker (show_chr: a party member, or a weapon type for favourites);

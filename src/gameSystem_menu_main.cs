@@ -1,4 +1,4 @@
-// The main menu (issue #8): its grid, the item and skill menus, memo and help.
+// The main menu: its grid, the item and skill menus, memo and help.
 //
 // mnuFlg: 32 the main menu is up (its grid is drawn), 2 | 16 a submenu runs and draws (menu_exec),
 // 128 / 8192 an item / a skill is being used on the party, 268435456 a present (menu_ctrl,

@@ -1,8 +1,7 @@
 using System;
 
-// Strategy (main menu entry 7): the screen offering formation and tactics, and the formation
-// (issue #13). The tactics screen is menu_tactics_* in gameSystem_stat_draw.cs and
-// gameSystem_tactics_soubi.cs.
+// Strategy (main menu entry 7): the screen offering formation and tactics, and the formation.
+// The tactics screen is menu_tactics_* in gameSystem_stat_draw.cs and gameSystem_tactics_soubi.cs.
 public partial class gameSystem
 {
 	static string[] senryaku_str_tbl = { "隊\u3000列", "作\u3000戦" };

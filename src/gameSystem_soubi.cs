@@ -1,4 +1,4 @@
-// The equipment screen (issue #9): leaving it, the list of what a slot can take, the stat panel.
+// The equipment screen: leaving it, the list of what a slot can take, the stat panel.
 public partial class gameSystem
 {
 	void menu_soubi_ret(GameLib app)

@@ -1,4 +1,4 @@
-// The status screen and the world map overlay (issue #10).
+// The status screen and the world map overlay.
 //
 // menu_stat_draw reads: selGrp the page (0 levels and stats, 1 trust and profile, 2 the Brave Art,
 // shown once scr_hensu[20] reaches 120), show_chr the member, selOptSta the focus (0 the member

@@ -1047,7 +1047,7 @@ public partial class gameSystem {
             app.menu_title="Statuses";
         }
         
-        // The 1 passed here is a placeholder count, kept as written in the original comment.
+        // The 1 passed here is a dummy count.
         sel_ctrl_init(app,0, app.selSys,1);//1はダミー値
 
         // The portrait is reloaded only when the shown member changed while in the skill list.

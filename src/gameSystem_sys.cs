@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-// The system menu's screens: save, load, history, options (issue #14). Save slot s is the save
+// The system menu's screens: save, load, history, options. Save slot s is the save
 // file data_0(s+1).dat: its summary (sav_tmp_dat[s], 128 words, and the members' names), the
 // names, scr_hensu (the player's place with it) and scr_flg.
 public partial class gameSystem

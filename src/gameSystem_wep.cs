@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Weapons, equipment and money (issue #6).
+// Weapons, equipment and money.
 //
 // The weapon bag is scr_hensu[1700 + i], i < get_now_wep_have_max (100); -1 is an empty slot.
 // A weapon in it is one packed word: the low byte is its item id - 100, the high byte the

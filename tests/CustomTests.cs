@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Weapon customisation (#12): main menu entry 5; strengthening, transplanting, favourites.
+// Weapon customisation: main menu entry 5; strengthening, transplanting, favourites.
 public class CustomTests
 {
 	// A new game with the bag holding weapons {id, level, effect, value, ...}, slot i record i + 1,

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Gems (#11): main menu entry 4 gives gems to member 1: queue, Select All, favourites, the lock.
+// Gems: main menu entry 4 gives gems to member 1: queue, Select All, favourites, the lock.
 public class GemTests
 {
 	// A new game given the bag of example/save_items (5 of gem 230, max HP +50 and VIT +5, and 3 of

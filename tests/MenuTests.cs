@@ -2,7 +2,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Main menu (#8): the grid, items and field skills used on the party, the refusals, taps.
+// Main menu: the grid, items and field skills used on the party, the refusals, taps.
 public class MenuTests
 {
 	// A new game on the field with the main menu open; member 2 (character 1) at 1 HP of 60, 2 of
@@ -123,7 +123,7 @@ public class MenuTests
 		Assert.Equal(host.game.get_ply_ptn(host.app, 1), host.app.image_ptn[host.app.gchr_image_num[host.app.plyIdx]]);
 	}
 
-	// Item menu (#27): a present gives member 2 the trust the status page reads; Item 18 x3 used
+	// Item menu: a present gives member 2 the trust the status page reads; Item 18 x3 used
 	// all at once; the notice of its last copy closes onto the list.
 	[Fact]
 	public void PresentUseAllLastCopy()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Strategy (#13): main menu entry 7, the tactics of one member and of all, the formation.
+// Strategy: main menu entry 7, the tactics of one member and of all, the formation.
 public class SenryakuTests
 {
 	// Opens the main menu and its entry no.

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Equipment (#9): main menu entry 1, the weapon list, strongest equipment, the fourth slot.
+// Equipment: main menu entry 1, the weapon list, strongest equipment, the fourth slot.
 public class SoubiTests
 {
 	// A new game given the bag of example/save_items, main menu entry 1 (weapons 100, 101, 102+1,

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Status (#10): main menu entry 2, its pages, the member switch, the magic and skill list.
+// Status: main menu entry 2, its pages, the member switch, the magic and skill list.
 public class StatTests
 {
 	[Fact]

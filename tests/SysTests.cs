@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// System menu (#14): save, load, history, options, quit; the dimmed Save and Load.
+// System menu: save, load, history, options, quit; the dimmed Save and Load.
 public class SysTests
 {
 	// Opens the main menu's entry 8, the system menu, with its cursor on icon sel.
