@@ -161,11 +161,11 @@ public partial class gameSystem
 	}
 
 	// The Alchemy Stones held, icon and number from x, y (the share window's corner).
-	void menu_ckpt_item_draw(GameLib app, int mode, int x, int y, int a, int b, int c)
+	void menu_ckpt_item_draw(GameLib app, int mode, int x, int y, int a, int b, int align)
 	{
 		draw_ptn(app, 293, x, y);
 		__setColor(app, 0xFFFFFF);
-		draw_kazu_str_sub(app, sint_get(app, app.kakin_hensu, 0), 1, x + 78, y + 4, 1, c, -1);
+		draw_kazu_str_sub(app, sint_get(app, app.kakin_hensu, 0), 1, x + 78, y + 4, 1, align, -1);
 	}
 
 	// Back from a submenu to the grid, the cursor on the entry that opened it.
