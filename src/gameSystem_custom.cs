@@ -18,7 +18,7 @@ public partial class gameSystem
 		app.selOpt = 0;
 		app.sub_cock_draw_cancel_flg = 1;
 		menu_flick_init(app);
-		add_menu(new Delegate(menu_custom_ctrl), new Delegate(menu_custom_draw), new Delegate(menu_custom_ret));
+		add_menu(menu_custom_ctrl, menu_custom_draw, menu_custom_ret);
 	}
 
 	void menu_custom_ctrl(GameLib app)
