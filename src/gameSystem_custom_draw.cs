@@ -11,7 +11,7 @@ public partial class gameSystem
 	/// </summary>
 	private void menu_custom_draw(GameLib app)
 	{
-		int	i,x,w,cx,cn,cl,montkazu,wepatk,wepexp,sousa,itemkind,wepkind;
+		int	i,x,w,cx,cn,cl,montkazu,wepatk,wepexp,sousa,itemkind,wep_rec;
 
 		// Three title panels placed 300 units apart horizontally. Index i matches selGrp and the
 		// key id 14+i registered below, so the three arrays must keep the same order.
@@ -115,15 +115,15 @@ public partial class gameSystem
 					// Item ids of 150 and above index per-instance tables at scr_hensu[514+n] and
 					// [1694+n], where n = id-150. Lower ids read one packed word at
 					// scr_hensu[1700+id]: the low byte plus 100 gives the item kind, and the next
-					// byte gives the weapon kind. For example, a word of 0x0305 gives item kind
-					// 105 and weapon kind 3.
+					// byte gives the weapon's record. For example, a word of 0x0305 gives item kind
+					// 105 and record 3.
 					if (app.have_item_list[app.itemIdx] >= 150) {
 						itemkind = app.scr_hensu[514 + (app.have_item_list[app.itemIdx] - 150)];
-						wepkind = app.scr_hensu[1694 + (app.have_item_list[app.itemIdx] - 150)];
+						wep_rec = app.scr_hensu[1694 + (app.have_item_list[app.itemIdx] - 150)];
 					}
 					else {
 						itemkind = ((app.scr_hensu[1700 + app.have_item_list[app.itemIdx]] & 0xFF) + 100);
-						wepkind = ((app.scr_hensu[1700 + app.have_item_list[app.itemIdx]] >> 8) & 0xFF);
+						wep_rec = ((app.scr_hensu[1700 + app.have_item_list[app.itemIdx]] >> 8) & 0xFF);
 					}
 
 					itemkind = get_item_icon((short)itemkind);
@@ -163,7 +163,7 @@ public partial class gameSystem
 					}
 
 					// montkazu is reused here to hold the current weapon level.
-					montkazu = get_wep_param(app, wepkind, 1);	/* 武器レベル */
+					montkazu = get_wep_param(app, wep_rec, 1);	/* 武器レベル */
 					if (app.custom_add_lv > 0) {
 						// wepatk is reused as a column offset. If a "+atk" was drawn, the
 						// pending-level text moves 5 glyph widths right; otherwise it starts at
@@ -210,7 +210,7 @@ public partial class gameSystem
 						draw_kazu_str_sub(app, wepexp, 1, 209, 113, 1, 8, KEY_DIR_2);
 					}
 
-					wep_option_draw(app, 257, 61, wepkind, 1);
+					wep_option_draw(app, 257, 61, wep_rec, 1);
 
 					if (app.menu_flick_jump_idx >= 0) {
 						// Page count rounds up at 6 items per page. For example, mnuMax 13 gives
@@ -413,12 +413,12 @@ public partial class gameSystem
 					wep_name_draw(app, app.have_item_list[app.itemIdx], 480, KEY_DIR_2, 0, 9);
 
 					if (app.have_item_list[app.itemIdx] >= 150) {
-						wepkind = app.scr_hensu[1694 + (app.have_item_list[app.itemIdx] - 150)];
+						wep_rec = app.scr_hensu[1694 + (app.have_item_list[app.itemIdx] - 150)];
 					}
 					else {
-						wepkind = ((app.scr_hensu[1700 + app.have_item_list[app.itemIdx]] >> 8) & 0xFF);
+						wep_rec = ((app.scr_hensu[1700 + app.have_item_list[app.itemIdx]] >> 8) & 0xFF);
 					}
-					wep_option_draw(app, 6, 61, wepkind, 2);
+					wep_option_draw(app, 6, 61, wep_rec, 2);
 
 					if (app.menu_flick_jump_idx >= 0) {
 						page_window_draw(app, 480, 174, KEY_DIR_14, KEY_DIR_22, (app.mnuMax+6-1)/6, app.menu_flick_jump_idx/6, 0, 960);
@@ -574,17 +574,17 @@ public partial class gameSystem
 						wep_name_draw(app, app.have_item_list[app.itemIdx], 480, KEY_DIR_2, 0, 9);
 
 						if (app.have_item_list[app.itemIdx] >= 150) {
-							wepkind = app.scr_hensu[1694 + (app.have_item_list[app.itemIdx] - 150)];
+							wep_rec = app.scr_hensu[1694 + (app.have_item_list[app.itemIdx] - 150)];
 						}
 						else {
-							wepkind = ((app.scr_hensu[1700 + app.have_item_list[app.itemIdx]] >> 8) & 0xFF);
+							wep_rec = ((app.scr_hensu[1700 + app.have_item_list[app.itemIdx]] >> 8) & 0xFF);
 						}
-						wep_option_draw(app, 106, 61, wepkind, 2);
+						wep_option_draw(app, 106, 61, wep_rec, 2);
 
 						window_draw(app, 236, 569, 488, KEY_DIR_29, 4, 1, 100);
 
 						// A list entry of 9999 stands for the delete-effect choice, not a material
-						// weapon. In that case wepkind keeps the base weapon's kind, so the slots
+						// weapon. In that case wep_rec keeps the base weapon's record, so the slots
 						// shown below are the base weapon's own.
 						if (app.shop_item_list[app.menu_csr] == 9999) {
 							// selSys 6 is the step for choosing which slot to delete, using selPos
@@ -635,13 +635,13 @@ public partial class gameSystem
 								drawString_sub(app, "Added effect this time", (480), (578), 9);
 							}
 
-							// Same id split as the base weapon: the material's weapon kind is used
+							// Same id split as the base weapon: the material's record is used
 							// so its effects are the ones previewed.
 							if (app.shop_item_list[app.menu_csr] >= 150) {
-								wepkind = app.scr_hensu[1694 + (app.shop_item_list[app.menu_csr] - 150)];
+								wep_rec = app.scr_hensu[1694 + (app.shop_item_list[app.menu_csr] - 150)];
 							}
 							else {
-								wepkind = ((app.scr_hensu[1700 + app.shop_item_list[app.menu_csr]] >> 8) & 0xFF);
+								wep_rec = ((app.scr_hensu[1700 + app.shop_item_list[app.menu_csr]] >> 8) & 0xFF);
 							}
 						}
 
@@ -671,10 +671,10 @@ public partial class gameSystem
 
 							// Effect data sits at per-weapon parameter indices 10+k (icon id,
 							// 1-based) and 2+k (value as a percentage) for slot level k.
-							wepexp = get_wep_param(app, wepkind, 10 + app.slot_param_lv[i]);
+							wepexp = get_wep_param(app, wep_rec, 10 + app.slot_param_lv[i]);
 							draw_ptn_sub(app, para_icon_tbl[wepexp - 1], 425-(((montkazu-1)*80))+(i*160), 521, 100, 100, 0);
 
-							wepexp = get_wep_param(app, wepkind, 2 + app.slot_param_lv[i]);
+							wepexp = get_wep_param(app, wep_rec, 2 + app.slot_param_lv[i]);
 							draw_kazu_str_sub(app, wepexp, 1, 498-(((montkazu-1)*80))+(i*160), 532, 1, 8, KEY_DIR_2);
 
 							if (japan) {
