@@ -28,7 +28,7 @@ public partial class gameSystem
 		int chrIdx = -1;
 		int pageCount = 1;
 		int pageDir = 1;
-		int wepOpt = 0;
+		int wep_rec = 0;
 		int remainCost = 0;
 		if (draw_type == 0 || draw_type == 9)
 		{
@@ -252,8 +252,8 @@ public partial class gameSystem
 						{
 							// Bits 8 to 15 of the owned-weapon slot hold its option index; for
 							// example 0x0305 gives option 3 and weapon 5.
-							wepOpt = (short)(app.scr_hensu[1700 + app.have_item_list[idx]] >> 8 & 255);
-							if (this.get_wep_param(app, wepOpt, 14) != 0)
+							wep_rec = (short)(app.scr_hensu[1700 + app.have_item_list[idx]] >> 8 & 255);
+							if (this.get_wep_param(app, wep_rec, 14) != 0)
 							{
 								alpha = KEY_DIR_ANA_ALL;
 								up = (KEY_DIR_2 | (up & 16384));
@@ -592,7 +592,7 @@ public partial class gameSystem
 							// equipment array and the option from a parallel array, and an E mark
 							// is shown.
 							itemNo = app.scr_hensu[514 + (itemNo - 150)];
-							wepOpt = app.scr_hensu[1694 + (haveIdx - 150)];
+							wep_rec = app.scr_hensu[1694 + (haveIdx - 150)];
 							if (japan)
 							{
 								this.drawString_sub(app, "Ｅ", drawX + 60 - KEY_DIR_16, drawY + 10, 8);
@@ -605,7 +605,7 @@ public partial class gameSystem
 						else
 						{
 							itemNo = (short)(app.scr_hensu[1700 + haveIdx] & 255) + 100;
-							wepOpt = (short)(app.scr_hensu[1700 + haveIdx] >> 8 & 255);
+							wep_rec = (short)(app.scr_hensu[1700 + haveIdx] >> 8 & 255);
 						}
 						icon = this.get_item_icon(itemNo);
 						if (icon >= 0)
@@ -615,7 +615,7 @@ public partial class gameSystem
 						if (haveIdx != 9999)
 						{
 							this.wep_name_draw(app, haveIdx, drawX + 60, drawY + 10, 0, 8);
-							this.wep_option_draw(app, drawX + 58, drawY + KEY_DIR_24, (short)wepOpt, 0);
+							this.wep_option_draw(app, drawX + 58, drawY + KEY_DIR_24, (short)wep_rec, 0);
 							if (japan)
 							{
 								this.drawString_sub(app, "ＡＴＫ", drawX + 189 - KEY_DIR_2, drawY + 72, 8);
@@ -641,10 +641,10 @@ public partial class gameSystem
 							}
 							work = 277;
 							this.draw_ptn(app, work, drawX + KEY_DIR_27, drawY + 76);
-							this.draw_kazu_str_sub(app, this.get_wep_param(app, wepOpt, 0), 1, drawX + 58 + 61 - 4, drawY + KEY_DIR_24 + 5 + KEY_DIR_15, 1, 8, KEY_DIR_2);
+							this.draw_kazu_str_sub(app, this.get_wep_param(app, wep_rec, 0), 1, drawX + 58 + 61 - 4, drawY + KEY_DIR_24 + 5 + KEY_DIR_15, 1, 8, KEY_DIR_2);
 							if (draw_type == KEY_DIR_1)
 							{
-								if (this.get_wep_param(app, wepOpt, 14) != 0)
+								if (this.get_wep_param(app, wep_rec, 14) != 0)
 								{
 									this.draw_ptn(app, 141, drawX + 390 + 3, drawY + KEY_DIR_23);
 								}
@@ -660,18 +660,18 @@ public partial class gameSystem
 							}
 							else if (draw_type == KEY_DIR_2)
 							{
-								if (this.get_wep_param(app, wepOpt, 14) != 0)
+								if (this.get_wep_param(app, wep_rec, 14) != 0)
 								{
 									this.draw_ptn(app, 141, drawX + 390 + 3, drawY + KEY_DIR_23);
 								}
 							}
 							else if (draw_type == 143)
 							{
-								if (this.get_wep_param(app, wepOpt, 14) == 0)
+								if (this.get_wep_param(app, wep_rec, 14) == 0)
 								{
 									this.draw_ptn(app, 142, drawX + 390 - 2, drawY + KEY_DIR_23 - 2);
 								}
-								else if (app.lock_ani_time != 0 && app.lock_ani_wep_idx == wepOpt)
+								else if (app.lock_ani_time != 0 && app.lock_ani_wep_idx == wep_rec)
 								{
 									// Offsets for the lock shake animation, indexed by
 									// lock_ani_time 4 down to 1; the counter is decremented once
@@ -778,8 +778,8 @@ public partial class gameSystem
 								{
 									this.drawString_sub(app, "G", drawX + 372 + KEY_DIR_2 + 5, drawY + 71, 8);
 								}
-								wepOpt = (short)(app.scr_hensu[1700 + app.have_item_list[idx]] >> 8 & 255);
-								if (this.get_wep_param(app, wepOpt, 14) != 0)
+								wep_rec = (short)(app.scr_hensu[1700 + app.have_item_list[idx]] >> 8 & 255);
+								if (this.get_wep_param(app, wep_rec, 14) != 0)
 								{
 									this.draw_ptn(app, 141, drawX + 390 + 3, drawY + KEY_DIR_23);
 								}
