@@ -252,7 +252,7 @@ public partial class gameSystem
 						{
 							// Bits 8 to 15 of the owned-weapon slot hold its option index; for
 							// example 0x0305 gives option 3 and weapon 5.
-							wep_rec = (short)(app.scr_hensu[1700 + app.have_item_list[idx]] >> 8 & 255);
+							wep_rec = app.scr_hensu[1700 + app.have_item_list[idx]] >> 8 & 255;
 							if (this.get_wep_param(app, wep_rec, 14) != 0)
 							{
 								alpha = KEY_DIR_ANA_ALL;
@@ -605,7 +605,7 @@ public partial class gameSystem
 						else
 						{
 							itemNo = (short)(app.scr_hensu[1700 + haveIdx] & 255) + 100;
-							wep_rec = (short)(app.scr_hensu[1700 + haveIdx] >> 8 & 255);
+							wep_rec = app.scr_hensu[1700 + haveIdx] >> 8 & 255;
 						}
 						icon = this.get_item_icon(itemNo);
 						if (icon >= 0)
@@ -615,7 +615,7 @@ public partial class gameSystem
 						if (haveIdx != 9999)
 						{
 							this.wep_name_draw(app, haveIdx, drawX + 60, drawY + 10, 0, 8);
-							this.wep_option_draw(app, drawX + 58, drawY + KEY_DIR_24, (short)wep_rec, 0);
+							this.wep_option_draw(app, drawX + 58, drawY + KEY_DIR_24, wep_rec, 0);
 							if (japan)
 							{
 								this.drawString_sub(app, "ＡＴＫ", drawX + 189 - KEY_DIR_2, drawY + 72, 8);
@@ -778,7 +778,7 @@ public partial class gameSystem
 								{
 									this.drawString_sub(app, "G", drawX + 372 + KEY_DIR_2 + 5, drawY + 71, 8);
 								}
-								wep_rec = (short)(app.scr_hensu[1700 + app.have_item_list[idx]] >> 8 & 255);
+								wep_rec = app.scr_hensu[1700 + app.have_item_list[idx]] >> 8 & 255;
 								if (this.get_wep_param(app, wep_rec, 14) != 0)
 								{
 									this.draw_ptn(app, 141, drawX + 390 + 3, drawY + KEY_DIR_23);
