@@ -1,4 +1,4 @@
-// Weapon customisation (issue #12), drawn by menu_custom_draw (gameSystem.13.cs).
+// Weapon customisation, drawn by menu_custom_draw (gameSystem_custom_draw.cs).
 //
 // selEqu 0 the three-way choice (selGrp 0 strengthen, 1 transplant an effect, 2 favourites) and,
 // with selOptSta set, the picker (show_chr: a party member, or a weapon type for favourites);
@@ -18,7 +18,7 @@ public partial class gameSystem
 		app.selOpt = 0;
 		app.sub_cock_draw_cancel_flg = 1;
 		menu_flick_init(app);
-		add_menu(new Delegate(menu_custom_ctrl), new Delegate(menu_custom_draw), new Delegate(menu_custom_ret));
+		add_menu(menu_custom_ctrl, menu_custom_draw, menu_custom_ret);
 	}
 
 	void menu_custom_ctrl(GameLib app)

@@ -1,4 +1,4 @@
-// The main menu (issue #8): its grid, the item and skill menus, memo and help.
+// The main menu: its grid, the item and skill menus, memo and help.
 //
 // mnuFlg: 32 the main menu is up (its grid is drawn), 2 | 16 a submenu runs and draws (menu_exec),
 // 128 / 8192 an item / a skill is being used on the party, 268435456 a present (menu_ctrl,
@@ -161,11 +161,11 @@ public partial class gameSystem
 	}
 
 	// The Alchemy Stones held, icon and number from x, y (the share window's corner).
-	void menu_ckpt_item_draw(GameLib app, int mode, int x, int y, int a, int b, int c)
+	void menu_ckpt_item_draw(GameLib app, int mode, int x, int y, int a, int b, int align)
 	{
 		draw_ptn(app, 293, x, y);
 		__setColor(app, 0xFFFFFF);
-		draw_kazu_str_sub(app, sint_get(app, app.kakin_hensu, 0), 1, x + 78, y + 4, 1, c, -1);
+		draw_kazu_str_sub(app, sint_get(app, app.kakin_hensu, 0), 1, x + 78, y + 4, 1, align, -1);
 	}
 
 	// Back from a submenu to the grid, the cursor on the entry that opened it.
