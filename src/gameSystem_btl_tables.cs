@@ -404,7 +404,7 @@ public partial class gameSystem
 	// Damage display waits by skill: skill, then -1, start, step, or one wait a hit. None.
 	public short[][] ran_dam_draw_wait = {};
 	// 2D effect groups from 5100: pairs (effect, delay) ending at -1. Rows 28-32 are the
-	// refining rarities, the effects ef_g removes on skip (gameSystem.10.cs).
+	// refining rarities, the effects ef_g removes on skip (gameSystem_kakin_ctrl.cs).
 	public int[][] anime_link_tbl = {
 		new int[] {-1}, new int[] {-1}, new int[] {-1}, new int[] {-1}, new int[] {-1}, new int[] {-1}, new int[] {-1},
 		new int[] {-1}, new int[] {-1}, new int[] {-1}, new int[] {-1}, new int[] {-1}, new int[] {-1}, new int[] {-1},

@@ -480,7 +480,7 @@ public partial class gameSystem
 	/// <summary>
 	/// The paid shop is the top submenu again: a save screen it opened has closed. After
 	/// kakin_menu_save_init its step runs and the section list shows, when the game was saved;
-	/// closed without saving it is as answering no (gameSystem.10.cs): no step, and the items
+	/// closed without saving it is as answering no (gameSystem_kakin_ctrl.cs): no step, and the items
 	/// bought are taken back. After the refining entry (selGrp 1) the refining screen shows when
 	/// the game was saved, else the section list. Otherwise no save was made yet: ttlDsp, which
 	/// menu_file_ctrl sets when it saves, is cleared.
