@@ -1,6 +1,6 @@
 using System;
 
-// The farm's clock (issue #16). Pot p ripens at the time kept in the game save, six words from
+// The farm's clock. Pot p ripens at the time kept in the game save, six words from
 // scr_hensu[3603 + p * 6]: year, month, day, hour, minute, second.
 public partial class gameSystem
 {

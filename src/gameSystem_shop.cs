@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-// The paid shop (issue #15) and the field shop (issue #19). Both show a shop list with
+// The paid shop and the field shop. Both show a shop list with
 // cock_wrt's shop layer (cptDrw 4096): shop_menu_make fills it, select_shop_item runs it.
 // shop_sel_flg: 0 the list, 1 the quantity drum roll (dram_roll_item_draw, drum 2), 11 the
 // confirm, 21 / 22 / 24 / 28 the notice "Purchased" / "Sold" / "Exchanged" / "Purchased" (paid).

@@ -1,6 +1,6 @@
 using System;
 
-// The colosseum (issue #18): tougijyou_ctrl / tougijyou_draw (gameSystem_tougijyou_ctrl.cs) pick the cup
+// The colosseum: tougijyou_ctrl / tougijyou_draw (gameSystem_tougijyou_ctrl.cs) pick the cup
 // (selEqu), the level (selMnu) and Yes/No (selAsk) over selGrp 0-3. Leaving sets
 // scr_hensu[18] = 99; Yes sets scr_hensu[18] / [19] (cup, level), [28] = 0 (the round) and
 // scr_flg[142] = 1: the match, a battle with the team of that cup, level and round; the rounds

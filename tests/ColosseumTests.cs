@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The colosseum (#18): the guard opens it; cup, level, Yes; the fee and the match.
+// The colosseum: the guard opens it; cup, level, Yes; the fee and the match.
 public class ColosseumTests
 {
 	// A new game (1000 G) with the colosseum open: the guard at 3,7.

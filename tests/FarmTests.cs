@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Farm (#16): main menu entry 10: plant, ripen, harvest, hurry with Growth Potion Z, buy a pot.
+// The farm, main menu entry 10: plant, ripen, harvest, hurry with Growth Potion Z, buy a pot.
 public class FarmTests
 {
 	// A new game with 2 of seed 28 (1 hour) and 1 of seed 36 (24 hours), the farm open on pot 0.

@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The paid shop (#15): the notice, buying with Alchemy Stones and its cancel, refining, the store.
+// The paid shop: the notice, buying with Alchemy Stones and its cancel, refining, the store.
 public class KakinTests
 {
 	// The main menu's Shop entry (11) with stones Alchemy Stones.

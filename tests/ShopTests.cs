@@ -2,7 +2,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The field shop (#19): buy, sell, exchange coins; the drum roll's limits.
+// The field shop: buy, sell, exchange coins; the drum roll's limits.
 public class ShopTests
 {
 	static int gold(GameHost host)
