@@ -30,7 +30,7 @@ public partial class gameSystem
 			"データセーブ後に、購入画面にうつります。","錬金石の購入は有料コンテンツです。","",
 			"データセーブ後に、情報取得のため通信を行い、","未反映の錬金石があればアプリへ反映させます。","",
 			"Google Playにアクセスします。","",""};
-		string[] p_kankin_help_tbl = new string[15]{
+		string[] e_kankin_help_tbl = new string[15]{
 			"Use Alchemy Stones to purchase items.","When you save, the data will be saved."," ",
 			"Use Pandora Tickets and Alchemy Stones","to obtain powerful weapons, meteorites, and gems.","After saving the data, you will be taken to the refining screen.",
 			"After saving the data, you will be taken to the purchase screen.","Obtaining Alchemy Stones requires an in-app purchase.","",
@@ -337,7 +337,7 @@ public partial class gameSystem
 					}
 					else
 					{
-						drawString_sub(app , p_kankin_help_tbl[app.selGrp * 3  + 0] , 480 , KEY_DIR_1 , 9 );
+						drawString_sub(app , e_kankin_help_tbl[app.selGrp * 3  + 0] , 480 , KEY_DIR_1 , 9 );
 					}
 					
 					// Groups 2 and up show their 2nd and 3rd help lines in a pale highlight
@@ -355,9 +355,9 @@ public partial class gameSystem
 					}
 					else
 					{
-						drawString_sub(app , p_kankin_help_tbl[app.selGrp * 3  + 1] , 480 , KEY_DIR_ASTER , 9 );
+						drawString_sub(app , e_kankin_help_tbl[app.selGrp * 3  + 1] , 480 , KEY_DIR_ASTER , 9 );
 						
-						drawString_sub(app , p_kankin_help_tbl[app.selGrp * 3  + 2] , 480 , 79 , 9 );
+						drawString_sub(app , e_kankin_help_tbl[app.selGrp * 3  + 2] , 480 , 79 , 9 );
 					}
 					
 				}
