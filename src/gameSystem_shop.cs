@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-// The paid shop (issue #15) and the field shop (issue #19). Both show a shop list with
+// The paid shop and the field shop. Both show a shop list with
 // cock_wrt's shop layer (cptDrw 4096): shop_menu_make fills it, select_shop_item runs it.
 // shop_sel_flg: 0 the list, 1 the quantity drum roll (dram_roll_item_draw, drum 2), 11 the
 // confirm, 21 / 22 / 24 / 28 the notice "Purchased" / "Sold" / "Exchanged" / "Purchased" (paid).
@@ -480,7 +480,7 @@ public partial class gameSystem
 	/// <summary>
 	/// The paid shop is the top submenu again: a save screen it opened has closed. After
 	/// kakin_menu_save_init its step runs and the section list shows, when the game was saved;
-	/// closed without saving it is as answering no (gameSystem.10.cs): no step, and the items
+	/// closed without saving it is as answering no (gameSystem_kakin_ctrl.cs): no step, and the items
 	/// bought are taken back. After the refining entry (selGrp 1) the refining screen shows when
 	/// the game was saved, else the section list. Otherwise no save was made yet: ttlDsp, which
 	/// menu_file_ctrl sets when it saves, is cleared.
