@@ -2,7 +2,7 @@ using UnityEngine;
 
 public partial class gameSystem
 {
-	// KEY_DIR_N is N + 14, as the first ones in gameSystem.22.cs.
+	// KEY_DIR_N is N + 14, as the first ones in gameSystem_kyoutuu_stat.cs.
 	public const int KEY_DIR_5 = 19;
 	public const int KEY_DIR_6 = 20;
 	public const int KEY_DIR_7 = 21;
@@ -47,7 +47,7 @@ public partial class gameSystem
 	public const int SYS_KEY_BUTTON_OFF = 512;
 	public const int SYS_KEY_BUTTON_MOVE_END = 1024;
 	public const int SYS_KEY_BUTTON_MOVE = 760;
-	// A divisor in the combo bonus (gameSystem.23.cs): a percentage.
+	// A divisor in the combo bonus (gameSystem_btl_dam.cs): a percentage.
 	public const int KEY_MANUVA = 100;
 	// up | down | right | left
 	public const long DEF_KEY_MOVE = 0xC9;

@@ -1815,7 +1815,7 @@ public partial class gameSystem
 	public string[] tougijyou_emy_grp_name = {"チーム1", "チーム2", "チーム3", "チーム4", "チーム5", "チーム6", "チーム7", "チーム8", "チーム9", "チーム10", "チーム11", "チーム12", "チーム13", "チーム14", "チーム15", "チーム16", "チーム17", "チーム18", "チーム19", "チーム20", "チーム21", "チーム22", "チーム23", "チーム24", "チーム25", "チーム26", "チーム27", "チーム28", "チーム29", "チーム30", "チーム31", "チーム32", "チーム33", "チーム34", "チーム35", "チーム36", "チーム37", "チーム38", "チーム39", "チーム40", "チーム41", "チーム42", "チーム43", "チーム44", "チーム45", "チーム46", "チーム47", "チーム48"};
 	public string[] e_tougijyou_emy_grp_name = {"Team 1", "Team 2", "Team 3", "Team 4", "Team 5", "Team 6", "Team 7", "Team 8", "Team 9", "Team 10", "Team 11", "Team 12", "Team 13", "Team 14", "Team 15", "Team 16", "Team 17", "Team 18", "Team 19", "Team 20", "Team 21", "Team 22", "Team 23", "Team 24", "Team 25", "Team 26", "Team 27", "Team 28", "Team 29", "Team 30", "Team 31", "Team 32", "Team 33", "Team 34", "Team 35", "Team 36", "Team 37", "Team 38", "Team 39", "Team 40", "Team 41", "Team 42", "Team 43", "Team 44", "Team 45", "Team 46", "Team 47", "Team 48"};
 	// The rules the battle applies while scr_flg[142] is set: Bronze Hard doubles the damage to
-	// the party (gameSystem.23.cs), Silver Hard seals the item button (gameSystem.25.cs).
+	// the party (gameSystem_btl_dam.cs), Silver Hard seals the item button (gameSystem_btl_cock.cs).
 	public string[] tougijyou_jyouken_list = {"なし", "なし", "味方への被ダメージ２倍", "なし", "なし", "アイテム使用不可", "なし", "なし", "なし", "なし", "なし", "なし"};
 	public string[] e_tougijyou_jyouken_list = {"None", "None", "Damage to the party doubled", "None", "None", "No items", "None", "None", "None", "None", "None", "None"};
 	// Prize text: [0] + coins + [1] (tougijyou_syouhin_coin_num).
