@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-// The battle (issue #20): its start, the btl_pha stages, the command input, the actions, the
+// The battle: its start, the btl_pha stages, the command input, the actions, the
 // result and the defeat. The loading stages run 49 pha_btl_retry_ini, 33 pha_btl_ini_map,
 // 52 pha_btl_ini_map2, 75 the models, 34 the battle (the phase the party bar is drawn in).
 //
@@ -549,7 +549,7 @@ public partial class gameSystem
 		}
 	}
 
-	// The list a command opens: the skills in the first commit's window (chr_skill_draw), a tab
+	// The list a command opens: the skills in chr_skill_draw's window, a tab
 	// an attribute of the member, on its last skill (skl_pos_dat_get); selSys 1 the list.
 	void btl_com_list_open(GameLib app, int mode)
 	{
@@ -566,8 +566,8 @@ public partial class gameSystem
 	}
 
 	// Tab grp of the skills, built as skl_pos_dat_get builds it: an attribute's magic, then
-	// (use_zoku_max) the physical skills. The first commit builds no list for the tab after it
-	// (member 0's from story 120).
+	// (use_zoku_max) the physical skills. The tab after it (member 0's from story 120) gets no
+	// list.
 	void btl_skill_grp_set(GameLib app, int grp)
 	{
 		int chr = app.scr_hensu[269 + app.btl_act_que_tbl[0]];
@@ -740,8 +740,8 @@ public partial class gameSystem
 		btl_tag_csr_set(app, tag);
 	}
 
-	// 1 when ally t may be taken: a fallen one by a revive item (a revival kind in the first
-	// commit's item list, gameSystem.18.cs), else as zen_tag_chk says.
+	// 1 when ally t may be taken: a fallen one by a revive item (effect KEY_DIR_14, a revival
+	// kind as in the item menu), else as zen_tag_chk says.
 	int btl_ally_tag_chk(GameLib app, int t)
 	{
 		if (app.btl_com_dat == 3 && item_dat_tbl[app.have_item_list[app.itemIdx]][2] == KEY_DIR_14)

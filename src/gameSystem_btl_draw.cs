@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-// The battle (issue #20): its screen (the enemies' HP, the timeline, the commands, the log, the
+// The battle: its screen (the enemies' HP, the timeline, the commands, the log, the
 // damage numbers, the skill and item list) and its models, blank objects the code moves.
 public partial class gameSystem
 {
@@ -71,7 +71,7 @@ public partial class gameSystem
 		setFont(0, 24);
 	}
 
-	// The skills (btl_list_mode 0) in the first commit's window; the items (1, name and count),
+	// The skills (btl_list_mode 0) in chr_skill_draw's window; the items (1, name and count),
 	// BTL_LIST_ROWS rows with a touch key each (14 on).
 	void btl_skill_item_menu(GameLib app)
 	{

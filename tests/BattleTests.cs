@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Battle (#20): a battle won from the field's soldier; the defeat menu (revive refused without
+// Battle: a battle won from the field's soldier; the defeat menu (revive refused without
 // 50 stones, retry, revive, return); a skill refused without MP, an item, the retreat.
 public class BattleTests
 {
@@ -257,7 +257,7 @@ public class BattleTests
 		Assert.Equal(68, host.app.skillIdxSta);
 	}
 
-	// The skill list in tabs (#31): member 1 takes skill 33 from its second tab (UP to the tabs,
+	// The skill list in tabs: member 1 takes skill 33 from its second tab (UP to the tabs,
 	// RIGHT, DOWN, SELECT); on its next turn the list opens on that tab, the cursor on skill 33.
 	[Fact]
 	public void SkillListReopensOnTheLastSkill()
@@ -331,7 +331,7 @@ public class BattleTests
 		Assert.Equal(1, host.app.btl_chr_hp[0]);
 	}
 
-	// The colosseum's cup list left with BACK (#40): the soldier's battle still offers Retreat,
+	// The colosseum's cup list left with BACK: the soldier's battle still offers Retreat,
 	// and a match after it still does not.
 	[Fact]
 	public void RetreatAfterTheColosseum()
@@ -360,7 +360,7 @@ public class BattleTests
 		Assert.False(host.app.btl_esc_flg);
 	}
 
-	// Equipment effect 80 (#46): a hit in a combo of 100 gets its combo bonus (+20%) and +100%
+	// Equipment effect 80: a hit in a combo of 100 gets its combo bonus (+20%) and +100%
 	// once, 15 -> 18 -> 36, however long the combo.
 	[Fact]
 	public void ComboEffectAppliedOnce()
@@ -379,7 +379,7 @@ public class BattleTests
 	}
 
 	// Models reset while a member picks an ally (btl_pha 6, as after the app resumes): every
-	// visible member gets its own colour back, not only the acting one (#46); loading the
+	// visible member gets its own colour back, not only the acting one; loading the
 	// models (mode 0) reads each motion's own layer whatever the character number.
 	[Fact]
 	public void ModelsResetForEveryMember()
