@@ -394,16 +394,16 @@ public partial class gameSystem {
   /// </summary>
   void btl_stat_ptn_draw(
     GameLib app, int idx, int x, int y, int stat) {
-    int n = 0, n_dex, up,
+    int n = 0, row_ofs_x, up,
     ofs_x,
     type,
-    n_bgm_iri, n_in, n_loop,
+    cnt_ofs_y, n_in, n_loop,
     siz,
-    n_add_agl_abs,
-    n_add_str_abs,
-    n_systim_diff,
+    para_icon_num,
+    stat_icon_num,
+    rest_icon_num,
     n_n, n_add_agl, ofs_x_last, ofs_y,
-    st_siz, st_siz_slim_from;
+    st_siz, step_siz;
     bool shineFlg = false;
     int[] addParaBack = new int[] { } ;
     // The icon index for each buff step is |add| / 25, so +50 selects index 2.
@@ -412,45 +412,45 @@ Mathf.Abs(app.btl_chr_add_str[idx] / 25),
 Mathf.Abs(app.btl_chr_add_def[idx] / 25),
 Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
     n_n = 0;
-    n_add_agl_abs = st_icon_draw_num_get(app, stat, 0);
-    n_add_str_abs = st_icon_draw_num_get(app, stat, 1);
+    para_icon_num = st_icon_draw_num_get(app, stat, 0);
+    stat_icon_num = st_icon_draw_num_get(app, stat, 1);
     if ((app.btl_chr_flg[idx] &
-        ((1 << 27) | (1 << 29))) != 0) n_add_agl_abs++;
+        ((1 << 27) | (1 << 29))) != 0) para_icon_num++;
     if ((app.btl_chr_flg[idx] &
         ((1 << 14) | (1 << 22) | (1 << 30))) != 0 ||
-      (app.btl_chr_flg3[idx] & (1 << 20)) != 0) n_add_str_abs++;
+      (app.btl_chr_flg3[idx] & (1 << 20)) != 0) stat_icon_num++;
     else if ((app.btl_chr_flg[idx] & (1 << 13)) != 0 ||
       (app.btl_chr_flg2[idx] & ((1 << 14) | (1 << 16))) != 0 ||
-      (app.btl_chr_flg3[idx] & (1 << 15)) != 0) n_add_str_abs++;
+      (app.btl_chr_flg3[idx] & (1 << 15)) != 0) stat_icon_num++;
     if ((app.btl_chr_flg[idx] & (1 << 25)) != 0 ||
-      (app.btl_chr_flg3[idx] & KEY_DIR_6) != 0) n_add_str_abs++;
+      (app.btl_chr_flg3[idx] & KEY_DIR_6) != 0) stat_icon_num++;
     if ((app.btl_chr_flg[idx] & (1 << 26)) != 0) {
-      n_add_str_abs++;
-      n_add_str_abs++;
+      stat_icon_num++;
+      stat_icon_num++;
     }
-    else if (n_add_agl_abs <= 2 && n_add_str_abs <= 4)
+    else if (para_icon_num <= 2 && stat_icon_num <= 4)
       shineFlg = true;
-    n_systim_diff = n_add_str_abs;
-    n_dex = 1;
+    rest_icon_num = stat_icon_num;
+    row_ofs_x = 1;
     siz = KEY_DIR_11;
     if (idx >= app.btl_ply_max) {
       siz = KEY_DIR_12;
-      n_dex = KEY_DIR_ANA_ALL3;
+      row_ofs_x = KEY_DIR_ANA_ALL3;
     }
     if ((app.sysTim % 60 < KEY_DIR_16 || shineFlg)
-      || (n_add_agl_abs == 0 && n_add_str_abs != 0)) {
+      || (para_icon_num == 0 && stat_icon_num != 0)) {
       n_in = stat_darw_list.Length;
       n_n = 0;
       for (; n_n < n_in; n_n++) {
         if ((stat & stat_darw_list[n_n]) != 0) {
           // For enemies with fewer than four ailment icons, the row is shifted so that it grows
           // from the right.
-          if (n_systim_diff < 4 && idx >= app.btl_ply_max) {
+          if (rest_icon_num < 4 && idx >= app.btl_ply_max) {
             draw_ptn_sub(
               app,
               (int)
             stat_darw_icon_tbl[n_n],
-              x - n_systim_diff * KEY_DIR_SC_DN + n % 4 * siz,
+              x - rest_icon_num * KEY_DIR_SC_DN + n % 4 * siz,
               y - 1 + n / 4 * KEY_DIR_11,
               75,
               75,
@@ -461,7 +461,7 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
               app,
               (int)
               stat_darw_icon_tbl[n_n],
-              x - n_dex + n % 4 * siz,
+              x - row_ofs_x + n % 4 * siz,
               y - 1 + n / 4 * KEY_DIR_11,
               75,
               75,
@@ -470,21 +470,21 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
           }
           n++;
           // Every fourth icon starts a new row, so the right-shift is reduced by one full row.
-          if (n % 4 == 0) n_systim_diff -= 4;
+          if (n % 4 == 0) rest_icon_num -= 4;
         }
       }
     }
     n_loop = 0;
     if (app.sysTim % 60 < KEY_DIR_16 || shineFlg ||
-      (n_add_agl_abs == 0 && n_add_str_abs != 0)) {
+      (para_icon_num == 0 && stat_icon_num != 0)) {
       if ((app.btl_chr_flg[idx] &
           ((1 << 14) | (1 << 22) | (1 << 30))) != 0 ||
         (app.btl_chr_flg3[idx] & (1 << 20)) != 0) {
-        if (n_systim_diff < 4 && idx >= app.btl_ply_max) {
+        if (rest_icon_num < 4 && idx >= app.btl_ply_max) {
           draw_ptn_sub(
             app,
             121,
-            x - n_systim_diff * KEY_DIR_SC_DN + n % 4 * siz,
+            x - rest_icon_num * KEY_DIR_SC_DN + n % 4 * siz,
             y - 1 + n / 4 * KEY_DIR_11,
             75,
             75,
@@ -494,7 +494,7 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
           draw_ptn_sub(
             app,
             121,
-            x - n_dex + n % 4 * siz,
+            x - row_ofs_x + n % 4 * siz,
             y - 1 + n / 4 * KEY_DIR_11,
             75,
             75,
@@ -502,16 +502,16 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
           );
         }
         n++;
-        if (n % 4 == 0) n_systim_diff -= 4;
+        if (n % 4 == 0) rest_icon_num -= 4;
       } else if ((app.btl_chr_flg[idx] & (1 << 13)) != 0 ||
         (app.btl_chr_flg2[idx] &
         ((1 << 14) | (1 << 16))) != 0 ||
         (app.btl_chr_flg3[idx] & (1 << 15)) != 0) {
-        if (n_systim_diff < 4 && idx >= app.btl_ply_max) {
+        if (rest_icon_num < 4 && idx >= app.btl_ply_max) {
           draw_ptn_sub(
             app,
             KEY_ALL_WORK_IDX,
-            x - n_systim_diff * KEY_DIR_SC_DN + n % 4 * siz,
+            x - rest_icon_num * KEY_DIR_SC_DN + n % 4 * siz,
             y - 1 + n / 4 * KEY_DIR_11,
             75,
             75,
@@ -521,7 +521,7 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
           draw_ptn_sub(
             app,
             KEY_ALL_WORK_IDX,
-            x - n_dex + n % 4 * siz,
+            x - row_ofs_x + n % 4 * siz,
             y - 1 + n / 4 * KEY_DIR_11,
             75,
             75,
@@ -529,15 +529,15 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
           );
         }
         n++;
-        if (n % 4 == 0) n_systim_diff -= 4;
+        if (n % 4 == 0) rest_icon_num -= 4;
       }
       if ((app.btl_chr_flg[idx] & (1 << 25)) != 0 ||
         (app.btl_chr_flg3[idx] & KEY_DIR_6) != 0) {
-        if (n_systim_diff < 4 && idx >= app.btl_ply_max) {
+        if (rest_icon_num < 4 && idx >= app.btl_ply_max) {
           draw_ptn_sub(
             app,
             118,
-            x - n_systim_diff * KEY_DIR_SC_DN + n % 4 * siz,
+            x - rest_icon_num * KEY_DIR_SC_DN + n % 4 * siz,
             y - 1 + n / 4 * KEY_DIR_11,
             75,
             75,
@@ -547,7 +547,7 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
           draw_ptn_sub(
             app,
             118,
-            x - n_dex + n % 4 * siz,
+            x - row_ofs_x + n % 4 * siz,
             y - 1 + n / 4 * KEY_DIR_11,
             75,
             75,
@@ -555,22 +555,22 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
           );
         }
         n++;
-        if (n % 4 == 0) n_systim_diff -= 4;
+        if (n % 4 == 0) rest_icon_num -= 4;
       }
       if ((app.btl_chr_flg[idx] & (1 << 26)) != 0) {
-        n_bgm_iri = 0;
+        cnt_ofs_y = 0;
         // When the row is nearly full, the countdown icon goes down to the next row instead.
         if (n % 4 > 2)
         {
-          n_dex += (n % 4 - 2) * siz;
-          n_bgm_iri += siz;
+          row_ofs_x += (n % 4 - 2) * siz;
+          cnt_ofs_y += siz;
         }
         if (idx < app.btl_ply_max) {
           draw_ptn_sub(
             app,
             114,
             x + 100 - KEY_DIR_11 - KEY_DIR_13,
-            y - 1 + n / 4 * KEY_DIR_11 + n_bgm_iri,
+            y - 1 + n / 4 * KEY_DIR_11 + cnt_ofs_y,
             75,
             75,
             0
@@ -582,15 +582,15 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
             app.btl_chr_stat_counter[idx][KEY_DIR_2],
             1,
             x + 100 - KEY_DIR_13,
-            y - 1 + n / 4 * KEY_DIR_11 + n_bgm_iri,
+            y - 1 + n / 4 * KEY_DIR_11 + cnt_ofs_y,
             73,
             73
           , 0, 1, KEY_DIR_2);
-        } else if (n_systim_diff < 4 && idx >= app.btl_ply_max && n_bgm_iri == 0) {
+        } else if (rest_icon_num < 4 && idx >= app.btl_ply_max && cnt_ofs_y == 0) {
           draw_ptn_sub(
             app,
             114,
-            x - n_systim_diff * KEY_DIR_SC_DN + n % 4 * siz,
+            x - rest_icon_num * KEY_DIR_SC_DN + n % 4 * siz,
             y - 1 + n / 4 * KEY_DIR_11,
             75,
             75,
@@ -601,7 +601,7 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
             app.btl_stat_chk_max_cnt[idx][KEY_DIR_2] -
             app.btl_chr_stat_counter[idx][KEY_DIR_2],
             1,
-            x - n_systim_diff * KEY_DIR_SC_DN + n % 4 * siz + KEY_DIR_11,
+            x - rest_icon_num * KEY_DIR_SC_DN + n % 4 * siz + KEY_DIR_11,
             y - 1 + n / 4 * KEY_DIR_11,
             73,
             73
@@ -610,8 +610,8 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
           draw_ptn_sub(
             app,
             114,
-            x - n_dex + n % 4 * siz,
-            y - 1 + n / 4 * KEY_DIR_11 + n_bgm_iri,
+            x - row_ofs_x + n % 4 * siz,
+            y - 1 + n / 4 * KEY_DIR_11 + cnt_ofs_y,
             75,
             75,
             0
@@ -621,8 +621,8 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
             app.btl_stat_chk_max_cnt[idx][KEY_DIR_2] -
             app.btl_chr_stat_counter[idx][KEY_DIR_2],
             1,
-            x - n_dex + n % 4 * siz + KEY_DIR_11,
-            y - 1 + n / 4 * KEY_DIR_11 + n_bgm_iri,
+            x - row_ofs_x + n % 4 * siz + KEY_DIR_11,
+            y - 1 + n / 4 * KEY_DIR_11 + cnt_ofs_y,
             73,
             73
           , 0, 1, KEY_DIR_2);
@@ -630,17 +630,17 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
       }
     }
     if (app.sysTim % 60 >= KEY_DIR_16 || shineFlg ||
-      (n_add_agl_abs != 0 && n_add_str_abs == 0)) {
+      (para_icon_num != 0 && stat_icon_num == 0)) {
       ofs_x = 0;
       st_siz = 85;
-      st_siz_slim_from = KEY_DIR_ANA_ALL;
+      step_siz = KEY_DIR_ANA_ALL;
       if (idx >= app.btl_ply_max) {
         ofs_x = -28;
         st_siz = 100;
-        st_siz_slim_from = 59;
+        step_siz = 59;
       }
       n_in = 0;
-      if (shineFlg && n_add_str_abs != 0) n_in = KEY_DIR_11;
+      if (shineFlg && stat_icon_num != 0) n_in = KEY_DIR_11;
       n_n = 0;
       for (; n_n < 4; n_n++) {
         if ((stat &
@@ -675,8 +675,8 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
               0 + addParaBack[n_n],
               ofs_x_last + ofs_x + KEY_DIR_3,
               ofs_y + n_in,
-              st_siz_slim_from,
-              st_siz_slim_from,
+              step_siz,
+              step_siz,
               0
             );
             draw_ptn_sub(
@@ -694,8 +694,8 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
               0 + addParaBack[n_n],
               ofs_x_last + ofs_x + KEY_DIR_7,
               ofs_y + n_in,
-              st_siz_slim_from,
-              st_siz_slim_from,
+              step_siz,
+              step_siz,
               0
             );
             draw_ptn_sub(
