@@ -8,8 +8,8 @@ public partial class gameSystem {
   int skill_use_chk(
     GameLib app, int chr, int skill_no, int sp, int mode) {
     int n_shouhi_sp,
-    enemy_index,
-    up,
+    narabi_idx,
+    owner_idx,
     type,
     flg = 0;
     if (
@@ -18,26 +18,26 @@ public partial class gameSystem {
     ) return 1;
     if (flg == 0) {
       if (mode == 1) {
-        enemy_index = btl_narabi_idx_get(app, chr);
+        narabi_idx = btl_narabi_idx_get(app, chr);
         // Skills 100..108 come in groups of three, one group per party member: (skill_no - 100) /
         // 3 + 1 gives 1, 2 or 3. That member must be alive and free of the listed stat and flag
         // bits, and scr_hensu[393] must equal scr_hensu[762].
         if (skill_no >= 100 && skill_no < 109) {
-          up = btl_narabi_idx_get(
+          owner_idx = btl_narabi_idx_get(
             app,
             (skill_no - 100) / 3 + 1
           );
           if (app.scr_hensu[393] != app.scr_hensu[762] ||
-            app.btl_chr_hp[up] <= 0 ||
-            (app.btl_chr_stat[up] & ((1 << 10) | (1 << 11))) != 0 ||
-            (app.btl_chr_flg[up] &
+            app.btl_chr_hp[owner_idx] <= 0 ||
+            (app.btl_chr_stat[owner_idx] & ((1 << 10) | (1 << 11))) != 0 ||
+            (app.btl_chr_flg[owner_idx] &
               ((1 << 2) | (1 << 19) | (1 << 24))) != 0) {
             flg = 1;
           }
         } else {
           n_shouhi_sp = ace_shouhi_sp_get(
             app,
-            enemy_index,
+            narabi_idx,
             skill_data_tbl[skill_no][0],
             skill_no
           );
@@ -93,14 +93,14 @@ public partial class gameSystem {
   int add_para_hosei_dam_get(
     GameLib app, int use_idx, int target_idx, int dam, int mode) {
     int n_dex, soubi_kouka,
-    up,
+    loop_num,
     n,
-    n_bgm_zenkai,
+    i,
     j = use_idx;
     long n_long,
     n_zoroe,
     dam2 = n_long = dam;
-    for (up = 1, n_bgm_zenkai = 0; n_bgm_zenkai < up; n_bgm_zenkai++) {
+    for (loop_num = 1, i = 0; i < loop_num; i++) {
       if (mode == 0) {
         if (
           app.btl_chr_add_str[use_idx] +
@@ -776,7 +776,7 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
     GameLib app, int idx, int cnt_flg, int stat_flg, int mode) {
     int rate,
     result_code,
-    up,
+    step,
     num = 0;
     rate = -1;
     // A max count of 99 never advances the counter, so the effect never reaches its roll window
@@ -787,7 +787,7 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
       // Splits 100 percent evenly over the turns from start to max inclusive. Example: start 2,
       // max 5 gives 100 / 4 = 25 per turn. Integer division truncates, so a span over 100 turns
       // gives 0 and the rate stays at 100. If max equals start - 1, the divisor is zero.
-      up = 100 / (
+      step = 100 / (
         app.btl_stat_chk_max_cnt[idx][cnt_flg] -
         app.btl_stat_chk_start_cnt[idx][cnt_flg] + 1
       );
@@ -797,7 +797,7 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
       rate = 100 - (
         app.btl_chr_stat_counter[idx][cnt_flg] +
         1 - app.btl_stat_chk_start_cnt[idx][cnt_flg]
-      ) * up;
+      ) * step;
       // A rate of 95 or more is raised to 100, so the first turns of a very long window can never
       // end the effect.
       if (rate >= 95) rate = 100;
@@ -835,14 +835,14 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
   /// </summary>
   int dam_draw_now_chk(
     GameLib app, int idx, int mode) {
-    int n_bgm_zenkai,
+    int i,
     ret = 0;
     if (app.btl_chr_hp[idx] <= 0) return (0);
-    for (n_bgm_zenkai = 0; n_bgm_zenkai < app.dam_req_idx_max; n_bgm_zenkai++) {
-      if (app.req_dam_tbl[n_bgm_zenkai][0] == idx &&
-        app.req_dam_tbl[n_bgm_zenkai][3] != -1 &&
-        app.req_dam_tbl[n_bgm_zenkai][4] == 0 &&
-        app.req_dam_tbl_num[n_bgm_zenkai] < 0
+    for (i = 0; i < app.dam_req_idx_max; i++) {
+      if (app.req_dam_tbl[i][0] == idx &&
+        app.req_dam_tbl[i][3] != -1 &&
+        app.req_dam_tbl[i][4] == 0 &&
+        app.req_dam_tbl_num[i] < 0
       ) {
         ret = 1;
         break;
