@@ -361,7 +361,7 @@ public partial class gameSystem
 						this.draw_ptn_sub(app, 290, 865 + this.screen_ofx + num, 141 + this.screen_ofy, 100, 800, 0);
 						for (int i = 0; i < 4; i++)
 						{
-							int up = 100;
+							int col_par = 100;
 							num = app.btl_menu_move_time * 162;
 							if (array[0][i * 3] == 74 || array[0][i * 3] == 73)
 							{
@@ -373,22 +373,22 @@ public partial class gameSystem
 							// lines holds.
 							if (array[0][i * 3] != 62 && array[0][i * 3] != 74 && array[0][i * 3] != 73 && (app.btl_chr_flg2[(int)app.btl_act_que_tbl[0]] & 1073741824) != 0)
 							{
-								up = 50;
+								col_par = 50;
 							}
 							else if (array[0][i * 3] == 64 && app.scr_flg[142] != 0 && app.scr_hensu[18] * 3 + app.scr_hensu[19] == 5)
 							{
-								up = 50;
+								col_par = 50;
 							}
 							int num2;
 							if (app.selBtlBk == i && app.btl_com_pha == 0)
 							{
 								num2 = array[0][i * 3];
-								this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num2]], array[0][i * 3 + 1] + num, array[0][i * 3 + 2], (int)app.all_ptn[num2 * 4], (int)app.all_ptn[num2 * 4 + 1], (int)app.all_ptn[num2 * 4 + 2], (int)app.all_ptn[num2 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, this.icade_col_par_get() * up / 100);
+								this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num2]], array[0][i * 3 + 1] + num, array[0][i * 3 + 2], (int)app.all_ptn[num2 * 4], (int)app.all_ptn[num2 * 4 + 1], (int)app.all_ptn[num2 * 4 + 2], (int)app.all_ptn[num2 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, this.icade_col_par_get() * col_par / 100);
 							}
 							else
 							{
 								num2 = array[0][i * 3];
-								this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num2]], array[0][i * 3 + 1] + num, array[0][i * 3 + 2], (int)app.all_ptn[num2 * 4], (int)app.all_ptn[num2 * 4 + 1], (int)app.all_ptn[num2 * 4 + 2], (int)app.all_ptn[num2 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, up);
+								this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num2]], array[0][i * 3 + 1] + num, array[0][i * 3 + 2], (int)app.all_ptn[num2 * 4], (int)app.all_ptn[num2 * 4 + 1], (int)app.all_ptn[num2 * 4 + 2], (int)app.all_ptn[num2 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, col_par);
 							}
 							this.sys_key_req(this.b_key_tbl[0][i], array[0][i * 3 + 1] + num, array[0][i * 3 + 2], this.get_ptn_width(app, num2), this.get_ptn_height(app, num2), 1, 2);
 						}
@@ -399,7 +399,7 @@ public partial class gameSystem
 							// btl_esc_flg is set.
 							if (app.btl_esc_flg || i != 0)
 							{
-								int up = 100;
+								int col_par = 100;
 								int num2;
 								if (app.selBtlBk == i && app.btl_com_pha == 1)
 								{
@@ -409,7 +409,7 @@ public partial class gameSystem
 								else
 								{
 									num2 = array[1][i * 3];
-									this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num2]], array[1][i * 3 + 1] - num, array[1][i * 3 + 2], (int)app.all_ptn[num2 * 4], (int)app.all_ptn[num2 * 4 + 1], (int)app.all_ptn[num2 * 4 + 2], (int)app.all_ptn[num2 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, up);
+									this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num2]], array[1][i * 3 + 1] - num, array[1][i * 3 + 2], (int)app.all_ptn[num2 * 4], (int)app.all_ptn[num2 * 4 + 1], (int)app.all_ptn[num2 * 4 + 2], (int)app.all_ptn[num2 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, col_par);
 								}
 								this.sys_key_req(this.b_key_tbl[1][i], array[1][i * 3 + 1] - num, array[1][i * 3 + 2], this.get_ptn_width(app, num2), this.get_ptn_height(app, num2), 1, 2);
 							}

@@ -235,14 +235,14 @@ public partial class gameSystem  {
 	}
 	private int tag_sel_chk(GameLib app, int tag) {
 		int a;
-		int up = 0;
+		int ret = 0;
 		for(a = 0; a < 4000; a++) {
 			if(app.btl_tag_set_tbl[a] == tag) {
-				up = 1;
+				ret = 1;
 				break;
 			}
 		}
-		return up;
+		return ret;
 	}
 	/// <summary>
 	/// With time -1, this returns 1 while any party member still has a level-up animation or a
@@ -251,7 +251,7 @@ public partial class gameSystem  {
 	/// </summary>
 	private int party_lvup_ani_end_chk(GameLib app, int time) {
 		int a;
-		int up = 0;
+		int ret = 0;
 		for(a = 0; a < app.btl_ply_max; a++) {
 			if(time == -1) {
 			if(app.lvup_ani[0][a] > 0 || app.lvup_cnt[0][a] > 0
@@ -259,15 +259,15 @@ public partial class gameSystem  {
 			 || app.lvup_ani[2][a] > 0 || app.lvup_cnt[2][a] > 0
 			 || app.lvup_ani[3][a] > 0 || app.lvup_cnt[3][a] > 0
 			 ) {
-				up = 1;
+				ret = 1;
 				break;
 			}
 			} else if(app.lvup_ani[0][a] == time) {
-				up = 1;
+				ret = 1;
 				break;
 			}
 		}
-		return up;
+		return ret;
 	}
 	/// <summary>
 	/// Mode 0 returns 1 if any party member learned a skill. Any other mode returns how many
@@ -275,22 +275,22 @@ public partial class gameSystem  {
 	/// </summary>
 	private int party_skill_get_chk(GameLib app, int mode) {
 		int a;
-		int up = 0;
+		int ret = 0;
 		if(mode == 0) {
 		for(a = 0; a < app.btl_ply_max; a++) {
 			if(now_get_skill_max(app, a) != 0) {
-				up = 1;
+				ret = 1;
 				break;
 			}
 		}
 		} else {
 		for(a = 0; a < app.btl_ply_max; a++) {
 			if(app.get_skill_tbl_idx[a] >= now_get_skill_max(app, a)) {
-				up++;
+				ret++;
 			}
 		}
 		}
-		return up;
+		return ret;
 	}
 	private void mov_rol_req_reset(GameLib app) {
 		int a = 0;
@@ -327,14 +327,14 @@ public partial class gameSystem  {
 	/// </summary>
 	private int keep_act_tbl_chk(GameLib app, int mode) {
 		int a;
-		int up = 0;
+		int ret = 0;
 		if(app.btl_auto_flg == true) {
 			act_tbl_copy(app);
 			return 0;
 		}
 		for(a = 0; a < 12; a++) {
 			if(app.keep_act_que_tbl[a,0] != app.btl_act_que_tbl[a]) {
-				up = 1;
+				ret = 1;
 				if(mode == 1) {
 					app.keep_act_que_tbl[a,1]++;
 					if(app.keep_act_que_tbl[a,1] >= 6) {
@@ -344,7 +344,7 @@ public partial class gameSystem  {
 				}
 			}
 		}
-		return up;
+		return ret;
 	}
 	/// <summary>
 	/// Returns 12 when dat is not found, so callers must treat 12 as not found.
@@ -363,17 +363,17 @@ public partial class gameSystem  {
 	/// at 840 plus chr, with 8 entries for each mode.
 	/// </summary>
 	private int lv_up_cap_chk(GameLib app, int chr, int lv, int mode) {
-		int up = 0;
+		int ret = 0;
 		if(mode != 0) {
 			if(app.scr_hensu[840+chr+(mode-1)*8] <= lv) {
-				up = 1;
+				ret = 1;
 			}
 		} else {
 			if(lv >= 99) {
-				up = 1;
+				ret = 1;
 			}
 		}
-		return up;
+		return ret;
 	}
 	/// <summary>
 	/// Skill indexes 68 and up use shared levels, and lower ones are stored per character (68 per
@@ -382,25 +382,25 @@ public partial class gameSystem  {
 	/// 150.
 	/// </summary>
 	private int bskill_pw_get(GameLib app, int chr, int skl_idx, int pow, int mode) {
-		int up;
+		int lv;
 		if(skl_idx >= 68) {
-			up = app.scr_hensu[1155+(skl_idx-68)];
+			lv = app.scr_hensu[1155+(skl_idx-68)];
 		} else {
-			up = app.scr_hensu[3050+chr*68+skl_idx];
+			lv = app.scr_hensu[3050+chr*68+skl_idx];
 		}
 		if(app.battle_flg == true && app.blvup_efe_req_flg == true) {
-			up--;
+			lv--;
 		}
 		if(mode == 0) {
-			pow += pow*up/20;
+			pow += pow*lv/20;
 		} else if(mode == 1) {
-			pow += up/2;
+			pow += lv/2;
 		} else if(mode == 2) {
-			pow += up/6;
+			pow += lv/6;
 		} else if(mode == 3) {
-			pow -= pow*up/100;
+			pow -= pow*lv/100;
 			// In mode 3, once the skill reaches its top level the value becomes zero.
-			if(up+1 >= 99) {
+			if(lv+1 >= 99) {
 				pow = 0;
 			};
 		}
@@ -733,7 +733,7 @@ public partial class gameSystem  {
 		if(app.btl_retry_flg != 0) {
 			app.sftKeyChg2 = 0;
 		}
-		int up = 1;
+		int field = 1;
 		int b;
 		int i1;
 		int i2;
@@ -746,38 +746,38 @@ public partial class gameSystem  {
 			int i4 = app.gchr_y[app.plyIdx]/60;
 			i1 = app.map_data_put[i3][i4]&0xffff;
 			if(app.scr_flg[37] == 1) {
-				up = 9;
+				field = 9;
 			} else {
 			i2 = world_ptn_btl_btbg_tbl.Length;
 			for(b = 0; b < i2; b++) {
 				if(i1 >= world_ptn_btl_btbg_tbl[b][0] && i1 <= world_ptn_btl_btbg_tbl[b][1]) {
-					up = world_ptn_btl_btbg_tbl[b][2];
+					field = world_ptn_btl_btbg_tbl[b][2];
 					break;
 				}
 			}
 			if(b == i2) {
-				up = 1;
+				field = 1;
 			}
 			}
-			app.btbg_kousei_tbl_idx = bt_map_kousei_dat_sub[up][srnd(app)%bt_map_kousei_dat_sub[up].Length];
+			app.btbg_kousei_tbl_idx = bt_map_kousei_dat_sub[field][srnd(app)%bt_map_kousei_dat_sub[field].Length];
 		} else {
-			up = btl_map_num_set(app, app.scr_hensu[299]-1);
-			if(up != btl_btbg_tbl[app.scr_hensu[299]-1]) {
-				app.btbg_kousei_tbl_idx = bt_map_kousei_dat_sub[up][srnd(app)%bt_map_kousei_dat_sub[up].Length];
+			field = btl_map_num_set(app, app.scr_hensu[299]-1);
+			if(field != btl_btbg_tbl[app.scr_hensu[299]-1]) {
+				app.btbg_kousei_tbl_idx = bt_map_kousei_dat_sub[field][srnd(app)%bt_map_kousei_dat_sub[field].Length];
 			} else {
 				app.btbg_kousei_tbl_idx = bt_map_kousei_dat_sub2[app.scr_hensu[299]-1][srnd(app)%bt_map_kousei_dat_sub2[app.scr_hensu[299]-1].Length];
 			}
 		}
 		} else {
-			up = 0+app.scr_btl_field;
+			field = 0+app.scr_btl_field;
 			app.scr_btl_field = -1;
-			app.btbg_kousei_tbl_idx = bt_map_kousei_dat_sub[up][0];
+			app.btbg_kousei_tbl_idx = bt_map_kousei_dat_sub[field][0];
 		}
-		app.keep_btl_field = (short)up;
+		app.keep_btl_field = (short)field;
 		if(app.btl_retry_flg == 0) {
 			btl_chr_img_init(app);
 			btl_voi_all_release();
-			btl_map_png_set(app, up);
+			btl_map_png_set(app, field);
 		}
 		app.gamPha = 52;
 		draw_now_loading(app, app.sysTim, icade_col_par_get());
