@@ -214,16 +214,16 @@ public partial class gameSystem {
     /// half of full gives x 250.
     /// </summary>
     private void que_tbl_move_draw(GameLib app) {
-		int ii; int num = 0; int n = 0; int x2 = 0;
+		int ii; int num = 0; int n = 0; int siz = 0;
 		int x3 = 0; int x4 = 0; int y_ofs2 = 0; int wd = 0;
-		int x5 = 0;
-		int x6 = app.btl_start_mov_wait * 7;
+		int gauge_y = 0;
+		int full_time = app.btl_start_mov_wait * 7;
 		x3 = -screen_ofx;
 		y_ofs2 = 554 + screen_ofy;
 		if (app.scr_hensu[KEY_DIR_6] < KEY_ALL_WORK_IDX) {
 			y_ofs2 += KEY_DIR_6;
 		}
-		x4 = x3; x5 = y_ofs2 + 61;
+		x4 = x3; gauge_y = y_ofs2 + 61;
 		Color req_col3;
 		wd = 577 + screen_ofx;
 		req_col3 = req_col2;
@@ -231,9 +231,9 @@ public partial class gameSystem {
 		fillRect_half(x3 + 4, y_ofs2 + 6, wd - 8, 94, KEY_DIR_ANA_ALL);
 		req_col2 = req_col3;
 		if (app.scr_hensu[KEY_DIR_6] >= KEY_ALL_WORK_IDX) {
-			draw_ptn_sub(app, 279, x4 + 231 - 60, x5, 100, 100, 0);
-			draw_ptn_sub(app, 281, x4 + 232 + 333 - 61, x5, 100, 100, 0);
-			draw_ptn_sub(app, 280, x4 + 10, x5, ((wd - KEY_DIR_6) * 100 / KEY_DIR_6), 100, 0);
+			draw_ptn_sub(app, 279, x4 + 231 - 60, gauge_y, 100, 100, 0);
+			draw_ptn_sub(app, 281, x4 + 232 + 333 - 61, gauge_y, 100, 100, 0);
+			draw_ptn_sub(app, 280, x4 + 10, gauge_y, ((wd - KEY_DIR_6) * 100 / KEY_DIR_6), 100, 0);
 		}
 		draw_ptn_sub(app, 229, x3 + 10, y_ofs2, ((wd - KEY_DIR_6) * 100 / KEY_DIR_6), 100, 0);
 
@@ -242,11 +242,11 @@ public partial class gameSystem {
 		draw_ptn_sub(app, 229, x3 + KEY_DIR_ANA_ALL3, y_ofs2, 100, 100, 0);
 		draw_ptn_sub(app, 230, x3 + wd - 10, y_ofs2, 100, 100, 0);
 		if (app.scr_hensu[KEY_DIR_6] >= KEY_ALL_WORK_IDX) {
-			draw_ptn_sub(app, 279, x4, x5, 100, 100, 0);
-			draw_ptn_sub(app, 281, x4 + wd - 10, x5, 100, 100, 0);
-			draw_ptn_sub(app, KEY_DIR_18, x4 + KEY_DIR_SC_UP, x5 + 7, 100, 100, 0);
+			draw_ptn_sub(app, 279, x4, gauge_y, 100, 100, 0);
+			draw_ptn_sub(app, 281, x4 + wd - 10, gauge_y, 100, 100, 0);
+			draw_ptn_sub(app, KEY_DIR_18, x4 + KEY_DIR_SC_UP, gauge_y + 7, 100, 100, 0);
 			if (app.scr_hensu[393] != 0) {
-				draw_ptn_sub(app, 278, x4 + 231 - KEY_DIR_ALL, x5 + 5, (app.scr_hensu[393] * 100 / 
+				draw_ptn_sub(app, 278, x4 + 231 - KEY_DIR_ALL, gauge_y + 5, (app.scr_hensu[393] * 100 / 
 				app.scr_hensu[762]), 100, 0);
 			}
 		}
@@ -254,14 +254,14 @@ public partial class gameSystem {
 		__setColor(app, 0xffffff);
 		// This shows scr_hensu[393] as a whole percentage of scr_hensu[762], truncated.
 		drawString_sub(app, app.scr_hensu[393] * 100 / app.scr_hensu[762] + "%", 
-		x4 + 538 + screen_ofx / 2, x5 + 4, 9);
-		x6 = app.btl_act_stn_time * KEY_DIR_6;
+		x4 + 538 + screen_ofx / 2, gauge_y + 4, 9);
+		full_time = app.btl_act_stn_time * KEY_DIR_6;
 		n = app.btl_chr_max - 1;
 		// The queue is drawn from last to first, so the next actor's icon is painted on top.
 		while (n >= 0) {
 			if (app.btl_chr_hp[(int) app.btl_act_que_tbl[n]] > 0) {
 				int num2 = 0;
-				num2 = ((584 + screen_ofx - 10 - KEY_DIR_SHARP) * app.btl_act_que_time_cnt[(int) app.btl_act_que_tbl[n]]) / x6;
+				num2 = ((584 + screen_ofx - 10 - KEY_DIR_SHARP) * app.btl_act_que_time_cnt[(int) app.btl_act_que_tbl[n]]) / full_time;
 				if (num2 > 584 + screen_ofx - 10 - KEY_DIR_SHARP) {
 					num2 = 584 + screen_ofx - 10 - KEY_DIR_SHARP;
 				}
@@ -272,7 +272,7 @@ public partial class gameSystem {
 						draw_ptn(app, 156, x3 + num2 + 4, y_ofs2 + 3);
 					}
 				} else {
-					x2 = 100;
+					siz = 100;
 					if (app.btl_mst_zoku[app.btl_act_que_tbl[n] - app.btl_ply_max] != 0) {
 						draw_ptn(app, 152 + app.btl_mst_zoku[app.btl_act_que_tbl[n] - app.btl_ply_max] - 
 							1, x3 + num2 + 5, y_ofs2 + 4 + KEY_DIR_16);
@@ -286,15 +286,15 @@ public partial class gameSystem {
 						app.btl_act_que_tbl[n]] != 0) {
 						draw_ptn_sub(app, mon_icon_tbl[(int) app.btl_chr_img_no[(int) 
 						app.btl_act_que_tbl[n]]] + 1, x3 + num2 + 5 + 6, y_ofs2 + 5 + 
-						KEY_DIR_16 + 2, x2, x2, 0);
+						KEY_DIR_16 + 2, siz, siz, 0);
 					} else if ((app.monster_dat_tbl[app.btl_act_que_tbl[n] - app.btl_ply_max][
 						KEY_DIR_7] & 8) != 0) {
 						draw_ptn_sub(app, 168, x3 + num2 + 5 + 10, y_ofs2 + 4 + KEY_DIR_16 + 
-						2, x2, x2, 0);
+						2, siz, siz, 0);
 					} else {
 						draw_ptn_sub(app, mon_icon_tbl[(int) app.btl_chr_img_no[(int) 
 						app.btl_act_que_tbl[n]]], x3 + num2 + 5 + 6, y_ofs2 + 5 + KEY_DIR_16 + 
-						2, x2, x2, 0);
+						2, siz, siz, 0);
 					}
 					if ((app.btl_chr_flg[(int) app.btl_act_que_tbl[n]] & 4) != 0 && n != 0) {
 						draw_ptn(app, 156, x3 + num2 + 4, y_ofs2 + 3 + KEY_DIR_16);
@@ -306,11 +306,11 @@ public partial class gameSystem {
 		if (app.btl_pha == 2 && app.com_set_selUse != -1 && (app.btl_chr_flg[(int) 
 			app.btl_act_que_tbl[0]] & 4) == 0) {
 			n = ((584 + screen_ofx - 10 - KEY_DIR_SHARP) * 
-				app.btl_act_que_time_cnt[app.com_set_selUse + app.btl_ply_max]) / x6;
+				app.btl_act_que_time_cnt[app.com_set_selUse + app.btl_ply_max]) / full_time;
 			if (n > 584 + screen_ofx - 10 - KEY_DIR_SHARP) {
 				n = 584 + screen_ofx - 10 - KEY_DIR_SHARP;
 			}
-			x2 = 100;
+			siz = 100;
 			if (app.btl_mst_zoku[app.com_set_selUse] != 0) {
 				draw_ptn(app, 152 + app.btl_mst_zoku[app.com_set_selUse] - 1, x3 + n + 5, 
 				y_ofs2 + 4 + KEY_DIR_16);
@@ -320,10 +320,10 @@ public partial class gameSystem {
 			if (app.btl_emy_no[app.com_set_selUse] >= 230 && app.btl_emy_no[app.com_set_selUse]
 				 < 236 && app.btl_chr_agl[app.com_set_selUse + app.btl_ply_max] != 0) {
 				draw_ptn_sub(app, mon_icon_tbl[(int) app.btl_chr_img_no[app.com_set_selUse + 
-					app.btl_ply_max]] + 1, x3 + n + 5 + 6, y_ofs2 + 5 + KEY_DIR_16 + 2, x2, x2, 0);
+					app.btl_ply_max]] + 1, x3 + n + 5 + 6, y_ofs2 + 5 + KEY_DIR_16 + 2, siz, siz, 0);
 			} else {
 				draw_ptn_sub(app, mon_icon_tbl[(int) app.btl_chr_img_no[app.com_set_selUse + 
-					app.btl_ply_max]], x3 + n + 5 + 6, y_ofs2 + 5 + KEY_DIR_16 + 2, x2, x2, 0);
+					app.btl_ply_max]], x3 + n + 5 + 6, y_ofs2 + 5 + KEY_DIR_16 + 2, siz, siz, 0);
 			}
 			// The target marker blinks, shown only in the first 6 frames of each KEY_DIR_SC_UP
 			// frame cycle.
@@ -345,7 +345,7 @@ public partial class gameSystem {
 					}
 					if (ii < 4000) {
 						num = ((584 + screen_ofx - 10 - KEY_DIR_SHARP) * 
-							app.btl_act_que_time_cnt[(int) app.btl_act_que_tbl[n]]) / x6;
+							app.btl_act_que_time_cnt[(int) app.btl_act_que_tbl[n]]) / full_time;
 						if (num > 584 + screen_ofx - 10 - KEY_DIR_SHARP) {
 							num = 584 + screen_ofx - 10 - KEY_DIR_SHARP;
 						}
@@ -356,7 +356,7 @@ public partial class gameSystem {
 								draw_ptn(app, 157, x3 + num + 4, y_ofs2 + 3);
 							}
 						} else {
-							x2 = 100;
+							siz = 100;
 							if (app.btl_mst_zoku[app.btl_act_que_tbl[n] - app.btl_ply_max] != 0) {
 								draw_ptn(app, 152 + app.btl_mst_zoku[app.btl_act_que_tbl[n] - 
 									app.btl_ply_max] - 1, x3 + num + 5, y_ofs2 + 4 + KEY_DIR_16);
@@ -368,15 +368,15 @@ public partial class gameSystem {
 								app.btl_chr_agl[(int) app.btl_act_que_tbl[n]] != 0) {
 								draw_ptn_sub(app, mon_icon_tbl[(int) 
 								app.btl_chr_img_no[(int) app.btl_act_que_tbl[n]]] + 1, x3 + num + 5 + 
-								6, y_ofs2 + 5 + KEY_DIR_16 + 2, x2, x2, 0);
+								6, y_ofs2 + 5 + KEY_DIR_16 + 2, siz, siz, 0);
 							} else if ((app.monster_dat_tbl[app.btl_act_que_tbl[n] - 
 								app.btl_ply_max][KEY_DIR_7] & 8) != 0) {
 								draw_ptn_sub(app, 168, x3 + num + 5 + 10, y_ofs2 + 4 + 
-								KEY_DIR_16 + 2, x2, x2, 0);
+								KEY_DIR_16 + 2, siz, siz, 0);
 							} else {
 								draw_ptn_sub(app, mon_icon_tbl[(int) app.btl_chr_img_no[(int) 
 								app.btl_act_que_tbl[n]]], x3 + num + 5 + 6, y_ofs2 + 5 + 
-								KEY_DIR_16 + 2, x2, x2, 0);
+								KEY_DIR_16 + 2, siz, siz, 0);
 							}
 							if ((app.sysTim % KEY_DIR_SC_UP) < 6) {
 								draw_ptn(app, 157, x3 + num + 4, y_ofs2 + 3 + KEY_DIR_16);
