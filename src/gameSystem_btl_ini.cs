@@ -589,39 +589,39 @@ public partial class gameSystem  {
 	}
 	private int exp_dat_set(GameLib app, int i, int num) {
 		int b_cnt;
-		int cnt;
+		int chr;
 		b_cnt = 0;
-		cnt = app.scr_hensu[269+i];
-		if(sint_get2(app, app.scr_hensu, 394+cnt, 1115+cnt) > 0 && (app.btl_chr_flg[i] & 524288) == 0) {
-		sint_add(app, app.scr_hensu, 746+cnt*2, -num);
-		while(sint_get(app, app.scr_hensu, 746+cnt*2) <= 0) {
+		chr = app.scr_hensu[269+i];
+		if(sint_get2(app, app.scr_hensu, 394+chr, 1115+chr) > 0 && (app.btl_chr_flg[i] & 524288) == 0) {
+		sint_add(app, app.scr_hensu, 746+chr*2, -num);
+		while(sint_get(app, app.scr_hensu, 746+chr*2) <= 0) {
 			// Levels stop at 998 in total. Below level 98 the next requirement comes from
 			// ply_next_lv. Above that, ply_next_lv2 is indexed per 100 levels: level 250 uses
 			// index (250-99)/100 = 1, limited to the table's range.
-			if((app.scr_hensu[738+cnt]+app.lvup_cnt[0][i]) >= 998) {
-				sint_set(app, app.scr_hensu, 746+cnt*2, 0);
+			if((app.scr_hensu[738+chr]+app.lvup_cnt[0][i]) >= 998) {
+				sint_set(app, app.scr_hensu, 746+chr*2, 0);
 				break;
 			}
 			app.lvup_cnt[0][i]++;
 			//++99以上の場合の必要経験値取得処理
-			if((app.scr_hensu[738+cnt]+app.lvup_cnt[0][i]) < 98) {
-				sint_add(app, app.scr_hensu, 746+cnt*2, ply_next_lv[app.scr_hensu[738+cnt]+app.lvup_cnt[0][i]]);
+			if((app.scr_hensu[738+chr]+app.lvup_cnt[0][i]) < 98) {
+				sint_add(app, app.scr_hensu, 746+chr*2, ply_next_lv[app.scr_hensu[738+chr]+app.lvup_cnt[0][i]]);
 			} else {
-				int exp_idx = (app.scr_hensu[738+cnt]+app.lvup_cnt[0][i])-99;
+				int exp_idx = (app.scr_hensu[738+chr]+app.lvup_cnt[0][i])-99;
 				exp_idx /= 100;
 				if(exp_idx < 0) {
 					exp_idx = 0;
 				} else if(exp_idx >= ply_next_lv2.Length) {
 					exp_idx = ply_next_lv2.Length-1;
 				}
-				sint_add(app, app.scr_hensu, 746+cnt*2, ply_next_lv2[exp_idx]);
+				sint_add(app, app.scr_hensu, 746+chr*2, ply_next_lv2[exp_idx]);
 			}
 			b_cnt++;
 		}
-		sint_add(app, app.scr_hensu, 808+cnt*2, num);
+		sint_add(app, app.scr_hensu, 808+chr*2, num);
 		//++経験値累積の最大値を設定
-		if(sint_get(app, app.scr_hensu, 808+cnt*2) > 999999999) {
-			sint_set(app, app.scr_hensu, 808+cnt*2, 999999999);
+		if(sint_get(app, app.scr_hensu, 808+chr*2) > 999999999) {
+			sint_set(app, app.scr_hensu, 808+chr*2, 999999999);
 		}
 		}
 		return b_cnt;
