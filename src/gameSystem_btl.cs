@@ -802,7 +802,7 @@ public partial class gameSystem
 			app.btl_pha = app.btl_tag_ret_pha;
 			return;
 		}
-		else if ((app.joyCnt & 0xC9) != 0)
+		else if ((app.joyCnt & DEF_KEY_MOVE) != 0)
 		{
 			int step = (app.joyCnt & (1 | 128)) != 0 ? -1 : 1;
 			int top = app.btl_pha == 7 ? app.btl_ply_max : 0;
