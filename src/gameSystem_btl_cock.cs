@@ -461,7 +461,7 @@ public partial class gameSystem
 				// The ally panel is made taller by 177 for each extra party member and moved up 90
 				// px per member, so the rows stay 90 px apart and end at the same place.
 				this.draw_ptn_sub(app, 290, 834 + this.screen_ofx, 464 - ((int)app.btl_ply_max - 1) * 90 + this.screen_ofy, 140, 177 + ((int)app.btl_ply_max - 1) * 177, 0);
-				int skillIdxSta = (int)app.skillIdxSta;
+				int skillIdxSta = app.skillIdxSta;
 				for (int i = 0; i < app.btl_ply_max; i++)
 				{
 					int flg = 100;
@@ -473,21 +473,21 @@ public partial class gameSystem
 					// Otherwise a member who is down is excluded unless the skill effect is 92. A
 					// skill whose column 11 is -6 excludes the acting member. Dimmed rows get no
 					// touch area.
-					if (app.btl_com_dat == 3 && this.item_dat_tbl[(int)app.have_item_list[(int)app.itemIdx]][2] == 39)
+					if (app.btl_com_dat == 3 && this.item_dat_tbl[app.have_item_list[app.itemIdx]][2] == 39)
 					{
 						if ((app.btl_chr_flg[num3] & 524288) != 0)
 						{
 							flg = 50;
 						}
 					}
-					else if ((app.btl_com_dat == 3 && (this.item_dat_tbl[(int)app.have_item_list[(int)app.itemIdx]][2] == 27 || this.item_dat_tbl[(int)app.have_item_list[(int)app.itemIdx]][2] == 28)) || (app.btl_com_dat != 3 && this.skill_data_tbl[skillIdxSta][8] == 22))
+					else if ((app.btl_com_dat == 3 && (this.item_dat_tbl[app.have_item_list[app.itemIdx]][2] == 27 || this.item_dat_tbl[app.have_item_list[app.itemIdx]][2] == 28)) || (app.btl_com_dat != 3 && this.skill_data_tbl[skillIdxSta][8] == 22))
 					{
-						if ((int)app.btl_chr_hp[num3] > 0 || (app.btl_chr_flg[num3] & 524288) != 0)
+						if (app.btl_chr_hp[num3] > 0 || (app.btl_chr_flg[num3] & 524288) != 0)
 						{
 							flg = 50;
 						}
 					}
-					else if ((int)app.btl_chr_hp[num3] <= 0 && (int)this.skill_data_tbl[skillIdxSta][8] != 92)
+					else if (app.btl_chr_hp[num3] <= 0 && this.skill_data_tbl[skillIdxSta][8] != 92)
 					{
 						flg = 50;
 					}
@@ -512,7 +512,7 @@ public partial class gameSystem
 			}
 			else if (app.btl_pha == 7)
 			{
-				int skillIdxSta = (int)app.skillIdxSta;
+				int skillIdxSta = app.skillIdxSta;
 				this.draw_ptn_sub(app, 290, 742 + this.screen_ofx, 304 + this.screen_ofy, 260, 400, 0);
 				for (int i = 0; i < 4; i++)
 				{
@@ -520,7 +520,7 @@ public partial class gameSystem
 					// shrinks as i grows. An empty cell or a defeated enemy draws pattern 123 and
 					// gets no touch area.
 					int num3 = this.area_emy_idx_get(app, (int)this.b_chk_area[i]);
-					if (num3 != -1 && (int)app.btl_chr_hp[num3] > 0)
+					if (num3 != -1 && app.btl_chr_hp[num3] > 0)
 					{
 						int flg = 100;
 						int num4 = 100;
@@ -574,7 +574,7 @@ public partial class gameSystem
 				{
 					if (app.btl_com_dat == 3)
 					{
-						this.skill_target_name_draw(app, (int)this.item_effect_no_tbl[(int)app.have_item_list[(int)app.itemIdx]][1]);
+						this.skill_target_name_draw(app, this.item_effect_no_tbl[app.have_item_list[app.itemIdx]][1]);
 					}
 					else if ((app.btl_chr_flg[(int)app.btl_act_que_tbl[0]] & 2097152) != 0 && (app.btl_pha == 7 || app.btl_pha == 6))
 					{
@@ -582,7 +582,7 @@ public partial class gameSystem
 					}
 					else
 					{
-						this.skill_target_name_draw(app, (int)this.skill_data_tbl[(int)app.skillIdxSta][3]);
+						this.skill_target_name_draw(app, this.skill_data_tbl[app.skillIdxSta][3]);
 					}
 				}
 				app.moji_time--;

@@ -766,7 +766,7 @@ public partial class gameSystem
 
 		M_postTranslate2(8,app.btl_chr_pos_dat[c_idx,0]+app.btl_chr_pos[c_idx]*-0.5f,app.btl_chr_pos_dat[c_idx,1],app.btl_chr_pos_dat[c_idx,2]);
 
-		float[] light_col=btl_chr_amb_light_col_tbl[(int)app.keep_btl_field];
+		float[] light_col=btl_chr_amb_light_col_tbl[app.keep_btl_field];
 		g3d_col_set(8,new Color(light_col[0],light_col[1],light_col[2],light_col[3]));
 
 		GameObject obj=GSYS.cobj_data_obj[8];

@@ -775,11 +775,11 @@ public partial class gameSystem
 						this.efe_pos_set (app, tag, 0);
 						int tbl_num = this.ran_efe_draw_tbl.Length;
 						for (int i = 0; i < tbl_num; i++) {
-								if ((int)this.ran_efe_draw_tbl [i] [0] == (int)app.skillIdxSta) {
+								if (this.ran_efe_draw_tbl [i] [0] == app.skillIdxSta) {
 										float size = 1f;
 										// Skills 68 to 108 keep size 1. All others scale to the
 										// target.
-										if ((int)app.skillIdxSta < 68 || (int)app.skillIdxSta >= 109) {
+										if (app.skillIdxSta < 68 || app.skillIdxSta >= 109) {
 												size = this.btl_efe_size_get (app, tag);
 										}
 										if ((int)this.ran_efe_draw_tbl [i] [3] == 1) {
@@ -797,7 +797,7 @@ public partial class gameSystem
 						if (max_atk_num - 1 == atk_num) {
 								tbl_num = this.ran_end_efe_draw_tbl.Length;
 								for (int i = 0; i < tbl_num; i++) {
-										if ((int)this.ran_end_efe_draw_tbl [i] [0] == (int)app.skillIdxSta) {
+										if (this.ran_end_efe_draw_tbl [i] [0] == app.skillIdxSta) {
 												if ((int)this.ran_end_efe_draw_tbl [i] [3] == 1) {
 														app.battle_efe_idx = (short)this.effect_request ((int)this.ran_end_efe_draw_tbl [i] [1], app.efe_pos [0], app.efe_pos [1], app.efe_pos [2], tag + 1, wait + (int)this.ran_end_efe_draw_tbl [i] [2], this.btl_efe_size_get (app, tag), this.tag_pos_vec_get (app, app.btl_act_que_tbl [0]), this.tag_pos_vec_get (app, tag));
 												} else {

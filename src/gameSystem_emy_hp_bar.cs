@@ -61,22 +61,22 @@ public partial class gameSystem {
             {
                 // The weak pose (motion 7) is used when any bit of 48896 is set in the status or
                 // hp is below a fifth of max, e.g. under 40 of 200.
-                if ((app.btl_chr_stat[(int)app.btl_act_que_tbl[0]] & 48896) != 0 || (int)app.btl_chr_hp_write[(int)app.btl_act_que_tbl[0]] < (int)app.btl_chr_hp_max[(int)app.btl_act_que_tbl[0]] / 5)
+                if ((app.btl_chr_stat[app.btl_act_que_tbl[0]] & 48896) != 0 || app.btl_chr_hp_write[app.btl_act_que_tbl[0]] < app.btl_chr_hp_max[app.btl_act_que_tbl[0]] / 5)
                 {
-                    this.btl_animation_req(app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]], 7, 0f, 0);
+                    this.btl_animation_req(app.scr_hensu[269 + app.btl_act_que_tbl[0]], 7, 0f, 0);
                 }
                 else
                 {
-                    this.btl_animation_req(app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]], this.motion_chg_chk(app, (int)app.btl_act_que_tbl[0], 0), 0f, 0);
+                    this.btl_animation_req(app.scr_hensu[269 + app.btl_act_que_tbl[0]], this.motion_chg_chk(app, app.btl_act_que_tbl[0], 0), 0f, 0);
                 }
             }
-            else if ((app.btl_chr_stat[(int)app.btl_act_que_tbl[0]] & 48896) != 0 || (int)app.btl_chr_hp_write[(int)app.btl_act_que_tbl[0]] < (int)app.btl_chr_hp_max[(int)app.btl_act_que_tbl[0]] / 5)
+            else if ((app.btl_chr_stat[app.btl_act_que_tbl[0]] & 48896) != 0 || app.btl_chr_hp_write[app.btl_act_que_tbl[0]] < app.btl_chr_hp_max[app.btl_act_que_tbl[0]] / 5)
             {
-                this.btl_animation_req(app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]], 7, 0f, 0);
+                this.btl_animation_req(app.scr_hensu[269 + app.btl_act_que_tbl[0]], 7, 0f, 0);
             }
             else
             {
-                this.btl_animation_req(app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]], this.motion_chg_chk(app, (int)app.btl_act_que_tbl[0], 0), 0f, 0);
+                this.btl_animation_req(app.scr_hensu[269 + app.btl_act_que_tbl[0]], this.motion_chg_chk(app, app.btl_act_que_tbl[0], 0), 0f, 0);
             }
         }
     }
