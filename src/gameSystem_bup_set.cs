@@ -157,7 +157,7 @@ public partial class gameSystem
                     }
                 }
                 app.bupImg[pos] = (sbyte)num;
-                app.bupCnt[pos] = (sbyte)0;
+                app.bupCnt[pos] = 0;
             }
             app.bupOldNum[pos] = (sbyte)num;
             // Inside this branch num is at most 10, so the else that sets Y to 0x40 cannot run.
@@ -213,7 +213,7 @@ public partial class gameSystem
         app.bupNum[pos] = 0;
         app.bupChr[pos] = KEY_DIR_16;
         app.bupOldNum[pos] = app.bupImg[pos] = 0;
-        if ((int)app.bup_active_pos == pos)
+        if (app.bup_active_pos == pos)
         {
             app.bup_active_pos = -1;
         }
@@ -237,7 +237,7 @@ public partial class gameSystem
     {
         int i;
         int ret = 0;
-        if (this.Scr_lock_chk(app) || (int)app.scr_msg_wait != 0)
+        if (this.Scr_lock_chk(app) || app.scr_msg_wait != 0)
         {
             for (i = 0; i < 3; i++)
             {

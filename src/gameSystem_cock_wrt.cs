@@ -220,7 +220,7 @@ using System;
 					{
 						if (app.item_use_mode == 1 || app.item_use_mode == 2)
 						{
-							string i = string.Format("{0}を使い切りました｡", item_nam_tbl[(int)app.use_item_num]);
+							string i = string.Format("{0}を使い切りました｡", item_nam_tbl[app.use_item_num]);
 							drawString_sub(app, i, 480, 307, 9);
 						}
 						else
@@ -230,7 +230,7 @@ using System;
 					}
 					else if (app.item_use_mode == 1 || app.item_use_mode == 2)
 					{
-						string i = string.Format("{0}: used up.", e_item_nam_tbl[(int)app.use_item_num]);
+						string i = string.Format("{0}: used up.", e_item_nam_tbl[app.use_item_num]);
 						drawString_sub(app, i, 480, 307, 9);
 					}
 					else
@@ -264,7 +264,7 @@ using System;
 							{
 								// Items whose type column equals KEY_DIR_27 get a different prompt
 								// when used in mode 2.
-								if (app.item_use_mode == 2 && item_dat_tbl[(int)app.use_item_num][2] == KEY_DIR_27)
+								if (app.item_use_mode == 2 && item_dat_tbl[app.use_item_num][2] == KEY_DIR_27)
 								{
 									sel_window_draw(app, 8, 205, menu_sel_str_tbl[KEY_DIR_SC_UP], menu_sel_ans_str_tbl[KEY_DIR_SC_UP], 2, c, 14, 0);
 								}
@@ -273,7 +273,7 @@ using System;
 									sel_window_draw(app, 8, 205, menu_sel_str_tbl[11], menu_sel_ans_str_tbl[11], 2, c, 14, 0);
 								}
 							}
-							else if (app.item_use_mode == 2 && item_dat_tbl[(int)app.use_item_num][2] == KEY_DIR_27)
+							else if (app.item_use_mode == 2 && item_dat_tbl[app.use_item_num][2] == KEY_DIR_27)
 							{
 								sel_window_draw(app, 8, 205, e_menu_sel_str_tbl[KEY_DIR_SC_UP], e_menu_sel_ans_str_tbl[KEY_DIR_SC_UP], 2, c, 14, 0);
 							}
@@ -372,12 +372,12 @@ using System;
 							// For items of type 76, each party member is marked by whether bit
 							// (skill + 1) is set in the row of bits at 602 for that character. The
 							// skill's name and two description lines are also shown.
-							if (item_dat_tbl[(int)app.have_item_list[app.itemIdx]][2] == 76)
+							if (item_dat_tbl[app.have_item_list[app.itemIdx]][2] == 76)
 							{
 								c = 0;
 								while (c < app.player_max)
 								{
-									if (sint_bit_get(app, app.scr_hensu, 602 + app.scr_hensu[269 + c] * KEY_DIR_1, KEY_DIR_1, item_dat_tbl[(int)app.have_item_list[app.itemIdx]][1] + 1) == 0)
+									if (sint_bit_get(app, app.scr_hensu, 602 + app.scr_hensu[269 + c] * KEY_DIR_1, KEY_DIR_1, item_dat_tbl[app.have_item_list[app.itemIdx]][1] + 1) == 0)
 									{
 										// Buttons are placed from row 5 + (player_max - 1) of
 										// sel_btn_pos_tbl, so that table needs one row per party
@@ -394,11 +394,11 @@ using System;
 								__setColor(app, 16776960);
 								if (japan)
 								{
-									drawString_sub(app, skill_name_tbl[item_dat_tbl[(int)app.have_item_list[app.itemIdx]][1]], 480, 109, 9);
+									drawString_sub(app, skill_name_tbl[item_dat_tbl[app.have_item_list[app.itemIdx]][1]], 480, 109, 9);
 								}
 								else
 								{
-									drawString_sub(app, e_skill_name_tbl[item_dat_tbl[(int)app.have_item_list[app.itemIdx]][1]], 480, 109, 9);
+									drawString_sub(app, e_skill_name_tbl[item_dat_tbl[app.have_item_list[app.itemIdx]][1]], 480, 109, 9);
 								}
 								__setColor(app, 16777215);
 								d = 0;
@@ -406,11 +406,11 @@ using System;
 								{
 									if (japan)
 									{
-										drawString_sub(app, skl_setumei_chk(app, -1, skill_setumei_tbl[item_dat_tbl[(int)app.have_item_list[app.itemIdx]][1] * 2 + d], item_dat_tbl[(int)app.have_item_list[app.itemIdx]][1]), 480, 134 + d * KEY_DIR_16, 9);
+										drawString_sub(app, skl_setumei_chk(app, -1, skill_setumei_tbl[item_dat_tbl[app.have_item_list[app.itemIdx]][1] * 2 + d], item_dat_tbl[app.have_item_list[app.itemIdx]][1]), 480, 134 + d * KEY_DIR_16, 9);
 									}
 									else
 									{
-										drawString_sub(app, skl_setumei_chk(app, -1, e_skill_setumei_tbl[item_dat_tbl[(int)app.have_item_list[app.itemIdx]][1] * 2 + d], item_dat_tbl[(int)app.have_item_list[app.itemIdx]][1]), 480, 134 + d * KEY_DIR_16, 9);
+										drawString_sub(app, skl_setumei_chk(app, -1, e_skill_setumei_tbl[item_dat_tbl[app.have_item_list[app.itemIdx]][1] * 2 + d], item_dat_tbl[app.have_item_list[app.itemIdx]][1]), 480, 134 + d * KEY_DIR_16, 9);
 									}
 									d++;
 								}
@@ -491,11 +491,11 @@ using System;
 						draw_kazu_str_sub(app, c, 1, d + 358, e + KEY_DIR_11, 1, 8, KEY_DIR_3);
 						if (japan)
 						{
-							drawString_sub(app, item_nam_tbl[(int)app.use_item_num], d + 68, e + KEY_DIR_11, 8);
+							drawString_sub(app, item_nam_tbl[app.use_item_num], d + 68, e + KEY_DIR_11, 8);
 						}
 						else
 						{
-							drawString_sub(app, e_item_nam_tbl[(int)app.use_item_num], d + 68, e + KEY_DIR_11, 8);
+							drawString_sub(app, e_item_nam_tbl[app.use_item_num], d + 68, e + KEY_DIR_11, 8);
 						}
 					}
 					else
@@ -717,7 +717,7 @@ using System;
 							if (japan)
 							{
 								drawString_sub(app, "所持限界数を超えるため購入する事が出来ません。", 480, 110, 9);
-								if (item_price_tbl[(int)app.shop_item_list[app.menu_csr]] >= 0)
+								if (item_price_tbl[app.shop_item_list[app.menu_csr]] >= 0)
 								{
 									drawString_sub(app, "再度購入するには一定個数を売却または消費する必要があります。", 480, 140, 9);
 								}
@@ -725,7 +725,7 @@ using System;
 							else
 							{
 								drawString_sub(app, "You cannot make this purchase: you would go over the limit for owned items.", 480, 110, 9);
-								if (item_price_tbl[(int)app.shop_item_list[app.menu_csr]] >= 0)
+								if (item_price_tbl[app.shop_item_list[app.menu_csr]] >= 0)
 								{
 									drawString_sub(app, "To make purchases again, you need to sell or use items.", 480, 140, 9);
 								}
@@ -808,7 +808,7 @@ using System;
 									d = 4;
 									__setColor(app, 16776960);
 								}
-								draw_win_cur_area(app, sel_btn_pos_tbl[1, 0] + c * sel_btn_pos_tbl[1, 2], 335, (int)sel_btn_pos_tbl[1, 1], 70, bg, d, 100, 14 + c);
+								draw_win_cur_area(app, sel_btn_pos_tbl[1, 0] + c * sel_btn_pos_tbl[1, 2], 335, sel_btn_pos_tbl[1, 1], 70, bg, d, 100, 14 + c);
 								if (japan)
 								{
 									drawString_sub(app, menu_sel_ans_str_tbl[KEY_DIR_5][c], sel_btn_pos_tbl[1, 0] + c * sel_btn_pos_tbl[1, 2] + sel_btn_pos_tbl[1, 1] / 2, 359, 9);
@@ -966,7 +966,7 @@ using System;
 								{
 									if (sint_cmp(app, app.scr_hensu, 308, app.shop_all_price + app.shop_price_list[app.menu_csr] * y) >= 0)
 									{
-										if (((item_dat_tbl[(int)app.shop_item_list[app.menu_csr]][0] & 1) == 0 && get_have_item_num(app, app.shop_item_list[app.menu_csr], 0) + (app.shop_buy_num_list[app.menu_csr] + y) <= 99) || ((item_dat_tbl[(int)app.shop_item_list[app.menu_csr]][0] & 1) != 0 && get_have_wep_num(app) + (app.shop_buy_num_list[app.menu_csr] + y) <= get_now_wep_have_max(app)))
+										if (((item_dat_tbl[app.shop_item_list[app.menu_csr]][0] & 1) == 0 && get_have_item_num(app, app.shop_item_list[app.menu_csr], 0) + (app.shop_buy_num_list[app.menu_csr] + y) <= 99) || ((item_dat_tbl[app.shop_item_list[app.menu_csr]][0] & 1) != 0 && get_have_wep_num(app) + (app.shop_buy_num_list[app.menu_csr] + y) <= get_now_wep_have_max(app)))
 										{
 											e = 1;
 										}
@@ -1020,7 +1020,7 @@ using System;
 										}
 										else
 										{
-											z = string.Format("いくつ{0}しますか？", r[(int)app.shop_mode]);
+											z = string.Format("いくつ{0}しますか？", r[app.shop_mode]);
 										}
 									}
 									else if (app.shop_mode == 8)
@@ -1029,7 +1029,7 @@ using System;
 									}
 									else
 									{
-										z = string.Format("{0} how many?", u[(int)app.shop_mode]);
+										z = string.Format("{0} how many?", u[app.shop_mode]);
 									}
 								}
 								else if (y == 1)
@@ -1042,7 +1042,7 @@ using System;
 										}
 										else
 										{
-											z = string.Format("１つ{0}しますか？", r[(int)app.shop_mode]);
+											z = string.Format("１つ{0}しますか？", r[app.shop_mode]);
 										}
 									}
 									else if (app.shop_mode == 8)
@@ -1051,7 +1051,7 @@ using System;
 									}
 									else
 									{
-										z = string.Format("{0} 1?", u[(int)app.shop_mode]);
+										z = string.Format("{0} 1?", u[app.shop_mode]);
 									}
 								}
 								else if (japan)
@@ -1062,7 +1062,7 @@ using System;
 									}
 									else
 									{
-										z = string.Format("１つ{0}しますか？", r[(int)app.shop_mode]);
+										z = string.Format("１つ{0}しますか？", r[app.shop_mode]);
 									}
 								}
 								else if (app.shop_mode == 8)
@@ -1071,7 +1071,7 @@ using System;
 								}
 								else
 								{
-									z = string.Format("{0} 1?", u[(int)app.shop_mode]);
+									z = string.Format("{0} 1?", u[app.shop_mode]);
 								}
 								drawString_sub(app, z, 480, 188, 9);
 								c = 0;
@@ -1398,7 +1398,7 @@ using System;
 					// Equipment comparison only for ids below 300 with equip-type flags. The mode
 					// d is 2 for ids 230 and up and 1 for 180 to 229; otherwise, while selling, it
 					// is 150 plus the owned-item entry.
-					if (app.mnuMax > 0 && app.shop_item_list[app.menu_csr] < 300 && app.menu_pos_spd_x == 0 && (item_dat_tbl[(int)app.shop_item_list[app.menu_csr]][0] & 263) != 0)
+					if (app.mnuMax > 0 && app.shop_item_list[app.menu_csr] < 300 && app.menu_pos_spd_x == 0 && (item_dat_tbl[app.shop_item_list[app.menu_csr]][0] & 263) != 0)
 					{
 						c = 0;
 						while (c < app.player_max)

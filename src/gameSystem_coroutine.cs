@@ -919,7 +919,7 @@ public partial class gameSystem
                         win_attr |= 0x4000;					// 文字点滅
                         __setColor(app, 0xffff00);
 					}
-                    draw_win_cur_area(app, 170 + i * 312, 426, 310, 70, win_attr, key, 100, (long)(14 + i));
+                    draw_win_cur_area(app, 170 + i * 312, 426, 310, 70, win_attr, key, 100, (14 + i));
 					
 					if( japan == true )
 					{

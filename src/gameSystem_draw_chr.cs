@@ -3,7 +3,7 @@ public partial class gameSystem
 {
 	private void gchr_Reset(gameSystem.GameLib app, int num)
 	{
-		this.set_hit_atr(app, (int)app.gchr_object_x[num], (int)app.gchr_object_y[num], (int)app.gchr_atr_size_x[num], (int)app.gchr_atr_size_y[num], false);
+		this.set_hit_atr(app, app.gchr_object_x[num], app.gchr_object_y[num], app.gchr_atr_size_x[num], app.gchr_atr_size_y[num], false);
 		app.gchr_old_x[num] = (app.gchr_object_x[num] = (app.gchr_x[num] = app.gchr_make_x[num]));
 		app.gchr_old_y[num] = (app.gchr_object_y[num] = (app.gchr_y[num] = app.gchr_make_y[num]));
 		app.gchr_muki[num] = (app.gchr_move_muki[num] = app.gchr_make_muki[num]);
@@ -54,7 +54,7 @@ public partial class gameSystem
 				}
 				else
 				{
-					this.draw_ptn_sub2(app, (int)app.top_draw_pat[i], app.top_draw_x[i], app.top_draw_y[i], 100, 100, 0, app.top_draw_alpha[i], app.top_draw_rgb_alpha[i], 0, 0, 0, 0, 0, 0);
+					this.draw_ptn_sub2(app, app.top_draw_pat[i], app.top_draw_x[i], app.top_draw_y[i], 100, 100, 0, app.top_draw_alpha[i], app.top_draw_rgb_alpha[i], 0, 0, 0, 0, 0, 0);
 				}
 			}
 			else if (app.top_draw_img_mode[i] == 0 || app.top_draw_img_mode[i] == 2)
@@ -68,7 +68,7 @@ public partial class gameSystem
 			}
 			else
 			{
-				this.draw_ptn_sub2(app, (int)app.top_draw_pat[i], app.top_draw_x[i], app.top_draw_y[i], 100, 100, 0, app.top_draw_alpha[i], app.top_draw_rgb_alpha[i], 0, 0, 0, 0, 0, 0);
+				this.draw_ptn_sub2(app, app.top_draw_pat[i], app.top_draw_x[i], app.top_draw_y[i], 100, 100, 0, app.top_draw_alpha[i], app.top_draw_rgb_alpha[i], 0, 0, 0, 0, 0, 0);
 			}
 		}
 		// trans_mode is left at 0 so that later draws start unflipped.
@@ -82,19 +82,19 @@ public partial class gameSystem
 		int rate0 = 100;
 		// chr_ptn holds six shorts per pattern: src x, src y, width, height, anchor x, anchor y.
 		// The index here becomes an offset into that array.
-		pat = (short)((int)pat * 6);
-		src_y_size = (int)this.chr_ptn[(int)pat + 3];
-		int ofs_x = (int)this.chr_ptn[(int)pat + 4];
-		ofs_y = (int)this.chr_ptn[(int)pat + 5];
-		src_x_size = (int)this.chr_ptn[(int)pat + 2];
+		pat = (short)(pat * 6);
+		src_y_size = this.chr_ptn[pat + 3];
+		int ofs_x = this.chr_ptn[pat + 4];
+		ofs_y = this.chr_ptn[pat + 5];
+		src_x_size = this.chr_ptn[pat + 2];
 		int min_x = -this.screen_ofx;
-		int max_x = (int)app.scr_put_dot_size_x;
+		int max_x = app.scr_put_dot_size_x;
 		// When the layer is zoomed, the accepted range widens by half a screen on each side so
 		// that sprites near the edges are not culled before scaling brings them into view.
 		if (this.layer_zoom[1] != 1f || this.zoom_normal_flg != 0)
 		{
 			min_x = -this.screen_ofx - this.screen_width / 2;
-			max_x = (int)app.scr_put_dot_size_x + this.screen_width / 2;
+			max_x = app.scr_put_dot_size_x + this.screen_width / 2;
 		}
 		// Horizontal culling against the visible range. A sprite that crosses the right edge has
 		// its width cut to the visible part. One lying wholly left of min_x is skipped.
@@ -110,8 +110,8 @@ public partial class gameSystem
 		{
 			return;
 		}
-		x += (int)app.scr_ofs_x;
-		y += (int)app.scr_ofs_y;
+		x += app.scr_ofs_x;
+		y += app.scr_ofs_y;
 		if (kage != 0)
 		{
 			// The shadow fades with the character: 70% of the character's own alpha. Example:
@@ -119,7 +119,7 @@ public partial class gameSystem
 			int alpha_kage = 70 * alpha / 100;
 			this.draw_ptn_sub2(app, 289, x + 11 - ofs_x, y + 36 + kage_ofy, 100, 100, 0, alpha_kage, 100, 0, 0, 0, 0, 0, 0);
 		}
-		if (((int)app.trans_mode & 4) != 0)
+		if ((app.trans_mode & 4) != 0)
 		{
 			this.shared_data.sprite_hanten_flg = 1;
 		}
@@ -128,18 +128,18 @@ public partial class gameSystem
 		// Only the low two bits of trans_mode select a rotation in quarter turns, 0..3 times 90
 		// degrees, about the sprite centre. Mode 4 and above mean a horizontal flip via
 		// sprite_hanten_flg.
-		int trans_mode = (int)(app.trans_mode & 3);
+		int trans_mode = (app.trans_mode & 3);
 		if (trans_mode != 0)
 		{
 			// The full width is restored here because rotation needs the unclipped size for both
 			// the source rectangle and the centre.
-			src_x_size = (int)this.chr_ptn[(int)pat + 2];
+			src_x_size = this.chr_ptn[pat + 2];
 			trans_mode *= 90;
 			cx = src_x_size / 2;
 			cy = src_y_size / 2;
 		}
 		int add_mode = 0;
-		if ((int)this.shared_data.alpha_mode == 1)
+		if (this.shared_data.alpha_mode == 1)
 		{
 			add_mode = 4096;
 		}
@@ -148,7 +148,7 @@ public partial class gameSystem
 			// The half-scale flag draws the sprite at 50%.
 			rate0 = 50;
 		}
-		this.SprReqSub(this.shared_data.all_img[idx], x - ofs_x, y - ofs_y, (int)this.chr_ptn[(int)pat], (int)this.chr_ptn[(int)pat + 1], (int)this.chr_ptn[(int)pat + 2], src_y_size, cx, cy, rate0, rate0, trans_mode, -1, add_mode, alpha, rgb_alpha);
+		this.SprReqSub(this.shared_data.all_img[idx], x - ofs_x, y - ofs_y, this.chr_ptn[pat], this.chr_ptn[pat + 1], this.chr_ptn[pat + 2], src_y_size, cx, cy, rate0, rate0, trans_mode, -1, add_mode, alpha, rgb_alpha);
 		// The flip flag is shared state. It is cleared after every draw so that it does not leak
 		// into the next sprite.
 		this.shared_data.sprite_hanten_flg = 0;
@@ -159,17 +159,17 @@ public partial class gameSystem
 		int ofs_y = 0;
 		int src_y_size = 0;
 		int[] cut = new int[4];
-		pat = (short)((int)pat * 6);
-		src_y_size = (int)this.chr_ptn[(int)pat + 3];
-		int ofs_x = (int)this.chr_ptn[(int)pat + 4];
-		ofs_y = (int)this.chr_ptn[(int)pat + 5];
-		src_x_size = (int)this.chr_ptn[(int)pat + 2];
+		pat = (short)(pat * 6);
+		src_y_size = this.chr_ptn[pat + 3];
+		int ofs_x = this.chr_ptn[pat + 4];
+		ofs_y = this.chr_ptn[pat + 5];
+		src_x_size = this.chr_ptn[pat + 2];
 		int min_x = -this.screen_ofx;
-		int max_x = (int)app.scr_put_dot_size_x;
+		int max_x = app.scr_put_dot_size_x;
 		if (this.layer_zoom[1] != 1f || this.zoom_normal_flg != 0)
 		{
 			min_x = -this.screen_ofx - this.screen_width / 2;
-			max_x = (int)app.scr_put_dot_size_x + this.screen_width / 2;
+			max_x = app.scr_put_dot_size_x + this.screen_width / 2;
 		}
 		if (x - ofs_x + src_x_size > max_x)
 		{
@@ -183,26 +183,26 @@ public partial class gameSystem
 		{
 			return;
 		}
-		x += (int)app.scr_ofs_x;
-		y += (int)app.scr_ofs_y;
+		x += app.scr_ofs_x;
+		y += app.scr_ofs_y;
 		if (kage != 0)
 		{
 			this.draw_ptn_sub2(app, 289, x + 9 - ofs_x, y + 36 - 2 + kage_ofy, 100, 100, 0, 70, 100, 0, 0, 0, 0, 0, 0);
 		}
-		if (((int)app.trans_mode & 4) != 0)
+		if ((app.trans_mode & 4) != 0)
 		{
 			this.shared_data.sprite_hanten_flg = 1;
 		}
-		if ((int)app.img_type_tbl[idx] == 1)
+		if (app.img_type_tbl[idx] == 1)
 		{
-			this.IdrawImageNumCut(idx, x - ofs_x, y - ofs_y, (int)this.chr_ptn[(int)pat], (int)this.chr_ptn[(int)pat + 1], (int)this.chr_ptn[(int)pat + 2], src_y_size);
+			this.IdrawImageNumCut(idx, x - ofs_x, y - ofs_y, this.chr_ptn[pat], this.chr_ptn[pat + 1], this.chr_ptn[pat + 2], src_y_size);
 		}
-		else if ((int)app.img_type_tbl[idx] == 2)
+		else if (app.img_type_tbl[idx] == 2)
 		{
 			int dst_x = x - ofs_x;
 			int dst_y = y - ofs_y;
-			cut[0] = (int)this.chr_ptn[(int)pat];
-			cut[1] = (int)this.chr_ptn[(int)pat + 1];
+			cut[0] = this.chr_ptn[pat];
+			cut[1] = this.chr_ptn[pat + 1];
 			int cut_w = src_x_size;
 			int cut_h = src_y_size;
 			if (dst_x < 0)
@@ -219,8 +219,8 @@ public partial class gameSystem
 			// the cut are still passed to drawTex_cut.
 			if (cut_w > 0 && cut_h > 0)
 			{
-				cut[2] = (int)this.chr_ptn[(int)pat + 2];
-				cut[3] = (int)this.chr_ptn[(int)pat + 3];
+				cut[2] = this.chr_ptn[pat + 2];
+				cut[3] = this.chr_ptn[pat + 3];
 				this.drawTex_cut(app, idx, x - ofs_x, y - ofs_y, 0, 0, 1, cut);
 			}
 		}
@@ -228,19 +228,19 @@ public partial class gameSystem
 	}
 	private void draw_chr_trans(gameSystem.GameLib app, int idx, int x, int y, short[] tbl, int flg, int alpha)
 	{
-		int src_h = (int)tbl[3];
-		int ofs_x = (int)tbl[4];
-		int ofs_y = (int)tbl[5];
+		int src_h = tbl[3];
+		int ofs_x = tbl[4];
+		int ofs_y = tbl[5];
 		// Flag 8 is the flip request. It sets the shared flip flag for both image types.
 		if (flg == 8)
 		{
 			this.shared_data.sprite_hanten_flg = 1;
 		}
-		if ((int)app.img_type_tbl[idx] == 1)
+		if (app.img_type_tbl[idx] == 1)
 		{
-			this.IdrawImageNumCut(idx, x - ofs_x, y - ofs_y, (int)tbl[0], (int)tbl[1], (int)tbl[2], src_h);
+			this.IdrawImageNumCut(idx, x - ofs_x, y - ofs_y, tbl[0], tbl[1], tbl[2], src_h);
 		}
-		else if ((int)app.img_type_tbl[idx] == 2)
+		else if (app.img_type_tbl[idx] == 2)
 		{
 			switch (flg)
 			{
@@ -272,11 +272,11 @@ public partial class gameSystem
 			int dst_x = x - ofs_x;
 			int dst_y = y - ofs_y;
 			int[] cut = new int[4];
-			cut[0] = (int)tbl[0];
-			cut[1] = (int)tbl[1];
-			cut[2] = (int)tbl[2];
+			cut[0] = tbl[0];
+			cut[1] = tbl[1];
+			cut[2] = tbl[2];
 			int cut_w = cut[2];
-			cut[3] = (int)tbl[3];
+			cut[3] = tbl[3];
 			int cut_h = cut[3];
 			if (dst_x < 0)
 			{
@@ -290,7 +290,7 @@ public partial class gameSystem
 			}
 			// Odd modes swap the clipped width and height because a quarter-turn rotation
 			// exchanges them.
-			if ((int)app.trans_mode == 1 || (int)app.trans_mode == 3 || (int)app.trans_mode == 5 || (int)app.trans_mode == 7)
+			if (app.trans_mode == 1 || app.trans_mode == 3 || app.trans_mode == 5 || app.trans_mode == 7)
 			{
 				cut[2] = cut_w;
 				cut_w = cut_h;
@@ -306,21 +306,21 @@ public partial class gameSystem
 	}
 	private void draw_chr_tbl(gameSystem.GameLib app, int idx, int x, int y, short[] tbl)
 	{
-		int src_h = (int)tbl[3];
-		int ofs_x = (int)tbl[4];
-		int ofs_y = (int)tbl[5];
-		if ((int)app.img_type_tbl[idx] == 1)
+		int src_h = tbl[3];
+		int ofs_x = tbl[4];
+		int ofs_y = tbl[5];
+		if (app.img_type_tbl[idx] == 1)
 		{
-			this.IdrawImageNumCut(idx, x - ofs_x, y - ofs_y, (int)tbl[0], (int)tbl[1], (int)tbl[2], src_h);
+			this.IdrawImageNumCut(idx, x - ofs_x, y - ofs_y, tbl[0], tbl[1], tbl[2], src_h);
 		}
-		else if ((int)app.img_type_tbl[idx] == 2)
+		else if (app.img_type_tbl[idx] == 2)
 		{
 			int[] cut = new int[4];
-			cut[0] = (int)tbl[0];
-			cut[1] = (int)tbl[1];
-			cut[2] = (int)tbl[2];
+			cut[0] = tbl[0];
+			cut[1] = tbl[1];
+			cut[2] = tbl[2];
 			int cut_w = cut[2];
-			cut[3] = (int)tbl[3];
+			cut[3] = tbl[3];
 			int cut_h = cut[3];
 			int dst_x = x - ofs_x;
 			int dst_y = y - ofs_y;
@@ -352,7 +352,7 @@ public partial class gameSystem
 		// Example: muki 2, cnt 13 gives slot 2*4+2 = 10.
 		if ((pat & 32768) == 0)
 		{
-			pat = (int)this.chr_ptn_tbl[pat][muki * 4 + cnt / 2 / 3];
+			pat = this.chr_ptn_tbl[pat][muki * 4 + cnt / 2 / 3];
 		}
 		else
 		{
@@ -364,7 +364,7 @@ public partial class gameSystem
 	{
 		// The plain path is used only when the sprite is fully opaque and not in additive mode.
 		// Any other case needs the alpha-aware draw.
-		if (alpha == 100 && rgb_alpha == 100 && (int)this.shared_data.alpha_mode != 1)
+		if (alpha == 100 && rgb_alpha == 100 && this.shared_data.alpha_mode != 1)
 		{
 			this.draw_chr(app, idx, x, y, pat, kage, kage_ofy);
 		}
@@ -377,7 +377,7 @@ public partial class gameSystem
 	{
 		if ((app.gchr_flg[num] & 32) == 0)
 		{
-			int image_num = (int)app.gchr_image_num[num];
+			int image_num = app.gchr_image_num[num];
 			if (image_num != 0)
 			{
 				// A character at position (0,0) is treated as not placed and is not drawn.
@@ -386,19 +386,19 @@ public partial class gameSystem
 					// Flag 256 makes the character blink by drawing it only on odd system ticks.
 					if ((app.gchr_flg[num] & 256) == 0 || (app.sysTim & 1) != 0)
 					{
-						int alpha = (int)(app.gchr_alpha[num] & 255);
+						int alpha = (app.gchr_alpha[num] & 255);
 						int rgb_alpha = 100;
-						int draw_x = (int)(app.gchr_x[num] - app.scr_x + app.map_write_ofx + app.map_stop_err_ofx) - this.screen_ofx;
-						int draw_y = (int)(app.gchr_y[num] - app.scr_y + app.map_write_ofy) - this.screen_ofy;
+						int draw_x = (app.gchr_x[num] - app.scr_x + app.map_write_ofx + app.map_stop_err_ofx) - this.screen_ofx;
+						int draw_y = (app.gchr_y[num] - app.scr_y + app.map_write_ofy) - this.screen_ofy;
 						// gchr_z is fixed point with 4096 per pixel; height lifts the sprite
 						// upward. Example: z 8192 raises it by 2 px.
-						draw_y -= (int)((float)app.gchr_z[num] / 4096f);
-						draw_x += (int)app.gchr_ofs_x[num];
-						draw_y += (int)app.gchr_ofs_y[num];
-						int height_z = (int)((float)app.gchr_z[num] / 4096f);
+						draw_y -= (int)(app.gchr_z[num] / 4096f);
+						draw_x += app.gchr_ofs_x[num];
+						draw_y += app.gchr_ofs_y[num];
+						int height_z = (int)(app.gchr_z[num] / 4096f);
 						if (app.gchr_add_pru_cnt[num] != 0)
 						{
-							draw_x += (int)app.gchr_add_pru[num];
+							draw_x += app.gchr_add_pru[num];
 						}
 						// Flag 4194304 sets a faint alpha of 10 that rises with zoom. Example:
 						// zoom 1.2 gives 10 + 40 = 50, capped at 100.
@@ -416,14 +416,14 @@ public partial class gameSystem
 						}
 						if (image_num >= 61)
 						{
-							int img_idx = (int)this.chr_ptn_idx_tbl[image_num][1];
-							int ptn = this.chr_pat_get(app, image_num, (int)app.gchr_muki[num], (int)app.gchr_ptn_cnt[num]);
+							int img_idx = this.chr_ptn_idx_tbl[image_num][1];
+							int ptn = this.chr_pat_get(app, image_num, app.gchr_muki[num], app.gchr_ptn_cnt[num]);
 							// Images 82..85 are tiled over the collision area in 60 px steps.
 							if (image_num >= 82 && image_num <= 85)
 							{
-								for (int i = 0; i < (int)app.gchr_atr_size_x[num]; i += 60)
+								for (int i = 0; i < app.gchr_atr_size_x[num]; i += 60)
 								{
-									for (int j = 0; j < (int)app.gchr_atr_size_y[num]; j += 60)
+									for (int j = 0; j < app.gchr_atr_size_y[num]; j += 60)
 									{
 										this.gchr_draw_chr(app, img_idx, draw_x + i, draw_y + j, (short)ptn, alpha, rgb_alpha, 0, 0);
 									}
@@ -432,7 +432,7 @@ public partial class gameSystem
 							else
 							{
 								app.trans_mode = 0;
-								if ((int)app.gchr_ang[num] != 0)
+								if (app.gchr_ang[num] != 0)
 								{
 									app.trans_mode = (short)((int)app.gchr_ang[num]);
 								}
@@ -475,7 +475,7 @@ public partial class gameSystem
 									int shadow_ofy = 0;
 									// Above 36 px of height, the larger shadow pattern 291 is used
 									// with a shifted offset.
-									if ((float)app.gchr_z[num] / 4096f > 36f)
+									if (app.gchr_z[num] / 4096f > 36f)
 									{
 										shadow_pat = 291;
 										shadow_ofx = 18;
@@ -484,18 +484,18 @@ public partial class gameSystem
 									// Facing 0 means a mirrored sprite. When an angle is also set
 									// it is stored as angle + 4, so that both the flip and the
 									// rotation bits apply.
-									if ((int)app.gchr_muki[num] == 0)
+									if (app.gchr_muki[num] == 0)
 									{
 										app.trans_mode = 4;
-										if ((int)app.gchr_ang[num] != 0)
+										if (app.gchr_ang[num] != 0)
 										{
-											app.trans_mode = (short)((int)app.gchr_ang[num] + 4);
+											app.trans_mode = (short)(app.gchr_ang[num] + 4);
 										}
 									}
 									// When airship_top_chk holds, the shadow and the ship are
 									// deferred to the top-draw queue so they appear above other
 									// characters.
-									if ((int)app.scr_hensu[299] <= 0 && this.airship_top_chk(app, num))
+									if (app.scr_hensu[299] <= 0 && this.airship_top_chk(app, num))
 									{
 										this.top_draw_chr_req(app, 53, draw_x + shadow_ofx, draw_y + shadow_ofy + 36 + height_z, (short)shadow_pat, 70, 100, 0, 1);
 										this.top_draw_chr_req(app, img_idx, draw_x, draw_y, (short)ptn, 100, 100, 0, 0);
@@ -513,7 +513,7 @@ public partial class gameSystem
 										app.trans_mode = 4;
 										if (app.gchr_ang[num] != 0)
 										{
-											app.trans_mode = (short)((int)app.gchr_ang[num] + 4);
+											app.trans_mode = (short)(app.gchr_ang[num] + 4);
 										}
 									}
 								}
@@ -530,13 +530,13 @@ public partial class gameSystem
 							{
 								this.shared_data.alpha_mode = 1;
 								app.trans_mode = 0;
-								if ((int)app.gchr_ang[num] != 0)
+								if (app.gchr_ang[num] != 0)
 								{
 									app.trans_mode = (short)((int)app.gchr_ang[num]);
 								}
-								for (int k = 0; k < (int)app.gchr_blend_add_cnt[num]; k++)
+								for (int k = 0; k < app.gchr_blend_add_cnt[num]; k++)
 								{
-									this.gchr_draw_chr(app, img_idx, draw_x, draw_y, (short)ptn, (int)app.gchr_blend_add_num[num] * alpha / 100, rgb_alpha, 0, 0);
+									this.gchr_draw_chr(app, img_idx, draw_x, draw_y, (short)ptn, app.gchr_blend_add_num[num] * alpha / 100, rgb_alpha, 0, 0);
 								}
 								app.trans_mode = 0;
 								this.shared_data.alpha_mode = 0;
@@ -547,14 +547,14 @@ public partial class gameSystem
 							// Images 57..60 take a slot from map_mon_put_dat. A value of 9999
 							// means the slot is empty.
 							int mon_idx = image_num - 57;
-							if ((int)app.map_mon_put_dat[mon_idx][0] != 9999)
+							if (app.map_mon_put_dat[mon_idx][0] != 9999)
 							{
 								int mon_img;
 								int mon_hanten;
 								int mon_flg;
-								mon_img = (int)app.map_mon_put_dat[mon_idx][0];
-								mon_hanten = (int)app.map_mon_put_dat[mon_idx][1] & 255;
-								mon_flg = (int)app.map_mon_put_dat[mon_idx][1] & 65280;
+								mon_img = app.map_mon_put_dat[mon_idx][0];
+								mon_hanten = app.map_mon_put_dat[mon_idx][1] & 255;
+								mon_flg = app.map_mon_put_dat[mon_idx][1] & 65280;
 								// The monster pattern table starts at image 14, so mon_img must be
 								// 14 or more.
 								short[] tbl = app.map_mon_pat_tbl[mon_img - 14];
@@ -574,50 +574,50 @@ public partial class gameSystem
 						}
 						else
 						{
-							int img_idx = (int)this.chr_ptn_idx_tbl[image_num][1];
-							int muki = (int)app.gchr_muki[num];
+							int img_idx = this.chr_ptn_idx_tbl[image_num][1];
+							int muki = app.gchr_muki[num];
 							int kage = 0;
 							// While talking, gchr_talk_flg overrides the facing shown, but
 							// gchr_muki itself is kept.
-							if ((int)app.gchr_talk_flg[num] != -1)
+							if (app.gchr_talk_flg[num] != -1)
 							{
-								muki = (int)app.gchr_talk_flg[num];
+								muki = app.gchr_talk_flg[num];
 							}
 							// Flag 8388608 spins the character by turning the stored facing one
 							// step each frame, cycling 0..3.
 							if ((app.gchr_flg[num] & 8388608) != 0)
 							{
 								app.gchr_muki[num] += 1;
-								if ((int)app.gchr_muki[num] > 3)
+								if (app.gchr_muki[num] > 3)
 								{
 									app.gchr_muki[num] = 0;
 								}
-								muki = (int)app.gchr_muki[num];
+								muki = app.gchr_muki[num];
 							}
-							int ptn = this.chr_pat_get(app, image_num, muki, (int)app.gchr_ptn_cnt[num]);
+							int ptn = this.chr_pat_get(app, image_num, muki, app.gchr_ptn_cnt[num]);
 							// When scr_flg[23] is set and scr_hensu[299] is not positive, the
 							// player is drawn as a vehicle: 1 uses ship image 105, 2 uses airship
 							// image 106, which floats air_ship_ofy above its shadow.
-							if (num == (int)app.plyIdx && app.scr_flg[23] != 0 && (int)app.scr_hensu[299] <= 0)
+							if (num == app.plyIdx && app.scr_flg[23] != 0 && app.scr_hensu[299] <= 0)
 							{
 								app.trans_mode = 0;
 								if (muki == 0)
 								{
 									app.trans_mode = 4;
 								}
-								if ((int)app.scr_flg[23] == 1)
+								if (app.scr_flg[23] == 1)
 								{
 									int ship_chr = 105;
 									img_idx = 11;
-									ptn = this.chr_pat_get(app, ship_chr, muki, (int)app.gchr_ptn_cnt[num]);
+									ptn = this.chr_pat_get(app, ship_chr, muki, app.gchr_ptn_cnt[num]);
 									this.draw_chr(app, img_idx, draw_x, draw_y, (short)ptn, 0, 0);
 								}
-								else if ((int)app.scr_flg[23] == 2)
+								else if (app.scr_flg[23] == 2)
 								{
 									int shadow_pat = 289;
 									int shadow_ofx = 10;
 									int shadow_ofy = 0;
-									if ((int)app.air_ship_ofy > 36)
+									if (app.air_ship_ofy > 36)
 									{
 										shadow_pat = 291;
 										shadow_ofx = 18;
@@ -625,7 +625,7 @@ public partial class gameSystem
 									}
 									int ship_chr = 106;
 									img_idx = 11;
-									ptn = this.chr_pat_get(app, ship_chr, muki, (int)app.gchr_ptn_cnt[num]);
+									ptn = this.chr_pat_get(app, ship_chr, muki, app.gchr_ptn_cnt[num]);
 									if (app.scr_flg[79] != 0)
 									{
 										alpha = 60;
@@ -633,12 +633,12 @@ public partial class gameSystem
 									if (this.airship_top_chk(app, num))
 									{
 										this.top_draw_chr_req(app, 53, draw_x + shadow_ofx, draw_y + shadow_ofy + 36, (short)shadow_pat, 70, 100, 0, 1);
-										this.top_draw_chr_req(app, img_idx, draw_x, draw_y - (int)app.air_ship_ofy, (short)ptn, alpha, 100, 0, (this.chr_draw_scale_half_flg == 0) ? 2 : 0);
+										this.top_draw_chr_req(app, img_idx, draw_x, draw_y - app.air_ship_ofy, (short)ptn, alpha, 100, 0, (this.chr_draw_scale_half_flg == 0) ? 2 : 0);
 									}
 									else
 									{
 										this.draw_ptn_sub2(app, shadow_pat, draw_x + shadow_ofx, draw_y + shadow_ofy + 36, 100, 100, 0, 70, 100, 0, 0, 0, 0, 0, 0);
-										this.gchr_draw_chr(app, img_idx, draw_x, draw_y - (int)app.air_ship_ofy, (short)ptn, alpha, rgb_alpha, 0, 0);
+										this.gchr_draw_chr(app, img_idx, draw_x, draw_y - app.air_ship_ofy, (short)ptn, alpha, rgb_alpha, 0, 0);
 									}
 									this.chr_draw_scale_half_flg = 0;
 								}
@@ -649,7 +649,7 @@ public partial class gameSystem
 								int org_image_num = image_num;
 								if ((image_num == 1 && app.image_ptn[image_num] == 55) || image_num == 5)
 								{
-									if ((int)app.scr_flg[228] != 0)
+									if (app.scr_flg[228] != 0)
 									{
 										image_num = 33;
 									}
@@ -685,16 +685,16 @@ public partial class gameSystem
 										}
 										image_num = 36;
 									}
-									img_idx = (int)this.chr_ptn_idx_tbl[image_num][1];
-									ptn = this.chr_pat_get(app, image_num, muki, (int)app.gchr_ptn_cnt[num]);
+									img_idx = this.chr_ptn_idx_tbl[image_num][1];
+									ptn = this.chr_pat_get(app, image_num, muki, app.gchr_ptn_cnt[num]);
 								}
 								else if (org_image_num != image_num)
 								{
-									img_idx = (int)this.chr_ptn_idx_tbl[image_num][1];
-									ptn = this.chr_pat_get(app, image_num, muki, (int)app.gchr_ptn_cnt[num]);
+									img_idx = this.chr_ptn_idx_tbl[image_num][1];
+									ptn = this.chr_pat_get(app, image_num, muki, app.gchr_ptn_cnt[num]);
 								}
 								app.trans_mode = 0;
-								if ((int)app.gchr_ang[num] != 0)
+								if (app.gchr_ang[num] != 0)
 								{
 									app.trans_mode = (short)((int)app.gchr_ang[num]);
 								}
@@ -703,20 +703,20 @@ public partial class gameSystem
 									if (image_num >= 1 && image_num <= 56 || image_num == 106)
 									{
 										app.trans_mode = 4;
-										if ((int)app.gchr_ang[num] != 0)
+										if (app.gchr_ang[num] != 0)
 										{
-											app.trans_mode = (short)((int)app.gchr_ang[num] + 4);
+											app.trans_mode = (short)(app.gchr_ang[num] + 4);
 										}
 									}
 								}
 								// A character standing on its target position uses the pattern set
 								// 16 entries further on, the idle frames. Image 1 skips this while
 								// mini_map_wait is non-zero.
-								if (image_num <= 11 && (int)app.gchr_x[num] == (int)app.gchr_object_x[num] && (int)app.gchr_y[num] == (int)app.gchr_object_y[num])
+								if (image_num <= 11 && app.gchr_x[num] == app.gchr_object_x[num] && app.gchr_y[num] == app.gchr_object_y[num])
 								{
-									if ((int)app.gchr_image_num[num] != 1 || (int)app.mini_map_wait == 0)
+									if (app.gchr_image_num[num] != 1 || app.mini_map_wait == 0)
 									{
-										ptn = this.chr_pat_get_sub(app, app.image_ptn[image_num] + 16, muki, (int)app.gchr_ptn_cnt[num]);
+										ptn = this.chr_pat_get_sub(app, app.image_ptn[image_num] + 16, muki, app.gchr_ptn_cnt[num]);
 									}
 								}
 								// Images 1..43 get a drop shadow unless flag 1073741824 is set.
@@ -726,7 +726,7 @@ public partial class gameSystem
 									kage = 1;
 								}
 								this.chr_draw_scale_half_flg = 1;
-								if (num == (int)app.plyIdx && app.scr_flg[79] != 0)
+								if (num == app.plyIdx && app.scr_flg[79] != 0)
 								{
 									alpha = 60;
 								}
@@ -734,9 +734,9 @@ public partial class gameSystem
 								if (app.gchr_blend_add_cnt[num] != 0)
 								{
 									this.shared_data.alpha_mode = 1;
-									for (int l = 0; l < (int)app.gchr_blend_add_cnt[num]; l++)
+									for (int l = 0; l < app.gchr_blend_add_cnt[num]; l++)
 									{
-										this.gchr_draw_chr(app, img_idx, draw_x, draw_y, (short)ptn, (int)app.gchr_blend_add_num[num] * alpha / 100, rgb_alpha, 0, 0);
+										this.gchr_draw_chr(app, img_idx, draw_x, draw_y, (short)ptn, app.gchr_blend_add_num[num] * alpha / 100, rgb_alpha, 0, 0);
 									}
 									this.shared_data.alpha_mode = 0;
 								}
@@ -758,7 +758,7 @@ public partial class gameSystem
 	}
 	private void gchr_ptn_add(gameSystem.GameLib app, int num, int add)
 	{
-		int ptn = app.image_ptn[(int)app.gchr_image_num[num]];
+		int ptn = app.image_ptn[app.gchr_image_num[num]];
 		// Characters with a fixed frame (bit 15) or with flag 64 set keep their counter unchanged.
 		if ((ptn & 32768) == 0 && (app.gchr_flg[num] & 64) == 0)
 		{
@@ -768,10 +768,10 @@ public partial class gameSystem
 			}
 			// The counter wraps at 24, which is four frames of six ticks each. Flag 16777216
 			// doubles the step, so the animation runs twice as fast.
-			app.gchr_ptn_cnt[num] = (sbyte)(((int)app.gchr_ptn_cnt[num] + add) % 24);
+			app.gchr_ptn_cnt[num] = (sbyte)((app.gchr_ptn_cnt[num] + add) % 24);
 			// A -1 entry ends a short animation: if the new slot is -1, the counter restarts at 0
 			// so chr_pat_get_sub never returns -1 for this facing.
-			if ((int)this.chr_ptn_tbl[app.image_ptn[(int)app.gchr_image_num[num]]][app.gchr_muki[num] * 4 + app.gchr_ptn_cnt[num] / 2 / 3] == -1)
+			if (this.chr_ptn_tbl[app.image_ptn[app.gchr_image_num[num]]][app.gchr_muki[num] * 4 + app.gchr_ptn_cnt[num] / 2 / 3] == -1)
 			{
 				app.gchr_ptn_cnt[num] = 0;
 			}
@@ -788,14 +788,14 @@ public partial class gameSystem
 				app.gchr_fuk[i] = -1;
 				app.gchr_fuk_move_cnt[i] = 0;
 			}
-			else if (mode == 100 && (int)app.gchr_fuk[i] != -1 && (int)app.gchr_fuk_mode[i] < 100)
+			else if (mode == 100 && app.gchr_fuk[i] != -1 && app.gchr_fuk_mode[i] < 100)
 			{
 				// Mode 100 is one timer tick. Mode values 253 and 254, in the low byte, never
 				// count down. A timer that passes 0 removes its balloon.
-				if ((short)((int)app.gchr_fuk_mode[i] & 255) != 254 && (short)((int)app.gchr_fuk_mode[i] & 255) != 253)
+				if ((short)(app.gchr_fuk_mode[i] & 255) != 254 && (short)(app.gchr_fuk_mode[i] & 255) != 253)
 				{
 					app.gchr_fuk_mode[i] -= 1;
-					if ((int)app.gchr_fuk_mode[i] < 0)
+					if (app.gchr_fuk_mode[i] < 0)
 					{
 						app.gchr_fuk_mode[i] = -1;
 						app.gchr_fuk[i] = -1;
@@ -836,18 +836,18 @@ public partial class gameSystem
 		};
 		// Characters are walked in reverse index order, so lower-numbered characters draw their
 		// balloons last, on top.
-		for (int i = (int)app.eveChrCnt - 1; i >= 0; i--)
+		for (int i = app.eveChrCnt - 1; i >= 0; i--)
 		{
-			if (this.gchr_chk_life(app, i) && this.chk_scr_area(app, i, (int)app.gchr_x[i], (int)app.gchr_y[i], 0) && (app.gchr_flg[i] & 32) == 0)
+			if (this.gchr_chk_life(app, i) && this.chk_scr_area(app, i, app.gchr_x[i], app.gchr_y[i], 0) && (app.gchr_flg[i] & 32) == 0)
 			{
-				if ((int)app.gchr_image_num[i] != 0)
+				if (app.gchr_image_num[i] != 0)
 				{
 					int up_ptn = this.check_up_ptn(app, i);
 					if (up_ptn != -1)
 					{
-						int draw_x = (int)(app.gchr_x[i] - app.scr_x + app.map_write_ofx + app.map_stop_err_ofx) - this.screen_ofx + 3;
-						int draw_y = (int)(app.gchr_y[i] - app.scr_y + app.map_write_ofy) - this.screen_ofy;
-						draw_y -= (int)((float)app.gchr_z[i] / 4096f);
+						int draw_x = (app.gchr_x[i] - app.scr_x + app.map_write_ofx + app.map_stop_err_ofx) - this.screen_ofx + 3;
+						int draw_y = (app.gchr_y[i] - app.scr_y + app.map_write_ofy) - this.screen_ofy;
+						draw_y -= (int)(app.gchr_z[i] / 4096f);
 						int ofy = 0;
 						int ptn;
 						if (app.gchr_fuk_move_cnt[i] > 0)
@@ -877,7 +877,7 @@ public partial class gameSystem
 				}
 				if ((app.gchr_flg[i] & 2097152) != 0)
 				{
-					if (this.get_distance(app.gchr_x[(int)app.plyIdx], app.gchr_y[(int)app.plyIdx], app.gchr_x[i], app.gchr_y[i]) < 120f)
+					if (this.get_distance(app.gchr_x[app.plyIdx], app.gchr_y[app.plyIdx], app.gchr_x[i], app.gchr_y[i]) < 120f)
 					{
 						// Flag 2097152 shows a balloon while the player is within 120 px. It opens
 						// from 12 down, then -1 marks it as opened. Moving out of range resets it
@@ -894,9 +894,9 @@ public partial class gameSystem
 								app.gchr_fuk_move_cnt[i] = -1;
 							}
 						}
-						int draw_x = (int)(app.gchr_x[i] - app.scr_x + app.map_write_ofx + app.map_stop_err_ofx) - this.screen_ofx;
-						int draw_y = (int)(app.gchr_y[i] - app.scr_y + app.map_write_ofy) - this.screen_ofy;
-						draw_y -= (int)((float)app.gchr_z[i] / 4096f);
+						int draw_x = (app.gchr_x[i] - app.scr_x + app.map_write_ofx + app.map_stop_err_ofx) - this.screen_ofx;
+						int draw_y = (app.gchr_y[i] - app.scr_y + app.map_write_ofy) - this.screen_ofy;
+						draw_y -= (int)(app.gchr_z[i] / 4096f);
 						int ptn;
 						if (app.gchr_fuk_move_cnt[i] > 0)
 						{
@@ -926,19 +926,19 @@ public partial class gameSystem
 		int result = -1;
 		if (chr_num >= 0)
 		{
-			if ((int)app.gchr_eve[chr_num] != 0)
+			if (app.gchr_eve[chr_num] != 0)
 			{
 				// An event character's balloon is read from scr_hensu[61 + eve - 1], where 0 means
 				// none. An explicit gchr_fuk value overrides it.
-				result = (int)app.scr_hensu[61 + (int)app.gchr_eve[chr_num] - 1];
+				result = app.scr_hensu[61 + app.gchr_eve[chr_num] - 1];
 				if (result == 0)
 				{
 					result = -1;
 				}
 			}
-			if ((int)app.gchr_fuk[chr_num] != -1)
+			if (app.gchr_fuk[chr_num] != -1)
 			{
-				result = (int)app.gchr_fuk[chr_num];
+				result = app.gchr_fuk[chr_num];
 			}
 		}
 		return result;

@@ -82,7 +82,7 @@ public partial class gameSystem
 		i = app.eveChrCnt - 1;
 		while (i >= 0)
 		{
-			if (gchr_chk_life(app, i) != false && chk_scr_area(app, i, (int)app.gchr_x[i], (int)app.gchr_y[i], 0) != false)
+			if (gchr_chk_life(app, i) != false && chk_scr_area(app, i, app.gchr_x[i], app.gchr_y[i], 0) != false)
 			{
 				// Image 91, char type KEY_DIR_1 and the player while scr_flg[KEY_DIR_23] is 2 are
 				// left out here; char_disp_sub and char_disp_sub2 draw them.
@@ -120,8 +120,8 @@ public partial class gameSystem
 			for (j = tbl_idx - 1; j > i; j--)
 			{
 				int y_prev, y_next;
-				y_prev = (int)app.gchr_y[sort_tbl[j]];
-				y_next = (int)app.gchr_y[sort_tbl[j - 1]];
+				y_prev = app.gchr_y[sort_tbl[j]];
+				y_next = app.gchr_y[sort_tbl[j - 1]];
 				if (y_prev < y_next || app.gchr_image_num[sort_tbl[j - 1]] == 91)
 				{
 					int work;
@@ -149,7 +149,7 @@ public partial class gameSystem
 		{
 			if (app.gchr_image_num[i] == 91)
 			{
-				if (gchr_chk_life(app, i) != false && chk_scr_area(app, i, (int)app.gchr_x[i], (int)app.gchr_y[i], 0) != false)
+				if (gchr_chk_life(app, i) != false && chk_scr_area(app, i, app.gchr_x[i], app.gchr_y[i], 0) != false)
 				{
 					gchr_disp(app, i);
 				}
@@ -158,7 +158,7 @@ public partial class gameSystem
 			{
 				if (i == app.plyIdx && app.scr_flg[gameSystem.KEY_DIR_23] == 2)
 				{
-					if (gchr_chk_life(app, i) != false && chk_scr_area(app, i, (int)app.gchr_x[i], (int)app.gchr_y[i], 0) != false)
+					if (gchr_chk_life(app, i) != false && chk_scr_area(app, i, app.gchr_x[i], app.gchr_y[i], 0) != false)
 					{
 						gchr_disp(app, i);
 					}
@@ -177,7 +177,7 @@ public partial class gameSystem
 		i = app.eveChrCnt - 1;
 		while (i >= 0)
 		{
-			if (app.gchr_char_type[i] == gameSystem.KEY_DIR_1 && gchr_chk_life(app, i) != false && chk_scr_area(app, i, (int)app.gchr_x[i], (int)app.gchr_y[i], 0) != false)
+			if (app.gchr_char_type[i] == gameSystem.KEY_DIR_1 && gchr_chk_life(app, i) != false && chk_scr_area(app, i, app.gchr_x[i], app.gchr_y[i], 0) != false)
 			{
 				gchr_disp(app, i);
 			}
@@ -371,7 +371,7 @@ public partial class gameSystem
 			// KEY_DIR_ALL.
 			for (int i = 1; i < num; i++)
 			{
-				app.image_ptn[i] = (int)chr_ptn_idx_tbl[i][0];
+				app.image_ptn[i] = chr_ptn_idx_tbl[i][0];
 			}
 			app.image_ptn[1] = gameSystem.KEY_DIR_ALL;
 		}

@@ -66,12 +66,12 @@ int i;
 			// two placements can share one loaded image.
 			app.map_mon_put_dat[i / 3][0] = (short)(14 + (j));
 			app.map_mon_put_dat[i / 3][1] = (map_mon_png_tbl[map_num][i + 1]);
-			app.map_mon_pat_tbl[j][0] = (short)0;
-			app.map_mon_pat_tbl[j][1] = (short)0;
+			app.map_mon_pat_tbl[j][0] = 0;
+			app.map_mon_pat_tbl[j][1] = 0;
 			app.map_mon_pat_tbl[j][2] = (short)get_mon_image_size(chr_no - 9999, 0);
 			app.map_mon_pat_tbl[j][3] = (short)get_mon_image_size(chr_no - 9999, 1);
-			app.map_mon_pat_tbl[j][4] = (short)0;
-			app.map_mon_pat_tbl[j][5] = (short)0;
+			app.map_mon_pat_tbl[j][4] = 0;
+			app.map_mon_pat_tbl[j][5] = 0;
 			i += 3;
 		} else {
 			break;
@@ -130,12 +130,12 @@ int i;
 			}
 			app.map_mon_put_dat[i / 3][0] = (short)(14 + (j));
 			app.map_mon_put_dat[i / 3][1] = (map_mon_png_tbl[map_num][i + 1]);
-			app.map_mon_pat_tbl[j][0] = (short)0;
-			app.map_mon_pat_tbl[j][1] = (short)0;
+			app.map_mon_pat_tbl[j][0] = 0;
+			app.map_mon_pat_tbl[j][1] = 0;
 			app.map_mon_pat_tbl[j][2] = (short)get_mon_image_size(chr_no - 9999, 0);
 			app.map_mon_pat_tbl[j][3] = (short)get_mon_image_size(chr_no - 9999, 1);
-			app.map_mon_pat_tbl[j][4] = (short)0;
-			app.map_mon_pat_tbl[j][5] = (short)0;
+			app.map_mon_pat_tbl[j][4] = 0;
+			app.map_mon_pat_tbl[j][5] = 0;
 			i += 3;
 		} else {
 			break;
