@@ -148,7 +148,7 @@ public partial class gameSystem
 						wepexp = get_equ_wep_next_exp(app, (app.have_item_list[app.itemIdx] - 150), app.custom_add_lv);
 					}
 					else {
-						wepatk = get_have_wep_atk(app, (int)app.have_item_list[app.itemIdx], 2);
+						wepatk = get_have_wep_atk(app, app.have_item_list[app.itemIdx], 2);
 						if (wepatk > 0) {
 							if (japan) {
 								drawString_sub(app, "＋", 71, 76, 8);
@@ -159,7 +159,7 @@ public partial class gameSystem
 								draw_kazu_str_sub(app, wepatk, 1, 135, 76, 1, 8, KEY_DIR_2);
 							}
 						}
-						wepexp = get_have_wep_next_exp(app, (int)app.have_item_list[app.itemIdx], app.custom_add_lv);
+						wepexp = get_have_wep_next_exp(app, app.have_item_list[app.itemIdx], app.custom_add_lv);
 					}
 
 					// montkazu is reused here to hold the current weapon level.
@@ -185,7 +185,7 @@ public partial class gameSystem
 					__setColor(app, 0x00FFFFFF);
 					// At level 999 or above (including pending levels), dashes replace the
 					// experience numbers.
-					if (montkazu+(int)app.custom_add_lv >= 999) {
+					if (montkazu+app.custom_add_lv >= 999) {
 						minus_draw_str(app, 137, 113, 3, 1, 8, KEY_DIR_2);		/* 武器経験値 */
 						if (japan) {
 							drawString_sub(app, "／", 157, 113, 8);

@@ -190,7 +190,7 @@ public partial class gameSystem
         {
             // The level is stored zero-based and gets one added, then it is capped by that slot's
             // limit at 840, 848 or 856 + chr.
-            lv1 = app.scr_hensu[buki_tp_work_tbl[(int)app.scr_hensu[865 + chr * 4]] + chr] + 1;
+            lv1 = app.scr_hensu[buki_tp_work_tbl[app.scr_hensu[865 + chr * 4]] + chr] + 1;
             if (lv1 > app.scr_hensu[840 + chr])
             {
                 lv1 = app.scr_hensu[840 + chr];
@@ -198,7 +198,7 @@ public partial class gameSystem
         }
         if (app.scr_hensu[866 + chr * 4] != -1)
         {
-            lv2 = app.scr_hensu[buki_tp_work_tbl[(int)app.scr_hensu[866 + chr * 4]] + chr] + 1;
+            lv2 = app.scr_hensu[buki_tp_work_tbl[app.scr_hensu[866 + chr * 4]] + chr] + 1;
             if (lv2 > app.scr_hensu[848 + chr])
             {
                 lv2 = app.scr_hensu[848 + chr];
@@ -206,7 +206,7 @@ public partial class gameSystem
         }
         if (app.scr_hensu[867 + chr * 4] != -1)
         {
-            lv3 = app.scr_hensu[buki_tp_work_tbl[(int)app.scr_hensu[867 + chr * 4]] + chr] + 1;
+            lv3 = app.scr_hensu[buki_tp_work_tbl[app.scr_hensu[867 + chr * 4]] + chr] + 1;
             if (lv3 > app.scr_hensu[856 + chr])
             {
                 lv3 = app.scr_hensu[856 + chr];

@@ -90,7 +90,7 @@ public partial class gameSystem
 			this.req_flush(1);
 			// The clip height is whole rows times row height; for example draw_dip_max 8 with
 			// x_line 2 gives 4 rows, so yht 100 gives a 400 high area centred at 200.
-			this.g2d_req_init(this.layer_zoom[this.cam_layer], (float)(0 + this.screen_ofx), (float)(baseY - this.screen_ofy), 960f, (float)(yht * (draw_dip_max / x_line)), 480f, (float)(yht * (draw_dip_max / x_line) / 2));
+			this.g2d_req_init(this.layer_zoom[this.cam_layer], (0 + this.screen_ofx), (baseY - this.screen_ofy), 960f, (yht * (draw_dip_max / x_line)), 480f, (yht * (draw_dip_max / x_line) / 2));
 			this.clip_enable_flg = false;
 			baseX -= 0 + this.screen_ofx;
 			// baseY becomes -screen_ofy because the clip set above already starts at sy, so rows
@@ -213,7 +213,7 @@ public partial class gameSystem
 						else if (option == 1)
 						{
 							unusable = 1;
-							if (app.bcombo_ply_flg || this.skill_use_chk(app, chrIdx, itemNo, app.btl_chr_sp_write[(int)app.btl_act_que_tbl[0]], 1) == 0)
+							if (app.bcombo_ply_flg || this.skill_use_chk(app, chrIdx, itemNo, app.btl_chr_sp_write[app.btl_act_que_tbl[0]], 1) == 0)
 							{
 								unusable = 0;
 							}
@@ -235,7 +235,7 @@ public partial class gameSystem
 						// currency check fails, or when buying would reach the stock cap: 99 for
 						// items, the weapon capacity for weapons, or the per-entry limit in
 						// kakin_item_para for mode 8.
-						if (app.shop_price_list[idx] < 0 || (app.shop_mode == 0 && (this.sint_cmp(app, app.scr_hensu, 308, app.shop_price_list[idx]) < 0 || ((this.item_dat_tbl[(int)list[idx]][0] & 1) == 0 && this.get_have_item_num(app, list[idx], 0) + app.shop_buy_num_list[idx] >= 99) || ((this.item_dat_tbl[(int)list[idx]][0] & 1) != 0 && this.get_have_wep_num(app) + app.shop_buy_num_list[idx] >= this.get_now_wep_have_max(app)))) || (app.shop_mode == 4 && (app.scr_hensu[255] - app.shop_price_list[idx] < 0 || this.get_have_item_num(app, itemNo, 0) + app.shop_buy_num_list[idx] >= 99)) || (app.shop_mode == 8 && (this.sint_get(app, app.kakin_hensu, 0) - app.shop_price_list[idx] < 0 || this.get_have_item_num(app, itemNo, 0) + app.shop_buy_num_list[idx] >= this.kakin_item_para[idx, 4])) || (app.shop_mode == 8 && app.scr_hensu[90] == 0 && idx >= this.kakin_item_para.GetLength(0)))
+						if (app.shop_price_list[idx] < 0 || (app.shop_mode == 0 && (this.sint_cmp(app, app.scr_hensu, 308, app.shop_price_list[idx]) < 0 || ((this.item_dat_tbl[list[idx]][0] & 1) == 0 && this.get_have_item_num(app, list[idx], 0) + app.shop_buy_num_list[idx] >= 99) || ((this.item_dat_tbl[list[idx]][0] & 1) != 0 && this.get_have_wep_num(app) + app.shop_buy_num_list[idx] >= this.get_now_wep_have_max(app)))) || (app.shop_mode == 4 && (app.scr_hensu[255] - app.shop_price_list[idx] < 0 || this.get_have_item_num(app, itemNo, 0) + app.shop_buy_num_list[idx] >= 99)) || (app.shop_mode == 8 && (this.sint_get(app, app.kakin_hensu, 0) - app.shop_price_list[idx] < 0 || this.get_have_item_num(app, itemNo, 0) + app.shop_buy_num_list[idx] >= this.kakin_item_para[idx, 4])) || (app.shop_mode == 8 && app.scr_hensu[90] == 0 && idx >= this.kakin_item_para.GetLength(0)))
 						{
 							alpha = KEY_DIR_ANA_ALL;
 							up = (KEY_DIR_2 | (up & 16384));
@@ -342,7 +342,7 @@ public partial class gameSystem
 								this.drawString_sub(app, "ATK", drawX + 189 - KEY_DIR_2, drawY + 72, 8);
 							}
 							this.draw_kazu_str_sub(app, this.wep_str_tbl[itemNo - 100], 1, drawX + 366 - 80, drawY + 72, 1, 8, KEY_DIR_2);
-							work = this.get_have_wep_atk(app, (int)app.shop_item_list[idx], 2);
+							work = this.get_have_wep_atk(app, app.shop_item_list[idx], 2);
 							if (work > 0)
 							{
 								if (japan)
@@ -359,7 +359,7 @@ public partial class gameSystem
 							if (app.shop_price_list[idx] != 0)
 							{
 								this.__setColor(app, 16713472);
-								this._fillRect((float)(drawX + 390 + 6), (float)(drawY + KEY_DIR_23 + 6), (float)KEY_DIR_2, (float)KEY_DIR_2);
+								this._fillRect((drawX + 390 + 6), (drawY + KEY_DIR_23 + 6), KEY_DIR_2, KEY_DIR_2);
 							}
 							this.draw_ptn(app, 193, drawX + 390, drawY + KEY_DIR_23);
 						}
@@ -653,7 +653,7 @@ public partial class gameSystem
 									if (app.shop_buy_num_list[idx] != 0)
 									{
 										this.__setColor(app, 16713472);
-										this._fillRect((float)(drawX + 390 + 6), (float)(drawY + KEY_DIR_23 + 6), (float)KEY_DIR_2, (float)KEY_DIR_2);
+										this._fillRect((drawX + 390 + 6), (drawY + KEY_DIR_23 + 6), KEY_DIR_2, KEY_DIR_2);
 									}
 									this.draw_ptn(app, 193, drawX + 390, drawY + KEY_DIR_23);
 								}
@@ -747,7 +747,7 @@ public partial class gameSystem
 									this.drawString_sub(app, "ATK", drawX + 189 - KEY_DIR_2 - 126, drawY + 72, 8, KEY_DIR_6);
 								}
 								this.draw_kazu_str_sub(app, this.wep_str_tbl[itemNo - 100], 1, drawX + 366 - 80 - 126, drawY + 72, 1, 8, KEY_DIR_2);
-								work = this.get_have_wep_atk(app, (int)app.have_item_list[idx], 2);
+								work = this.get_have_wep_atk(app, app.have_item_list[idx], 2);
 								if (work > 0)
 								{
 									if (japan)
@@ -788,7 +788,7 @@ public partial class gameSystem
 									if (app.shop_buy_num_list[idx] != 0)
 									{
 										this.__setColor(app, 16713472);
-										this._fillRect((float)(drawX + 390 + 6), (float)(drawY + KEY_DIR_23 + 6), (float)KEY_DIR_2, (float)KEY_DIR_2);
+										this._fillRect((drawX + 390 + 6), (drawY + KEY_DIR_23 + 6), KEY_DIR_2, KEY_DIR_2);
 									}
 									this.draw_ptn(app, 193, drawX + 390, drawY + KEY_DIR_23);
 								}

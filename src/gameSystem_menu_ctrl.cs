@@ -21,8 +21,8 @@ public partial class gameSystem
 		{
 			// The field packs a frame delay in bits 4-7 and a portrait index in bits 0-3. For
 			// example 0x23 means 2 frames to wait, then portrait 3.
-			int delay = (int)(this.menu_stat_img_set_flg >> 4 & 15);
-			int bupIdx = (int)(this.menu_stat_img_set_flg & 15);
+			int delay = (this.menu_stat_img_set_flg >> 4 & 15);
+			int bupIdx = (this.menu_stat_img_set_flg & 15);
 			// The delay is decremented before the test, so a stored delay of 1 loads the portrait
 			// on the same frame.
 			if (--delay == 0)
@@ -178,18 +178,18 @@ public partial class gameSystem
 						// genFlg holds the character id, so the trust at index 39 + chr - 1
 						// is adjusted by genCnt and clamped to 0..100. For example 95 + 10 becomes
 						// 100.
-						app.scr_hensu[39 + (int)app.genFlg - 1] += (short)app.genCnt;
-						if (app.scr_hensu[39 + (int)app.genFlg - 1] < 0)
+						app.scr_hensu[39 + app.genFlg - 1] += (short)app.genCnt;
+						if (app.scr_hensu[39 + app.genFlg - 1] < 0)
 						{
-							app.scr_hensu[39 + (int)app.genFlg - 1] = 0;
+							app.scr_hensu[39 + app.genFlg - 1] = 0;
 						}
-						else if (app.scr_hensu[39 + (int)app.genFlg - 1] > 100)
+						else if (app.scr_hensu[39 + app.genFlg - 1] > 100)
 						{
-							app.scr_hensu[39 + (int)app.genFlg - 1] = 100;
+							app.scr_hensu[39 + app.genFlg - 1] = 100;
 						}
 						app.genFlg = 0;
 						// If the last copy of the item is gone, leave the target-selection mode.
-						if (this.get_have_item_num(app, (int)app.use_item_num, 0) == 0)
+						if (this.get_have_item_num(app, app.use_item_num, 0) == 0)
 						{
 							app.use_item_num = -1;
 							app.use_item_chr = -1;
@@ -233,7 +233,7 @@ public partial class gameSystem
 								}
 								else
 								{
-									this.sel_ctrl_init(app, 1, app.selUse, (int)app.player_max);
+									this.sel_ctrl_init(app, 1, app.selUse, app.player_max);
 									keyAction = 1;
 								}
 							}
@@ -264,7 +264,7 @@ public partial class gameSystem
 								// (scr_flg at 660 + item id) times. Each loop below stops early
 								// once a pass changes nothing.
 								maxUse = 1;
-								useCount = (int)app.scr_flg[660 + (int)app.have_item_list[app.itemIdx]];
+								useCount = app.scr_flg[660 + app.have_item_list[app.itemIdx]];
 							}
 							// consumed says whether the item is taken from the inventory. applied
 							// counts targets changed in one pass, usedCount counts successful
@@ -278,16 +278,16 @@ public partial class gameSystem
 							app.joy_wait = 3L;
 							// Bit 16 of the item attribute marks the item as usable from the menu.
 							// Bits 4 and 32 below decide whether it may be removed.
-							sbyte itemAttr = (sbyte)this.item_dat_tbl[(int)app.have_item_list[app.itemIdx]][0];
+							sbyte itemAttr = (sbyte)this.item_dat_tbl[app.have_item_list[app.itemIdx]][0];
 							if (app.item_use_mode != 4)
 							{
 								if ((itemAttr & 16) != 0)
 								{
-									int effect = (int)this.item_dat_tbl[(int)app.have_item_list[app.itemIdx]][2];
+									int effect = this.item_dat_tbl[app.have_item_list[app.itemIdx]][2];
 									short amount = 100;
 									int statValue = 0;
 									short targetCount = 1;
-									int chr = (int)app.scr_hensu[269 + (int)app.selUse];
+									int chr = app.scr_hensu[269 + app.selUse];
 									// Effects 1-8 restore HP from item_heal_hp_add_tbl[effect-1].
 									// Effects 6-8 apply to the whole party.
 									if (effect <= 8)
@@ -299,20 +299,20 @@ public partial class gameSystem
 										for (int i = 0; i < useCount; i++)
 										{
 											applied = 0;
-											for (int j = 0; j < (int)targetCount; j++)
+											for (int j = 0; j < targetCount; j++)
 											{
 												int slot;
 												// A multi-target item walks slots 0..targetCount-1;
 												// a single-target item uses only the selected slot.
-												if ((int)targetCount > 1)
+												if (targetCount > 1)
 												{
 													slot = j;
 												}
 												else
 												{
-													slot = (int)app.selUse;
+													slot = app.selUse;
 												}
-												chr = (int)app.scr_hensu[269 + slot];
+												chr = app.scr_hensu[269 + slot];
 												// A negative id marks an empty party slot.
 												if (chr < 0)
 												{
@@ -329,7 +329,7 @@ public partial class gameSystem
 													if (base.sint_get2(app, app.scr_hensu, 394 + chr, 1115 + chr) > 0)
 													{
 														short heal = gameSystem.item_heal_hp_add_tbl[effect - 1];
-														base.sint_add2(app, app.scr_hensu, 394 + chr, 1115 + chr, (int)heal);
+														base.sint_add2(app, app.scr_hensu, 394 + chr, 1115 + chr, heal);
 														if (base.sint_get2(app, app.scr_hensu, 394 + chr, 1115 + chr) > maxValue)
 														{
 															base.sint_set2(app, app.scr_hensu, 394 + chr, 1115 + chr, maxValue);
@@ -387,12 +387,12 @@ public partial class gameSystem
 												applied = 0;
 												// Max MP is the sum of three stored parts, truncated
 												// to short. For example 300+50+20 gives 370.
-												int maxValue = (int)(short)(app.scr_hensu[418 + chr] + app.scr_hensu[554 + chr] + app.scr_hensu[730 + chr]);
-												if ((int)app.scr_hensu[410 + chr] < maxValue)
+												int maxValue = (short)(app.scr_hensu[418 + chr] + app.scr_hensu[554 + chr] + app.scr_hensu[730 + chr]);
+												if (app.scr_hensu[410 + chr] < maxValue)
 												{
 													short heal = gameSystem.item_heal_mp_add_tbl[effect - 9];
 													app.scr_hensu[410 + chr] += heal;
-													if ((int)app.scr_hensu[410 + chr] > maxValue)
+													if (app.scr_hensu[410 + chr] > maxValue)
 													{
 														app.scr_hensu[410 + chr] = (short)maxValue;
 													}
@@ -454,18 +454,18 @@ public partial class gameSystem
 										for (int l = 0; l < useCount; l++)
 										{
 											applied = 0;
-											for (int m = 0; m < (int)targetCount; m++)
+											for (int m = 0; m < targetCount; m++)
 											{
 												int slot;
-												if ((int)targetCount > 1)
+												if (targetCount > 1)
 												{
 													slot = m;
 												}
 												else
 												{
-													slot = (int)app.selUse;
+													slot = app.selUse;
 												}
-												chr = (int)app.scr_hensu[269 + slot];
+												chr = app.scr_hensu[269 + slot];
 												if (chr >= 0)
 												{
 													if (base.sint_get2(app, app.scr_hensu, 394 + chr, 1115 + chr) > 0)
@@ -488,12 +488,12 @@ public partial class gameSystem
 														{
 															consumed--;
 														}
-														maxValue = (int)(short)(app.scr_hensu[418 + chr] + app.scr_hensu[554 + chr] + app.scr_hensu[730 + chr]);
-														if ((int)app.scr_hensu[410 + chr] < maxValue)
+														maxValue = (short)(app.scr_hensu[418 + chr] + app.scr_hensu[554 + chr] + app.scr_hensu[730 + chr]);
+														if (app.scr_hensu[410 + chr] < maxValue)
 														{
 															short mpHeal = (short)gameSystem.item_heal_hmp_add_tbl[1][effect - 14];
 															app.scr_hensu[410 + chr] += mpHeal;
-															if ((int)app.scr_hensu[410 + chr] > maxValue)
+															if (app.scr_hensu[410 + chr] > maxValue)
 															{
 																app.scr_hensu[410 + chr] = (short)maxValue;
 															}
@@ -606,17 +606,17 @@ public partial class gameSystem
 											{
 												// At 1 copy or fewer, this use empties the stock, so
 												// the used-up line goes into the sub message.
-												if (this.get_have_item_num(app, (int)app.use_item_num, 0) <= 1)
+												if (this.get_have_item_num(app, app.use_item_num, 0) <= 1)
 												{
-													app.diaSubStr = string.Format("{0}を使い切りました｡", this.item_nam_tbl[(int)app.use_item_num]);
+													app.diaSubStr = string.Format("{0}を使い切りました｡", this.item_nam_tbl[app.use_item_num]);
 												}
 												base.dialog(app, "状態異常が回復しました。");
 											}
 											else
 											{
-												if (this.get_have_item_num(app, (int)app.use_item_num, 0) <= 1)
+												if (this.get_have_item_num(app, app.use_item_num, 0) <= 1)
 												{
-													app.diaSubStr = string.Format("{0}: used up.", this.e_item_nam_tbl[(int)app.use_item_num]);
+													app.diaSubStr = string.Format("{0}: used up.", this.e_item_nam_tbl[app.use_item_num]);
 												}
 												base.dialog(app, "Abnormal states cleared.");
 											}
@@ -648,17 +648,17 @@ public partial class gameSystem
 											app.dialogFlg = 2;
 											if (gameSystem.japan)
 											{
-												if (this.get_have_item_num(app, (int)app.use_item_num, 0) <= 1)
+												if (this.get_have_item_num(app, app.use_item_num, 0) <= 1)
 												{
-													app.diaSubStr = string.Format("{0}を使い切りました｡", this.item_nam_tbl[(int)app.use_item_num]);
+													app.diaSubStr = string.Format("{0}を使い切りました｡", this.item_nam_tbl[app.use_item_num]);
 												}
 												base.dialog(app, "状態異常が回復しました。");
 											}
 											else
 											{
-												if (this.get_have_item_num(app, (int)app.use_item_num, 0) <= 1)
+												if (this.get_have_item_num(app, app.use_item_num, 0) <= 1)
 												{
-													app.diaSubStr = string.Format("{0}: used up.", this.e_item_nam_tbl[(int)app.use_item_num]);
+													app.diaSubStr = string.Format("{0}: used up.", this.e_item_nam_tbl[app.use_item_num]);
 												}
 												base.dialog(app, "Abnormal states cleared.");
 											}
@@ -779,7 +779,7 @@ public partial class gameSystem
 									{
 										// Effect 76 teaches the skill in column 1 of the item
 										// table. Flag bits at 602+chr*15 are 1-based (skillIdx+1).
-										int skillIdx = (int)this.item_dat_tbl[(int)app.have_item_list[app.itemIdx]][1];
+										int skillIdx = this.item_dat_tbl[app.have_item_list[app.itemIdx]][1];
 										if (base.sint_bit_get(app, app.scr_hensu, 602 + chr * KEY_DIR_1, KEY_DIR_1, skillIdx + 1) == 0)
 										{
 											int member = 0;
@@ -805,10 +805,10 @@ public partial class gameSystem
 												base.dialog(app, e_skill_name_tbl[skillIdx] + " acquired!");
 											}
 										}
-										else if ((int)app.scr_hensu[3050 + chr * 68 + skillIdx] + 1 < 99)
+										else if (app.scr_hensu[3050 + chr * 68 + skillIdx] + 1 < 99)
 										{
 											app.scr_hensu[3050 + chr * 68 + skillIdx] += 10;
-											if ((int)app.scr_hensu[3050 + chr * 68 + skillIdx] + 1 >= 99)
+											if (app.scr_hensu[3050 + chr * 68 + skillIdx] + 1 >= 99)
 											{
 												app.scr_hensu[3050 + chr * 68 + skillIdx] = 98;
 												app.scr_hensu[3322 + chr * 68 + skillIdx] = 0;
@@ -861,7 +861,7 @@ public partial class gameSystem
 												bool[] picked = new bool[4];
 												int totalGain = 0;
 												int canRaise = 0;
-												if (this.item_dat_tbl[(int)app.have_item_list[app.itemIdx]][1] == 0)
+												if (this.item_dat_tbl[app.have_item_list[app.itemIdx]][1] == 0)
 												{
 													amount = 2000;
 												}
@@ -920,9 +920,9 @@ public partial class gameSystem
 																	statValue = base.get_stat(app, chr, 2 + s, 2);
 																	if (statValue < maxValue)
 																	{
-																		base.stat_add_set(app, chr, 2 + s, (int)amount, 1);
+																		base.stat_add_set(app, chr, 2 + s, amount, 1);
 																		applied++;
-																		gains[2 + s] += (int)amount;
+																		gains[2 + s] += amount;
 																	}
 																}
 															}
@@ -930,7 +930,7 @@ public partial class gameSystem
 													}
 													else
 													{
-														if (this.item_dat_tbl[(int)app.have_item_list[app.itemIdx]][1] == 0)
+														if (this.item_dat_tbl[app.have_item_list[app.itemIdx]][1] == 0)
 														{
 															amount = 1000;
 														}
@@ -981,22 +981,22 @@ public partial class gameSystem
 														{
 															if (base.get_stat(app, chr, 0, 2) < 99999 && picked[0])
 															{
-																base.stat_add_set(app, chr, 0, (int)amount, 1);
+																base.stat_add_set(app, chr, 0, amount, 1);
 																applied++;
-																gains[0] += (int)amount;
+																gains[0] += amount;
 															}
 															if (base.get_stat(app, chr, 1, 2) < 9999 && picked[1])
 															{
-																base.stat_add_set(app, chr, 1, (int)amount / 5, 1);
+																base.stat_add_set(app, chr, 1, amount / 5, 1);
 																applied++;
-																gains[1] += (int)amount / 5;
+																gains[1] += amount / 5;
 															}
 														}
 													}
 													if (applied != 0)
 													{
 														usedCount++;
-														totalGain += (int)amount;
+														totalGain += amount;
 													}
 													else if (useCount > 1)
 													{
@@ -1183,7 +1183,7 @@ public partial class gameSystem
 													app.diaSubStr = subText;
 													// Stock left after this use = held count −
 													// usedCount. Zero or less means the item runs out.
-													if (this.get_have_item_num(app, (int)app.use_item_num, 0) - usedCount <= 0)
+													if (this.get_have_item_num(app, app.use_item_num, 0) - usedCount <= 0)
 													{
 														if (gameSystem.japan)
 														{
@@ -1191,20 +1191,20 @@ public partial class gameSystem
 															{
 																// When a sub line is already used, the "used up"
 																// notice goes into the second sub line slot instead.
-																app.dia_sub_str[0] = string.Format("{0}を使い切りました｡", this.item_nam_tbl[(int)app.use_item_num]);
+																app.dia_sub_str[0] = string.Format("{0}を使い切りました｡", this.item_nam_tbl[app.use_item_num]);
 															}
 															else
 															{
-																app.diaSubStr = string.Format("{0}を使い切りました｡", this.item_nam_tbl[(int)app.use_item_num]);
+																app.diaSubStr = string.Format("{0}を使い切りました｡", this.item_nam_tbl[app.use_item_num]);
 															}
 														}
 														else if (subText != string.Empty)
 														{
-															app.dia_sub_str[0] = string.Format("{0}: used up.", this.e_item_nam_tbl[(int)app.use_item_num]);
+															app.dia_sub_str[0] = string.Format("{0}: used up.", this.e_item_nam_tbl[app.use_item_num]);
 														}
 														else
 														{
-															app.diaSubStr = string.Format("{0}: used up.", this.e_item_nam_tbl[(int)app.use_item_num]);
+															app.diaSubStr = string.Format("{0}: used up.", this.e_item_nam_tbl[app.use_item_num]);
 														}
 													}
 													base.dialog(app, mainText);
@@ -1217,7 +1217,7 @@ public partial class gameSystem
 												// Effects 23 and 71 raise each eligible stat by the
 												// same fixed amount. totalGain records the per-stat
 												// amount, not the sum over stats.
-												if (this.item_dat_tbl[(int)app.have_item_list[app.itemIdx]][1] == 0)
+												if (this.item_dat_tbl[app.have_item_list[app.itemIdx]][1] == 0)
 												{
 													amount = 5;
 												}
@@ -1249,7 +1249,7 @@ public partial class gameSystem
 																statValue = base.get_stat(app, chr, 2 + s, 2);
 																if (statValue < maxValue)
 																{
-																	base.stat_add_set(app, chr, 2 + s, (int)amount, 1);
+																	base.stat_add_set(app, chr, 2 + s, amount, 1);
 																	applied++;
 																}
 															}
@@ -1257,7 +1257,7 @@ public partial class gameSystem
 													}
 													else
 													{
-														if (this.item_dat_tbl[(int)app.have_item_list[app.itemIdx]][1] == 0)
+														if (this.item_dat_tbl[app.have_item_list[app.itemIdx]][1] == 0)
 														{
 															amount = 10;
 														}
@@ -1286,12 +1286,12 @@ public partial class gameSystem
 														{
 															if (base.get_stat(app, chr, 0, 2) < 99999)
 															{
-																base.stat_add_set(app, chr, 0, (int)amount, 1);
+																base.stat_add_set(app, chr, 0, amount, 1);
 																applied++;
 															}
 															if (base.get_stat(app, chr, 1, 2) < 9999)
 															{
-																base.stat_add_set(app, chr, 1, (int)amount, 1);
+																base.stat_add_set(app, chr, 1, amount, 1);
 																applied++;
 															}
 														}
@@ -1299,7 +1299,7 @@ public partial class gameSystem
 													if (applied != 0)
 													{
 														usedCount++;
-														totalGain += (int)amount;
+														totalGain += amount;
 													}
 													else if (useCount > 1)
 													{
@@ -1362,9 +1362,9 @@ public partial class gameSystem
 														{
 															mainText = string.Format("最大ＨＰ、ＭＰが{0}増加しました。", base.get_str_large_num(app, totalGain, 1));
 														}
-														if (this.get_have_item_num(app, (int)app.use_item_num, 0) - usedCount <= 0)
+														if (this.get_have_item_num(app, app.use_item_num, 0) - usedCount <= 0)
 														{
-															app.diaSubStr = string.Format("{0}を使い切りました｡", this.item_nam_tbl[(int)app.use_item_num]);
+															app.diaSubStr = string.Format("{0}を使い切りました｡", this.item_nam_tbl[app.use_item_num]);
 														}
 													}
 													else
@@ -1377,9 +1377,9 @@ public partial class gameSystem
 														{
 															mainText = string.Format("Max HP & MP increased by {0}.", base.get_str_large_num(app, totalGain, 1));
 														}
-														if (this.get_have_item_num(app, (int)app.use_item_num, 0) - usedCount <= 0)
+														if (this.get_have_item_num(app, app.use_item_num, 0) - usedCount <= 0)
 														{
-															app.diaSubStr = string.Format("{0}: used up.", this.e_item_nam_tbl[(int)app.use_item_num]);
+															app.diaSubStr = string.Format("{0}: used up.", this.e_item_nam_tbl[app.use_item_num]);
 														}
 													}
 													base.dialog(app, mainText);
@@ -1417,7 +1417,7 @@ public partial class gameSystem
 													statValue = base.get_stat(app, chr, 0 + effect - 17, 2);
 													if (baseValue < maxValue && statValue < maxValue)
 													{
-														if (this.item_dat_tbl[(int)app.have_item_list[app.itemIdx]][1] == 0)
+														if (this.item_dat_tbl[app.have_item_list[app.itemIdx]][1] == 0)
 														{
 															amount = 1;
 															if (effect == 17)
@@ -1441,7 +1441,7 @@ public partial class gameSystem
 																amount = (short)(base.srnd(app) % 4u + 7u);
 															}
 														}
-														base.stat_add_set(app, chr, effect - 17, (int)amount, 1);
+														base.stat_add_set(app, chr, effect - 17, amount, 1);
 														app.cptDrw |= 2;
 														if (soundPlayed == 0)
 														{
@@ -1450,7 +1450,7 @@ public partial class gameSystem
 														}
 														effectSound = 1;
 														applied++;
-														totalGain += (int)amount;
+														totalGain += amount;
 													}
 													else
 													{
@@ -1503,17 +1503,17 @@ public partial class gameSystem
 													if (gameSystem.japan)
 													{
 														mainText = string.Format("{0}が{1}増加しました。", jpParamNames[effect - 17], base.get_str_large_num(app, totalGain, 1));
-														if (this.get_have_item_num(app, (int)app.use_item_num, 0) - usedCount <= 0)
+														if (this.get_have_item_num(app, app.use_item_num, 0) - usedCount <= 0)
 														{
-															app.diaSubStr = string.Format("{0}を使い切りました｡", this.item_nam_tbl[(int)app.use_item_num]);
+															app.diaSubStr = string.Format("{0}を使い切りました｡", this.item_nam_tbl[app.use_item_num]);
 														}
 													}
 													else
 													{
 														mainText = string.Format("{0} increased by {1}.", enParamNames[effect - 17], base.get_str_large_num(app, totalGain, 1));
-														if (this.get_have_item_num(app, (int)app.use_item_num, 0) - usedCount <= 0)
+														if (this.get_have_item_num(app, app.use_item_num, 0) - usedCount <= 0)
 														{
-															app.diaSubStr = string.Format("{0}: used up.", this.e_item_nam_tbl[(int)app.use_item_num]);
+															app.diaSubStr = string.Format("{0}: used up.", this.e_item_nam_tbl[app.use_item_num]);
 														}
 													}
 													base.dialog(app, mainText);
@@ -1547,7 +1547,7 @@ public partial class gameSystem
 										app.sftKeyChg = 0;
 										app.sftKeyChg2 = 0;
 										app.not_flip_cnt = 2;
-										if ((int)this.map_escape_tbl[(int)app.scr_hensu[260]][0] < 0)
+										if (this.map_escape_tbl[app.scr_hensu[260]][0] < 0)
 										{
 											if (app.scr_hensu[264] == 0)
 											{
@@ -1604,12 +1604,12 @@ public partial class gameSystem
 											for (int s = 0; s < useCount; s++)
 											{
 												applied = 0;
-												int maxValue = (int)app.scr_hensu[792 + chr];
-												if ((int)app.scr_hensu[800 + chr] < maxValue)
+												int maxValue = app.scr_hensu[792 + chr];
+												if (app.scr_hensu[800 + chr] < maxValue)
 												{
 													short gauge = gameSystem.item_skill_gage_add_tbl[effect - 66];
 													app.scr_hensu[800 + chr] += gauge;
-													if ((int)app.scr_hensu[800 + chr] > maxValue)
+													if (app.scr_hensu[800 + chr] > maxValue)
 													{
 														app.scr_hensu[800 + chr] = (short)maxValue;
 													}
@@ -1668,17 +1668,17 @@ public partial class gameSystem
 										// map's chest total minus the opened bits among the 16
 										// tracked chest slots that belong to this map.
 										int openedCount = 0;
-										int chestMax = this.map_item_max_get(app, (int)app.scr_hensu[260]);
+										int chestMax = this.map_item_max_get(app, app.scr_hensu[260]);
 										if (chestMax == 0)
 										{
 											app.scr_hensu[1093] = 10;
 										}
 										else
 										{
-											int openedBits = base.tbx_bit_data_get(app, (int)app.scr_hensu[299]);
+											int openedBits = base.tbx_bit_data_get(app, app.scr_hensu[299]);
 											for (int s = 0; s < 16; s++)
 											{
-												if ((int)app.tbox_map_idx_tbl[s] == (int)app.scr_hensu[260] && (openedBits & 1 << (s & 31)) != 0)
+												if (app.tbox_map_idx_tbl[s] == app.scr_hensu[260] && (openedBits & 1 << (s & 31)) != 0)
 												{
 													openedCount++;
 												}
@@ -1732,7 +1732,7 @@ public partial class gameSystem
 												}
 												else if (chestMsg == 4)
 												{
-													base.dialog(app, string.Format("ここには､開けていない宝箱が{0}個あります！", (int)app.code_put_work[0]));
+													base.dialog(app, string.Format("ここには､開けていない宝箱が{0}個あります！", app.code_put_work[0]));
 												}
 											}
 											else if (chestMsg == 0)
@@ -1745,7 +1745,7 @@ public partial class gameSystem
 											}
 											else if (chestMsg == 4)
 											{
-												base.dialog(app, string.Format("There are {0} unopened treasure chest(s) here!", (int)app.code_put_work[0]));
+												base.dialog(app, string.Format("There are {0} unopened treasure chest(s) here!", app.code_put_work[0]));
 											}
 											this.analytics_send_idx(app, 25u, 1L);
 										}
@@ -1780,9 +1780,9 @@ public partial class gameSystem
 											app.genCnt = 0;
 											for (int s = 0; s < gameSystem.pre_item_para_chg_tbl.GetLength(0); s++)
 											{
-												if ((int)gameSystem.pre_item_para_chg_tbl[s, 0] == (int)app.have_item_list[app.itemIdx])
+												if (gameSystem.pre_item_para_chg_tbl[s, 0] == app.have_item_list[app.itemIdx])
 												{
-													app.selOpt = (int)gameSystem.pre_item_para_chg_tbl[s, chr];
+													app.selOpt = gameSystem.pre_item_para_chg_tbl[s, chr];
 													app.selOptSta = s;
 													break;
 												}
@@ -1845,9 +1845,9 @@ public partial class gameSystem
 									{
 										app.item_chk_cnt = usedCount;
 									}
-									this.item_chk(app, (int)app.have_item_list[app.itemIdx], 0);
+									this.item_chk(app, app.have_item_list[app.itemIdx], 0);
 									this.item_reset(app, 4, 2, 1);
-									if (this.get_have_item_num(app, (int)app.use_item_num, 0) == 0)
+									if (this.get_have_item_num(app, app.use_item_num, 0) == 0)
 									{
 										// Auto-return after the last copy only starts when no
 										// dialog is open and the menu is still up. Effects that
@@ -1920,21 +1920,21 @@ public partial class gameSystem
 						this.snd_req_sub(app, 8u, 1u);
 						// Left and right (192) toggle max_use_mode between 0 and 1 while the
 						// max-use popup (flag 2) is open.
-						app.max_use_mode = (sbyte)((int)(app.max_use_mode + 1) & 1);
+						app.max_use_mode = (sbyte)((app.max_use_mode + 1) & 1);
 					}
 					else
 					{
-						int prevSel = (int)app.selUse;
+						int prevSel = app.selUse;
 						if (app.max_use_flg != 2)
 						{
 							app.selUse = base.sel_ctrl(app);
 						}
-						if (prevSel == (int)app.selUse && app.max_use_flg >= 1 && (app.joyTrg & 9L) != 0L)
+						if (prevSel == app.selUse && app.max_use_flg >= 1 && (app.joyTrg & 9L) != 0L)
 						{
 							this.snd_req_sub(app, 8u, 1u);
 							// Pressing the same slot again toggles max_use_flg between 1 and 2
 							// (~1&3 = 2, ~2&3 = 1), opening or closing the max-use popup.
-							app.max_use_flg = (sbyte)((int)(~app.max_use_flg) & 3);
+							app.max_use_flg = (sbyte)((~app.max_use_flg) & 3);
 						}
 					}
 				}
@@ -1963,7 +1963,7 @@ public partial class gameSystem
 						app.item_use_mode = 0;
 						app.mnuFlg &= -8193;
 						this.efe_all_reset(0, 0);
-						this.sel_ctrl_init(app, 1, app.selGrp, (int)app.use_zoku_max);
+						this.sel_ctrl_init(app, 1, app.selGrp, app.use_zoku_max);
 						if (app.selMnu != 2)
 						{
 							app.show_chr_sel = 1;
@@ -1982,7 +1982,7 @@ public partial class gameSystem
 							app.selUse = sc_key_idx;
 							if (app.item_use_mode == 5)
 							{
-								this.sel_ctrl_sub_init(app, 1, app.selUse, (int)app.player_max, 1, 1);
+								this.sel_ctrl_sub_init(app, 1, app.selUse, app.player_max, 1, 1);
 								keyAction = 1;
 							}
 							else
@@ -2007,14 +2007,14 @@ public partial class gameSystem
 								int curedKind = 0;
 								app.joy_wait = 3L;
 								int keepOpen = 0;
-								int skillId = (int)app.have_item_list[app.itemIdx];
-								int skillType = (int)this.skill_data_tbl[skillId][2];
-								int effect1 = (int)this.skill_data_tbl[skillId][8];
-								int effect2 = (int)this.skill_data_tbl[skillId][9];
+								int skillId = app.have_item_list[app.itemIdx];
+								int skillType = this.skill_data_tbl[skillId][2];
+								int effect1 = this.skill_data_tbl[skillId][8];
+								int effect2 = this.skill_data_tbl[skillId][9];
 								// SP cost and heal amount are worked out once from the caster
 								// (use_item_chr) before any target is touched.
-								spCost = ace_shouhi_sp_get(app, this.btl_narabi_idx_get(app, (int)app.use_item_chr), (int)this.skill_data_tbl[skillId][0], skillId);
-								int healValue = heel_hp_damage_get(app, app.scr_hensu[498 + (int)app.use_item_chr] + app.scr_hensu[586 + (int)app.use_item_chr] + app.scr_hensu[960 + (int)app.use_item_chr], skillId, this.btl_narabi_idx_get(app, (int)app.use_item_chr));
+								spCost = ace_shouhi_sp_get(app, this.btl_narabi_idx_get(app, app.use_item_chr), this.skill_data_tbl[skillId][0], skillId);
+								int healValue = heel_hp_damage_get(app, app.scr_hensu[498 + app.use_item_chr] + app.scr_hensu[586 + app.use_item_chr] + app.scr_hensu[960 + app.use_item_chr], skillId, this.btl_narabi_idx_get(app, app.use_item_chr));
 								int first;
 								int last;
 								// Heal and cure skills use the target range; column 3 being 0
@@ -2024,13 +2024,13 @@ public partial class gameSystem
 								{
 									if (this.skill_data_tbl[skillId][3] == 0)
 									{
-										first = (int)app.selUse;
+										first = app.selUse;
 										last = first + 1;
 									}
 									else
 									{
 										first = 0;
-										last = (int)app.player_max;
+										last = app.player_max;
 									}
 								}
 								else
@@ -2042,7 +2042,7 @@ public partial class gameSystem
 								int chr = 0;
 								for (int idx = first; idx < last; idx++)
 								{
-									chr = (int)app.scr_hensu[269 + idx];
+									chr = app.scr_hensu[269 + idx];
 									if (effect1 == 6 || effect2 == 6)
 									{
 										// A cure of effect 6 removes only one ailment per target,
@@ -2122,7 +2122,7 @@ public partial class gameSystem
 										// (show_chr), not from use_item_chr, before the frame
 										// returns early.
 										app.scr_hensu[410 + app.scr_hensu[269 + app.show_chr]] -= (short)spCost;
-										this.bskill_exp_add(app, this.btl_narabi_idx_get(app, (int)app.use_item_chr), skillId);
+										this.bskill_exp_add(app, this.btl_narabi_idx_get(app, app.use_item_chr), skillId);
 										this.Update_Counter(app, 1101, 1);
 										this.kill_menu_ret_all(app);
 										this.menu_bup_img_delete(app);
@@ -2140,7 +2140,7 @@ public partial class gameSystem
 										// For example 30% of 5000 gives 1500.
 										if (this.skill_data_tbl[skillId][8] == 59)
 										{
-											healValue = maxValue * (int)this.skill_data_tbl[skillId][7] / 100;
+											healValue = maxValue * this.skill_data_tbl[skillId][7] / 100;
 										}
 										if (base.sint_get2(app, app.scr_hensu, 394 + chr, 1115 + chr) < maxValue)
 										{
@@ -2184,10 +2184,10 @@ public partial class gameSystem
 									this.Update_Counter(app, 1101, 1);
 									app.use_item_wait_cnt = 0;
 									app.scr_hensu[410 + app.scr_hensu[269 + app.show_chr]] -= (short)spCost;
-									this.bskill_exp_add(app, this.btl_narabi_idx_get(app, (int)app.use_item_chr), skillId);
+									this.bskill_exp_add(app, this.btl_narabi_idx_get(app, app.use_item_chr), skillId);
 									// When remaining SP can no longer pay for another cast, return
 									// to the skill list after the wait.
-									if ((int)app.scr_hensu[410 + app.scr_hensu[269 + app.show_chr]] < spCost && keepOpen == 0 && app.mnuFlg != 0 && app.dialogFlg == 0)
+									if (app.scr_hensu[410 + app.scr_hensu[269 + app.show_chr]] < spCost && keepOpen == 0 && app.mnuFlg != 0 && app.dialogFlg == 0)
 									{
 										app.use_item_wait_cnt = 6;
 									}
@@ -2204,7 +2204,7 @@ public partial class gameSystem
 							app.mnuFlg &= -8193;
 							app.item_use_mode = 0;
 							this.efe_all_reset(0, 0);
-							this.sel_ctrl_init(app, 1, app.selGrp, (int)app.use_zoku_max);
+							this.sel_ctrl_init(app, 1, app.selGrp, app.use_zoku_max);
 							if (app.selMnu != 2)
 							{
 								app.show_chr_sel = 1;
@@ -2377,7 +2377,7 @@ public partial class gameSystem
 					if ((app.joyTrg & 1032192L) != 0L)
 					{
 						int sc_key_idx = gameSystem.get_sc_key_idx(app.joyTrg & 1032192L);
-						if ((int)app.show_chr != sc_key_idx)
+						if (app.show_chr != sc_key_idx)
 						{
 							app.show_chr = (sbyte)sc_key_idx;
 							if (gameSystem.touch_mode == 0)
@@ -2439,23 +2439,23 @@ public partial class gameSystem
 							if (app.player_max > 1 && app.btl_jump == 0)
 							{
 								this.snd_req_sub(app, 9u, 1u);
-								int firstChr = (int)app.scr_hensu[269];
+								int firstChr = app.scr_hensu[269];
 								int idx;
 								// Rotate the party so the leader moves to the end: [a,b,c] becomes
 								// [b,c,a]. The leader's sprite is refreshed afterwards.
-								for (idx = 0; idx < (int)(app.player_max - 1); idx++)
+								for (idx = 0; idx < (app.player_max - 1); idx++)
 								{
 									app.scr_hensu[269 + idx] = app.scr_hensu[269 + idx + 1];
 								}
 								app.scr_hensu[269 + idx] = (short)firstChr;
-								app.image_ptn[1] = base.get_ply_ptn(app, (int)app.scr_hensu[269]);
+								app.image_ptn[1] = base.get_ply_ptn(app, app.scr_hensu[269]);
 							}
 						}
 						else
 						{
 							// Entry 11 is locked by crack_flg, any entry by main_menu_lock_chk,
 							// and entry 4 by flag 100.
-							if ((app.selMnu == 11 && this.shared_data.crack_flg != 0) || (this.main_menu_lock_chk(app, (int)app.selMnu) == 0 || (app.selMnu == 4 && app.scr_flg[100] != 0)))
+							if ((app.selMnu == 11 && this.shared_data.crack_flg != 0) || (this.main_menu_lock_chk(app, app.selMnu) == 0 || (app.selMnu == 4 && app.scr_flg[100] != 0)))
 							{
 								locked = true;
 							}
@@ -2483,7 +2483,7 @@ public partial class gameSystem
 								{
 									app.cptDrw |= 2;
 								}
-								initFuncs[(int)app.selMnu](app);
+								initFuncs[app.selMnu](app);
 							}
 						}
 					}
@@ -2491,7 +2491,7 @@ public partial class gameSystem
 					{
 						this.snd_req_sub(app, 9u, 1u);
 						app.mnuFlg |= 18;
-						initFuncs[(int)app.selMnu](app);
+						initFuncs[app.selMnu](app);
 					}
 				}
 			}
@@ -2539,7 +2539,7 @@ public partial class gameSystem
 				}
 				else
 				{
-					int prevMnu = (int)app.selMnu;
+					int prevMnu = app.selMnu;
 					app.selMnu = base.sel_ctrl(app);
 					// Entries are laid out in rows of 6. Left from the first row focuses the
 					// leader-rotate button, and right from the second row focuses either it or,

@@ -658,7 +658,7 @@ public partial class gameSystem
         app.shop_all_price = 0 ;
         app.sub_cock_draw_cancel_flg = 1 ;
         drag_button_init( 0 , 1 , 416 , 122
-            , app.have_item_list_max , 4 , 1 , (int)app.itemIdxSta ) ;
+            , app.have_item_list_max , 4 , 1 , app.itemIdxSta ) ;
         add_menu( new Delegate(menu_nurture_ctrl) ,
                   new Delegate(menu_nurture_draw) ,
                   new Delegate( menu_nurture_ret ) ) ;
@@ -738,7 +738,7 @@ public partial class gameSystem
                         // per-item counts gathered in shop_price_list.
                         for( int i = 0 ; i < app.have_item_list_max ; i++ ) {
                           if( app.shop_price_list[i] > 0 ) {
-                            app.item_chk_cnt = (int)app.shop_price_list[i] ;
+                            app.item_chk_cnt = app.shop_price_list[i] ;
                             Update_Counter( app , 1038 , app.item_chk_cnt ) ;
                             item_chk( app , app.have_item_list[i] , 0 ) ;
                           }
@@ -760,7 +760,7 @@ public partial class gameSystem
                         if( app.itemIdx >= app.have_item_list_max ) 
                             app.itemIdx = app.have_item_list_max - 1 ;
                         drag_button_init( 0 , 1 , 416 , 122
-                            , app.have_item_list_max , 4 , 1 , (int)app.itemIdxSta ) ;
+                            , app.have_item_list_max , 4 , 1 , app.itemIdxSta ) ;
                     }
                 } else if((app.joyCnt & 0xC0L) != 0 ){
                     snd_req_sub( app , 22 , 1 ) ;
@@ -847,19 +847,19 @@ public partial class gameSystem
                     }
                   } else {
                   if( sel_ctrl_flg == 0 ) {
-                    idx     = (int)app.itemIdx ;
-                    idx_sta = (int)app.itemIdxSta ;
+                    idx     = app.itemIdx ;
+                    idx_sta = app.itemIdxSta ;
                     if( (app.joy & _KEY_DIR_ANA_ALL3) != 0 &&
                         drag_button_stat_chk( 0 ) == 0 ) {
                         // The cursor keeps its row on screen while analog input scrolls the list.
-                        up      = (int)(app.itemIdx-app.itemIdxSta) ;
+                        up      = (app.itemIdx-app.itemIdxSta) ;
                         analog_item_start_idx_move( app , 2 , 162 , 322 , 122 
                                       , 0 , app.have_item_list_max , 4 , 1 , ref app.itemIdxSta ) ;
                         app.itemIdx     = app.itemIdxSta + up ;
-                        drag_button_idx_chk( 0 , (int)app.itemIdxSta ) ;
+                        drag_button_idx_chk( 0 , app.itemIdxSta ) ;
                     } else {
                     app.itemIdx = item_list_ctrl( app , 
-                                (int)app.itemIdx , (int)app.itemIdxSta 
+                                app.itemIdx , app.itemIdxSta 
                                 , 0 , 4 , 0 ) ;
                     }
                     // Any cursor move or confirm hands focus back to the list. genCnt 2 (lock
@@ -877,18 +877,18 @@ public partial class gameSystem
                 if(app.have_item_list_max > 0 ) {
                   if( (app.joy & _KEY_DIR_ANA_ALL3) != 0 &&
                       drag_button_stat_chk( 0 ) == 0 ) {
-                        up      = app.itemIdx - (int)app.itemIdxSta ;
+                        up      = app.itemIdx - app.itemIdxSta ;
                         analog_item_start_idx_move( app , 2 , 162 , 322 , 122 
                                       , 0 , app.have_item_list_max , 4 , 1 , ref app.itemIdxSta ) ;
                         app.itemIdx     = app.itemIdxSta + up ;
-                        drag_button_idx_chk( 0 , (int)app.itemIdxSta ) ;
+                        drag_button_idx_chk( 0 , app.itemIdxSta ) ;
                   } else {
                     int cnl_sel = 0 ;
                     if( ( app.joyTrg & _KEY_DIR_SELECT ) != 0 ) cnl_sel = 1 ;
                     idx     = app.itemIdx ;
-                    idx_sta = (int)app.itemIdxSta ;
+                    idx_sta = app.itemIdxSta ;
                     app.itemIdx = item_list_ctrl( app , 
-                                (int)app.itemIdx , (int)app.itemIdxSta 
+                                app.itemIdx , app.itemIdxSta 
                                 , 0 , 4 , 0 ) ;
                     if( app.genCnt == 2 && (app.joyTrg & _KEY_DIR_SELECT) != 0 ) {
                         snd_req_sub( app , 23 , 1 ) ;
@@ -960,7 +960,7 @@ public partial class gameSystem
                         }
                     } else {
                         item_csr_ctrl( app , 4 , app.have_item_list_max , 1 ) ;
-                        drag_button_idx_chk( 0 , (int)app.itemIdxSta ) ;
+                        drag_button_idx_chk( 0 , app.itemIdxSta ) ;
                     }
                     // Once nothing is chosen, the auto-use button goes back to its fill state.
                     if( app.selUse == 1 && app.shop_all_price == 0 ) {

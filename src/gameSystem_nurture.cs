@@ -268,11 +268,11 @@ public partial class gameSystem
 			// Zero changes nothing.
 			if (add > 0)
 			{
-				app.nurture_add[(int)this.nurture_add_tbl[item_no][num]] += this.nurture_add_tbl[item_no][num + 1];
+				app.nurture_add[this.nurture_add_tbl[item_no][num]] += this.nurture_add_tbl[item_no][num + 1];
 			}
 			else if (add < 0)
 			{
-				app.nurture_add[(int)this.nurture_add_tbl[item_no][num]] -= this.nurture_add_tbl[item_no][num + 1];
+				app.nurture_add[this.nurture_add_tbl[item_no][num]] -= this.nurture_add_tbl[item_no][num + 1];
 			}
 			num += 2;
 		}
@@ -308,15 +308,15 @@ public partial class gameSystem
 			{
 				if (num > 0)
 				{
-					array[(int)this.nurture_add_tbl[item_no][i]] += this.nurture_add_tbl[item_no][i + 1];
+					array[this.nurture_add_tbl[item_no][i]] += this.nurture_add_tbl[item_no][i + 1];
 				}
 				else if (num < 0)
 				{
-					array[(int)this.nurture_add_tbl[item_no][i]] -= this.nurture_add_tbl[item_no][i + 1];
+					array[this.nurture_add_tbl[item_no][i]] -= this.nurture_add_tbl[item_no][i + 1];
 				}
 				// array3 marks which stats this gem touches. num2 counts the pairs, so a stat
 				// listed twice is counted twice but can only be subtracted once.
-				array3[(int)this.nurture_add_tbl[item_no][i]] = 1;
+				array3[this.nurture_add_tbl[item_no][i]] = 1;
 				num2++;
 			}
 			for (int i = 0; i < 6; i++)
@@ -364,16 +364,16 @@ public partial class gameSystem
 		while (num3 < app.have_item_list_max)
 		{
 			app.shop_price_list[num3] = 0;
-			int num4 = (int)app.have_item_list[num3] - 230;
+			int num4 = app.have_item_list[num3] - 230;
 			if (mode < 6)
 			{
 				int num5 = 0;
 				while (num5 < this.nurture_add_tbl[num4].Length)
 				{
-					if (array[mode] == (int)this.nurture_add_tbl[num4][num5])
+					if (array[mode] == this.nurture_add_tbl[num4][num5])
 					{
 						array2[num2] = num3;
-						array3[num2] = (int)this.nurture_add_tbl[num4][num5 + 1];
+						array3[num2] = this.nurture_add_tbl[num4][num5 + 1];
 						num2++;
 					}
 					num5 += 2;
@@ -388,21 +388,21 @@ public partial class gameSystem
 		num = 0;
 		while (num < num2)
 		{
-			int num5 = this.get_have_item_num(app, (int)app.have_item_list[array2[num]], 1);
+			int num5 = this.get_have_item_num(app, app.have_item_list[array2[num]], 1);
 			int num6 = 0;
 			// Stops at count minus 1, so one of each gem is always left unused. The loop also
 			// stops at the first gem that is no longer usable, so it does not push a stat past its
 			// cap.
 			while (num6 < num5 - 1)
 			{
-				if (this.chk_nurture_add(app, (int)app.have_item_list[array2[num]], 1) == 0)
+				if (this.chk_nurture_add(app, app.have_item_list[array2[num]], 1) == 0)
 				{
 					// shop_price_list holds the per-item count queued on this screen, and
 					// shop_all_price holds the total. The Confirm button is greyed out while that
 					// total is zero.
 					app.shop_price_list[array2[num]]++;
 					app.shop_all_price++;
-					this.nurture_work_add(app, (int)app.have_item_list[array2[num]], 1);
+					this.nurture_work_add(app, app.have_item_list[array2[num]], 1);
 				}
 				else
 				{
@@ -458,7 +458,7 @@ public partial class gameSystem
 			// Clip region height covers num10/x_line rows minus the gap under the last row.
 			// Drawing coordinates are then made relative to this origin, which is why x and y are
 			// adjusted after it.
-			this.g2d_req_init(this.layer_zoom[this.cam_layer], (float)(num8 - num2 + this.screen_ofx), (float)(num9 - this.screen_ofy), (float)(num12 * x_line + num2), (float)(wht * num10 / x_line - (wht - ht)), (float)((num12 * x_line + num2) / 2), (float)((wht * num10 / x_line - (wht - ht)) / 2));
+			this.g2d_req_init(this.layer_zoom[this.cam_layer], (num8 - num2 + this.screen_ofx), (num9 - this.screen_ofy), (num12 * x_line + num2), (wht * num10 / x_line - (wht - ht)), ((num12 * x_line + num2) / 2), ((wht * num10 / x_line - (wht - ht)) / 2));
 			this.clip_enable_flg = false;
 			x -= num8 - num2 + this.screen_ofx;
 			y -= num9 + this.screen_ofy;
@@ -499,7 +499,7 @@ public partial class gameSystem
 					{
 						// A row is dimmed when no further unit is left beyond those already
 						// queued, or when the gem can no longer be used.
-						if (this.get_have_item_num(app, (int)list[num13], 1) - (app.shop_price_list[num13] + 1) < 0 || this.chk_nurture_add(app, (int)list[num13], 1) != 0)
+						if (this.get_have_item_num(app, list[num13], 1) - (app.shop_price_list[num13] + 1) < 0 || this.chk_nurture_add(app, list[num13], 1) != 0)
 						{
 							num15 = KEY_DIR_ANA_ALL;
 							this.__setColor(app, 11842740);
@@ -510,7 +510,7 @@ public partial class gameSystem
 						// num4 is a bitmask: bit 1 is the minus arrow and bit 2 is the plus arrow.
 						// Both are hidden when the gem is unusable and none are queued.
 						num4 = 3;
-						if (this.chk_nurture_add(app, (int)list[num13], 1) != 0 && app.shop_price_list[num13] == 0)
+						if (this.chk_nurture_add(app, list[num13], 1) != 0 && app.shop_price_list[num13] == 0)
 						{
 							num4 = 0;
 						}
@@ -535,10 +535,10 @@ public partial class gameSystem
 				}
 				if (draw_type == 0)
 				{
-					this.drawString_sub(app, draw_str_tbl[(int)list[num13] * 3], num8 + KEY_DIR_10, num9 + 14, 8);
-					this.drawString_sub(app, draw_str_tbl[(int)list[num13] * 3 + 2], num8 + KEY_DIR_10, num9 + KEY_DIR_ANA_ALL, 8);
+					this.drawString_sub(app, draw_str_tbl[list[num13] * 3], num8 + KEY_DIR_10, num9 + 14, 8);
+					this.drawString_sub(app, draw_str_tbl[list[num13] * 3 + 2], num8 + KEY_DIR_10, num9 + KEY_DIR_ANA_ALL, 8);
 					this.__setColor(app, 16777215);
-					this.drawString_sub(app, draw_str_tbl[(int)list[num13] * 3 + 1], num8 + KEY_DIR_10 + 400, num9 + 14, 9);
+					this.drawString_sub(app, draw_str_tbl[list[num13] * 3 + 1], num8 + KEY_DIR_10 + 400, num9 + 14, 9);
 				}
 				else if (draw_type == 9)
 				{
@@ -565,7 +565,7 @@ public partial class gameSystem
 					{
 						// Negative codes below -1 are headers: -2 maps to zukan_kasira_str[0], -3
 						// to [1], and so on.
-						topText = string.Format("【{0}】", this.zukan_kasira_str[(int)list[num13] * -1 - 2]);
+						topText = string.Format("【{0}】", this.zukan_kasira_str[list[num13] * -1 - 2]);
 						this.drawString_sub(app, topText, x + KEY_DIR_17, num9 + KEY_DIR_3 + 4, 8);
 					}
 					if ((style & 16384) != 0)
@@ -579,23 +579,23 @@ public partial class gameSystem
 				}
 				else if (draw_type == 10)
 				{
-					image_id = this.get_item_icon((int)list[num13]);
+					image_id = this.get_item_icon(list[num13]);
 					if (image_id >= 0)
 					{
 						this.draw_ptn_sub2(app, image_id, num8 + KEY_DIR_2, num9 + 5, KEY_DIR_ANA_ALL, KEY_DIR_ANA_ALL, 0, 100, num15, 0, 0, 0, 0, 0, 0);
 					}
-					this.drawString_sub(app, draw_str_tbl[(int)list[num13]], num8 + USER_KEY_BUTTON_MAX, num9 + 10, num3);
+					this.drawString_sub(app, draw_str_tbl[list[num13]], num8 + USER_KEY_BUTTON_MAX, num9 + 10, num3);
 					// Shows the count left after the queued units are taken off.
-					this.draw_kazu_str_sub(app, this.get_have_item_num(app, (int)list[num13], 1) - app.shop_price_list[num13], 1, num8 + USER_KEY_BUTTON_MAX + 300, num9 + 10, 1, 8, -1);
+					this.draw_kazu_str_sub(app, this.get_have_item_num(app, list[num13], 1) - app.shop_price_list[num13], 1, num8 + USER_KEY_BUTTON_MAX + 300, num9 + 10, 1, 8, -1);
 					if (japan)
 					{
-						this.drawString_sub(app, this.ace_add_setumei_tbl[(int)list[num13] - 230], num8 + 208, num9 + KEY_DIR_26, 9);
+						this.drawString_sub(app, this.ace_add_setumei_tbl[list[num13] - 230], num8 + 208, num9 + KEY_DIR_26, 9);
 					}
 					else
 					{
-						this.drawString_sub(app, this.e_ace_add_setumei_tbl[(int)list[num13] - 230], num8 + 208, num9 + KEY_DIR_26, 9);
+						this.drawString_sub(app, this.e_ace_add_setumei_tbl[list[num13] - 230], num8 + 208, num9 + KEY_DIR_26, 9);
 					}
-					this.draw_kazu_str_sub(app, (int)app.shop_price_list[num13], 1, num8 + 212, num9 + 79, 1, 8, -1);
+					this.draw_kazu_str_sub(app, app.shop_price_list[num13], 1, num8 + 212, num9 + 79, 1, 8, -1);
 					// Lock state for this gem is read from scr_hensu at 3622 + (item - 230), the
 					// same flag that chk_nurture_add tests.
 					if (app.scr_hensu[3622 + list[num13] - 230] == 0)
@@ -768,7 +768,7 @@ public partial class gameSystem
 		if (app.list_camera_cancel == 0)
 		{
 			this.req_flush(1);
-			this.g2d_req_init(this.layer_zoom[this.cam_layer], (float)(num2 + this.screen_ofx), (float)(num3 + 1 - this.screen_ofy), (float)this.dram_roll_width[drag_id], (float)(this.dram_roll_height[drag_id] - 2), (float)(this.dram_roll_width[drag_id] / 2), (float)((this.dram_roll_height[drag_id] - 2) / 2));
+			this.g2d_req_init(this.layer_zoom[this.cam_layer], (num2 + this.screen_ofx), (num3 + 1 - this.screen_ofy), this.dram_roll_width[drag_id], (this.dram_roll_height[drag_id] - 2), (this.dram_roll_width[drag_id] / 2), ((this.dram_roll_height[drag_id] - 2) / 2));
 			this.clip_enable_flg = false;
 			x -= num2 + this.screen_ofx;
 			y -= num3 + 1 + this.screen_ofy;
@@ -817,11 +817,11 @@ public partial class gameSystem
 				}
 				if (japan)
 				{
-					this.drawString_sub(app, "" + this.title_str_tbl[(int)code[num14]], x + this.dram_roll_width[drag_id] / 2, num11 + this.drag_btn_height[drag_id] / 2 - KEY_DIR_SC_DN, num4);
+					this.drawString_sub(app, "" + this.title_str_tbl[code[num14]], x + this.dram_roll_width[drag_id] / 2, num11 + this.drag_btn_height[drag_id] / 2 - KEY_DIR_SC_DN, num4);
 				}
 				else
 				{
-					this.drawString_sub(app, "" + this.e_title_str_tbl[(int)code[num14]], x + this.dram_roll_width[drag_id] / 2, num11 + this.drag_btn_height[drag_id] / 2 - KEY_DIR_SC_DN, num4);
+					this.drawString_sub(app, "" + this.e_title_str_tbl[code[num14]], x + this.dram_roll_width[drag_id] / 2, num11 + this.drag_btn_height[drag_id] / 2 - KEY_DIR_SC_DN, num4);
 				}
 			}
 			else if (draw_type == 2)
@@ -831,8 +831,8 @@ public partial class gameSystem
 					this.__setColor(app, 9737364);
 					num15 = KEY_DIR_ANA_ALL;
 				}
-				topText = strs[(int)code[num14]];
-				image_id = icons[(int)code[num14]];
+				topText = strs[code[num14]];
+				image_id = icons[code[num14]];
 				this.drawString_sub(app, "" + topText, x + this.dram_roll_width[drag_id] / 2, num11 + this.drag_btn_height[drag_id] / 2 - KEY_DIR_SC_DN, num4);
 				this.draw_ptn_sub2(app, image_id, x + KEY_DIR_16 - 5, num11 + 5, 100, 100, 0, 100, num15, 0, 0, 0, 0, 0, 0);
 			}

@@ -90,7 +90,7 @@ public partial class gameSystem {
 				}
 				__setColor(app, 16776960);
 			}
-			draw_win_cur_area(app, KEY_DIR_11, 87 + idx * 92, 280, 86, flag, frame, 100, (long)(14 + idx));
+			draw_win_cur_area(app, KEY_DIR_11, 87 + idx * 92, 280, 86, flag, frame, 100, (14 + idx));
 			if (idx == 0) {
 				if (japan) {
 					drawString_sub(app, "一括設定", KEY_DIR_31, 101 + idx * 92, 8);
@@ -458,9 +458,9 @@ public partial class gameSystem {
 			if ((idx != 4)||(app.sys_save[133 + chr] != 0)) {
 				// Touch keys are registered only while no confirm dialog or message is open; key 0
 				// is passed otherwise.
-				draw_win_cur_area(app, x, y, w, h, flag, frame, 100, (long)(((app.mnuFlg & 655360) == 0)&&(app.dialogFlg == 0) ? (14 + idx) : 0));
+				draw_win_cur_area(app, x, y, w, h, flag, frame, 100, (((app.mnuFlg & 655360) == 0)&&(app.dialogFlg == 0) ? (14 + idx) : 0));
 			} else {
-				draw_win_cur_area(app, x, y, w, h, flag, 6, 100, (long)(((app.mnuFlg & 655360) == 0)&&(app.dialogFlg == 0) ? (14 + idx) : 0));
+				draw_win_cur_area(app, x, y, w, h, flag, 6, 100, (((app.mnuFlg & 655360) == 0)&&(app.dialogFlg == 0) ? (14 + idx) : 0));
 				if ((idx == app.selEqu)&&(app.selOptSta != 0)) {
 					__setColor(app, 16776960);
 					setHutiColor(app, 0);
@@ -566,7 +566,7 @@ public partial class gameSystem {
 				frame = 4;
 				__setColor(app, 16776960);
 			}
-			draw_win_cur_area(app, 58 + idx * 209, 424, 190, 82, flag, frame, 100, (long)(((app.mnuFlg & 655360) == 0)&&(app.dialogFlg == 0) ? (KEY_DIR_5 + idx) : 0));
+			draw_win_cur_area(app, 58 + idx * 209, 424, 190, 82, flag, frame, 100, (((app.mnuFlg & 655360) == 0)&&(app.dialogFlg == 0) ? (KEY_DIR_5 + idx) : 0));
 			if (idx == 0) {
 				drawString_sub(app, get_chr_name(app, app.scr_hensu[269 + app.show_chr]), 153 + idx * 209, 437, 9);
 			} else if (japan) {
