@@ -306,7 +306,7 @@ public partial class gameSystem
 			// The preset is applied only when the type changes, so calling again with the same
 			// type keeps any camera movement made since.
 			float	b	;if( app.btl_gcam_type != type ){
-	b = ( float )( 0 )
+	b = ( 0 )
 	;float	bb	=	b	;float	cc	=	bb	;float	aa	=	cc	;
 	_cam.x = btl_cam_dat[type,0] + aa
 	;_cam.y = btl_cam_dat[type,1] + cc
@@ -389,7 +389,7 @@ public partial class gameSystem
 	;app.btl_chr_color_req[a, 3] = ( short )( b )
 	;app.btl_chr_color_req[a, 4] = ( short )( time )
 	;app.btl_chr_color_req[a, 5] = ( short )( wait )
-	;app.btl_chr_color_req[a, 6] = ( short )( 0 )
+	;app.btl_chr_color_req[a, 6] = ( 0 )
 	;break
 	;}
 	}
@@ -439,7 +439,7 @@ public partial class gameSystem
 	;app.btl_chr_alpha_req[a, 1] = ( short )( alpha )
 	;app.btl_chr_alpha_req[a, 2] = ( short )( time )
 	;app.btl_chr_alpha_req[a, 3] = ( short )( wait )
-	;app.btl_chr_alpha_req[a, 4] = ( short )( 0 )
+	;app.btl_chr_alpha_req[a, 4] = ( 0 )
 	;break
 	;}
 	}
@@ -454,17 +454,17 @@ public partial class gameSystem
 	// last frame, so the fade stays linear. For example, 100 to 0 over 10 frames at step 3 gives b
 	// = -30 and aa = 0.70. Integer division truncates toward zero.
 	b = (app.btl_chr_alpha_req[a, 1] - app.btl_chr_alpha[c]) * app.btl_chr_alpha_req[a, 4] / app.btl_chr_alpha_req[a, 2]
-	;aa = ( float )( ( app.btl_chr_alpha[c] + b ) ) / 100.0f
+	;aa = ( ( app.btl_chr_alpha[c] + b ) ) / 100.0f
 	;}
 	else{
 	// Indices at or past btl_chr_max have no stored alpha, so the fade starts from 100.
 	b = (app.btl_chr_alpha_req[a, 1] - (100)) * app.btl_chr_alpha_req[a, 4] / app.btl_chr_alpha_req[a, 2]
-	;aa = ( float )( ( (100) + b ) ) / 100.0f
+	;aa = ( ( (100) + b ) ) / 100.0f
 	;}
 	// The last frame uses the exact target rather than the truncated step, then frees the slot
 	// with -1.
 	if( app.btl_chr_alpha_req[a, 4] >= app.btl_chr_alpha_req[a, 2] ){
-	aa = ( float )( ( app.btl_chr_alpha_req[a, 1] ) ) / 100.0f
+	aa = ( ( app.btl_chr_alpha_req[a, 1] ) ) / 100.0f
 	;if( c < app.btl_chr_max ){
 	app.btl_chr_alpha[c] = app.btl_chr_alpha_req[a, 1]
 	;}
@@ -492,7 +492,7 @@ public partial class gameSystem
 	;app.btl_chr_trans_req[a, 1] = ( short )( time )
 	;app.btl_chr_trans_req[a, 2] = ( short )( wait )
 	;app.btl_chr_trans_req[a, 4] = ( short )( fov * 100.0f )
-	;app.btl_chr_trans_req[a, 3] = ( short )( 0 )
+	;app.btl_chr_trans_req[a, 3] = ( 0 )
 	;app.btl_chr_trans_reqf[a, 0] = vec
 	;app.btl_chr_trans_reqf[a, 1].x = 0.0f
 	;app.btl_chr_trans_reqf[a, 1].y = 0.0f
@@ -577,7 +577,7 @@ public partial class gameSystem
 	app.btl_chr_rotate_req[a, 0] = ( short )( idx )
 	;app.btl_chr_rotate_req[a, 1] = ( short )( time )
 	;app.btl_chr_rotate_req[a, 2] = ( short )( wait )
-	;app.btl_chr_rotate_req[a, 3] = ( short )( 0 )
+	;app.btl_chr_rotate_req[a, 3] = ( 0 )
 	;app.btl_chr_rotate_reqf[a, 0] = Quaternion.Euler( vec )
 	;app.btl_chr_rotate_reqf[a, 1] = Quaternion.identity
 	;app.chr_move_flg = true
@@ -591,7 +591,7 @@ public partial class gameSystem
 	app.btl_chr_rotate_req[a, 0] = ( short )( idx )
 	;app.btl_chr_rotate_req[a, 1] = ( short )( time )
 	;app.btl_chr_rotate_req[a, 2] = ( short )( wait )
-	;app.btl_chr_rotate_req[a, 3] = ( short )( 0 )
+	;app.btl_chr_rotate_req[a, 3] = ( 0 )
 	;app.btl_chr_rotate_reqf[a, 0] = qua
 	;app.btl_chr_rotate_reqf[a, 1] = Quaternion.identity
 	;app.chr_move_flg = true
@@ -656,7 +656,7 @@ public partial class gameSystem
 	app.btl_chr_scale_req[a, 0] = ( short )( idx )
 	;app.btl_chr_scale_req[a, 1] = ( short )( time )
 	;app.btl_chr_scale_req[a, 2] = ( short )( wait )
-	;app.btl_chr_scale_req[a, 3] = ( short )( 0 )
+	;app.btl_chr_scale_req[a, 3] = ( 0 )
 	;app.btl_chr_scale_req[a, 4] = ( short )( scale )
 	;app.btl_chr_scale_req[a, 5] = ( short )( app.btl_chr_scale[idx,0] * 100.0f )
 	;app.chr_move_flg = true
