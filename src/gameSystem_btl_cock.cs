@@ -114,7 +114,7 @@ public partial class gameSystem
 	/// </summary>
 	private void semi_auto_msg_get(gameSystem.GameLib app, int idx)
 	{
-		int num = (int)app.scr_hensu[269 + idx];
+		int num = app.scr_hensu[269 + idx];
 		app.semi_auto_msg = string.Empty;
 		if (app.scr_hensu[984 + num] == 3)
 		{
@@ -158,19 +158,19 @@ public partial class gameSystem
 			{
 				if (app.scr_flg[660 + i] > 0 && (this.item_dat_tbl[i][0] & 128) != 0)
 				{
-					app.have_item_list[(int)app.have_item_list_max++] = (short)i;
+					app.have_item_list[app.have_item_list_max++] = (short)i;
 				}
 			}
-			int num2 = this.have_item_list_idx_get(app, (int)app.scr_hensu[992 + num]);
+			int num2 = this.have_item_list_idx_get(app, app.scr_hensu[992 + num]);
 			if (num2 != -1)
 			{
 				if (gameSystem.japan)
 				{
-					app.semi_auto_msg += item_nam_tbl[(int)app.scr_hensu[992 + num]];
+					app.semi_auto_msg += item_nam_tbl[app.scr_hensu[992 + num]];
 				}
 				else
 				{
-					app.semi_auto_msg += e_item_nam_tbl[(int)app.scr_hensu[992 + num]];
+					app.semi_auto_msg += e_item_nam_tbl[app.scr_hensu[992 + num]];
 				}
 			}
 			else if (gameSystem.japan)
@@ -197,7 +197,7 @@ public partial class gameSystem
 					// bit mask num3, one bit per attribute (taken modulo 32). The skill list is
 					// built from that mask.
 					this.use_zoku_set(app, num, 0);
-					for (int i = 0; i < (int)app.use_zoku_max; i++)
+					for (int i = 0; i < app.use_zoku_max; i++)
 					{
 						num3 |= 1 << (app.use_zoku_tbl[i] & 31);
 					}
@@ -207,33 +207,33 @@ public partial class gameSystem
 				{
 					this.use_skill_list_set(app, num3, num, 5);
 				}
-				int num2 = this.have_item_list_idx_get(app, (int)app.scr_hensu[992 + num]);
+				int num2 = this.have_item_list_idx_get(app, app.scr_hensu[992 + num]);
 				if (num2 != -1)
 				{
 					// The named skill falls back to the generic label when its effect type 22 has
 					// no party member to act on, when effect 117 is used while btl_esc_flg is off,
 					// or when skill_use_chk rejects it with the member's current SP.
-					if (this.skill_data_tbl[(int)app.have_item_list[num2]][8] == 22 && app.btl_ply_max - this.living_chr_get(app, 0) - this.jyogai_chk(app, 0) == 0)
+					if (this.skill_data_tbl[app.have_item_list[num2]][8] == 22 && app.btl_ply_max - this.living_chr_get(app, 0) - this.jyogai_chk(app, 0) == 0)
 					{
 						flag = true;
 					}
-					else if (this.skill_data_tbl[(int)app.have_item_list[num2]][8] == 117 && !app.btl_esc_flg)
+					else if (this.skill_data_tbl[app.have_item_list[num2]][8] == 117 && !app.btl_esc_flg)
 					{
 						flag = true;
 					}
 					else
 					{
-						int num4 = (int)app.btl_chr_sp_write[idx];
-						app.btl_com_dat = this.btl_com_dat_get(app, (int)app.have_item_list[num2]);
-						if (this.skill_use_chk(app, num, (int)app.have_item_list[num2], num4, 1) == 0)
+						int num4 = app.btl_chr_sp_write[idx];
+						app.btl_com_dat = this.btl_com_dat_get(app, app.have_item_list[num2]);
+						if (this.skill_use_chk(app, num, app.have_item_list[num2], num4, 1) == 0)
 						{
 							if (gameSystem.japan)
 							{
-								app.semi_auto_msg += gameSystem.skill_name_tbl[(int)app.scr_hensu[992 + num]];
+								app.semi_auto_msg += gameSystem.skill_name_tbl[app.scr_hensu[992 + num]];
 							}
 							else
 							{
-								app.semi_auto_msg += gameSystem.e_skill_name_tbl[(int)app.scr_hensu[992 + num]];
+								app.semi_auto_msg += gameSystem.e_skill_name_tbl[app.scr_hensu[992 + num]];
 							}
 						}
 						else
@@ -275,7 +275,7 @@ public partial class gameSystem
 				// scr_hensu[762]. In every other case the generic Brave Art label is shown.
 				if (app.scr_hensu[393] == app.scr_hensu[762])
 				{
-					app.semi_auto_msg += gameSystem.skill_name_tbl[(int)app.scr_hensu[992 + num]];
+					app.semi_auto_msg += gameSystem.skill_name_tbl[app.scr_hensu[992 + num]];
 				}
 				else
 				{
@@ -284,7 +284,7 @@ public partial class gameSystem
 			}
 			else if (app.scr_hensu[393] == app.scr_hensu[762])
 			{
-				app.semi_auto_msg += gameSystem.e_skill_name_tbl[(int)app.scr_hensu[992 + num]];
+				app.semi_auto_msg += gameSystem.e_skill_name_tbl[app.scr_hensu[992 + num]];
 			}
 			else
 			{
@@ -341,9 +341,9 @@ public partial class gameSystem
 		{
 			if (app.btl_pha == 2 && !app.bcombo_ply_flg && !app.btl_start_mov)
 			{
-				if (this.berserker_chk(app, (int)app.btl_act_que_tbl[0]) == 0)
+				if (this.berserker_chk(app, app.btl_act_que_tbl[0]) == 0)
 				{
-					if ((int)app.btl_act_que_tbl[0] < app.btl_ply_max && (app.btl_chr_flg[(int)app.btl_act_que_tbl[0]] & 4) == 0)
+					if (app.btl_act_que_tbl[0] < app.btl_ply_max && (app.btl_chr_flg[app.btl_act_que_tbl[0]] & 4) == 0)
 					{
 						// btl_menu_move_time runs from 0 to 3. Each step slides the menus 162 px
 						// off screen, so at 3 the menu is moved 486 px out.
@@ -371,7 +371,7 @@ public partial class gameSystem
 							// 1073741824 set. Pattern 62 is never dimmed by this flag. Pattern 64
 							// is also dimmed when the scr_flg/scr_hensu condition on the next
 							// lines holds.
-							if (array[0][i * 3] != 62 && array[0][i * 3] != 74 && array[0][i * 3] != 73 && (app.btl_chr_flg2[(int)app.btl_act_que_tbl[0]] & 1073741824) != 0)
+							if (array[0][i * 3] != 62 && array[0][i * 3] != 74 && array[0][i * 3] != 73 && (app.btl_chr_flg2[app.btl_act_que_tbl[0]] & 1073741824) != 0)
 							{
 								col_par = 50;
 							}
@@ -383,12 +383,12 @@ public partial class gameSystem
 							if (app.selBtlBk == i && app.btl_com_pha == 0)
 							{
 								num2 = array[0][i * 3];
-								this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num2]], array[0][i * 3 + 1] + num, array[0][i * 3 + 2], (int)app.all_ptn[num2 * 4], (int)app.all_ptn[num2 * 4 + 1], (int)app.all_ptn[num2 * 4 + 2], (int)app.all_ptn[num2 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, this.icade_col_par_get() * col_par / 100);
+								this.SprReqSub(this.shared_data.all_img[app.all_idx[num2]], array[0][i * 3 + 1] + num, array[0][i * 3 + 2], app.all_ptn[num2 * 4], app.all_ptn[num2 * 4 + 1], app.all_ptn[num2 * 4 + 2], app.all_ptn[num2 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, this.icade_col_par_get() * col_par / 100);
 							}
 							else
 							{
 								num2 = array[0][i * 3];
-								this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num2]], array[0][i * 3 + 1] + num, array[0][i * 3 + 2], (int)app.all_ptn[num2 * 4], (int)app.all_ptn[num2 * 4 + 1], (int)app.all_ptn[num2 * 4 + 2], (int)app.all_ptn[num2 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, col_par);
+								this.SprReqSub(this.shared_data.all_img[app.all_idx[num2]], array[0][i * 3 + 1] + num, array[0][i * 3 + 2], app.all_ptn[num2 * 4], app.all_ptn[num2 * 4 + 1], app.all_ptn[num2 * 4 + 2], app.all_ptn[num2 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, col_par);
 							}
 							this.sys_key_req(this.b_key_tbl[0][i], array[0][i * 3 + 1] + num, array[0][i * 3 + 2], this.get_ptn_width(app, num2), this.get_ptn_height(app, num2), 1, 2);
 						}
@@ -404,12 +404,12 @@ public partial class gameSystem
 								if (app.selBtlBk == i && app.btl_com_pha == 1)
 								{
 									num2 = array[1][i * 3];
-									this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num2]], array[1][i * 3 + 1] - num, array[1][i * 3 + 2], (int)app.all_ptn[num2 * 4], (int)app.all_ptn[num2 * 4 + 1], (int)app.all_ptn[num2 * 4 + 2], (int)app.all_ptn[num2 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, this.icade_col_par_get());
+									this.SprReqSub(this.shared_data.all_img[app.all_idx[num2]], array[1][i * 3 + 1] - num, array[1][i * 3 + 2], app.all_ptn[num2 * 4], app.all_ptn[num2 * 4 + 1], app.all_ptn[num2 * 4 + 2], app.all_ptn[num2 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, this.icade_col_par_get());
 								}
 								else
 								{
 									num2 = array[1][i * 3];
-									this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num2]], array[1][i * 3 + 1] - num, array[1][i * 3 + 2], (int)app.all_ptn[num2 * 4], (int)app.all_ptn[num2 * 4 + 1], (int)app.all_ptn[num2 * 4 + 2], (int)app.all_ptn[num2 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, col_par);
+									this.SprReqSub(this.shared_data.all_img[app.all_idx[num2]], array[1][i * 3 + 1] - num, array[1][i * 3 + 2], app.all_ptn[num2 * 4], app.all_ptn[num2 * 4 + 1], app.all_ptn[num2 * 4 + 2], app.all_ptn[num2 * 4 + 3], 0, 0, 100, 100, 0, -1, 0, 100, col_par);
 								}
 								this.sys_key_req(this.b_key_tbl[1][i], array[1][i * 3 + 1] - num, array[1][i * 3 + 2], this.get_ptn_width(app, num2), this.get_ptn_height(app, num2), 1, 2);
 							}
@@ -424,7 +424,7 @@ public partial class gameSystem
 							app.btl_menu_move_time--;
 						}
 					}
-					else if ((int)app.btl_menu_move_time < 3)
+					else if (app.btl_menu_move_time < 3)
 					{
 						app.btl_menu_move_time++;
 					}
@@ -460,13 +460,13 @@ public partial class gameSystem
 			{
 				// The ally panel is made taller by 177 for each extra party member and moved up 90
 				// px per member, so the rows stay 90 px apart and end at the same place.
-				this.draw_ptn_sub(app, 290, 834 + this.screen_ofx, 464 - ((int)app.btl_ply_max - 1) * 90 + this.screen_ofy, 140, 177 + ((int)app.btl_ply_max - 1) * 177, 0);
+				this.draw_ptn_sub(app, 290, 834 + this.screen_ofx, 464 - (app.btl_ply_max - 1) * 90 + this.screen_ofy, 140, 177 + (app.btl_ply_max - 1) * 177, 0);
 				int skillIdxSta = app.skillIdxSta;
 				for (int i = 0; i < app.btl_ply_max; i++)
 				{
 					int flg = 100;
 					int num3 = i;
-					int num2 = (int)this.menu_bup_start_tbl[(int)app.scr_hensu[269 + num3]];
+					int num2 = this.menu_bup_start_tbl[app.scr_hensu[269 + num3]];
 					// A target row is dimmed when it cannot take the chosen item or skill. Item
 					// type 39 excludes members with flag 524288. Item types 27 and 28, and skill
 					// effect 22, need a member who is down and does not have flag 524288.
@@ -491,22 +491,22 @@ public partial class gameSystem
 					{
 						flg = 50;
 					}
-					else if ((int)this.skill_data_tbl[skillIdxSta][11] == -6 && num3 == (int)app.btl_act_que_tbl[0])
+					else if (this.skill_data_tbl[skillIdxSta][11] == -6 && num3 == app.btl_act_que_tbl[0])
 					{
 						flg = 50;
 					}
 					if (flg == 100 && this.target_set_chk(app, num3) != 0)
 					{
-						this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num2]], 857 + this.screen_ofx, 464 - ((int)app.btl_ply_max - 1) * 90 + this.screen_ofy + 14 + i * 90, (int)app.all_ptn[num2 * 4], (int)app.all_ptn[num2 * 4 + 1], (int)app.all_ptn[num2 * 4 + 2], (int)app.all_ptn[num2 * 4 + 3], 0, 0, 68, 68, 0, -1, 0, 100, this.icade_col_par_get());
-						this.draw_ptn_sub(app, 146, 857 + this.screen_ofx + 20, 464 - ((int)app.btl_ply_max - 1) * 90 + this.screen_ofy + 14 + i * 90 - 26 + (int)app.curTim2, 100, 100, 0);
+						this.SprReqSub(this.shared_data.all_img[app.all_idx[num2]], 857 + this.screen_ofx, 464 - (app.btl_ply_max - 1) * 90 + this.screen_ofy + 14 + i * 90, app.all_ptn[num2 * 4], app.all_ptn[num2 * 4 + 1], app.all_ptn[num2 * 4 + 2], app.all_ptn[num2 * 4 + 3], 0, 0, 68, 68, 0, -1, 0, 100, this.icade_col_par_get());
+						this.draw_ptn_sub(app, 146, 857 + this.screen_ofx + 20, 464 - (app.btl_ply_max - 1) * 90 + this.screen_ofy + 14 + i * 90 - 26 + app.curTim2, 100, 100, 0);
 					}
 					else
 					{
-						this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num2]], 857 + this.screen_ofx, 464 - ((int)app.btl_ply_max - 1) * 90 + this.screen_ofy + 14 + i * 90, (int)app.all_ptn[num2 * 4], (int)app.all_ptn[num2 * 4 + 1], (int)app.all_ptn[num2 * 4 + 2], (int)app.all_ptn[num2 * 4 + 3], 0, 0, 68, 68, 0, -1, 0, 100, flg);
+						this.SprReqSub(this.shared_data.all_img[app.all_idx[num2]], 857 + this.screen_ofx, 464 - (app.btl_ply_max - 1) * 90 + this.screen_ofy + 14 + i * 90, app.all_ptn[num2 * 4], app.all_ptn[num2 * 4 + 1], app.all_ptn[num2 * 4 + 2], app.all_ptn[num2 * 4 + 3], 0, 0, 68, 68, 0, -1, 0, 100, flg);
 					}
 					if (flg == 100)
 					{
-						this.sys_key_req(14 + num3, 834 + this.screen_ofx, 464 - ((int)app.btl_ply_max - 1) * 90 + this.screen_ofy + i * 90, 112, 90, 1, 2);
+						this.sys_key_req(14 + num3, 834 + this.screen_ofx, 464 - (app.btl_ply_max - 1) * 90 + this.screen_ofy + i * 90, 112, 90, 1, 2);
 					}
 				}
 			}
@@ -519,7 +519,7 @@ public partial class gameSystem
 					// The four enemy cells are laid out in a 2x2 grid of 112-px cells, and x
 					// shrinks as i grows. An empty cell or a defeated enemy draws pattern 123 and
 					// gets no touch area.
-					int num3 = this.area_emy_idx_get(app, (int)this.b_chk_area[i]);
+					int num3 = this.area_emy_idx_get(app, this.b_chk_area[i]);
 					if (num3 != -1 && app.btl_chr_hp[num3] > 0)
 					{
 						int flg = 100;
@@ -527,16 +527,16 @@ public partial class gameSystem
 						int num2 = 295 + i;
 						if (flg == 100 && this.target_set_chk(app, num3) != 0)
 						{
-							this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num2]], 630 + this.screen_ofx + 13 + (224 - i / 2 * 112), 316 + this.screen_ofy + i % 2 * 112, (int)app.all_ptn[num2 * 4], (int)app.all_ptn[num2 * 4 + 1], (int)app.all_ptn[num2 * 4 + 2], (int)app.all_ptn[num2 * 4 + 3], 0, 0, num4, num4, 0, -1, 0, 100, this.icade_col_par_get());
-							this.draw_ptn_sub(app, 146, 650 + this.screen_ofx + 13 + (224 - i / 2 * 112), 290 + this.screen_ofy + i % 2 * 112 + (int)app.curTim2, 100, 100, 0);
+							this.SprReqSub(this.shared_data.all_img[app.all_idx[num2]], 630 + this.screen_ofx + 13 + (224 - i / 2 * 112), 316 + this.screen_ofy + i % 2 * 112, app.all_ptn[num2 * 4], app.all_ptn[num2 * 4 + 1], app.all_ptn[num2 * 4 + 2], app.all_ptn[num2 * 4 + 3], 0, 0, num4, num4, 0, -1, 0, 100, this.icade_col_par_get());
+							this.draw_ptn_sub(app, 146, 650 + this.screen_ofx + 13 + (224 - i / 2 * 112), 290 + this.screen_ofy + i % 2 * 112 + app.curTim2, 100, 100, 0);
 						}
 						else
 						{
-							this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[num2]], 630 + this.screen_ofx + 13 + (224 - i / 2 * 112), 316 + this.screen_ofy + i % 2 * 112, (int)app.all_ptn[num2 * 4], (int)app.all_ptn[num2 * 4 + 1], (int)app.all_ptn[num2 * 4 + 2], (int)app.all_ptn[num2 * 4 + 3], 0, 0, num4, num4, 0, -1, 0, 100, flg);
+							this.SprReqSub(this.shared_data.all_img[app.all_idx[num2]], 630 + this.screen_ofx + 13 + (224 - i / 2 * 112), 316 + this.screen_ofy + i % 2 * 112, app.all_ptn[num2 * 4], app.all_ptn[num2 * 4 + 1], app.all_ptn[num2 * 4 + 2], app.all_ptn[num2 * 4 + 3], 0, 0, num4, num4, 0, -1, 0, 100, flg);
 						}
 						if (flg == 100)
 						{
-							this.sys_key_req(19 + ((int)this.b_chk_area[i] - 4), 630 + this.screen_ofx + (224 - i / 2 * 112) - 10, 304 + this.screen_ofy + i % 2 * 112 - 10, 112, 112, 1, 2);
+							this.sys_key_req(19 + (this.b_chk_area[i] - 4), 630 + this.screen_ofx + (224 - i / 2 * 112) - 10, 304 + this.screen_ofy + i % 2 * 112 - 10, 112, 112, 1, 2);
 						}
 					}
 					else
@@ -552,7 +552,7 @@ public partial class gameSystem
 		{
 			if (app.btl_auto_flg_keep)
 			{
-				this.SprReqSub(this.shared_data.all_img[(int)app.all_idx[63]], 10 - this.screen_ofx, 387 + this.screen_ofy, (int)app.all_ptn[252], (int)app.all_ptn[253], (int)app.all_ptn[254], (int)app.all_ptn[255], 0, 0, 100, 100, 0, -1, 0, 100, this.icade_col_par_get());
+				this.SprReqSub(this.shared_data.all_img[app.all_idx[63]], 10 - this.screen_ofx, 387 + this.screen_ofy, app.all_ptn[252], app.all_ptn[253], app.all_ptn[254], app.all_ptn[255], 0, 0, 100, 100, 0, -1, 0, 100, this.icade_col_par_get());
 				this.sys_key_req(18, 10 - this.screen_ofx, 387 + this.screen_ofy, 68, 68, 1, 2);
 			}
 		}
@@ -576,7 +576,7 @@ public partial class gameSystem
 					{
 						this.skill_target_name_draw(app, this.item_effect_no_tbl[app.have_item_list[app.itemIdx]][1]);
 					}
-					else if ((app.btl_chr_flg[(int)app.btl_act_que_tbl[0]] & 2097152) != 0 && (app.btl_pha == 7 || app.btl_pha == 6))
+					else if ((app.btl_chr_flg[app.btl_act_que_tbl[0]] & 2097152) != 0 && (app.btl_pha == 7 || app.btl_pha == 6))
 					{
 						this.skill_target_name_draw(app, 0);
 					}

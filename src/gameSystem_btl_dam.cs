@@ -332,7 +332,7 @@ public partial class gameSystem {
         else if (app.scr_hensu[269 + target_idx] == 3)
           n_long = 1;
         n_long = n_long *
-          buturi_dam_bairitu[(int)app.scr_hensu[269 + target_idx]] /
+          buturi_dam_bairitu[app.scr_hensu[269 + target_idx]] /
           100;
       } else if ((app.monster_dat_tbl[target_idx - app.btl_ply_max][KEY_DIR_7] &
           (1 << 13)) != 0) {
@@ -345,7 +345,7 @@ public partial class gameSystem {
     else {
       if (target_idx < app.btl_ply_max) {
         n_long = n_long *
-          mahou_dam_bairitu[(int)app.scr_hensu[269 + target_idx]] /
+          mahou_dam_bairitu[app.scr_hensu[269 + target_idx]] /
           100;
       }
     }
@@ -448,7 +448,6 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
           if (rest_icon_num < 4 && idx >= app.btl_ply_max) {
             draw_ptn_sub(
               app,
-              (int)
             stat_darw_icon_tbl[n_n],
               x - rest_icon_num * KEY_DIR_SC_DN + n % 4 * siz,
               y - 1 + n / 4 * KEY_DIR_11,
@@ -459,7 +458,6 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
           } else {
             draw_ptn_sub(
               app,
-              (int)
               stat_darw_icon_tbl[n_n],
               x - row_ofs_x + n % 4 * siz,
               y - 1 + n / 4 * KEY_DIR_11,
@@ -727,7 +725,7 @@ Mathf.Abs(app.btl_chr_add_mnd[idx] / 25) };
         skill_data_tbl[app.skillIdxSta][8] ==
         KEY_DIR_8) || (skill_data_tbl[app.skillIdxSta][8] == 92 ||
         (app.btl_com_dat == 3 &&
-          item_dat_tbl[(int)
+          item_dat_tbl[
           app.have_item_list[app.itemIdx]][2] == KEY_DIR_25))
     ) {
       if (skill_data_tbl[app.skillIdxSta][11] != -6 ||

@@ -174,7 +174,7 @@ public partial class gameSystem
 			{
 				if ((app.btl_chr_stat[j] & 26112 & gameSystem.stat_darw_list[k]) != 0)
 				{
-					this.draw_ptn_sub(app, (int)gameSystem.stat_darw_icon_tbl[k], baseX + 637 - iconNum * KEY_DIR_SC_DN + iconCnt * KEY_DIR_12 - KEY_DIR_ANA_ALL, baseY + 66, 80, 80, 0);
+					this.draw_ptn_sub(app, gameSystem.stat_darw_icon_tbl[k], baseX + 637 - iconNum * KEY_DIR_SC_DN + iconCnt * KEY_DIR_12 - KEY_DIR_ANA_ALL, baseY + 66, 80, 80, 0);
 					iconCnt++;
 				}
 				k++;
@@ -221,7 +221,7 @@ public partial class gameSystem
 				else if (japan)
 				{
 					__setColor(app, 16775047);
-					this.drawString_sub(app, item_nam_tbl[(int)app.eat_gem_no], baseX + 200 + KEY_DIR_ANA_ALL + 510 - KEY_DIR_5, baseY + KEY_DIR_13 + KEY_DIR_12, 9);
+					this.drawString_sub(app, item_nam_tbl[app.eat_gem_no], baseX + 200 + KEY_DIR_ANA_ALL + 510 - KEY_DIR_5, baseY + KEY_DIR_13 + KEY_DIR_12, 9);
 					__setColor(app, 16776960);
 					this.drawString_sub(app, app.eat_gem_msg, baseX + 200 + KEY_DIR_ANA_ALL + 510 - KEY_DIR_5, baseY + KEY_DIR_13 + KEY_DIR_ANA_ALL3, 9);
 					__setColor(app, 16777215);
@@ -229,7 +229,7 @@ public partial class gameSystem
 				else
 				{
 					__setColor(app, 16775047);
-					this.drawString_sub(app, e_item_nam_tbl[(int)app.eat_gem_no], baseX + 200 + KEY_DIR_ANA_ALL + 510 - KEY_DIR_5, baseY + KEY_DIR_13 + KEY_DIR_12, 9);
+					this.drawString_sub(app, e_item_nam_tbl[app.eat_gem_no], baseX + 200 + KEY_DIR_ANA_ALL + 510 - KEY_DIR_5, baseY + KEY_DIR_13 + KEY_DIR_12, 9);
 					__setColor(app, 16776960);
 					this.drawString_sub(app, app.eat_gem_msg, baseX + 200 + KEY_DIR_ANA_ALL + 510 - KEY_DIR_5, baseY + KEY_DIR_13 + KEY_DIR_ANA_ALL3, 9);
 					__setColor(app, 16777215);
@@ -278,7 +278,7 @@ public partial class gameSystem
 							// To-next equals the threshold for the current rank minus the points
 							// already earned (426 + chrNo + 8*type). For example, a threshold of
 							// 50 and 30 points earned shows 20.
-							this.draw_kazu_str_sub(app, gameSystem.ply_next_skill_lv[(int)app.scr_hensu[896 + chrNo + skill0 * 8]] - app.scr_hensu[426 + chrNo + skill0 * 8], 1, baseX - KEY_DIR_ANA_ALL + 795 - KEY_DIR_15 + 78, baseY + KEY_DIR_19, 1, 9, KEY_DIR_SC_UP);
+							this.draw_kazu_str_sub(app, gameSystem.ply_next_skill_lv[app.scr_hensu[896 + chrNo + skill0 * 8]] - app.scr_hensu[426 + chrNo + skill0 * 8], 1, baseX - KEY_DIR_ANA_ALL + 795 - KEY_DIR_15 + 78, baseY + KEY_DIR_19, 1, 9, KEY_DIR_SC_UP);
 						}
 						else
 						{
@@ -498,14 +498,14 @@ public partial class gameSystem
 				{
 					if (japan)
 					{
-						msg = string.Format("{0}を習得！", gameSystem.skill_name_tbl[app.btl_get_skill[j][(int)app.get_skill_tbl_idx[j]] - 1]);
+						msg = string.Format("{0}を習得！", gameSystem.skill_name_tbl[app.btl_get_skill[j][app.get_skill_tbl_idx[j]] - 1]);
 					}
 					else
 					{
-						msg = string.Format("{0} acquired!", gameSystem.e_skill_name_tbl[app.btl_get_skill[j][(int)app.get_skill_tbl_idx[j]] - 1]);
+						msg = string.Format("{0} acquired!", gameSystem.e_skill_name_tbl[app.btl_get_skill[j][app.get_skill_tbl_idx[j]] - 1]);
 					}
 					this.window_draw(app, baseX - KEY_DIR_ANA_ALL + 442, baseY + 62, 478, KEY_DIR_ANA_ALL, 1, 4, 100);
-					this.draw_ptn_sub2(app, this.get_skill_icon(app.btl_get_skill[j][(int)app.get_skill_tbl_idx[j]] - 1), baseX - KEY_DIR_ANA_ALL + 442 + KEY_DIR_26 + KEY_DIR_27 - KEY_DIR_ASTER, baseY + 62 + 14 - 8, KEY_DIR_ALL, KEY_DIR_ALL, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+					this.draw_ptn_sub2(app, this.get_skill_icon(app.btl_get_skill[j][app.get_skill_tbl_idx[j]] - 1), baseX - KEY_DIR_ANA_ALL + 442 + KEY_DIR_26 + KEY_DIR_27 - KEY_DIR_ASTER, baseY + 62 + 14 - 8, KEY_DIR_ALL, KEY_DIR_ALL, 0, 100, 100, 0, 0, 0, 0, 0, 0);
 					__setColor(app, 16776960);
 					this.drawString_sub(app, msg, baseX - KEY_DIR_ANA_ALL + 442 + KEY_DIR_26 + KEY_DIR_27, baseY + 62 + 14, 0);
 				}
@@ -714,18 +714,18 @@ public partial class gameSystem
 					baseY = 77 + j * 115;
 					this.setClipPush();
 					this.setClip(baseX, baseY, 860, KEY_ALL_WORK_IDX);
-					if (app.btl_get_skill[j][(int)app.get_skill_tbl_idx[j]] != -1 && app.lvup_ani[0][j] < 8)
+					if (app.btl_get_skill[j][app.get_skill_tbl_idx[j]] != -1 && app.lvup_ani[0][j] < 8)
 					{
 						if (japan)
 						{
-							msg = string.Format("{0}を習得！", gameSystem.skill_name_tbl[app.btl_get_skill[j][(int)app.get_skill_tbl_idx[j]] - 1]);
+							msg = string.Format("{0}を習得！", gameSystem.skill_name_tbl[app.btl_get_skill[j][app.get_skill_tbl_idx[j]] - 1]);
 						}
 						else
 						{
-							msg = string.Format("{0} acquired!", gameSystem.e_skill_name_tbl[app.btl_get_skill[j][(int)app.get_skill_tbl_idx[j]] - 1]);
+							msg = string.Format("{0} acquired!", gameSystem.e_skill_name_tbl[app.btl_get_skill[j][app.get_skill_tbl_idx[j]] - 1]);
 						}
 						this.window_draw(app, baseX + 442 - 100, baseY + 62 - KEY_DIR_SHARP + app.lvup_ani[0][j] * 6, 478, KEY_DIR_ANA_ALL, 1, 4, 100);
-						this.draw_ptn_sub2(app, this.get_skill_icon(app.btl_get_skill[j][(int)app.get_skill_tbl_idx[j]] - 1), baseX + 442 + KEY_DIR_26 + KEY_DIR_27 - KEY_DIR_ASTER - 100, baseY + 62 + 14 - KEY_DIR_SHARP + app.lvup_ani[0][j] * 6 - 8, KEY_DIR_ALL, KEY_DIR_ALL, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+						this.draw_ptn_sub2(app, this.get_skill_icon(app.btl_get_skill[j][app.get_skill_tbl_idx[j]] - 1), baseX + 442 + KEY_DIR_26 + KEY_DIR_27 - KEY_DIR_ASTER - 100, baseY + 62 + 14 - KEY_DIR_SHARP + app.lvup_ani[0][j] * 6 - 8, KEY_DIR_ALL, KEY_DIR_ALL, 0, 100, 100, 0, 0, 0, 0, 0, 0);
 						__setColor(app, 16776960);
 						this.drawString_sub(app, msg, baseX + 442 + KEY_DIR_26 + KEY_DIR_27 - 100, baseY + 62 + 14 - KEY_DIR_SHARP + app.lvup_ani[0][j] * 6, 0);
 					}
@@ -752,7 +752,7 @@ public partial class gameSystem
 			int ofsY = KEY_DIR_26;
 			// The item list is drawn only when no battle effect is active: either there is no
 			// effect index or its slot holds -1.
-			if (app.battle_efe_idx == -1 || this.shared_data.efe_buff_data_efe_no[(int)app.battle_efe_idx] == -1)
+			if (app.battle_efe_idx == -1 || this.shared_data.efe_buff_data_efe_no[app.battle_efe_idx] == -1)
 			{
 				// Long lists move the window up (-40 for more than 5 items, -120 for more than 7)
 				// so more rows fit on screen.
@@ -797,11 +797,11 @@ public partial class gameSystem
 						{
 							if (japan)
 							{
-								itemName = item_nam_tbl[(int)app.getItem[j]];
+								itemName = item_nam_tbl[app.getItem[j]];
 							}
 							else
 							{
-								itemName = e_item_nam_tbl[(int)app.getItem[j]];
+								itemName = e_item_nam_tbl[app.getItem[j]];
 							}
 						}
 						else if (app.getWepSetIdx[j] >= 0)
@@ -810,11 +810,11 @@ public partial class gameSystem
 						}
 						else if (japan)
 						{
-							itemName = item_nam_tbl[(int)app.getItem[j]] + " は持ちきれない";
+							itemName = item_nam_tbl[app.getItem[j]] + " は持ちきれない";
 						}
 						else
 						{
-							itemName = e_item_nam_tbl[(int)app.getItem[j]] + " (can't be carried)";
+							itemName = e_item_nam_tbl[app.getItem[j]] + " (can't be carried)";
 						}
 						if (app.getItem[j] < 100 || app.getItem[j] >= 180)
 						{

@@ -149,7 +149,7 @@ public partial class gameSystem {
 		s_idx2 = s_idx = -1;
 		int tmp1 = app.scr_hensu[269 + app.btl_act_que_tbl[0]];
 		if (app.scr_hensu[514 + app.scr_hensu[269 + app.btl_act_que_tbl[0]]] >= 100) {
-			s_idx2 = item_dat_tbl[(int) app.scr_hensu[514 + tmp1]][1];
+			s_idx2 = item_dat_tbl[app.scr_hensu[514 + tmp1]][1];
 		}
 		app.skillIdxSta = 0;
 		app.startbtlaniTime = app.btlaniTime = KEY_DIR_1;
@@ -167,18 +167,18 @@ public partial class gameSystem {
 		app.btl_pha = 4;
 		// Bit 2 marks that this character's command is set. The timeline uses it to draw the
 		// marker icon.
-		app.btl_chr_flg[(int) app.btl_act_que_tbl[0]] |= 2;
+		app.btl_chr_flg[app.btl_act_que_tbl[0]] |= 2;
 	}
     private void btl_skill_use_dat_set(GameLib app, int s_idx, int tag) {
 		app.btl_com_dat = 2;
 		app.k_skl_idx = app.have_item_list[s_idx];
 		app.skillIdxSta = app.have_item_list[s_idx];
-		app.btl_chr_flg[(int) app.btl_act_que_tbl[0]] |= 4;
-		app.btl_chr_skill[(int) app.btl_act_que_tbl[0]] = (short) app.k_skl_idx;
+		app.btl_chr_flg[app.btl_act_que_tbl[0]] |= 4;
+		app.btl_chr_skill[app.btl_act_que_tbl[0]] = (short) app.k_skl_idx;
 		app.btl_moji_flg |= 2048;
 		app.btlaniTime = KEY_DIR_SC_UP;
 		app.moji_time = 11;
-		app.btl_chr_skill_tag[(int) app.btl_act_que_tbl[0]] = (sbyte) tag;
+		app.btl_chr_skill_tag[app.btl_act_que_tbl[0]] = (sbyte) tag;
 		app.btl_effect = KEY_DIR_10;
 		app.btl_pha = 4;
 		int val = app.scr_hensu[269 + app.btl_act_que_tbl[0]];
@@ -202,9 +202,9 @@ public partial class gameSystem {
     private void btl_item_list_set(GameLib app, int no_max, int efe_min, int efe_max) {
 		for (int ii = 0; ii < app.scr_hensu[1237]; ii++) {
 			if (app.scr_hensu[1238 + ii] < no_max && 
-				item_dat_tbl[(int) app.scr_hensu[1238 + ii]][2] >= efe_min && 
-				item_dat_tbl[(int) app.scr_hensu[1238 + ii]][2] <= efe_max) {
-				app.have_item_list[(int) (app.have_item_list_max++)] = app.scr_hensu[1238 + ii];
+				item_dat_tbl[app.scr_hensu[1238 + ii]][2] >= efe_min && 
+				item_dat_tbl[app.scr_hensu[1238 + ii]][2] <= efe_max) {
+				app.have_item_list[(app.have_item_list_max++)] = app.scr_hensu[1238 + ii];
 			}
 		}
 	}
@@ -259,16 +259,16 @@ public partial class gameSystem {
 		n = app.btl_chr_max - 1;
 		// The queue is drawn from last to first, so the next actor's icon is painted on top.
 		while (n >= 0) {
-			if (app.btl_chr_hp[(int) app.btl_act_que_tbl[n]] > 0) {
+			if (app.btl_chr_hp[app.btl_act_que_tbl[n]] > 0) {
 				int num2 = 0;
-				num2 = ((584 + screen_ofx - 10 - KEY_DIR_SHARP) * app.btl_act_que_time_cnt[(int) app.btl_act_que_tbl[n]]) / full_time;
+				num2 = ((584 + screen_ofx - 10 - KEY_DIR_SHARP) * app.btl_act_que_time_cnt[app.btl_act_que_tbl[n]]) / full_time;
 				if (num2 > 584 + screen_ofx - 10 - KEY_DIR_SHARP) {
 					num2 = 584 + screen_ofx - 10 - KEY_DIR_SHARP;
 				}
 				if (app.btl_act_que_tbl[n] < app.btl_ply_max) {
 					draw_ptn(app, 148 + app.scr_hensu[269 + app.btl_act_que_tbl[n]], x3 + num2 + 5, 
 					y_ofs2 + 4);
-					if ((app.btl_chr_flg[(int) app.btl_act_que_tbl[n]] & 4) != 0 && n != 0) {
+					if ((app.btl_chr_flg[app.btl_act_que_tbl[n]] & 4) != 0 && n != 0) {
 						draw_ptn(app, 156, x3 + num2 + 4, y_ofs2 + 3);
 					}
 				} else {
@@ -282,9 +282,9 @@ public partial class gameSystem {
 					// Enemy ids 230 to 235 with nonzero agility use the alternate icon, one past
 					// the usual mon_icon_tbl entry.
 					if (app.btl_emy_no[app.btl_act_que_tbl[n] - app.btl_ply_max] >= 230 && 
-						app.btl_emy_no[app.btl_act_que_tbl[n] - app.btl_ply_max] < 236 && app.btl_chr_agl[(int) 
+						app.btl_emy_no[app.btl_act_que_tbl[n] - app.btl_ply_max] < 236 && app.btl_chr_agl[
 						app.btl_act_que_tbl[n]] != 0) {
-						draw_ptn_sub(app, mon_icon_tbl[(int) app.btl_chr_img_no[(int) 
+						draw_ptn_sub(app, mon_icon_tbl[app.btl_chr_img_no[
 						app.btl_act_que_tbl[n]]] + 1, x3 + num2 + 5 + 6, y_ofs2 + 5 + 
 						KEY_DIR_16 + 2, siz, siz, 0);
 					} else if ((app.monster_dat_tbl[app.btl_act_que_tbl[n] - app.btl_ply_max][
@@ -292,18 +292,18 @@ public partial class gameSystem {
 						draw_ptn_sub(app, 168, x3 + num2 + 5 + 10, y_ofs2 + 4 + KEY_DIR_16 + 
 						2, siz, siz, 0);
 					} else {
-						draw_ptn_sub(app, mon_icon_tbl[(int) app.btl_chr_img_no[(int) 
+						draw_ptn_sub(app, mon_icon_tbl[app.btl_chr_img_no[
 						app.btl_act_que_tbl[n]]], x3 + num2 + 5 + 6, y_ofs2 + 5 + KEY_DIR_16 + 
 						2, siz, siz, 0);
 					}
-					if ((app.btl_chr_flg[(int) app.btl_act_que_tbl[n]] & 4) != 0 && n != 0) {
+					if ((app.btl_chr_flg[app.btl_act_que_tbl[n]] & 4) != 0 && n != 0) {
 						draw_ptn(app, 156, x3 + num2 + 4, y_ofs2 + 3 + KEY_DIR_16);
 					}
 				}
 			}
 			n--;
 		}
-		if (app.btl_pha == 2 && app.com_set_selUse != -1 && (app.btl_chr_flg[(int) 
+		if (app.btl_pha == 2 && app.com_set_selUse != -1 && (app.btl_chr_flg[
 			app.btl_act_que_tbl[0]] & 4) == 0) {
 			n = ((584 + screen_ofx - 10 - KEY_DIR_SHARP) * 
 				app.btl_act_que_time_cnt[app.com_set_selUse + app.btl_ply_max]) / full_time;
@@ -319,10 +319,10 @@ public partial class gameSystem {
 			}
 			if (app.btl_emy_no[app.com_set_selUse] >= 230 && app.btl_emy_no[app.com_set_selUse]
 				 < 236 && app.btl_chr_agl[app.com_set_selUse + app.btl_ply_max] != 0) {
-				draw_ptn_sub(app, mon_icon_tbl[(int) app.btl_chr_img_no[app.com_set_selUse + 
+				draw_ptn_sub(app, mon_icon_tbl[app.btl_chr_img_no[app.com_set_selUse + 
 					app.btl_ply_max]] + 1, x3 + n + 5 + 6, y_ofs2 + 5 + KEY_DIR_16 + 2, siz, siz, 0);
 			} else {
-				draw_ptn_sub(app, mon_icon_tbl[(int) app.btl_chr_img_no[app.com_set_selUse + 
+				draw_ptn_sub(app, mon_icon_tbl[app.btl_chr_img_no[app.com_set_selUse + 
 					app.btl_ply_max]], x3 + n + 5 + 6, y_ofs2 + 5 + KEY_DIR_16 + 2, siz, siz, 0);
 			}
 			// The target marker blinks, shown only in the first 6 frames of each KEY_DIR_SC_UP
@@ -345,7 +345,7 @@ public partial class gameSystem {
 					}
 					if (ii < 4000) {
 						num = ((584 + screen_ofx - 10 - KEY_DIR_SHARP) * 
-							app.btl_act_que_time_cnt[(int) app.btl_act_que_tbl[n]]) / full_time;
+							app.btl_act_que_time_cnt[app.btl_act_que_tbl[n]]) / full_time;
 						if (num > 584 + screen_ofx - 10 - KEY_DIR_SHARP) {
 							num = 584 + screen_ofx - 10 - KEY_DIR_SHARP;
 						}
@@ -365,16 +365,16 @@ public partial class gameSystem {
 							}
 							if (app.btl_emy_no[app.btl_act_que_tbl[n] - app.btl_ply_max] >= 230 && 
 								app.btl_emy_no[app.btl_act_que_tbl[n] - app.btl_ply_max] < 236 && 
-								app.btl_chr_agl[(int) app.btl_act_que_tbl[n]] != 0) {
-								draw_ptn_sub(app, mon_icon_tbl[(int) 
-								app.btl_chr_img_no[(int) app.btl_act_que_tbl[n]]] + 1, x3 + num + 5 + 
+								app.btl_chr_agl[app.btl_act_que_tbl[n]] != 0) {
+								draw_ptn_sub(app, mon_icon_tbl[
+								app.btl_chr_img_no[app.btl_act_que_tbl[n]]] + 1, x3 + num + 5 + 
 								6, y_ofs2 + 5 + KEY_DIR_16 + 2, siz, siz, 0);
 							} else if ((app.monster_dat_tbl[app.btl_act_que_tbl[n] - 
 								app.btl_ply_max][KEY_DIR_7] & 8) != 0) {
 								draw_ptn_sub(app, 168, x3 + num + 5 + 10, y_ofs2 + 4 + 
 								KEY_DIR_16 + 2, siz, siz, 0);
 							} else {
-								draw_ptn_sub(app, mon_icon_tbl[(int) app.btl_chr_img_no[(int) 
+								draw_ptn_sub(app, mon_icon_tbl[app.btl_chr_img_no[
 								app.btl_act_que_tbl[n]]], x3 + num + 5 + 6, y_ofs2 + 5 + 
 								KEY_DIR_16 + 2, siz, siz, 0);
 							}
@@ -487,11 +487,11 @@ public partial class gameSystem {
 					while (i2 >= 0) {
 						// On a tie the new index stops here and goes in behind the equal entry, so
 						// the lower character index acts first.
-						if (app.btl_act_que_time_cnt[(int) app.btl_act_que_tbl[i2]] == 
+						if (app.btl_act_que_time_cnt[app.btl_act_que_tbl[i2]] == 
 							app.btl_act_que_time_cnt[ii]) {
 							break;
 						}
-						if (app.btl_act_que_time_cnt[(int) app.btl_act_que_tbl[i2]] > 
+						if (app.btl_act_que_time_cnt[app.btl_act_que_tbl[i2]] > 
 							app.btl_act_que_time_cnt[ii]) {
 							app.btl_act_que_tbl[i2 + 1] = app.btl_act_que_tbl[i2];
 						} else {
@@ -525,8 +525,8 @@ public partial class gameSystem {
 		if (mode == 0) {
 			for (ii = 0; ii < app.btl_chr_max; ii++) {
 				if (app.btl_act_que_tbl[ii] < app.btl_ply_max) {
-					app.btl_act_que_time_cnt[(int) app.btl_act_que_tbl[ii]] = app.btl_act_que_time_cnt[
-						(int) app.btl_act_que_tbl[ii]] * (((584 + screen_ofx - 10 - KEY_DIR_SHARP - 
+					app.btl_act_que_time_cnt[app.btl_act_que_tbl[ii]] = app.btl_act_que_time_cnt[
+						app.btl_act_que_tbl[ii]] * (((584 + screen_ofx - 10 - KEY_DIR_SHARP - 
 						KEY_DIR_SC_DN * n) * 100) / (584 + screen_ofx - 10 - KEY_DIR_SHARP)) / 100;
 					n--;
 				}
@@ -535,8 +535,8 @@ public partial class gameSystem {
 		} else if (mode == 1) {
 			for (ii = 0; ii < app.btl_chr_max; ii++) {
 				if (app.btl_act_que_tbl[ii] >= app.btl_ply_max) {
-					app.btl_act_que_time_cnt[(int) app.btl_act_que_tbl[ii]] = app.btl_act_que_time_cnt[
-						(int) app.btl_act_que_tbl[ii]] * (((584 + screen_ofx - 10 - KEY_DIR_SHARP - 
+					app.btl_act_que_time_cnt[app.btl_act_que_tbl[ii]] = app.btl_act_que_time_cnt[
+						app.btl_act_que_tbl[ii]] * (((584 + screen_ofx - 10 - KEY_DIR_SHARP - 
 						KEY_DIR_SC_DN * n) * 100) / (584 + screen_ofx - 10 - KEY_DIR_SHARP)) / 100;
 					n--;
 				}
@@ -548,7 +548,7 @@ public partial class gameSystem {
 				if (app.btl_act_que_tbl[ii] < app.btl_ply_max) {
 					// This is an absolute set, not a scale. The character at n=0 starts at 0 and
 					// acts at once.
-					app.btl_act_que_time_cnt[(int) app.btl_act_que_tbl[ii]] = app.btl_act_stn_time * 
+					app.btl_act_que_time_cnt[app.btl_act_que_tbl[ii]] = app.btl_act_stn_time * 
 						KEY_DIR_6 * (KEY_DIR_SC_DN * n) / (584 + screen_ofx - 10 - KEY_DIR_SHARP);
 					n++;
 				}
@@ -556,8 +556,8 @@ public partial class gameSystem {
 			n = app.btl_emy_max - 1;
 			for (ii = 0; ii < app.btl_chr_max; ii++) {
 				if (app.btl_act_que_tbl[ii] >= app.btl_ply_max) {
-					app.btl_act_que_time_cnt[(int) app.btl_act_que_tbl[ii]] = app.btl_act_que_time_cnt[
-						(int) app.btl_act_que_tbl[ii]] * (((584 + screen_ofx - 10 - KEY_DIR_SHARP - 
+					app.btl_act_que_time_cnt[app.btl_act_que_tbl[ii]] = app.btl_act_que_time_cnt[
+						app.btl_act_que_tbl[ii]] * (((584 + screen_ofx - 10 - KEY_DIR_SHARP - 
 						KEY_DIR_SC_DN * n) * 100) / (584 + screen_ofx - 10 - KEY_DIR_SHARP)) / 100;
 					n--;
 				}
@@ -567,7 +567,7 @@ public partial class gameSystem {
 			n = 0;
 			for (ii = 0; ii < app.btl_chr_max; ii++) {
 				if (app.btl_act_que_tbl[ii] >= app.btl_ply_max) {
-					app.btl_act_que_time_cnt[(int) app.btl_act_que_tbl[ii]] = app.btl_act_stn_time * 
+					app.btl_act_que_time_cnt[app.btl_act_que_tbl[ii]] = app.btl_act_stn_time * 
 						KEY_DIR_6 * (KEY_DIR_SC_DN * n) / (584 + screen_ofx - 10 - KEY_DIR_SHARP);
 					n++;
 				}
@@ -575,8 +575,8 @@ public partial class gameSystem {
 			n = app.btl_ply_max - 1;
 			for (ii = 0; ii < app.btl_chr_max; ii++) {
 				if (app.btl_act_que_tbl[ii] < app.btl_ply_max) {
-					app.btl_act_que_time_cnt[(int) app.btl_act_que_tbl[ii]] = app.btl_act_que_time_cnt[
-						(int) app.btl_act_que_tbl[ii]] * (((584 + screen_ofx - 10 - KEY_DIR_SHARP - 
+					app.btl_act_que_time_cnt[app.btl_act_que_tbl[ii]] = app.btl_act_que_time_cnt[
+						app.btl_act_que_tbl[ii]] * (((584 + screen_ofx - 10 - KEY_DIR_SHARP - 
 						KEY_DIR_SC_DN * n) * 100) / (584 + screen_ofx - 10 - KEY_DIR_SHARP)) / 100;
 					n--;
 				}
@@ -602,37 +602,37 @@ public partial class gameSystem {
 		if (app.scr_flg[660 + app.have_item_list[i_idx]] == 0 && app.have_item_list[i_idx] < 100) {
 			have_item_list_reset(app);
 		}
-		app.btl_chr_flg[(int) app.btl_act_que_tbl[0]] |= 0x10000000;
+		app.btl_chr_flg[app.btl_act_que_tbl[0]] |= 0x10000000;
 		app.moji_time = KEY_DIR_6;
 		if (mode == 0) {
-			app.btl_chr_alpha[(int) app.btl_act_que_tbl[0]] = 100;
-			g3d_col_set_chr(app, app.btl_act_que_tbl[0], app.btl_chr_col[(int) 
-				app.btl_act_que_tbl[0], 0], app.btl_chr_col[(int) app.btl_act_que_tbl[0], 1], 
-			app.btl_chr_col[(int) app.btl_act_que_tbl[0], 2], 1.0f, 0);
-			app.skillIdxSta = item_effect_no_tbl[(int) app.have_item_list[i_idx]][4];
+			app.btl_chr_alpha[app.btl_act_que_tbl[0]] = 100;
+			g3d_col_set_chr(app, app.btl_act_que_tbl[0], app.btl_chr_col[
+				app.btl_act_que_tbl[0], 0], app.btl_chr_col[app.btl_act_que_tbl[0], 1], 
+			app.btl_chr_col[app.btl_act_que_tbl[0], 2], 1.0f, 0);
+			app.skillIdxSta = item_effect_no_tbl[app.have_item_list[i_idx]][4];
 		} else {
 			app.btl_damage_point = -1;
 			// Bit 1 alone means HP, bit 2 alone means MP, and both bits together select the
 			// combined table. Each table is indexed by the item effect value minus its first id
 			// (1, 9, 14 or 66).
-			if ((item_effect_no_tbl[(int) app.have_item_list[i_idx]][2] & 1) != 0) {
-				if ((item_effect_no_tbl[(int) app.have_item_list[i_idx]][2] & 2) != 0) {
-					app.btl_damage_point = item_heal_hmp_add_tbl[1][item_dat_tbl[(int) 
+			if ((item_effect_no_tbl[app.have_item_list[i_idx]][2] & 1) != 0) {
+				if ((item_effect_no_tbl[app.have_item_list[i_idx]][2] & 2) != 0) {
+					app.btl_damage_point = item_heal_hmp_add_tbl[1][item_dat_tbl[
 						app.have_item_list[i_idx]][2] - 14];
 				} else {
-					app.btl_damage_point = item_heal_hp_add_tbl[item_dat_tbl[(int) 
+					app.btl_damage_point = item_heal_hp_add_tbl[item_dat_tbl[
 						app.have_item_list[i_idx]][2] - 1];
 				}
-			} else if ((item_effect_no_tbl[(int) app.have_item_list[i_idx]][2] & 2) != 0) {
-				app.btl_damage_point = item_heal_mp_add_tbl[item_dat_tbl[(int) 
+			} else if ((item_effect_no_tbl[app.have_item_list[i_idx]][2] & 2) != 0) {
+				app.btl_damage_point = item_heal_mp_add_tbl[item_dat_tbl[
 					app.have_item_list[i_idx]][2] - 9];
-			} else if ((item_effect_no_tbl[(int) app.have_item_list[i_idx]][2] & 0x20000000) != 0) {
-				app.btl_damage_point = item_skill_gage_add_tbl[item_dat_tbl[(int) 
+			} else if ((item_effect_no_tbl[app.have_item_list[i_idx]][2] & 0x20000000) != 0) {
+				app.btl_damage_point = item_skill_gage_add_tbl[item_dat_tbl[
 					app.have_item_list[i_idx]][2] - 66];
 			}
 		}
 		btl_target_reset(app);
-		skl_target_set(app, tag, item_effect_no_tbl[(int) app.have_item_list[i_idx]][1]);
+		skl_target_set(app, tag, item_effect_no_tbl[app.have_item_list[i_idx]][1]);
 		tag_req_wait_set(app, tag);
 		app.Attack_Target = (sbyte) app.btl_tag_set_tbl[0];
 		int ii; int n;
@@ -640,13 +640,13 @@ public partial class gameSystem {
 			app.btl_acm_mov_wait = KEY_DIR_18;
 		}
 		if (skill_data_tbl[app.skillIdxSta][2] == 2 || skill_data_tbl[app.skillIdxSta][2] == 1) {
-				n = skl_atk_num_get(app, app.skillIdxSta, app.btl_chr_hp_write[(int) 
-					app.btl_act_que_tbl[0]], app.btl_chr_sp_write[(int) app.btl_act_que_tbl[0]], 
+				n = skl_atk_num_get(app, app.skillIdxSta, app.btl_chr_hp_write[
+					app.btl_act_que_tbl[0]], app.btl_chr_sp_write[app.btl_act_que_tbl[0]], 
 				0, app.btl_act_que_tbl[0]);
 			efe_pos_set(app, app.Attack_Target, 0);
 			for (ii = 0; ii < n; ii++) {
 				if (!app.btl_auto_flg && app.sys_save[KEY_DIR_8] == 1) {
-					app.battle_efe_idx = (short) effect_request(item_effect_no_tbl[(int) 
+					app.battle_efe_idx = (short) effect_request(item_effect_no_tbl[
 						app.have_item_list[i_idx]][0], app.efe_pos[0], app.efe_pos[1], app.efe_pos[2], 
 					app.btl_tag_set_tbl[ii] + 1, KEY_DIR_20 + ii * 5, btl_efe_size_get(app, 
 						app.btl_tag_set_tbl[ii]), tag_pos_vec_get(app, app.btl_act_que_tbl[0]), 
@@ -672,9 +672,9 @@ public partial class gameSystem {
 				if (app.btl_tag_set_tbl[ii] != -1) {
 					app.efe_pos[1] = app.efe_pos[0] = app.efe_pos[2] = 0;
 					efe_pos_set(app, app.btl_tag_set_tbl[ii], 0);
-					n = effect_request(item_effect_no_tbl[(int) app.have_item_list[i_idx]][0], 
+					n = effect_request(item_effect_no_tbl[app.have_item_list[i_idx]][0], 
 						app.efe_pos[0], app.efe_pos[1], app.efe_pos[2], app.btl_tag_set_tbl[ii] + 
-						1, KEY_DIR_20 + app.btl_req_wait_time[(int) app.btl_tag_set_tbl[ii]], 
+						1, KEY_DIR_20 + app.btl_req_wait_time[app.btl_tag_set_tbl[ii]], 
 						btl_efe_size_get(app, app.btl_tag_set_tbl[ii]), tag_pos_vec_get(app, 
 						app.btl_act_que_tbl[0]), tag_pos_vec_get(app, app.btl_tag_set_tbl[ii]));
 					if (n != -1) {
@@ -688,9 +688,9 @@ public partial class gameSystem {
 		}
 		// The log name comes from the Japanese or English table, picked by the japan flag.
 		if (japan) {
-			btl_msg_log_set(app, item_nam_tbl[(int) app.have_item_list[i_idx]], "", -1);
+			btl_msg_log_set(app, item_nam_tbl[app.have_item_list[i_idx]], "", -1);
 		} else {
-			btl_msg_log_set(app, e_item_nam_tbl[(int) app.have_item_list[i_idx]], "", -1);
+			btl_msg_log_set(app, e_item_nam_tbl[app.have_item_list[i_idx]], "", -1);
 		}
 	}
     /// <summary>

@@ -9,31 +9,31 @@ public partial class gameSystem
 				// The actor's KEY_DIR_10 flag splits the method in two. The first call, with the
 				// flag clear, sets up the escape or the failed escape. Later calls, with the flag
 				// set, only count btlaniTime down.
-				if ((app.btl_chr_flg [(int)app.btl_act_que_tbl [0]] & gameSystem.KEY_DIR_10) == 0) {
+				if ((app.btl_chr_flg [app.btl_act_que_tbl [0]] & gameSystem.KEY_DIR_10) == 0) {
 						// The escape succeeds when btl_esc_flg is set or when mode is nonzero. A
 						// nonzero mode also skips the retreat animation and the message, and goes
 						// straight to phase KEY_DIR_2.
 						if (app.btl_esc_flg || mode != 0) {
 								// A successful escape wipes every pending reward: exp, gold, drops
 								// and all bonuses. A later result pass therefore grants nothing.
-								app.btl_mst_max = (short)0;
+								app.btl_mst_max = 0;
 								app.btl_get_exp = 0;
 								app.btl_get_gold = 0;
-								app.get_item_cnt = (sbyte)0;
+								app.get_item_cnt = 0;
 								app.btl_get_skill_point_bonus = 0;
 								app.btl_get_gold_bonus = 0;
 								app.btl_get_exp_bonus = 0;
-								for (int i = 0; i < (int)app.btl_chr_max; i++) {
-										app.btl_chr_flg [(int)app.btl_act_que_tbl [i]] = 0;
+								for (int i = 0; i < app.btl_chr_max; i++) {
+										app.btl_chr_flg [app.btl_act_que_tbl [i]] = 0;
 										// The mask 222299140 keeps only some bits of btl_chr_flg2.
 										// The rest are cleared for every combatant, enemies
 										// included.
-										app.btl_chr_flg2 [(int)app.btl_act_que_tbl [i]] &= 222299140;
-										if (i < (int)app.btl_ply_max) {
+										app.btl_chr_flg2 [app.btl_act_que_tbl [i]] &= 222299140;
+										if (i < app.btl_ply_max) {
 												// scr_hensu[269 + i] maps party slot i to a
 												// character number. The status carry-over below is
 												// stored per character, not per slot.
-												int chr_no = (int)app.scr_hensu [269 + i];
+												int chr_no = app.scr_hensu [269 + i];
 												// Only the status bits in 26112 are kept. Each
 												// remaining status counter is copied back only while
 												// its status bit is still set.
@@ -53,15 +53,15 @@ public partial class gameSystem
 												// Only living party members with a loaded model walk
 												// off screen. The walk goes 5 units along -x over 20
 												// frames.
-												if (app.btl_chr_hp [i] > 0 && GSYS.cobj_data_obj [0 + (int)app.scr_hensu [269 + i]] != null && mode == 0) {
-														UnityEngine.Vector3 start = GSYS.cobj_data_obj [0 + (int)app.scr_hensu [269 + i]].transform.position;
+												if (app.btl_chr_hp [i] > 0 && GSYS.cobj_data_obj [0 + app.scr_hensu [269 + i]] != null && mode == 0) {
+														UnityEngine.Vector3 start = GSYS.cobj_data_obj [0 + app.scr_hensu [269 + i]].transform.position;
 														start.x -= 5f;
 														// A member facing the other way is mirrored by
 														// negating its x scale before it moves.
 														// btl_chr_vector records that it has been flipped.
 														if (app.btl_chr_hp [i] > 0 && app.btl_chr_vector [i] == 0) {
 																app.btl_chr_vector [i] = 1;
-																this.M_postScale (0 + (int)app.scr_hensu [269 + i], app.btl_chr_scale [i, 0] * -1f, app.btl_chr_scale [i, 1], app.btl_chr_scale [i, 2]);
+																this.M_postScale (0 + app.scr_hensu [269 + i], app.btl_chr_scale [i, 0] * -1f, app.btl_chr_scale [i, 1], app.btl_chr_scale [i, 2]);
 														}
 														this.btl_chr_trans_req_set (app, i, start, 20f, 10, 0);
 												}
@@ -70,21 +70,21 @@ public partial class gameSystem
 								// Bit 8 on the actor marks a successful escape. The countdown
 								// branch reads it to choose between the fade-out and the
 								// failed-escape path.
-								app.btl_chr_flg [(int)app.btl_act_que_tbl [0]] |= 8;
+								app.btl_chr_flg [app.btl_act_que_tbl [0]] |= 8;
 								if (mode == 0) {
 										string message;
 										if (gameSystem.japan) {
 												if (app.btl_ply_max != 1) {
-														message = string.Format ("{0}たちは", this.get_chr_name (app, (int)app.scr_hensu [269 + (int)app.btl_act_que_tbl [0]]));
+														message = string.Format ("{0}たちは", this.get_chr_name (app, app.scr_hensu [269 + app.btl_act_que_tbl [0]]));
 												} else {
-														message = string.Format ("{0}は", this.get_chr_name (app, (int)app.scr_hensu [269 + (int)app.btl_act_que_tbl [0]]));
+														message = string.Format ("{0}は", this.get_chr_name (app, app.scr_hensu [269 + app.btl_act_que_tbl [0]]));
 												}
 												this.btl_msg_log_set (app, message, "逃げ出した", gameSystem.KEY_DIR_16);
 										} else {
 												if (app.btl_ply_max != 1) {
-														message = string.Format ("{0} and others", this.get_chr_name (app, (int)app.scr_hensu [269 + (int)app.btl_act_que_tbl [0]]));
+														message = string.Format ("{0} and others", this.get_chr_name (app, app.scr_hensu [269 + app.btl_act_que_tbl [0]]));
 												} else {
-														message = string.Format ("{0}", this.get_chr_name (app, (int)app.scr_hensu [269 + (int)app.btl_act_que_tbl [0]]));
+														message = string.Format ("{0}", this.get_chr_name (app, app.scr_hensu [269 + app.btl_act_que_tbl [0]]));
 												}
 												this.btl_msg_log_set (app, message, " retreated!", gameSystem.KEY_DIR_16);
 										}
@@ -97,7 +97,7 @@ public partial class gameSystem
 								app.btlaniTime = 0;
 								// KEY_DIR_2 on the actor marks a failed escape. When the countdown
 								// ends, phase 5 follows and the flag bits are cleared.
-								app.btl_chr_flg [(int)app.btl_act_que_tbl [0]] |= gameSystem.KEY_DIR_2;
+								app.btl_chr_flg [app.btl_act_que_tbl [0]] |= gameSystem.KEY_DIR_2;
 								if (gameSystem.japan) {
 										this.btl_msg_log_set (app, string.Empty, "まわりこまれた！", gameSystem.KEY_DIR_16);
 								} else {
@@ -107,7 +107,7 @@ public partial class gameSystem
 						if (mode == 0) {
 								// A successful escape waits KEY_DIR_10 frames. A failed one waits
 								// until the current message finishes.
-								if ((app.btl_chr_flg [(int)app.btl_act_que_tbl [0]] & 8) != 0) {
+								if ((app.btl_chr_flg [app.btl_act_que_tbl [0]] & 8) != 0) {
 										app.btlaniTime = gameSystem.KEY_DIR_10;
 								} else {
 										app.btlaniTime = (sbyte)(app.moji_time - 1);
@@ -121,23 +121,23 @@ public partial class gameSystem
 						if (app.btlaniTime <= 0) {
 								app.btlaniTime = 0;
 								app.btl_pha = gameSystem.KEY_DIR_2;
-								if ((app.btl_chr_flg [(int)app.btl_act_que_tbl [0]] & gameSystem.KEY_DIR_2) != 0) {
+								if ((app.btl_chr_flg [app.btl_act_que_tbl [0]] & gameSystem.KEY_DIR_2) != 0) {
 										app.btl_pha = 5;
 										// -17 and -5 clear bits 16 and 4, which are the
 										// failed-escape marks set above.
-										app.btl_chr_flg [(int)app.btl_act_que_tbl [0]] &= -17;
-										app.btl_chr_flg [(int)app.btl_act_que_tbl [0]] &= -5;
+										app.btl_chr_flg [app.btl_act_que_tbl [0]] &= -17;
+										app.btl_chr_flg [app.btl_act_que_tbl [0]] &= -5;
 								}
 						}
-						if ((app.btl_chr_flg [(int)app.btl_act_que_tbl [0]] & 8) != 0 && mode == 0) {
+						if ((app.btl_chr_flg [app.btl_act_que_tbl [0]] & 8) != 0 && mode == 0) {
 								// Fade factor over the last frames: 0.041666668 is 1/24, so alpha
 								// = 1 - (24 - btlaniTime) * 2 / 24. With btlaniTime 24 alpha is 1,
 								// with 18 it is 0.5, and from 12 down it is clamped to 0.
-								float alpha = 1f - 0.041666668f * (float)((24 - (int)app.btlaniTime) * 2);
+								float alpha = 1f - 0.041666668f * ((24 - app.btlaniTime) * 2);
 								if (alpha < 0f) {
 										alpha = 0f;
 								}
-								for (int i = 0; i < (int)app.btl_ply_max; i++) {
+								for (int i = 0; i < app.btl_ply_max; i++) {
 										this.g3d_col_set_chr (app, i, app.btl_chr_col [i, 0], app.btl_chr_col [i, 1], app.btl_chr_col [i, 2], alpha, 0);
 								}
 						}
@@ -159,7 +159,7 @@ public partial class gameSystem
 								// Character 1 is compared with every other slot, and j == 1 is
 								// skipped so it is never compared with itself. item_no - 230
 								// indexes nurture_add_tbl, so item_no must be at least 230.
-								if (j != 1 && this.get_stat (app, 1, (int)this.nurture_add_tbl [item_no - 230] [i * 2], 2) >= this.get_stat (app, j, (int)this.nurture_add_tbl [item_no - 230] [i * 2], 2)) {
+								if (j != 1 && this.get_stat (app, 1, this.nurture_add_tbl [item_no - 230] [i * 2], 2) >= this.get_stat (app, j, this.nurture_add_tbl [item_no - 230] [i * 2], 2)) {
 										count++;
 								}
 								if (count >= 2) {
@@ -183,23 +183,23 @@ public partial class gameSystem
 		{
 				// The work is done in long so the multipliers cannot overflow int before the caps.
 				// All results go back into the int fields at the end.
-				long btl_get_exp = (long)app.btl_get_exp;
-				long exp_bonus = (long)app.btl_get_exp_bonus;
-				long btl_get_gold = (long)app.btl_get_gold;
-				long gold_bonus = (long)app.btl_get_gold_bonus;
-				long btl_get_skill_point = (long)app.btl_get_skill_point;
-				long skill_bonus = (long)app.btl_get_skill_point_bonus;
+				long btl_get_exp = app.btl_get_exp;
+				long exp_bonus = app.btl_get_exp_bonus;
+				long btl_get_gold = app.btl_get_gold;
+				long gold_bonus = app.btl_get_gold_bonus;
+				long btl_get_skill_point = app.btl_get_skill_point;
+				long skill_bonus = app.btl_get_skill_point_bonus;
 				app.sftKeyChg = 0;
 				app.sftKeyChg2 = 0;
 				app.btl_pha = 19;
 				this.btl_eve_work_init (app);
 				// Both rate pairs are added with a base of 1 subtracted. For example, rates 1 and
 				// 1 give ×1, and 2 and 1 give ×2. If both rates sum to 1, the total becomes zero.
-				btl_get_exp *= (long)(app.get_exp_late + app.get_exp_late2 - 1);
-				btl_get_gold *= (long)(app.get_gold_late + app.get_gold_late2 - 1);
-				btl_get_exp *= (long)(app.debExpFlg + 1);
-				btl_get_skill_point *= (long)(app.debSklExpFlg + 1);
-				btl_get_gold *= (long)(app.debGldNum + 1);
+				btl_get_exp *= (app.get_exp_late + app.get_exp_late2 - 1);
+				btl_get_gold *= (app.get_gold_late + app.get_gold_late2 - 1);
+				btl_get_exp *= (app.debExpFlg + 1);
+				btl_get_skill_point *= (app.debSklExpFlg + 1);
+				btl_get_gold *= (app.debGldNum + 1);
 				// Base totals are capped at 9,999,999 exp and gold and 9,999 skill points. The
 				// same caps are applied again after each bonus stage.
 				if (btl_get_exp > 9999999L) {
@@ -219,19 +219,19 @@ public partial class gameSystem
 				if (app.btl_gold_up_flg) {
 						gold_bonus += btl_get_gold;
 				}
-				for (int i = 0; i < (int)app.btl_ply_max; i++) {
+				for (int i = 0; i < app.btl_ply_max; i++) {
 						if (app.btl_chr_hp [i] > 0) {
 								// Per-weapon percentage bonuses apply only to living members. A
 								// return of -1 means the weapon lacks that parameter.
-								long wep_param_chk = this.get_wep_param_chk (app, (int)app.scr_hensu [1694 + (int)app.scr_hensu [269 + i]], 9);
+								long wep_param_chk = this.get_wep_param_chk (app, app.scr_hensu [1694 + app.scr_hensu [269 + i]], 9);
 								if (wep_param_chk != -1L) {
 										exp_bonus += btl_get_exp * wep_param_chk / 100L;
 								}
-								wep_param_chk = this.get_wep_param_chk (app, (int)app.scr_hensu [1694 + (int)app.scr_hensu [269 + i]], 10);
+								wep_param_chk = this.get_wep_param_chk (app, app.scr_hensu [1694 + app.scr_hensu [269 + i]], 10);
 								if (wep_param_chk != -1L) {
 										skill_bonus += btl_get_skill_point * wep_param_chk / 100L;
 								}
-								wep_param_chk = this.get_wep_param_chk (app, (int)app.scr_hensu [1694 + (int)app.scr_hensu [269 + i]], 11);
+								wep_param_chk = this.get_wep_param_chk (app, app.scr_hensu [1694 + app.scr_hensu [269 + i]], 11);
 								if (wep_param_chk != -1L) {
 										gold_bonus += btl_get_gold * wep_param_chk / 100L;
 								}
@@ -241,7 +241,7 @@ public partial class gameSystem
 												// Effect 133 grants that many extra skill-exp ticks
 												// to every skill bit set in the character's 15-word
 												// bitfield. Skills 1 to 100 are checked.
-												if (this.sint_bit_get (app, app.scr_hensu, 602 + (int)app.scr_hensu [269 + i] * 15, 15, j + 1) != 0) {
+												if (this.sint_bit_get (app, app.scr_hensu, 602 + app.scr_hensu [269 + i] * 15, 15, j + 1) != 0) {
 														for (int k = 0; k < (int)wep_param_chk; k++) {
 																this.bskill_exp_add (app, i, j);
 														}
@@ -298,16 +298,16 @@ public partial class gameSystem
 				// more base. For example, bonus 100 with base 500 and 1 copy gives 100 + 100 + 500
 				// = 700.
 				if (this.get_have_item_num (app, 343, 1) > 0) {
-						exp_bonus += exp_bonus * (long)this.get_have_item_num (app, 343, 1);
-						exp_bonus += btl_get_exp * (long)this.get_have_item_num (app, 343, 1);
+						exp_bonus += exp_bonus * this.get_have_item_num (app, 343, 1);
+						exp_bonus += btl_get_exp * this.get_have_item_num (app, 343, 1);
 				}
 				if (this.get_have_item_num (app, 344, 1) > 0) {
-						skill_bonus += skill_bonus * (long)this.get_have_item_num (app, 344, 1);
-						skill_bonus += btl_get_skill_point * (long)this.get_have_item_num (app, 344, 1);
+						skill_bonus += skill_bonus * this.get_have_item_num (app, 344, 1);
+						skill_bonus += btl_get_skill_point * this.get_have_item_num (app, 344, 1);
 				}
 				if (this.get_have_item_num (app, 345, 1) > 0) {
-						gold_bonus += gold_bonus * (long)this.get_have_item_num (app, 345, 1);
-						gold_bonus += btl_get_gold * (long)this.get_have_item_num (app, 345, 1);
+						gold_bonus += gold_bonus * this.get_have_item_num (app, 345, 1);
+						gold_bonus += btl_get_gold * this.get_have_item_num (app, 345, 1);
 				}
 				if (btl_get_exp > 9999999L) {
 						btl_get_exp = 9999999L;
@@ -338,7 +338,7 @@ public partial class gameSystem
 				int digits = 0;
 				int scale = 10;
 				while (digits < 4) {
-						if (btl_get_exp / (long)(scale * 2) == 0L) {
+						if (btl_get_exp / (scale * 2) == 0L) {
 								break;
 						}
 						digits++;
@@ -346,9 +346,9 @@ public partial class gameSystem
 				}
 				app.loop_exp_point = (short)(8 * (digits - 1) * digits + 6);
 				for (int m = 0; m < 6; m++) {
-						int chr_no = (int)app.scr_hensu [269 + m];
+						int chr_no = app.scr_hensu [269 + m];
 						if (chr_no != -1) {
-								if (m < (int)app.btl_ply_max) {
+								if (m < app.btl_ply_max) {
 										app.scr_hensu [1040 + chr_no] = (short)(app.btl_chr_stat [m] & 26112);
 										if ((app.btl_chr_stat [m] & gameSystem.SYS_KEY_BUTTON_OFF) != 0) {
 												app.scr_hensu [832 + chr_no] = app.btl_chr_stat_counter [m] [1];
@@ -372,30 +372,30 @@ public partial class gameSystem
 								}
 						}
 				}
-				for (int i = 0; i < (int)app.get_item_cnt; i++) {
+				for (int i = 0; i < app.get_item_cnt; i++) {
 						if (app.getItem [i] >= 0) {
 								// Items 100 to 179 are weapons. Each is built with random slots
 								// only while there is room. Otherwise getWepSetIdx is -1 and the
 								// weapon is lost, but the counter still counts it.
-								if ((int)app.getItem [i] >= 100 && (int)app.getItem [i] < 180) {
+								if (app.getItem [i] >= 100 && app.getItem [i] < 180) {
 										if (this.get_have_wep_num (app) < this.get_now_wep_have_max (app)) {
-												app.getWepSetIdx [i] = (short)this.btl_wep_get (app, (int)app.getItem [i], (int)app.getItemEmyLv [i], (int)app.getItemRareLv [i]);
+												app.getWepSetIdx [i] = (short)this.btl_wep_get (app, app.getItem [i], app.getItemEmyLv [i], app.getItemRareLv [i]);
 										} else {
 												app.getWepSetIdx [i] = -1;
 										}
 										this.Update_Counter (app, 1073, 1);
-								} else if (this.get_have_item_num (app, (int)app.getItem [i], 0) < 99) {
-										this.item_chk (app, (int)app.getItem [i], 1);
+								} else if (this.get_have_item_num (app, app.getItem [i], 0) < 99) {
+										this.item_chk (app, app.getItem [i], 1);
 								}
 						}
 				}
-				this.hen_gold_add (app, (long)app.btl_get_gold);
-				this.hen_gold_add (app, (long)app.btl_get_gold_bonus);
+				this.hen_gold_add (app, app.btl_get_gold);
+				this.hen_gold_add (app, app.btl_get_gold_bonus);
 				app.eat_gem_no = 0;
-				app.genCnt = (sbyte)0;
-				app.result_phase = (sbyte)0;
+				app.genCnt = 0;
+				app.result_phase = 0;
 				app.btl_result_flg = true;
-				app.btlaniTime2 = (sbyte)0;
+				app.btlaniTime2 = 0;
 				app.kakin_makechisiki_flg = false;
 				app.sys_save [81]++;
 				// Every sixth result picks a random paid-tip index. The other results step through
@@ -410,7 +410,7 @@ public partial class gameSystem
 								app.kakin_mamechisiki_idx = (sbyte)(this.srnd (app) % (e_result_kmame_chishiki.Length / 2));
 						}
 				} else {
-						app.mamechisiki_idx = (sbyte)app.sys_save [89];
+						app.mamechisiki_idx = app.sys_save [89];
 						app.sys_save [89]++;
 						if ((gameSystem.japan && app.sys_save [89] >= result_mame_chishiki.Length / 2) || (!gameSystem.japan && app.sys_save [89] >= e_result_mame_chishiki.Length / 2)) {
 								app.sys_save [89] = 0;
@@ -429,14 +429,14 @@ public partial class gameSystem
 								}
 								this.data_idx_save_short (app, app.kakin_hensu, 6, 0, app.kakin_hensu.Length);
 								this.kakin_point_update (app);
-								app.getItem [(int)app.get_item_cnt++] = 342;
+								app.getItem [app.get_item_cnt++] = 342;
 						}
 						app.sys_save [69]++;
 						if (app.sys_save [69] >= 6) {
-								app.getItem [(int)app.get_item_cnt] = 340;
+								app.getItem [app.get_item_cnt] = 340;
 								app.sys_save [69] = 0;
-								if (this.get_have_item_num (app, (int)app.getItem [(int)app.get_item_cnt], 0) < 99) {
-										this.item_chk (app, (int)app.getItem [(int)app.get_item_cnt], 1);
+								if (this.get_have_item_num (app, app.getItem [app.get_item_cnt], 0) < 99) {
+										this.item_chk (app, app.getItem [app.get_item_cnt], 1);
 								}
 								app.get_item_cnt += 1;
 						}
@@ -444,10 +444,10 @@ public partial class gameSystem
 				// Every tenth result grants one random item from 28 to 33.
 				app.scr_hensu [1108] += 1;
 				if (app.scr_hensu [1108] >= 10) {
-						app.getItem [(int)app.get_item_cnt] = (short)(28 + this.srnd (app) % 6);
+						app.getItem [app.get_item_cnt] = (short)(28 + this.srnd (app) % 6);
 						app.scr_hensu [1108] = 0;
-						if (this.get_have_item_num (app, (int)app.getItem [(int)app.get_item_cnt], 0) < 99) {
-								this.item_chk (app, (int)app.getItem [(int)app.get_item_cnt], 1);
+						if (this.get_have_item_num (app, app.getItem [app.get_item_cnt], 0) < 99) {
+								this.item_chk (app, app.getItem [app.get_item_cnt], 1);
 						}
 						app.get_item_cnt += 1;
 				}
@@ -483,36 +483,36 @@ public partial class gameSystem
 				9999
 			};
 								if (roll < 50) {
-										app.eat_gem_no = (short)(230 + (int)app.scr_hensu [1060]);
+										app.eat_gem_no = (short)(230 + app.scr_hensu [1060]);
 								} else if (roll < 80) {
-										app.eat_gem_no = (short)(233 + (int)app.scr_hensu [1060]);
+										app.eat_gem_no = (short)(233 + app.scr_hensu [1060]);
 								} else if (roll < 95) {
-										app.eat_gem_no = (short)(236 + (int)app.scr_hensu [1060]);
+										app.eat_gem_no = (short)(236 + app.scr_hensu [1060]);
 								} else {
-										app.eat_gem_no = (short)(239 + (int)app.scr_hensu [1060]);
+										app.eat_gem_no = (short)(239 + app.scr_hensu [1060]);
 								}
 								// When 1060 equals 2, the gem is always eaten. In other cases
 								// hiroigui_chk decides. A refused gem leaves eat_gem_no at 0.
-								if ((int)app.scr_hensu [1060] == 2 || this.hiroigui_chk (app, (int)app.eat_gem_no) != 0) {
+								if (app.scr_hensu [1060] == 2 || this.hiroigui_chk (app, app.eat_gem_no) != 0) {
 										app.eat_gem_msg = string.Empty;
-										for (int i = 0; i < (int)this.nurture_add_tbl [(int)app.eat_gem_no - 230].Length; i += 2) {
+										for (int i = 0; i < this.nurture_add_tbl [app.eat_gem_no - 230].Length; i += 2) {
 												// A stat rises only while both its 0 and its 2
 												// values are below the per-stat cap in stat_max.
 												// Stat 0 and stat 1 also refresh the battle maximum.
-												if (this.get_stat (app, 1, (int)this.nurture_add_tbl [(int)app.eat_gem_no - 230] [i], 0) < stat_max [(int)this.nurture_add_tbl [(int)app.eat_gem_no - 230] [i]] && this.get_stat (app, 1, (int)this.nurture_add_tbl [(int)app.eat_gem_no - 230] [i], 2) < stat_max [(int)this.nurture_add_tbl [(int)app.eat_gem_no - 230] [i]]) {
-														this.stat_add_set (app, 1, (int)this.nurture_add_tbl [(int)app.eat_gem_no - 230] [i], (int)this.nurture_add_tbl [(int)app.eat_gem_no - 230] [i + 1], 1);
-														if ((int)this.nurture_add_tbl [(int)app.eat_gem_no - 230] [i] == 0) {
-																app.btl_chr_hp_max [this.btl_narabi_idx_get (app, 1)] = (int)this.chr_para_get (app, 1, 8);
-														} else if ((int)this.nurture_add_tbl [(int)app.eat_gem_no - 230] [i] == 1) {
-																app.btl_chr_sp_max [this.btl_narabi_idx_get (app, 1)] = (int)(app.scr_hensu [419] + app.scr_hensu [555] + app.scr_hensu [731]);
+												if (this.get_stat (app, 1, this.nurture_add_tbl [app.eat_gem_no - 230] [i], 0) < stat_max [this.nurture_add_tbl [app.eat_gem_no - 230] [i]] && this.get_stat (app, 1, this.nurture_add_tbl [app.eat_gem_no - 230] [i], 2) < stat_max [this.nurture_add_tbl [app.eat_gem_no - 230] [i]]) {
+														this.stat_add_set (app, 1, this.nurture_add_tbl [app.eat_gem_no - 230] [i], this.nurture_add_tbl [app.eat_gem_no - 230] [i + 1], 1);
+														if (this.nurture_add_tbl [app.eat_gem_no - 230] [i] == 0) {
+																app.btl_chr_hp_max [this.btl_narabi_idx_get (app, 1)] = this.chr_para_get (app, 1, 8);
+														} else if (this.nurture_add_tbl [app.eat_gem_no - 230] [i] == 1) {
+																app.btl_chr_sp_max [this.btl_narabi_idx_get (app, 1)] = (app.scr_hensu [419] + app.scr_hensu [555] + app.scr_hensu [731]);
 														}
 														if (app.eat_gem_msg != string.Empty) {
 																app.eat_gem_msg += "･";
 														}
 														if (gameSystem.japan) {
-																app.eat_gem_msg = app.eat_gem_msg + stat_names [(int)this.nurture_add_tbl [(int)app.eat_gem_no - 230] [i]] + this.nurture_add_tbl [(int)app.eat_gem_no - 230] [i + 1];
+																app.eat_gem_msg = app.eat_gem_msg + stat_names [this.nurture_add_tbl [app.eat_gem_no - 230] [i]] + this.nurture_add_tbl [app.eat_gem_no - 230] [i + 1];
 														} else {
-																app.eat_gem_msg = app.eat_gem_msg + e_stat_names [(int)this.nurture_add_tbl [(int)app.eat_gem_no - 230] [i]] + this.nurture_add_tbl [(int)app.eat_gem_no - 230] [i + 1];
+																app.eat_gem_msg = app.eat_gem_msg + e_stat_names [this.nurture_add_tbl [app.eat_gem_no - 230] [i]] + this.nurture_add_tbl [app.eat_gem_no - 230] [i + 1];
 														}
 												}
 										}
@@ -740,7 +740,7 @@ public partial class gameSystem
 						int chr_no = num - 210;
 						for (int j = 0; j < 4; j++) {
 								if (app.scr_hensu [269 + j] == chr_no) {
-										idx = (int)((short)j);
+										idx = ((short)j);
 										break;
 								}
 						}
@@ -755,10 +755,10 @@ public partial class gameSystem
 		{
 				int result = 0;
 				// Only enemy indices, those at or above btl_ply_max, can match the table.
-				if (idx >= (int)app.btl_ply_max) {
+				if (idx >= app.btl_ply_max) {
 						int tbl_num = this.non_jaaku_mon_tbl.Length;
 						for (int i = 0; i < tbl_num; i++) {
-								if (this.non_jaaku_mon_tbl [i] == (int)app.btl_emy_no [idx - (int)app.btl_ply_max]) {
+								if (this.non_jaaku_mon_tbl [i] == app.btl_emy_no [idx - app.btl_ply_max]) {
 										result = 1;
 										break;
 								}
@@ -782,13 +782,13 @@ public partial class gameSystem
 										if (app.skillIdxSta < 68 || app.skillIdxSta >= 109) {
 												size = this.btl_efe_size_get (app, tag);
 										}
-										if ((int)this.ran_efe_draw_tbl [i] [3] == 1) {
-												app.battle_efe_idx = (short)this.effect_request ((int)this.ran_efe_draw_tbl [i] [1], app.efe_pos [0], app.efe_pos [1], app.efe_pos [2], tag + 1, wait - (int)this.ran_efe_draw_tbl [i] [2], size, this.tag_pos_vec_get (app, app.btl_act_que_tbl [0]), this.tag_pos_vec_get (app, tag));
+										if (this.ran_efe_draw_tbl [i] [3] == 1) {
+												app.battle_efe_idx = (short)this.effect_request (this.ran_efe_draw_tbl [i] [1], app.efe_pos [0], app.efe_pos [1], app.efe_pos [2], tag + 1, wait - this.ran_efe_draw_tbl [i] [2], size, this.tag_pos_vec_get (app, app.btl_act_que_tbl [0]), this.tag_pos_vec_get (app, tag));
 										} else {
 												// A table flag of 0 turns the delay into a negative
 												// value scaled by 100/30. The other path passes
 												// frames unchanged.
-												app.battle_efe_idx = (short)this.effect_request ((int)this.ran_efe_draw_tbl [i] [1], app.efe_pos [0], app.efe_pos [1], app.efe_pos [2], tag + 1, (wait - (int)this.ran_efe_draw_tbl [i] [2]) * 100 / 30 * -1, size, this.tag_pos_vec_get (app, app.btl_act_que_tbl [0]), this.tag_pos_vec_get (app, tag));
+												app.battle_efe_idx = (short)this.effect_request (this.ran_efe_draw_tbl [i] [1], app.efe_pos [0], app.efe_pos [1], app.efe_pos [2], tag + 1, (wait - this.ran_efe_draw_tbl [i] [2]) * 100 / 30 * -1, size, this.tag_pos_vec_get (app, app.btl_act_que_tbl [0]), this.tag_pos_vec_get (app, tag));
 										}
 										break;
 								}
@@ -798,10 +798,10 @@ public partial class gameSystem
 								tbl_num = this.ran_end_efe_draw_tbl.Length;
 								for (int i = 0; i < tbl_num; i++) {
 										if (this.ran_end_efe_draw_tbl [i] [0] == app.skillIdxSta) {
-												if ((int)this.ran_end_efe_draw_tbl [i] [3] == 1) {
-														app.battle_efe_idx = (short)this.effect_request ((int)this.ran_end_efe_draw_tbl [i] [1], app.efe_pos [0], app.efe_pos [1], app.efe_pos [2], tag + 1, wait + (int)this.ran_end_efe_draw_tbl [i] [2], this.btl_efe_size_get (app, tag), this.tag_pos_vec_get (app, app.btl_act_que_tbl [0]), this.tag_pos_vec_get (app, tag));
+												if (this.ran_end_efe_draw_tbl [i] [3] == 1) {
+														app.battle_efe_idx = (short)this.effect_request (this.ran_end_efe_draw_tbl [i] [1], app.efe_pos [0], app.efe_pos [1], app.efe_pos [2], tag + 1, wait + this.ran_end_efe_draw_tbl [i] [2], this.btl_efe_size_get (app, tag), this.tag_pos_vec_get (app, app.btl_act_que_tbl [0]), this.tag_pos_vec_get (app, tag));
 												} else {
-														app.battle_efe_idx = (short)this.effect_request ((int)this.ran_end_efe_draw_tbl [i] [1], app.efe_pos [0], app.efe_pos [1], app.efe_pos [2], tag + 1, (wait + (int)this.ran_end_efe_draw_tbl [i] [2]) * 100 / 30 * -1, this.btl_efe_size_get (app, tag), this.tag_pos_vec_get (app, app.btl_act_que_tbl [0]), this.tag_pos_vec_get (app, tag));
+														app.battle_efe_idx = (short)this.effect_request (this.ran_end_efe_draw_tbl [i] [1], app.efe_pos [0], app.efe_pos [1], app.efe_pos [2], tag + 1, (wait + this.ran_end_efe_draw_tbl [i] [2]) * 100 / 30 * -1, this.btl_efe_size_get (app, tag), this.tag_pos_vec_get (app, app.btl_act_que_tbl [0]), this.tag_pos_vec_get (app, tag));
 												}
 												break;
 										}
@@ -815,17 +815,17 @@ public partial class gameSystem
 		{
 				int tbl_num = this.ran_dam_draw_wait.Length;
 				for (int i = 0; i < tbl_num; i++) {
-						if ((int)this.ran_dam_draw_wait [i] [0] == skl_idx) {
+						if (this.ran_dam_draw_wait [i] [0] == skl_idx) {
 								// A -1 entry means evenly spaced hits: start + step × wait_idx.
 								// Otherwise the per-hit list is used, and 0 is returned past its
 								// end.
-								if ((int)this.ran_dam_draw_wait [i] [1] == -1) {
-										return (int)(this.ran_dam_draw_wait [i] [2] + this.ran_dam_draw_wait [i] [3] * wait_idx + this.shared_data.wait_ofs);
+								if (this.ran_dam_draw_wait [i] [1] == -1) {
+										return (this.ran_dam_draw_wait [i] [2] + this.ran_dam_draw_wait [i] [3] * wait_idx + this.shared_data.wait_ofs);
 								}
-								if ((int)this.ran_dam_draw_wait [i].Length <= 1 + wait_idx) {
+								if (this.ran_dam_draw_wait [i].Length <= 1 + wait_idx) {
 										return 0;
 								}
-								return (int)(this.ran_dam_draw_wait [i] [1 + wait_idx] + this.shared_data.wait_ofs);
+								return (this.ran_dam_draw_wait [i] [1 + wait_idx] + this.shared_data.wait_ofs);
 						}
 				}
 				return 0;

@@ -28,10 +28,10 @@ public partial class gameSystem {
             {
                 num3 -= KEY_DIR_26;
             }
-            num2 -= (int)((app.btl_chr_scale[idx, 0] - 1.5f) * (float)app.btl_chr_width[idx]) / 2;
-            num3 -= (int)((app.btl_chr_scale[idx, 1] - 1.5f) * (float)app.btl_chr_height[idx]) / 2 + (int)(app.btl_chr_pos_ofsz[idx] * 90f);
+            num2 -= (int)((app.btl_chr_scale[idx, 0] - 1.5f) * app.btl_chr_width[idx]) / 2;
+            num3 -= (int)((app.btl_chr_scale[idx, 1] - 1.5f) * app.btl_chr_height[idx]) / 2 + (int)(app.btl_chr_pos_ofsz[idx] * 90f);
             // With scale 2.0, width 100 and num4 20, the bar is 120 + 60 = 180 wide.
-            num5 = app.btl_chr_width[idx] + num4 + (int)((app.btl_chr_scale[idx, 0] - 1.5f) * (float)(app.btl_chr_width[idx] + num4));
+            num5 = app.btl_chr_width[idx] + num4 + (int)((app.btl_chr_scale[idx, 0] - 1.5f) * (app.btl_chr_width[idx] + num4));
         }
         num2 += num5 / 2 - KEY_DIR_ANA_ALL4;
         // Clamped so the bar never rises above y 146.
@@ -118,7 +118,7 @@ public partial class gameSystem {
     private void moshasu_reset(GameLib app, int act_idx, int mode)
     {
         // This mask clears only bit 24 (0x01000000) of the acting character's flags.
-        app.btl_chr_flg2[(int)app.btl_act_que_tbl[0]] &= 4278190079u;
+        app.btl_chr_flg2[app.btl_act_que_tbl[0]] &= 4278190079u;
         if (!app.btl_auto_flg && app.sys_save[KEY_DIR_8] == 1)
         {
             GSYS.cobj_data_obj[1].active = true;
@@ -142,9 +142,9 @@ public partial class gameSystem {
         int num3 = 0;
         while (num3 < num2)
         {
-            if ((int)this.emy_skill_chg_model[num3 * 2] == skl_no)
+            if (this.emy_skill_chg_model[num3 * 2] == skl_no)
             {
-                num = (int)this.emy_skill_chg_model[num3 * 2 + 1];
+                num = this.emy_skill_chg_model[num3 * 2 + 1];
                 break;
             }
             num3++;
