@@ -307,10 +307,9 @@ public partial class gameSystem
 			// type keeps any camera movement made since.
 			float	b	;if( app.btl_gcam_type != type ){
 	b = ( 0 )
-	;float	bb	=	b	;float	cc	=	bb	;float	aa	=	cc	;
-	_cam.x = btl_cam_dat[type,0] + aa
-	;_cam.y = btl_cam_dat[type,1] + cc
-	;_cam.z = btl_cam_dat[type,2] + bb
+	;_cam.x = btl_cam_dat[type,0] + b
+	;_cam.y = btl_cam_dat[type,1] + b
+	;_cam.z = btl_cam_dat[type,2] + b
 	;_rot = Quaternion.Euler( btl_cam_dat[type,3], btl_cam_dat[type,4], btl_cam_dat[type,5] )
 	;field_of_view = btl_cam_dat[type,6]
 	;app.btl_gcam_type = type
